@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Linq;
+using JalraLia.NET.Common.Localization;
+using reWASDCommon.Enums; 
+using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
+using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups;
+
+namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
+{
+    /// <summary>
+    /// Button layout for this gamepad, rebuilt on every read of Buttons.
+    /// </summary>
+    internal class FlydigiVader2 : SupportedGamepad
+    {
+
+        public override ControllerTypeEnum ControllerType => ControllerTypeEnum.FlydigiVader2;
+        public override string Icon => "MiniGamepadFlydigiVader2";
+        public override string IconBT => "";
+
+
+        public override Dictionary<GamepadButton, SupportedGamepadButton> Buttons
+        {
+            get
+            {
+                // Union drops only pairs that are equal as key and value together, so a key
+                // repeated in a stick or gyro group with a different button object would make
+                // ToDictionary throw.
+                return new Dictionary<GamepadButton, SupportedGamepadButton>()
+                    .Union(new Dictionary<GamepadButton, SupportedGamepadButton>()
+                    {
+                        {GamepadButton.BUTTON_1, new SupportedGamepadButton("A", "IcoXbBtnA")},
+                        {GamepadButton.BUTTON_2, new SupportedGamepadButton("B", "IcoXbBtnB")},
+                        {GamepadButton.BUTTON_3, new SupportedGamepadButton("X", "IcoXbBtnX")},
+                        {GamepadButton.BUTTON_4, new SupportedGamepadButton("Y", "IcoXbBtnY")},
+                        {GamepadButton.BUTTON_5, new SupportedGamepadButton("L1", "IcoDSBtnL1")},
+                        {GamepadButton.BUTTON_6, new SupportedGamepadButton("R1", "IcoDSBtnR1")},
+
+                        {GamepadButton.BUTTON_7, new SupportedGamepadButton(DTLocalization.GetString(11676),"IcoFV2BtnSelect")},
+                        {GamepadButton.BUTTON_8, new SupportedGamepadButton(DTLocalization.GetString(11681),"IcoFV2BtnStart")},
+                        {GamepadButton.BUTTON_9, new SupportedGamepadButton("L3", "IcoDSBtnL3")},
+                        {GamepadButton.BUTTON_10, new SupportedGamepadButton("R3", "IcoDSBtnR3")},
+                        {GamepadButton.BUTTON_11, new SupportedGamepadButton(DTLocalization.GetString(11684),"IcoFA2BtnSelectHome")},
+                        {GamepadButton.BUTTON_13, new SupportedGamepadButton(DTLocalization.GetString(11678),"IcoFV2BtnMinus")},
+                        {GamepadButton.BUTTON_12, new SupportedGamepadButton(DTLocalization.GetString(11682),"IcoFV2BtnPlus")},
+
+                        { GamepadButton.BUTTON_14, new SupportedGamepadButton("C","IcoFA2BtnC")},
+                        { GamepadButton.BUTTON_15, new SupportedGamepadButton("Z","IcoFA2BtnZ")},
+
+                        { GamepadButton.BTN_RIGHT_LOWER_PADDLE, new SupportedGamepadButton("M1", "IcoFA2BtnM1")},
+                        { GamepadButton.BTN_LEFT_LOWER_PADDLE, new SupportedGamepadButton("M2", "IcoFA2BtnM2") },
+                        { GamepadButton.BTN_RIGHT_UPPER_PADDLE, new SupportedGamepadButton("M3", "IcoFA2BtnM3")},
+                        { GamepadButton.BTN_LEFT_UPPER_PADDLE, new SupportedGamepadButton("M4", "IcoFA2BtnM4")},
+
+                        {GamepadButton.BTN_DPAD_UP, new SupportedGamepadButton(DTLocalization.GetString(11047), "IcoDSDPADUp")},
+                        {GamepadButton.BTN_DPAD_DOWN, new SupportedGamepadButton(DTLocalization.GetString(11048),"IcoDSDPADDown")},
+                        {GamepadButton.BTN_DPAD_LEFT, new SupportedGamepadButton(DTLocalization.GetString(11049) , "IcoDSDPADLeft")},
+                        {GamepadButton.BTN_DPAD_RIGHT, new SupportedGamepadButton(DTLocalization.GetString(11050), "IcoDSDPADRight")},
+
+                        {GamepadButton.BTN_LEFT_TRIGGER, new SupportedGamepadButton("L2", "IcoDSBtnL2")},
+                        {GamepadButton.BTN_LEFT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11698), "UriZoneLow", "UriZoneLowLT")},
+                        {GamepadButton.BTN_LEFT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11705), "UriZoneMed", "UriZoneMedLT")},
+                        {GamepadButton.BTN_LEFT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11712), "UriZoneHigh", "UriZoneHighLT")},
+
+                        {GamepadButton.BTN_RIGHT_TRIGGER, new SupportedGamepadButton("R2", "IcoDSBtnR2")},
+                        {GamepadButton.BTN_RIGHT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11700), "UriZoneLow", "UriZoneLowRT")},
+                        {GamepadButton.BTN_RIGHT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11707), "UriZoneMed", "UriZoneMedRT")},
+                        {GamepadButton.BTN_RIGHT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11714), "UriZoneHigh", "UriZoneHighRT")},
+                    })
+                    .Union(new LeftStick().Buttons)
+                    .Union(new RightStick().Buttons)
+                    .Union(new Gyro().Buttons)
+                    .ToDictionary(k => k.Key, v => v.Value);
+            }
+        }
+    }
+}

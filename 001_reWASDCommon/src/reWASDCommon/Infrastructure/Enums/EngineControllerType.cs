@@ -1,0 +1,19 @@
+/*
+ * Controller kinds, from Gamepad (0) to MouseTouchpad, stored in JSON by member name.
+ */
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace reWASDCommon.Infrastructure.Enums
+{
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum EngineControllerType
+    {
+        Gamepad,
+        Touchpad,
+        ControlPad,
+        Keyboard,
+        Mouse,
+        MouseTouchpad
+    }
+}

@@ -1,0 +1,64 @@
+namespace reWASDCommon.Infrastructure.SupportedControllers;
+
+using Buttons;
+using reWASDProtocol.Infrastructure.Enums;
+using System.Collections.Generic;
+using System.Linq;
+using JalraLia.NET.Base.Localization;
+using Enums;
+using Base;
+using Groups;
+
+/// <summary>
+/// Thrustmaster dual trigger controller emulation.
+/// </summary>
+internal class Generic12BDualTriggger: SupportedGamepad
+{
+    /// <inheritdoc/>
+    public override ControllerType ControllerType => ControllerType.GenericControllerType12BDualTrigger;
+
+    /// <inheritdoc />
+    public override uint ServiceControllerType => 70u;
+
+    /// <inheritdoc/>
+    public override string Icon => "MiniGamepadThrustmasterDualTrigger";
+
+    /// <inheritdoc />
+    public override string IconBT => null;
+
+    /// <inheritdoc/>
+    public override string Image => "GamepadThrustmasterDualTrigger";
+
+    /// <inheritdoc/>
+    public override Dictionary<GamepadButton, SupportedGamepadButton> Buttons => new Dictionary<GamepadButton, SupportedGamepadButton>
+    {
+        [GamepadButton.BUTTON_1] = new SupportedGamepadButton(DTLocalization.GetString(11671), "IcoGTDTBtnCross"),
+        [GamepadButton.BUTTON_2] = new SupportedGamepadButton(DTLocalization.GetString(11672), "IcoGTDTBtnCircle"),
+        [GamepadButton.BUTTON_3] = new SupportedGamepadButton(DTLocalization.GetString(11673), "IcoGTDTBtnSquare"),
+        [GamepadButton.BUTTON_4] = new SupportedGamepadButton(DTLocalization.GetString(11674), "IcoGTDTBtnTriangle"),
+        [GamepadButton.BUTTON_5] = new SupportedGamepadButton(DTLocalization.GetString(11816), "IcoGTDTBtnLB"),
+        [GamepadButton.BUTTON_6] = new SupportedGamepadButton(DTLocalization.GetString(11818), "IcoGTDTBtnRB"),
+        [GamepadButton.BUTTON_7] = new SupportedGamepadButton(DTLocalization.GetString(11675), "IcoXb360BtnBack"),
+        [GamepadButton.BUTTON_8] = new SupportedGamepadButton(DTLocalization.GetString(11681), "IcoXb360BtnStart"),
+        [GamepadButton.BUTTON_9] = new SupportedGamepadButton(DTLocalization.GetString(11683), "IcoXBLThumb"),
+        [GamepadButton.BUTTON_10] = new SupportedGamepadButton(DTLocalization.GetString(11683), "IcoXBRThumb"),
+
+        [GamepadButton.BTN_DPAD_UP] = new SupportedGamepadButton(DTLocalization.GetString(11047), "IcoXBDPADUp"),
+        [GamepadButton.BTN_DPAD_DOWN] = new SupportedGamepadButton(DTLocalization.GetString(11048), "IcoXBDPADDown"),
+        [GamepadButton.BTN_DPAD_LEFT] = new SupportedGamepadButton(DTLocalization.GetString(11049), "IcoXBDPADLeft"),
+        [GamepadButton.BTN_DPAD_RIGHT] = new SupportedGamepadButton(DTLocalization.GetString(11050), "IcoXBDPADRight"),
+
+        [GamepadButton.BTN_LEFT_UPPER_PADDLE] = new SupportedGamepadButton("L2", "IcoGTDTBtnLeftPaddleTop"),
+        [GamepadButton.BTN_RIGHT_UPPER_PADDLE] = new SupportedGamepadButton("R2", "IcoGTDTBtnRightPaddleTop"),
+
+        [GamepadButton.BTN_LEFT_TRIGGER]  = new SupportedGamepadButton(DTLocalization.GetString(11817), "IcoGTDTBtnLT"),
+        [GamepadButton.BTN_LEFT_TRIGGER_LOW]  = new SupportedGamepadButton(DTLocalization.GetString(11697), "UriZoneLow", "UriZoneLowLT"),
+        [GamepadButton.BTN_LEFT_TRIGGER_MED]  = new SupportedGamepadButton(DTLocalization.GetString(11704), "UriZoneMed", "UriZoneMedLT"),
+        [GamepadButton.BTN_LEFT_TRIGGER_HIGH]  = new SupportedGamepadButton(DTLocalization.GetString(11711), "UriZoneHigh", "UriZoneHighLT"),
+
+        [GamepadButton.BTN_RIGHT_TRIGGER] = new SupportedGamepadButton(DTLocalization.GetString(11819), "IcoGTDTBtnRT"),
+        [GamepadButton.BTN_RIGHT_TRIGGER_LOW] = new SupportedGamepadButton(DTLocalization.GetString(11699), "UriZoneLow", "UriZoneLowRT"),
+        [GamepadButton.BTN_RIGHT_TRIGGER_MED] = new SupportedGamepadButton(DTLocalization.GetString(11706), "UriZoneMed", "UriZoneMedRT"),
+        [GamepadButton.BTN_RIGHT_TRIGGER_HIGH] = new SupportedGamepadButton(DTLocalization.GetString(11713), "UriZoneHigh", "UriZoneHighRT"),
+    }.Union(new LeftStick().Buttons).Union(new RightStick().Buttons).ToDictionary(k => k.Key, v => v.Value);
+}

@@ -1,0 +1,31 @@
+/*
+ * Describes the standard keyboard as a SupportedPeripheral: it supplies a controller type, a
+ * numeric service type, an icon name with no Bluetooth icon, and a key list taken from the
+ * KeyboardStandard group.
+ */
+using System.Collections.Generic;
+
+using reWASDCommon.Infrastructure.Enums;
+using reWASDCommon.Infrastructure.SupportedControllers;
+using reWASDCommon.Infrastructure.SupportedControllers.Base;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
+using Enums = reWASDProtocol.Infrastructure.Enums;
+
+namespace reWASDCommon.Infrastructure.SupportedControllers
+{
+    class Keyboard : SupportedPeripheral
+    {
+        //Standard Keyboard
+        public override Enums.ControllerType ControllerType => Enums.ControllerType.Keyboard;
+        public override uint ServiceControllerType => 0x80000000;
+
+        public override string Icon => "MiniGamepadKeyboard";
+        public override string IconBT => null;
+
+        /// <summary>
+        /// A new KeyboardStandard, and so a new list, is created on every read.
+        /// </summary>
+        public override List<SupportedKey> Keys => new Groups.KeyboardStandard().Keys;
+
+   }
+}

@@ -1,0 +1,370 @@
+/*
+ * Describes one controller model to the remapping code by overriding SupportedGamepad members:
+ * fixed type identifiers, image and icon names, and a map from each GamepadButton to a
+ * SupportedGamepadButton that holds its title and icon. The map is built inside the Buttons
+ * getter. Every read therefore makes new entries, runs the DTLocalization lookups again, and
+ * creates fresh LeftStick, RightStick and Gyro objects whose buttons are merged in. Trackpad
+ * pressure zones point, through RealButton, at the matching left or right trigger zone and reuse
+ * that zone's icons. No state is kept between reads, and the members can be read in any order.
+ */
+using System.Linq;
+using System.Collections.Generic;
+using reWASDCommon.Infrastructure.Enums;
+using reWASDProtocol.Infrastructure.Enums;
+using reWASDCommon.Infrastructure.SupportedControllers.Base;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Groups;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons.VirtualToReal;
+using JalraLia.NET.Base.Localization;
+
+namespace reWASDCommon.Infrastructure.SupportedControllers
+{
+    // All keys for SteamDeck controller
+    internal class SteamDeck : SupportedGamepad
+    {
+        /// <summary>
+        /// The enum value is written with its full namespace so it reads as the enum and not as
+        /// this property, which has the same name as its type. It is an expression-bodied property
+        /// with no backing field, so the same value comes back on every read.
+        /// </summary>
+        public override ControllerType ControllerType => reWASDProtocol.Infrastructure.Enums.ControllerType.SteamDeck;
+
+        /// <summary>
+        /// A fixed unsigned number, kept separate from ControllerType and returned as a literal on
+        /// every read. Nothing in this class computes or checks it, so any change to it goes
+        /// straight to whatever reads this override.
+        /// </summary>
+        public override uint ServiceControllerType => 141u;
+
+        /// <summary>
+        /// Image and the icon names below are plain strings with no path or extension. They are
+        /// only returned here, so a name that matches nothing is not caught by this class.
+        /// </summary>
+        public override string Image => "GamepadValveSteamDeck";
+
+        /// <summary>
+        /// The small icon name. IconBT below returns the same string.
+        /// </summary>
+        public override string Icon => "MiniGamepadValveSteamDeck";
+
+        /// <summary>
+        /// Returns exactly the same string as Icon, so both properties give one mini icon. To make
+        /// them differ, only this line needs to change.
+        /// </summary>
+        public override string IconBT => "MiniGamepadValveSteamDeck";
+
+        /// <summary>
+        /// Each read rebuilds the whole map, so a caller that stores the result keeps the titles as
+        /// they were looked up at that moment. A key repeated inside the initializer throws
+        /// ArgumentException at once. Union drops only pairs that match in both key and value, so a
+        /// key also produced by a stick or Gyro map appears twice, and ToDictionary then throws
+        /// ArgumentException. BUTTON_9 and BUTTON_10 share string 11683, and the diagonals of both
+        /// trackpads share 11889 to 11892; only their icons tell them apart. The diagonals pass no
+        /// RealButton, while the trackpad directions, clicks and taps each pass a new RealButton().
+        /// </summary>
+        public override Dictionary<GamepadButton, SupportedGamepadButton> Buttons => new Dictionary<GamepadButton, SupportedGamepadButton>
+        {
+            { GamepadButton.BUTTON_1, new SupportedGamepadButton("A", "IcoXbBtnA") },
+            { GamepadButton.BUTTON_2, new SupportedGamepadButton("B", "IcoXbBtnB") },
+            { GamepadButton.BUTTON_3, new SupportedGamepadButton("X", "IcoXbBtnX") },
+            { GamepadButton.BUTTON_4, new SupportedGamepadButton("Y", "IcoXbBtnY") },
+
+            { GamepadButton.BUTTON_5, new SupportedGamepadButton("L1", "IcoVSDBtnL1") },
+            { GamepadButton.BUTTON_6, new SupportedGamepadButton("R1", "IcoVSDBtnR1") },
+
+            //other buttons
+            { GamepadButton.BUTTON_7, new SupportedGamepadButton(DTLocalization.GetString(11046), "IcoVSDView") },
+            { GamepadButton.BUTTON_8, new SupportedGamepadButton(DTLocalization.GetString(11680), "IcoVSDMenu") },
+            { GamepadButton.BUTTON_9, new SupportedGamepadButton(DTLocalization.GetString(11683), "IcoXBLThumb") },
+            { GamepadButton.BUTTON_10, new SupportedGamepadButton(DTLocalization.GetString(11683), "IcoXBRThumb") },
+            { GamepadButton.BUTTON_11, new SupportedGamepadButton("Steam", "IcoVSDButton") },
+            { GamepadButton.BUTTON_13, new SupportedGamepadButton(DTLocalization.GetString(12747), "IcoVSDMore") },
+            { GamepadButton.BUTTON_14, new SupportedGamepadButton(DTLocalization.GetString(12748), "IcoVSDLStickTouch") },
+            { GamepadButton.BUTTON_15, new SupportedGamepadButton(DTLocalization.GetString(12749), "IcoVSDRStickTouch") },
+
+            //dpad
+            { GamepadButton.BTN_DPAD_UP, new SupportedGamepadButton(DTLocalization.GetString(11047), "IcoXBDPADUp") },
+            { GamepadButton.BTN_DPAD_DOWN, new SupportedGamepadButton(DTLocalization.GetString(11048), "IcoXBDPADDown") },
+            { GamepadButton.BTN_DPAD_LEFT, new SupportedGamepadButton(DTLocalization.GetString(11049), "IcoXBDPADLeft") },
+            { GamepadButton.BTN_DPAD_RIGHT, new SupportedGamepadButton(DTLocalization.GetString(11050), "IcoXBDPADRight") },
+
+            { GamepadButton.BTN_LEFT_LOWER_PADDLE, new SupportedGamepadButton("L5", "IcoVSDBtnL5") },
+            { GamepadButton.BTN_RIGHT_LOWER_PADDLE, new SupportedGamepadButton("R5", "IcoVSDBtnR5") },
+            { GamepadButton.BTN_LEFT_UPPER_PADDLE, new SupportedGamepadButton("L4", "IcoVSDBtnL4") },
+            { GamepadButton.BTN_RIGHT_UPPER_PADDLE, new SupportedGamepadButton("R4", "IcoVSDBtnR4") },
+            { GamepadButton.BTN_LEFT_TRIGGER, new SupportedGamepadButton("L2", "IcoVSDBtnL2") },
+            {
+                GamepadButton.BTN_LEFT_TRIGGER_LOW, new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11698),
+                    icon: "UriZoneLow",
+                    customTriggerIcon: "UriZoneLowLT")
+            },
+            {
+                GamepadButton.BTN_LEFT_TRIGGER_MED, new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11705),
+                    icon: "UriZoneMed",
+                    customTriggerIcon: "UriZoneMedLT")
+            },
+            {
+                GamepadButton.BTN_LEFT_TRIGGER_HIGH, new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11712),
+                    icon: "UriZoneHigh",
+                    customTriggerIcon: "UriZoneHighLT")
+            },
+            { GamepadButton.BTN_RIGHT_TRIGGER, new SupportedGamepadButton("R2", "IcoVSDBtnR2") },
+            {
+                GamepadButton.BTN_RIGHT_TRIGGER_LOW, new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11700),
+                    icon: "UriZoneLow",
+                    customTriggerIcon: "UriZoneLowRT")
+            },
+            {
+                GamepadButton.BTN_RIGHT_TRIGGER_MED, new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11707),
+                    icon: "UriZoneMed",
+                    customTriggerIcon: "UriZoneMedRT")
+            },
+            {
+                GamepadButton.BTN_RIGHT_TRIGGER_HIGH, new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11714),
+                    icon: "UriZoneHigh",
+                    customTriggerIcon: "UriZoneHighRT")
+            },
+
+            { GamepadButton.BTN_TOUCHPAD_TAP_LEFT, new SupportedGamepadButton("Button 77", "IcoTapLeft", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_TAP_RIGHT, new SupportedGamepadButton("Button 78", "IcoTapRight", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_TAP_CENTER, new SupportedGamepadButton("Button 79", "IcoTapCenter", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_MULTI_TAP, new SupportedGamepadButton("Button 80", "IcoTapDouble", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_ZOOM_IN, new SupportedGamepadButton("Button 81", "IcoZoomIn", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_ZOOM_OUT, new SupportedGamepadButton("Button 82", "IcoZoomOut", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_UP, new SupportedGamepadButton("Button 83", "IcoSwipeUp", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_DOWN, new SupportedGamepadButton("Button 84", "IcoSwipeDown", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_LEFT, new SupportedGamepadButton("Button 85", "IcoSwipeLeft", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_RIGHT, new SupportedGamepadButton("Button 86", "IcoSwipeRight", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_UP, new SupportedGamepadButton("Button 87", "IcoTwoSwipeUp", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_DOWN, new SupportedGamepadButton("Button 88", "IcoTwoSwipeDown", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_LEFT, new SupportedGamepadButton("Button 89", "IcoTwoSwipeLeft", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_RIGHT, new SupportedGamepadButton("Button 90", "IcoTwoSwipeRight", isOnlyForSecondaryMapping: true) },
+
+            {
+                GamepadButton.BTN_TRACKPAD_1_UP,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11927),
+                    icon: "IcoVSDTrackPadUpL",
+                    realButton: new RealButton())
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_1_DOWN,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11928),
+                    icon: "IcoVSDTrackPadDownL",
+                    realButton: new RealButton())
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_1_LEFT,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11929),
+                    icon: "IcoVSDTrackPadLeftL",
+                    realButton: new RealButton())
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_1_RIGHT,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11930),
+                    icon: "IcoVSDTrackPadRightL",
+                    realButton: new RealButton())
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_1_UP_LEFT,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11890),
+                    icon: "IcoVSDTrackPadUp-LeftL")
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_1_UP_RIGHT,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11889),
+                    icon: "IcoVSDTrackPadUp-RightL")
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_1_DOWN_LEFT,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11892),
+                    icon: "IcoVSDTrackPadDown-LeftL")
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_1_DOWN_RIGHT,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11891),
+                    icon: "IcoVSDTrackPadDown-RightL")
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_1_CLICK,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11931),
+                    icon: "IcoSTrackPadClickL",
+                    realButton: new RealButton())
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_1_TAP,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11932),
+                    icon: "IcoSTrackPadTapL",
+                    realButton: new RealButton())
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_UP,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11933),
+                    icon: "IcoVSDTrackPadUpR",
+                    realButton: new RealButton())
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_DOWN,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11934),
+                    icon: "IcoVSDTrackPadDownR",
+                    realButton: new RealButton())
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_LEFT,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11935),
+                    icon: "IcoVSDTrackPadLeftR",
+                    realButton: new RealButton())
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_RIGHT,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11936),
+                    icon: "IcoVSDTrackPadRightR",
+                    realButton: new RealButton())
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_UP_LEFT,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11890),
+                    icon: "IcoVSDTrackPadUp-LeftR")
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_UP_RIGHT,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11889),
+                    icon: "IcoVSDTrackPadUp-RightR")
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_DOWN_LEFT,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11892),
+                    icon: "IcoVSDTrackPadDown-LeftR")
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_DOWN_RIGHT,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11891),
+                    icon: "IcoVSDTrackPadDown-RightR")
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_CLICK,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11937),
+                    icon: "IcoSTrackPadClickR",
+                    realButton: new RealButton())
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_TAP,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(11938),
+                    icon: "IcoSTrackPadTapR",
+                    realButton: new RealButton())
+            },
+
+            {
+                GamepadButton.BTN_TRACKPAD_1_PRESSURE_LOW,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(12750),
+                    icon: "UriZoneLow",
+                    customTriggerIcon: "UriZoneLowLT",
+                    realButton: new RealButton(GamepadButton.BTN_LEFT_TRIGGER_LOW, internalUseOnly: true))
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_1_PRESSURE_MED,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(12751),
+                    icon: "UriZoneMed",
+                    customTriggerIcon: "UriZoneMedLT",
+                    realButton: new RealButton(GamepadButton.BTN_LEFT_TRIGGER_MED, internalUseOnly: true))
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_1_PRESSURE_HIGH,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(12752),
+                    icon: "UriZoneHigh",
+                    customTriggerIcon: "UriZoneHighLT",
+                    realButton: new RealButton(GamepadButton.BTN_LEFT_TRIGGER_HIGH, internalUseOnly: true))
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_PRESSURE_LOW,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(12753),
+                    icon: "UriZoneLow",
+                    customTriggerIcon: "UriZoneLowRT",
+                    realButton: new RealButton(GamepadButton.BTN_RIGHT_TRIGGER_LOW, internalUseOnly: true))
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_PRESSURE_MED,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(12754),
+                    icon: "UriZoneMed",
+                    customTriggerIcon: "UriZoneMedRT",
+                    realButton: new RealButton(GamepadButton.BTN_RIGHT_TRIGGER_MED, internalUseOnly: true))
+            },
+            {
+                GamepadButton.BTN_TRACKPAD_2_PRESSURE_HIGH,
+                new SupportedGamepadButton(
+                    title: DTLocalization.GetString(12755),
+                    icon: "UriZoneHigh",
+                    customTriggerIcon: "UriZoneHighRT",
+                    realButton: new RealButton(GamepadButton.BTN_RIGHT_TRIGGER_HIGH, internalUseOnly: true))
+            },
+            {
+                GamepadButton.BTN_VIRTUAL_TOUCHPAD_UP,
+                new SupportedGamepadButton(
+                    icon: "DS4TouchPadUp",
+                    isOnlyForSecondaryMapping: true)
+            },
+            {
+                GamepadButton.BTN_VIRTUAL_TOUCHPAD_DOWN,
+                new SupportedGamepadButton(
+                    icon: "DS4TouchPadDown",
+                    isOnlyForSecondaryMapping: true)
+            },
+            {
+                GamepadButton.BTN_VIRTUAL_TOUCHPAD_LEFT,
+                new SupportedGamepadButton(
+                    icon: "DS4TouchPadLeft",
+                    isOnlyForSecondaryMapping: true)
+            },
+            {
+                GamepadButton.BTN_VIRTUAL_TOUCHPAD_RIGHT,
+                new SupportedGamepadButton(
+                    icon: "DS4TouchPadRight",
+                    isOnlyForSecondaryMapping: true)
+            },
+
+            { GamepadButton.BTN_LEFT_TRIGGER_FULL_PULL, new SupportedGamepadButton(
+                    title: DTLocalization.GetString(12760),
+                    icon: "UriTriggerFullL2") 
+            },
+            { GamepadButton.BTN_RIGHT_TRIGGER_FULL_PULL, new SupportedGamepadButton(
+                    title: DTLocalization.GetString(12761),
+                    icon: "UriTriggerFullR2") 
+            },
+
+        }
+            .Union(new LeftStick().Buttons)
+            .Union(new RightStick().Buttons)
+            .Union(new Gyro().Buttons)
+            .ToDictionary(k => k.Key, v => v.Value);
+    }
+}

@@ -1,0 +1,368 @@
+using JalraLia.NET.Common.Utils;
+using reWASDCommon.Enums;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using XBEliteWPF.DataModels.ControllerProfileInfo;
+using XBEliteWPF.Infrastructure;
+using XBEliteWPF.Infrastructure.KeyBindingsModel;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.ControllerBindings;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
+using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
+using XBEliteWPF.Utils.Extensions;
+
+namespace reWASDCommon.MacroCompilers
+{
+    public static partial class MacroCompiler
+    {
+        private static void UnmapKeyScanCode(
+            byte controllerIndex,
+            KeyScanCodeV2 keyScanCode,
+            ref BelsaZo.JALRALIA_KERNEL_REMAP kernelRemap,
+            ControllerProfileInfo controllerProfileInfo,
+            string traceWriteTag,
+            string logText
+            )
+        {
+            if (!KeyScanCodeV2.IsValid(keyScanCode))
+                return;
+            int keyScanCodeIndex = KeyScanCodeV2.GetIndex(keyScanCode);
+            byte index = (byte)((keyScanCodeIndex - 1) / 8);
+            byte num = (byte)(1 << (keyScanCodeIndex - 1) % 8);
+            if (controllerProfileInfo.ControllerType.IsKeyboardStandart() && keyScanCode.IsCategoryKeyboardStandart)
+            {
+                if (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex))
+                {
+                    if (!string.IsNullOrEmpty(traceWriteTag))
+                        Tracer.TraceWriteTag(traceWriteTag, $"{logText}AutoUnmap    Peripheral [{$"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - {keyScanCode.Description}"}]");
+                    kernelRemap.Keyboard.UnmappedKeys[index] |= num;
+                }
+                else
+                    Tracer.TraceWrite($"PreparePeripheralKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for keyboard unmapping!\n");
+            }
+            if (controllerProfileInfo.ControllerType.IsMouse() && keyScanCode.IsCategoryMouseDigital)
+            {
+                BelsaZo.JALRALIA_MOUSE_BUTTON serviceButtonIndexByKeyScanCode = KeyScanCodeV2.FindMouseServiceButtonIndexByKeyScanCode(keyScanCode);
+                if ((int)serviceButtonIndexByKeyScanCode >= 0 && (int)serviceButtonIndexByKeyScanCode <= 4)
+                {
+                    if (!string.IsNullOrEmpty(traceWriteTag))
+                        Tracer.TraceWriteTag(traceWriteTag, $"{logText}AutoUnmap    Peripheral [{$"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - {keyScanCode.Description}"}]");
+                    kernelRemap.Mouse.UnmappedButtons |= (ushort)(1 << (byte)serviceButtonIndexByKeyScanCode);
+                }
+                else
+                    Tracer.TraceWrite($"PreparePeripheralKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for mouse unmapping!\n");
+            }
+            if (controllerProfileInfo.ControllerType.IsSystem() && keyScanCode.IsCategoryKeyboardSystem)
+            {
+                if (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex))
+                {
+                    if (!string.IsNullOrEmpty(traceWriteTag))
+                        Tracer.TraceWriteTag(traceWriteTag, $"{logText}AutoUnmap    Peripheral [{$"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - {keyScanCode.Description}"}]");
+                    kernelRemap.Keyboard.UnmappedKeys[index] |= num;
+                }
+                else
+                    Tracer.TraceWrite($"PreparePeripheralKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for system unmapping!\n");
+            }
+            if (controllerProfileInfo.ControllerType.IsConsumer() && keyScanCode.IsCategoryKeyboardConsumer)
+            {
+                if (keyScanCodeIndex <= byte.MaxValue)
+                {
+                    if (!string.IsNullOrEmpty(traceWriteTag))
+                        Tracer.TraceWriteTag(traceWriteTag, $"{logText}AutoUnmap    Peripheral [{$"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - {keyScanCode.Description}"}]");
+                    kernelRemap.Consumer.UnmappedButtons[index] |= num;
+                }
+                else
+                    Tracer.TraceWrite($"PreparePeripheralKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for consumer unmapping!\n");
+            }
+            if (controllerProfileInfo.IsPS2 && controllerProfileInfo.ControllerType.IsKeyboardStandart() && keyScanCode.IsCategoryKeyboardSystem || controllerProfileInfo.IsPS2 && controllerProfileInfo.ControllerType.IsKeyboardStandart() && keyScanCode.IsCategoryKeyboardConsumer)
+            {
+                if (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex))
+                {
+                    if (!string.IsNullOrEmpty(traceWriteTag))
+                        Tracer.TraceWriteTag(traceWriteTag, $"{logText}Source       Peripheral [{$"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - {keyScanCode.Description}"}]");
+                    kernelRemap.Keyboard.UnmappedKeys[index] |= num;
+                }
+                else
+                    Tracer.TraceWrite($"PreparePeripheralKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for PS/2 system or consumer unmapping!\n");
+            }
+        }
+
+        private static void PreparePeripheralShiftKernelRemap(
+            byte controllerIndex,
+            byte modeIndex,
+            ref BelsaZo.JALRALIA_KERNEL_REMAP newKernelRemap,
+            BaseXBBindingCollection bindings,
+            ControllerProfileInfo controllerProfileInfo,
+            ref bool unmappingShiftPresent,
+            ref bool hardwareShiftPresent,
+            ref bool skippedAdvancedMapping,
+            ref uint featureFlags,
+            bool isAdvancedMappingFeatureUnlocked,
+            string traceWriteTag
+            )
+        {
+            foreach (ControllerBinding controllerBinding in bindings.ControllerBindings)
+            {
+                if (KeyScanCodeV2.IsValid(controllerBinding.XBBinding.KeyScanCode) && controllerBinding.XBBinding.KeyScanCode.IsCategoryAllKeyboardTypesOrMouseDigital)
+                {
+                    int keyScanCodeIndex = KeyScanCodeV2.GetIndex(controllerBinding.XBBinding.KeyScanCode);
+                    byte num1 = (byte)((keyScanCodeIndex - 1) / 8);
+                    byte num2 = (byte)(1 << (keyScanCodeIndex - 1) % 8);
+                    if (object.Equals(controllerBinding.XBBinding.RemapedTo, GamepadButtonDescription.Unmapped))
+                    {
+                        if (controllerProfileInfo.ControllerType.IsKeyboardStandart() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardStandart)
+                        {
+                            if (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex))
+                            {
+                                if (!string.IsNullOrEmpty(traceWriteTag))
+                                    Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - " + $"{controllerBinding.XBBinding.KeyScanCode.Description}]");
+                                newKernelRemap.Keyboard.UnmappedKeys[num1] |= num2;
+                                unmappingShiftPresent = true;
+                            }
+                            else
+                                Tracer.TraceWrite($"PreparePeripheralShiftKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for keyboard unmapping!\n");
+                        }
+                        if (controllerProfileInfo.ControllerType.IsMouse() && controllerBinding.XBBinding.KeyScanCode.IsCategoryMouseDigital)
+                        {
+                            BelsaZo.JALRALIA_MOUSE_BUTTON serviceButtonIndexByKeyScanCode = KeyScanCodeV2.FindMouseServiceButtonIndexByKeyScanCode(controllerBinding.XBBinding.KeyScanCode);
+                            if ((int)serviceButtonIndexByKeyScanCode >= 0 && (int)serviceButtonIndexByKeyScanCode <= 4)
+                            {
+                                if (!string.IsNullOrEmpty(traceWriteTag))
+                                    Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - " + $"{controllerBinding.XBBinding.KeyScanCode.Description}]");
+                                newKernelRemap.Mouse.UnmappedButtons |= (ushort)(1 << (byte)serviceButtonIndexByKeyScanCode);
+                                unmappingShiftPresent = true;
+                            }
+                            else
+                                Tracer.TraceWrite($"PreparePeripheralShiftKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for mouse unmapping!\n");
+                        }
+                        if (controllerProfileInfo.ControllerType.IsSystem() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardSystem)
+                        {
+                            if (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex))
+                            {
+                                if (!string.IsNullOrEmpty(traceWriteTag))
+                                    Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - " + $"{controllerBinding.XBBinding.KeyScanCode.Description}]");
+                                newKernelRemap.Keyboard.UnmappedKeys[num1] |= num2;
+                                unmappingShiftPresent = true;
+                            }
+                            else
+                                Tracer.TraceWrite($"PreparePeripheralShiftKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for system unmapping!\n");
+                        }
+                        if (controllerProfileInfo.ControllerType.IsConsumer() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardConsumer)
+                        {
+                            if (keyScanCodeIndex <= byte.MaxValue)
+                            {
+                                if (!string.IsNullOrEmpty(traceWriteTag))
+                                    Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - " + $"{controllerBinding.XBBinding.KeyScanCode.Description}]");
+                                newKernelRemap.Consumer.UnmappedButtons[num1] |= num2;
+                                unmappingShiftPresent = true;
+                            }
+                            else
+                                Tracer.TraceWrite($"PreparePeripheralShiftKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for consumer unmapping!\n");
+                        }
+                        if (controllerProfileInfo.IsPS2 && controllerProfileInfo.ControllerType.IsKeyboardStandart() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardSystem || controllerProfileInfo.IsPS2 && controllerProfileInfo.ControllerType.IsKeyboardStandart() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardConsumer)
+                        {
+                            if (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex))
+                            {
+                                if (!string.IsNullOrEmpty(traceWriteTag))
+                                    Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - " + $"{controllerBinding.XBBinding.KeyScanCode.Description}]");
+                                newKernelRemap.Keyboard.UnmappedKeys[num1] |= num2;
+                                unmappingShiftPresent = true;
+                            }
+                            else
+                                Tracer.TraceWrite($"PreparePeripheralShiftKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for PS/2 system or consumer unmapping!\n");
+                        }
+                    }
+                    else if (controllerBinding.XBBinding.IsAnyActivatorVirtualMappingPresent && !object.Equals(controllerBinding.XBBinding.RemapedTo, GamepadButtonDescription.Unmapped))
+                    {
+                        if (controllerProfileInfo.ControllerType.IsKeyboardStandart() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardStandart && (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex) && Convert.ToBoolean(newKernelRemap.Keyboard.UnmappedKeys[num1] & (uint)num2)))
+                        {
+                            newKernelRemap.Keyboard.UnmappedKeys[num1] &= (byte)~num2;
+                            hardwareShiftPresent = true;
+                        }
+                        if (controllerProfileInfo.ControllerType.IsMouse() && controllerBinding.XBBinding.KeyScanCode.IsCategoryMouseDigital)
+                        {
+                            BelsaZo.JALRALIA_MOUSE_BUTTON serviceButtonIndexByKeyScanCode = KeyScanCodeV2.FindMouseServiceButtonIndexByKeyScanCode(controllerBinding.XBBinding.KeyScanCode);
+                            if ((int)serviceButtonIndexByKeyScanCode >= 0 && (int)serviceButtonIndexByKeyScanCode <= 4)
+                            {
+                                ushort num3 = (ushort)(1 << (byte)serviceButtonIndexByKeyScanCode);
+                                if (Convert.ToBoolean(newKernelRemap.Mouse.UnmappedButtons & num3))
+                                {
+                                    newKernelRemap.Mouse.UnmappedButtons &= (ushort)~num3;
+                                    hardwareShiftPresent = true;
+                                }
+                            }
+                        }
+                        if (controllerProfileInfo.ControllerType.IsSystem() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardSystem && (keyScanCodeIndex <= byte.MaxValue && Convert.ToBoolean(newKernelRemap.Keyboard.UnmappedKeys[num1] & (uint)num2)))
+                        {
+                            newKernelRemap.Keyboard.UnmappedKeys[num1] &= (byte)~num2;
+                            hardwareShiftPresent = true;
+                        }
+                        if (controllerProfileInfo.ControllerType.IsConsumer() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardConsumer && (keyScanCodeIndex <= byte.MaxValue && Convert.ToBoolean(newKernelRemap.Consumer.UnmappedButtons[num1] & (uint)num2)))
+                        {
+                            newKernelRemap.Consumer.UnmappedButtons[num1] &= (byte)~num2;
+                            hardwareShiftPresent = true;
+                        }
+                        if (controllerProfileInfo.IsPS2 && controllerProfileInfo.ControllerType.IsKeyboardStandart() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardSystem || controllerProfileInfo.IsPS2 && controllerProfileInfo.ControllerType.IsKeyboardStandart() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardConsumer)
+                        {
+                            if (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex) && Convert.ToBoolean(newKernelRemap.Keyboard.UnmappedKeys[num1] & (uint)num2))
+                            {
+                                newKernelRemap.Keyboard.UnmappedKeys[num1] &= (byte)~num2;
+                                hardwareShiftPresent = true;
+                            }
+                        }
+                    }
+                }
+            }
+            if (controllerProfileInfo.ControllerType.IsMouse())
+            {
+                if (bindings.MouseDirectionalGroup.IsUnmapped)
+                {
+                    if (isAdvancedMappingFeatureUnlocked)
+                    {
+                        featureFlags |= 4U;
+                        if (!string.IsNullOrEmpty(traceWriteTag))
+                        {
+                            Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}]" + " MouseX axis unmapped");
+                            Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}]" + " MouseY axis unmapped");
+                        }
+                        for (byte index = 5; index <= 8; ++index)
+                            newKernelRemap.Mouse.UnmappedButtons |= (ushort)(1 << (int)index);
+                        unmappingShiftPresent = true;
+                    }
+                    else
+                        skippedAdvancedMapping = true;
+                }
+                else
+                {
+                    for (byte index = 5; index <= 8; ++index)
+                    {
+                        ushort num = (ushort)(1 << (int)index);
+                        if (Convert.ToBoolean(newKernelRemap.Mouse.UnmappedButtons & num))
+                        {
+                            newKernelRemap.Mouse.UnmappedButtons &= (ushort)~num;
+                            hardwareShiftPresent = true;
+                        }
+                    }
+                }
+                List<GamepadButton> buttons = new List<GamepadButton>()
+                {
+                    GamepadButton.BTN_MOUSE_SCROLL_DOWN,
+                    GamepadButton.BTN_MOUSE_SCROLL_UP,
+                    GamepadButton.BTN_MOUSE_SCROLL_LEFT,
+                    GamepadButton.BTN_MOUSE_SCROLL_RIGHT
+                };
+                foreach (GamepadButton key in buttons)
+                {
+                    XBBinding xbBinding = bindings.TryGetValue(key);
+                    if (xbBinding != null)
+                    {
+                        byte index = 0;
+                        string str = "";
+                        switch (key)
+                        {
+                            case GamepadButton.BTN_MOUSE_SCROLL_DOWN:
+                                index = 12;
+                                str = "MouseWheelDown";
+                                break;
+                            case GamepadButton.BTN_MOUSE_SCROLL_UP:
+                                index = 11;
+                                str = "MouseWheelUp";
+                                break;
+                            case GamepadButton.BTN_MOUSE_SCROLL_LEFT:
+                                index = 9;
+                                str = "MouseWheelLeft";
+                                break;
+                            case GamepadButton.BTN_MOUSE_SCROLL_RIGHT:
+                                index = 10;
+                                str = "MouseWheelRight";
+                                break;
+                        }
+                        if (index != (byte)0)
+                        {
+                            if (xbBinding.IsUnmapped)
+                            {
+                                if (!string.IsNullOrEmpty(traceWriteTag))
+                                    Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {str}]");
+                                newKernelRemap.Mouse.UnmappedButtons |= (ushort)(1 << (int)index);
+                                unmappingShiftPresent = true;
+                            }
+                            else if (xbBinding.IsAnyActivatorVirtualMappingPresent && !xbBinding.IsUnmapped)
+                            {
+                                ushort num = (ushort)(1 << (int)index);
+                                if (Convert.ToBoolean(newKernelRemap.Mouse.UnmappedButtons & num))
+                                {
+                                    newKernelRemap.Mouse.UnmappedButtons &= (ushort)~num;
+                                    hardwareShiftPresent = true;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private static void PreparePeripheralHardwareProfileMap(
+            MainXBBindingCollection bindingCollection,
+            ref BelsaZo.JALRALIA_KERNEL_REMAP[,] remap,
+            ref BelsaZo.REWASD_CONTROLLER_PROFILE controllerProfile,
+            ControllerProfileInfo controllerProfileInfo,
+            byte controllerIndex,
+            ref bool unmappingPresent,
+            ref bool skippedAdvancedMapping,
+            bool isAdvancedMappingFeatureUnlocked,
+            string traceWriteTag
+            )
+        {
+            ControllerTypeEnum controllerType = controllerProfileInfo.ControllerType;
+            if (bindingCollection == null || controllerType == ControllerTypeEnum.None || controllerIndex >= (byte)15 || !controllerType.IsAnyKeyboardTypesOrMouse())
+            {
+                if (!string.IsNullOrEmpty(traceWriteTag))
+                    Tracer.TraceWriteTag(traceWriteTag, "PreparePeripheralHardwareProfileMap: invalid parameters");
+                Tracer.TraceWrite("PreparePeripheralHardwareProfileMap: invalid parameters");
+            }
+            else
+            {
+                BelsaZo.JALRALIA_KERNEL_REMAP kernelRemap1 = BelsaZo.JALRALIA_KERNEL_REMAP.CreateBlankInstance();
+                remap[(int)controllerIndex, 0] = kernelRemap1.DeepClone(controllerType);
+                for (byte shiftIndex = 1; shiftIndex <= (byte)4; ++shiftIndex)
+                    remap[(int)controllerIndex, (int)shiftIndex] = kernelRemap1.DeepClone(controllerType);
+                PreparePeripheralKernelRemap(controllerIndex, ref kernelRemap1, bindingCollection, controllerProfileInfo, ref unmappingPresent, ref skippedAdvancedMapping, ref controllerProfile.FeatureFlags, isAdvancedMappingFeatureUnlocked, traceWriteTag);
+                if (IsPeripheralHardwareMappingPresent(ref kernelRemap1))
+                {
+                    remap[(int)controllerIndex, 0] = kernelRemap1.DeepClone(controllerType);
+                    for (byte shiftIndex = 1; shiftIndex <= (byte)4; ++shiftIndex)
+                        remap[(int)controllerIndex, (int)shiftIndex] = kernelRemap1.DeepClone(controllerType);
+                }
+                bool unmappingShiftPresent = false;
+                bool hardwareShiftPresent = false;
+                for (int i = 0; i < bindingCollection.ShiftXBBindingCollections.Count; ++i)
+                {
+                    if (i < 4)
+                    {
+                        BelsaZo.JALRALIA_KERNEL_REMAP kernelRemap2 = remap[(int)controllerIndex, i + 1].DeepClone(controllerType);
+                        PreparePeripheralShiftKernelRemap(controllerIndex, (byte)(i + 1), ref kernelRemap2, bindingCollection.ShiftXBBindingCollections[i], controllerProfileInfo, ref unmappingShiftPresent, ref hardwareShiftPresent, ref skippedAdvancedMapping, ref controllerProfile.FeatureFlags, isAdvancedMappingFeatureUnlocked, traceWriteTag);
+                        if (IsPeripheralHardwareMappingPresent(ref kernelRemap2) | hardwareShiftPresent || IsPeripheralHardwareMappingPresent(ref kernelRemap2) != IsPeripheralHardwareMappingPresent(ref kernelRemap1))
+                            remap[(int)controllerIndex, i + 1] = kernelRemap2.DeepClone(controllerType);
+                    }
+                }
+                unmappingPresent |= unmappingShiftPresent;
+            }
+        }
+
+        private static bool IsPeripheralHardwareMappingPresent(
+          ref BelsaZo.JALRALIA_KERNEL_REMAP newKernelRemap)
+        {
+            return newKernelRemap.Keyboard.UnmappedKeys.Any(x => x != 0) || newKernelRemap.Mouse.UnmappedButtons > 0 || newKernelRemap.Consumer.UnmappedButtons.Any(x => x != 0);
+        }
+
+        private static bool IsKeyboardScanCodeValid(int scanCode)
+        {
+            return scanCode < 238 && scanCode != 0 && scanCode != 96 && scanCode != 97 && scanCode != 113 && scanCode != 114 && scanCode != 122 && scanCode != 124 && scanCode != 127 && scanCode != 128 && scanCode != 224 && scanCode != 225;
+        }
+
+        public static bool IsKeyboardUnmapValid(int scanCode)
+        {
+            return IsKeyboardScanCodeValid(scanCode) && scanCode != 28 && scanCode != 157 && scanCode != 170 && scanCode != 182 && scanCode != 184 && scanCode != 207 && scanCode != 211;
+        }
+    }
+}

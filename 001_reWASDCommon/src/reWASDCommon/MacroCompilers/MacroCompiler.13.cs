@@ -1,0 +1,285 @@
+using reWASDCommon.Utils;
+using BelsaZo;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Tracer = JalraLia.NET.Common.Utils.Tracer;
+using XBEliteWPF.Infrastructure;
+using XBEliteWPF.Infrastructure.KeyBindingsModel;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.OverlayMenu;
+using XBEliteWPF.Utils.Extensions;
+using XBEliteWPF.Utils.ProfileUtilModel;
+using XBEliteWPF.Utils.XBUtilModel;
+using XBHotKeysWPF.Definitions;
+using XBHotKeysWPF.Infrastructure.ProfileModel;
+
+namespace reWASDCommon.MacroCompilers
+{
+	public static partial class MacroCompiler
+	{
+		/// <summary>
+		/// Builds the manager macro from radialMenuSectorInfoList, so it sees only the sectors that
+		/// CompileRadialMenuSectorMappings added before the call. Returns false if the macro cannot
+		/// be added to slotMacroList.
+		/// </summary>
+		private static bool CompileRadialMenuApplyManager(ref REWASD_CONTROLLER_PROFILE controllerProfile, ConfigData configData, ref List<RadialMenuSectorInfo> radialMenuSectorInfoList, ref uint macroCounter, ref uint totalMacroSizeError, ref List<byte[]> slotMacroList, ref uint currentMacroIndex)
+		{
+			List<byte[]> source = new List<byte[]>();
+			int shiftModificatorNum = configData.GetRadialMenuBaseXbBindingCollection().ShiftModificatorNum;
+			byte[] item = new byte[1] { 255 };
+			source.Add(item);
+			// num is the size of the one-byte header, so num = 1. Every jump below is computed
+			// back to this offset.
+			int num = source.SelectMany((byte[] x) => x).ToArray().Length;
+			List<byte[]> list = new List<byte[]>();
+			// array2 is the 3-byte prefix followed by the same per-sector blocks as array3. array3
+			// has no prefix.
+			List<byte[]> list2 = new List<byte[]>
+			{
+				new byte[3] { 207, 46, 0 }
+			};
+			foreach (RadialMenuSectorInfo item2 in radialMenuSectorInfoList)
+			{
+				// The virtual button index is written as two bytes, low byte first, and appears
+				// twice in each block.
+				byte[] array = new byte[12]
+				{
+					31,
+					0,
+					0,
+					(byte)(item2.VirtualGlobalButton.VirtualGlobalButtonIndex % 256),
+					(byte)(item2.VirtualGlobalButton.VirtualGlobalButtonIndex / 256),
+					5,
+					0,
+					91,
+					0,
+					0,
+					(byte)(item2.VirtualGlobalButton.VirtualGlobalButtonIndex % 256),
+					(byte)(item2.VirtualGlobalButton.VirtualGlobalButtonIndex / 256)
+				};
+				list2.Add(array);
+				list.Add(array);
+			}
+			byte[] array2 = list2.SelectMany((byte[] x) => x).ToArray();
+			byte[] array3 = list.SelectMany((byte[] x) => x).ToArray();
+			source.Add(new byte[8]
+			{
+				209,
+				1,
+				(byte)shiftModificatorNum,
+				3,
+				0,
+				6,
+				(byte)((array2.Length + 6) % 256),
+				(byte)((array2.Length + 6) / 256)
+			});
+			source.Add(array2);
+			// This is a backward offset to position num, taken from the end of the 6-byte block
+			// being added. For one sector, array2 is 15 bytes, the size so far is 1+8+15 = 24, and
+			// num2 = 1-(24+6) = -29. Its low two bytes are 0xE3, 0xFF.
+			int num2 = num - (XBUtils.GetListRangeElementsTotalSize(ref source, 0, source.Count) + 6);
+			source.Add(new byte[6]
+			{
+				20,
+				2,
+				0,
+				6,
+				(byte)(num2 & 0xFF),
+				(byte)((num2 >> 8) & 0xFF)
+			});
+			source.Add(new byte[8]
+			{
+				209,
+				46,
+				0,
+				3,
+				0,
+				6,
+				(byte)((array3.Length + 6) % 256),
+				(byte)((array3.Length + 6) / 256)
+			});
+			source.Add(array3);
+			// This uses the same calculation as num2, now including the second block and array3.
+			int num3 = num - (XBUtils.GetListRangeElementsTotalSize(ref source, 0, source.Count) + 6);
+			source.Add(new byte[6]
+			{
+				20,
+				2,
+				0,
+				6,
+				(byte)(num3 & 0xFF),
+				(byte)((num3 >> 8) & 0xFF)
+			});
+			foreach (RadialMenuSectorInfo item3 in radialMenuSectorInfoList)
+			{
+				// Only main indices 0..15 and sub indices below 8 (including -1) get an entry.
+				// Other sectors have no block here.
+				if (item3.MainMenuSectorIndex != -1 && item3.MainMenuSectorIndex < 16 && item3.SubMenuSectorIndex < 8)
+				{
+					// Top-level sectors share GlobalVar 48. Sub-sectors use 49 + main index, so
+					// sub-sectors of main sector 3 use 52.
+					GlobalVar globalVar = (GlobalVar)((item3.SubMenuSectorIndex == -1) ? 48 : (49 + item3.MainMenuSectorIndex));
+					// The value compared is the main index for a top-level sector and the sub
+					// index otherwise.
+					int num4 = ((item3.SubMenuSectorIndex == -1) ? item3.MainMenuSectorIndex : item3.SubMenuSectorIndex);
+					source.Add(new byte[32]
+					{
+						208,
+						(byte)(int)globalVar,
+						(byte)num4,
+						15,
+						0,
+						31,
+						0,
+						0,
+						(byte)(item3.VirtualGlobalButton.VirtualGlobalButtonIndex % 256),
+						(byte)(item3.VirtualGlobalButton.VirtualGlobalButtonIndex / 256),
+						5,
+						0,
+						91,
+						0,
+						0,
+						(byte)(item3.VirtualGlobalButton.VirtualGlobalButtonIndex % 256),
+						(byte)(item3.VirtualGlobalButton.VirtualGlobalButtonIndex / 256),
+						6,
+						12,
+						0,
+						30,
+						0,
+						0,
+						(byte)(item3.VirtualGlobalButton.VirtualGlobalButtonIndex % 256),
+						(byte)(item3.VirtualGlobalButton.VirtualGlobalButtonIndex / 256),
+						5,
+						0,
+						90,
+						0,
+						0,
+						(byte)(item3.VirtualGlobalButton.VirtualGlobalButtonIndex % 256),
+						(byte)(item3.VirtualGlobalButton.VirtualGlobalButtonIndex / 256)
+					});
+				}
+			}
+			byte[] array4 = new byte[3] { 20, 2, 0 };
+			source.Add(array4);
+			int listRangeElementsTotalSize = XBUtils.GetListRangeElementsTotalSize(ref source, 0, source.Count);
+			// The closing jump returns to offset num. The +3 covers the 3-byte jump block itself.
+			int num5 = num - (listRangeElementsTotalSize + 3);
+			byte b = (byte)(num5 & 0xFF);
+			byte b2 = (byte)((num5 >> 8) & 0xFF);
+			byte[] item4 = new byte[3] { 6, b, b2 };
+			source.Add(item4);
+			byte[] array5 = source.SelectMany((byte[] x) => x).ToArray();
+			if (array5.Length != 0)
+			{
+				byte[] optionSuffix = new byte[1];
+				if (!AddCustomMacrosToList(ref controllerProfile, ref macroCounter, 0u, ref array5, ref optionSuffix, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 202u, 0u, 0u, 0u, inverted: true, "skip"))
+				{
+					Tracer.TraceWrite("CompileLayerManager: TotalMacroSizeError!", printAdditional: false);
+					return false;
+				}
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Walks the top-level sectors. num counts every sector, including ones not compiled, so
+		/// indices stay equal to menu positions.
+		/// </summary>
+		private static bool CompileRadialMenuSectorMappings(MacroCompiler.ConfigDataAnalyzer configDataAnalyzer, ref List<RadialMenuSectorInfo> radialMenuSectorInfoList, ref REWASD_CONTROLLER_PROFILE controllerProfile, ConfigData configData, ref uint currentVirtualGlobalButtonIndex, ref VirtualGlobalButtons virtualGlobalButtons, ref uint macroCounter, ref bool needMacroFeature, ref bool needRapidFireFeature, ref bool needAdvancedMappingFeature, ref bool needRadialMenuFeature, ref uint totalMacroSizeError, ref List<byte[]> slotMacroList, ref uint currentMacroIndex, ref bool isCheatsExist, LicenseData licenseData, string traceWriteTag)
+		{
+			int shiftModificatorNum = configData.GetRadialMenuBaseXbBindingCollection().ShiftModificatorNum;
+			int num = 0;
+			foreach (SectorItem sector in configData.OverlayMenu.Menu.Sectors)
+			{
+				// When the submenu holds any virtual mapping, only its sub-sectors are compiled.
+				// Otherwise the sector itself is compiled if it has a mapping.
+				if (sector.IsSubmenuPresent() && sector.Submenu.IsAnySectorVirtualMappingPresent())
+				{
+					int num2 = 0;
+					foreach (SectorItem sector2 in sector.Submenu.Sectors)
+					{
+						// Every sub-sector uses layer 0's binding collection and the radial menu's
+						// shift as its mode index.
+						if (sector2.XBBinding?.IsAnyActivatorVirtualMappingPresent == true && !CompileRadialMenuSectorMappings(configDataAnalyzer, num, num2, configData.LayersCount, ref radialMenuSectorInfoList, sector2, ref controllerProfile, configData[0].MainXBBindingCollection, ref currentVirtualGlobalButtonIndex, ref virtualGlobalButtons, ref macroCounter, shiftModificatorNum, ref needMacroFeature, ref needRapidFireFeature, ref needAdvancedMappingFeature, ref needRadialMenuFeature, ref totalMacroSizeError, ref slotMacroList, ref currentMacroIndex, ref isCheatsExist, licenseData, traceWriteTag))
+						{
+							Tracer.TraceWrite("CompileRadialMenuSectorMappings: CompileRadialMenuSectorMappings failed", printAdditional: false);
+							return false;
+						}
+						// num2 counts every sub-sector, including those with no virtual mapping.
+						num2++;
+					}
+				}
+				else if (sector.IsVirtualMappingPresent() && !CompileRadialMenuSectorMappings(configDataAnalyzer, num, -1, configData.LayersCount, ref radialMenuSectorInfoList, sector, ref controllerProfile, configData[0].MainXBBindingCollection, ref currentVirtualGlobalButtonIndex, ref virtualGlobalButtons, ref macroCounter, shiftModificatorNum, ref needMacroFeature, ref needRapidFireFeature, ref needAdvancedMappingFeature, ref needRadialMenuFeature, ref totalMacroSizeError, ref slotMacroList, ref currentMacroIndex, ref isCheatsExist, licenseData, traceWriteTag))
+				{
+					Tracer.TraceWrite("CompileRadialMenuSectorMappings: CompileRadialMenuSectorMappings failed", printAdditional: false);
+					return false;
+				}
+				num++;
+			}
+			return true;
+		}
+
+		private static bool CompileRadialMenuSectorMappings(MacroCompiler.ConfigDataAnalyzer configDataAnalyzer, int mainMenuSectorIndex, int subMenuSectorIndex, int layerTotal, ref List<RadialMenuSectorInfo> radialMenuSectorInfoList, SectorItem sectorItem, ref REWASD_CONTROLLER_PROFILE controllerProfile, MainXBBindingCollection bindingCollection, ref uint currentVirtualGlobalButtonIndex, ref VirtualGlobalButtons virtualGlobalButtons, ref uint macroCounter, int modeIndex, ref bool needMacroFeature, ref bool needRapidFireFeature, ref bool needAdvancedMappingFeature, ref bool needRadialMenuFeature, ref uint totalMacroSizeError, ref List<byte[]> slotMacroList, ref uint currentMacroIndex, ref bool isCheatsExist, LicenseData licenseData, string traceWriteTag)
+		{
+			// Each main sector owns a run of 8 buttons starting at VirtualGlobalAnalogButton16.
+			// For example, main 2, sub 3 gives VirtualGlobalAnalogButton16 + 19.
+			VirtualGlobalAnalogButtonEnum virtualGlobalAnalogButtonEnum = VirtualGlobalAnalogButtonEnum.VirtualGlobalAnalogButton16 + mainMenuSectorIndex * 8;
+			if (subMenuSectorIndex != -1)
+			{
+				virtualGlobalAnalogButtonEnum += subMenuSectorIndex;
+			}
+			// The button is allocated and the info recorded before compiling. The manager macro
+			// therefore includes the sector even when compilation fails or yields no press bytes.
+			VirtualGlobalAnalogButton virtualGlobalButton = virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, 1, virtualGlobalAnalogButtonEnum, (byte)modeIndex, true);
+			RadialMenuSectorInfo item = new RadialMenuSectorInfo(mainMenuSectorIndex, subMenuSectorIndex, sectorItem, virtualGlobalButton);
+			radialMenuSectorInfoList.Add(item);
+			if (sectorItem.XBBinding.IsAnyMacroSequenceNeedLicence && !licenseData.IsMacroFeatureUnlocked)
+			{
+				needMacroFeature = true;
+			}
+			List<reWASDCommon.Infrastructure.Enums.ControllerTypeEnum> list = ControllerTypeExtensions.ConvertPhysicalTypesToEnums(reWASDCommon.Infrastructure.Enums.ControllerTypeEnum.Unknown, controllerProfile.Type, controllerProfile.Id).ToList();
+			List<int> fakeButtonList = new List<int>();
+			KeyboardData globalKeyboardData = new KeyboardData(bindingCollection.VirtualKeyboardRepeatRate, bindingCollection.VirtualKeyboardRepeatValue);
+			MouseData globalMouseData = new MouseData(bindingCollection.MouseSensitivity, bindingCollection.MouseDeflection, bindingCollection.MouseAcceleration, bindingCollection.WheelDeflection);
+			List<MaskItemConditionCompiler> maskItemConditionList = new List<MaskItemConditionCompiler>();
+			string empty = string.Empty;
+			string empty2 = string.Empty;
+			if (!string.IsNullOrEmpty(traceWriteTag))
+			{
+				// Trace labels are built only when a tag is given. Mode 0 is shown as "Main".
+				string text = ((modeIndex != 0) ? $"Shift {modeIndex}" : "Main");
+				empty = "    Activator                         [" + text + "   ]  ";
+				empty2 = ((subMenuSectorIndex != -1) ? $"Source    -> RadialMenuSector [main sector index: {mainMenuSectorIndex}, sub-sector index: {subMenuSectorIndex}] " : $"Source    -> RadialMenuSector [main sector index: {mainMenuSectorIndex}] ");
+				empty += empty2;
+			}
+			MaxDeflectionData maxDeflectionData = VirtualGamepadGenerateMaxDeflections(layerTotal, bindingCollection);
+			if (sectorItem.XBBinding.MacroCompilerButtonBinding.CompileActivators(configDataAnalyzer, ref controllerProfile, ref maskItemConditionList, ref list, ref fakeButtonList, extractKeyboardBindings: false, extractMouseBindings: false, extractSingleKeyboardBindings: false, ref isCheatsExist, licenseData, globalMouseData, globalKeyboardData, maxDeflectionData, bindingCollection.VirtualDeviceSettings, ref needMacroFeature, ref needRapidFireFeature, ref needAdvancedMappingFeature, ref needRadialMenuFeature, trace: false, verbose: false, report: false, stickMergeFunctionality: false, 0, traceWriteTag, empty) && sectorItem.XBBinding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull)
+			{
+				// This cap is checked before the macro is added, so macroCounter never passes 2048
+				// through this path.
+				if (macroCounter >= 2048)
+				{
+					Tracer.TraceWrite("CompileRadialMenuSectorMappings: macro counter >= REWASD_MAX_MACROS", printAdditional: false);
+					return false;
+				}
+				if (virtualGlobalButton?.IsValid() == true)
+				{
+					// The button index is passed as index plus one in the first slot. The other
+					// three slots stay 0.
+					ushort num = (ushort)(virtualGlobalButton.VirtualGlobalButtonIndex + 1);
+					ushort[] virtualGlobalAnalogButtonIndices = new ushort[4] { num, 0, 0, 0 };
+					ushort[] disabled_VirtualGlobalAnalogButtonIndices = new ushort[4];
+					// A FeatureFlags value of 0 is replaced by 32.
+					uint num2 = ((sectorItem.XBBinding.FeatureFlags != 0) ? sectorItem.XBBinding.FeatureFlags : 32u);
+					if (!AddMacrosToList(ref controllerProfile, ref macroCounter, (uint)modeIndex, ref sectorItem.XBBinding, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, virtualGlobalAnalogButtonIndices, disabled_VirtualGlobalAnalogButtonIndices, 202u, 0u, 0u, num2, inverted: false, continuesTurboEnabled: false, forcedFeedback: false, tapDescription: false, false, empty2 + "(Activator)"))
+					{
+						Tracer.TraceWrite("CompileRadialMenuSectorMappings: TotalMacroSizeError!", printAdditional: false);
+						return false;
+					}
+				}
+			}
+			return true;
+		}
+	}
+}

@@ -1,0 +1,142 @@
+#pragma warning disable CS9113, CS0108, CS0109, CS8019
+
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Text.Json.Serialization.Metadata;
+using System.CodeDom.Compiler;
+
+
+namespace reWASDCommon.MacroCompilers {
+    internal partial class MacroCompilerEnableRemapInputParamsContext : JsonSerializerContext
+        , IJsonTypeInfoResolver
+    {
+        private static readonly JsonSerializerOptions s_defaultOptions = new JsonSerializerOptions();
+
+        public static MacroCompilerEnableRemapInputParamsContext Default { get; } = new MacroCompilerEnableRemapInputParamsContext(new JsonSerializerOptions(s_defaultOptions));
+
+        private static readonly JsonEncodedText PropName_ControllerType = JsonEncodedText.Encode("ControllerType");
+        private static readonly JsonEncodedText PropName_ServiceType = JsonEncodedText.Encode("ServiceType");
+        private static readonly JsonEncodedText PropName_Id = JsonEncodedText.Encode("Id");
+        private static readonly JsonEncodedText PropName_VendorId = JsonEncodedText.Encode("VendorId");
+        private static readonly JsonEncodedText PropName_ProductId = JsonEncodedText.Encode("ProductId");
+        private static readonly JsonEncodedText PropName_AnalogTriggersPresent = JsonEncodedText.Encode("AnalogTriggersPresent");
+        private static readonly JsonEncodedText PropName_GyroscopePresent = JsonEncodedText.Encode("GyroscopePresent");
+        private static readonly JsonEncodedText PropName_AccelerometerPresent = JsonEncodedText.Encode("AccelerometerPresent");
+        private static readonly JsonEncodedText PropName_IsPS2 = JsonEncodedText.Encode("IsPS2");
+        private static readonly JsonEncodedText PropName_TriggerRumbleMotorPresent = JsonEncodedText.Encode("TriggerRumbleMotorPresent");
+        private static readonly JsonEncodedText PropName_MotorRumbleMotorPresent = JsonEncodedText.Encode("MotorRumbleMotorPresent");
+        private static readonly JsonEncodedText PropName_TouchpadPresent = JsonEncodedText.Encode("TouchpadPresent");
+        private static readonly JsonEncodedText PropName_AdaptiveTriggersPresent = JsonEncodedText.Encode("AdaptiveTriggersPresent");
+        private static readonly JsonEncodedText PropName_ContainerId = JsonEncodedText.Encode("ContainerId");
+        private static readonly JsonEncodedText PropName_RightHandDevice = JsonEncodedText.Encode("RightHandDevice");
+        private static readonly JsonEncodedText PropName_ControllerFamily = JsonEncodedText.Encode("ControllerFamily");
+        private static readonly JsonEncodedText PropName_ControllerProfileInfos = JsonEncodedText.Encode("ControllerProfileInfos");
+        private static readonly JsonEncodedText PropName_GamepadProfilesId = JsonEncodedText.Encode("GamepadProfilesId");
+        private static readonly JsonEncodedText PropName_CurrentControllerId = JsonEncodedText.Encode("CurrentControllerId");
+        private static readonly JsonEncodedText PropName_CurrentSlot = JsonEncodedText.Encode("CurrentSlot");
+        private static readonly JsonEncodedText PropName_IsAllControllersOffline = JsonEncodedText.Encode("IsAllControllersOffline");
+        private static readonly JsonEncodedText PropName_EnableRemapBundle = JsonEncodedText.Encode("EnableRemapBundle");
+        private static readonly JsonEncodedText PropName_ExternalDeviceRelationsCollection = JsonEncodedText.Encode("ExternalDeviceRelationsCollection");
+        private static readonly JsonEncodedText PropName_Slots = JsonEncodedText.Encode("Slots");
+        private static readonly JsonEncodedText PropName_UserSettings = JsonEncodedText.Encode("UserSettings");
+        private static readonly JsonEncodedText PropName_ControllerProfileInfoCollections = JsonEncodedText.Encode("ControllerProfileInfoCollections");
+        private static readonly JsonEncodedText PropName_ShowGuiMessages = JsonEncodedText.Encode("ShowGuiMessages");
+        private static readonly JsonEncodedText PropName_ChangeGamepadSlot = JsonEncodedText.Encode("ChangeGamepadSlot");
+        private static readonly JsonEncodedText PropName_SlotNumber = JsonEncodedText.Encode("SlotNumber");
+        private static readonly JsonEncodedText PropName_SlotIndex = JsonEncodedText.Encode("SlotIndex");
+        private static readonly JsonEncodedText PropName_GameName = JsonEncodedText.Encode("GameName");
+        private static readonly JsonEncodedText PropName_ConfigName = JsonEncodedText.Encode("ConfigName");
+        private static readonly JsonEncodedText PropName_ConfigPath = JsonEncodedText.Encode("ConfigPath");
+        private static readonly JsonEncodedText PropName_AdaptiveLeftTriggerPresent = JsonEncodedText.Encode("AdaptiveLeftTriggerPresent");
+        private static readonly JsonEncodedText PropName_AdaptiveRightTriggerPresent = JsonEncodedText.Encode("AdaptiveRightTriggerPresent");
+        private static readonly JsonEncodedText PropName_PhysicalControllerForApply = JsonEncodedText.Encode("PhysicalControllerForApply");
+        private static readonly JsonEncodedText PropName_TurnOffControllerOption = JsonEncodedText.Encode("TurnOffControllerOption");
+        private static readonly JsonEncodedText PropName_TurnOffControllerTimeout = JsonEncodedText.Encode("TurnOffControllerTimeout");
+        private static readonly JsonEncodedText PropName_IsOverlayEnable = JsonEncodedText.Encode("IsOverlayEnable");
+        private static readonly JsonEncodedText PropName_IsOverlayShowGamepadEnable = JsonEncodedText.Encode("IsOverlayShowGamepadEnable");
+        private static readonly JsonEncodedText PropName_IsOverlayShowMappingsEnable = JsonEncodedText.Encode("IsOverlayShowMappingsEnable");
+        private static readonly JsonEncodedText PropName_LEDSupportedDeviceExclusiveAccess = JsonEncodedText.Encode("LEDSupportedDeviceExclusiveAccess");
+        private static readonly JsonEncodedText PropName_UserActions = JsonEncodedText.Encode("UserActions");
+        private static readonly JsonEncodedText PropName_IsUI = JsonEncodedText.Encode("IsUI");
+        private static readonly JsonEncodedText PropName_Key = JsonEncodedText.Encode("Key");
+        private static readonly JsonEncodedText PropName_Value = JsonEncodedText.Encode("Value");
+        private static readonly JsonEncodedText PropName_Site = JsonEncodedText.Encode("Site");
+        private static readonly JsonEncodedText PropName_Components = JsonEncodedText.Encode("Components");
+        private static readonly JsonEncodedText PropName_Component = JsonEncodedText.Encode("Component");
+        private static readonly JsonEncodedText PropName_Container = JsonEncodedText.Encode("Container");
+        private static readonly JsonEncodedText PropName_DesignMode = JsonEncodedText.Encode("DesignMode");
+        private static readonly JsonEncodedText PropName_Name = JsonEncodedText.Encode("Name");
+        private static readonly JsonEncodedText PropName_Authentication = JsonEncodedText.Encode("Authentication");
+        private static readonly JsonEncodedText PropName_Authority = JsonEncodedText.Encode("Authority");
+        private static readonly JsonEncodedText PropName_EnablePrivileges = JsonEncodedText.Encode("EnablePrivileges");
+        private static readonly JsonEncodedText PropName_Impersonation = JsonEncodedText.Encode("Impersonation");
+        private static readonly JsonEncodedText PropName_Locale = JsonEncodedText.Encode("Locale");
+        private static readonly JsonEncodedText PropName_Username = JsonEncodedText.Encode("Username");
+        private static readonly JsonEncodedText PropName_Context = JsonEncodedText.Encode("Context");
+        private static readonly JsonEncodedText PropName_Timeout = JsonEncodedText.Encode("Timeout");
+        private static readonly JsonEncodedText PropName_ClassPath = JsonEncodedText.Encode("ClassPath");
+        private static readonly JsonEncodedText PropName_Options = JsonEncodedText.Encode("Options");
+        private static readonly JsonEncodedText PropName_Path = JsonEncodedText.Encode("Path");
+        private static readonly JsonEncodedText PropName_Scope = JsonEncodedText.Encode("Scope");
+        private static readonly JsonEncodedText PropName_Properties = JsonEncodedText.Encode("Properties");
+        private static readonly JsonEncodedText PropName_Qualifiers = JsonEncodedText.Encode("Qualifiers");
+        private static readonly JsonEncodedText PropName_SystemProperties = JsonEncodedText.Encode("SystemProperties");
+        private static readonly JsonEncodedText PropName_ClassName = JsonEncodedText.Encode("ClassName");
+        private static readonly JsonEncodedText PropName_IsClass = JsonEncodedText.Encode("IsClass");
+        private static readonly JsonEncodedText PropName_IsInstance = JsonEncodedText.Encode("IsInstance");
+        private static readonly JsonEncodedText PropName_IsSingleton = JsonEncodedText.Encode("IsSingleton");
+        private static readonly JsonEncodedText PropName_NamespacePath = JsonEncodedText.Encode("NamespacePath");
+        private static readonly JsonEncodedText PropName_RelativePath = JsonEncodedText.Encode("RelativePath");
+        private static readonly JsonEncodedText PropName_Server = JsonEncodedText.Encode("Server");
+        private static readonly JsonEncodedText PropName_IsConnected = JsonEncodedText.Encode("IsConnected");
+        private static readonly JsonEncodedText PropName_UseAmendedQualifiers = JsonEncodedText.Encode("UseAmendedQualifiers");
+        private static readonly JsonEncodedText PropName_Length = JsonEncodedText.Encode("Length");
+        private static readonly JsonEncodedText PropName_ExternalDevice = JsonEncodedText.Encode("ExternalDevice");
+        private static readonly JsonEncodedText PropName_ExternalClient = JsonEncodedText.Encode("ExternalClient");
+        private static readonly JsonEncodedText PropName_AuthGamepad = JsonEncodedText.Encode("AuthGamepad");
+        private static readonly JsonEncodedText PropName_ControllerId = JsonEncodedText.Encode("ControllerId");
+        private static readonly JsonEncodedText PropName_ControllerDescription = JsonEncodedText.Encode("ControllerDescription");
+        private static readonly JsonEncodedText PropName_ControllerIds = JsonEncodedText.Encode("ControllerIds");
+        private static readonly JsonEncodedText PropName_ExternalDeviceId = JsonEncodedText.Encode("ExternalDeviceId");
+        private static readonly JsonEncodedText PropName_IsDummy = JsonEncodedText.Encode("IsDummy");
+        private static readonly JsonEncodedText PropName_Dummy = JsonEncodedText.Encode("Dummy");
+        private static readonly JsonEncodedText PropName_SortIndex = JsonEncodedText.Encode("SortIndex");
+        private static readonly JsonEncodedText PropName_MacAddress = JsonEncodedText.Encode("MacAddress");
+        private static readonly JsonEncodedText PropName_MacAddressText = JsonEncodedText.Encode("MacAddressText");
+        private static readonly JsonEncodedText PropName_ConsoleType = JsonEncodedText.Encode("ConsoleType");
+        private static readonly JsonEncodedText PropName_IsConsole = JsonEncodedText.Encode("IsConsole");
+        private static readonly JsonEncodedText PropName_IsSonyConsole = JsonEncodedText.Encode("IsSonyConsole");
+        private static readonly JsonEncodedText PropName_IsXboxConsole = JsonEncodedText.Encode("IsXboxConsole");
+        private static readonly JsonEncodedText PropName_IsNintendoSwitchConsole = JsonEncodedText.Encode("IsNintendoSwitchConsole");
+        private static readonly JsonEncodedText PropName_IsConsoleAuthRequired = JsonEncodedText.Encode("IsConsoleAuthRequired");
+        private static readonly JsonEncodedText PropName_Alias = JsonEncodedText.Encode("Alias");
+        private static readonly JsonEncodedText PropName_ExternalClientFriendlyString = JsonEncodedText.Encode("ExternalClientFriendlyString");
+        private static readonly JsonEncodedText PropName_IsEditing = JsonEncodedText.Encode("IsEditing");
+        private static readonly JsonEncodedText PropName_DeviceType = JsonEncodedText.Encode("DeviceType");
+        private static readonly JsonEncodedText PropName_TargetConsoleType = JsonEncodedText.Encode("TargetConsoleType");
+        private static readonly JsonEncodedText PropName_HasBluetoothTransport = JsonEncodedText.Encode("HasBluetoothTransport");
+        private static readonly JsonEncodedText PropName_HasUSBTransport = JsonEncodedText.Encode("HasUSBTransport");
+        private static readonly JsonEncodedText PropName_ExternalDeviceFriendlyString = JsonEncodedText.Encode("ExternalDeviceFriendlyString");
+        private static readonly JsonEncodedText PropName_BaudRate = JsonEncodedText.Encode("BaudRate");
+        private static readonly JsonEncodedText PropName_SerialPort = JsonEncodedText.Encode("SerialPort");
+        private static readonly JsonEncodedText PropName_IsSerialPortFTDI = JsonEncodedText.Encode("IsSerialPortFTDI");
+        private static readonly JsonEncodedText PropName_IsSerialPortCH340 = JsonEncodedText.Encode("IsSerialPortCH340");
+        private static readonly JsonEncodedText PropName_DefaultLatencySpeed = JsonEncodedText.Encode("DefaultLatencySpeed");
+        private static readonly JsonEncodedText PropName_LatencySpeed = JsonEncodedText.Encode("LatencySpeed");
+        private static readonly JsonEncodedText PropName_NeedChangeLatencySpeed = JsonEncodedText.Encode("NeedChangeLatencySpeed");
+        private static readonly JsonEncodedText PropName_SerialPortInfo = JsonEncodedText.Encode("SerialPortInfo");
+        private static readonly JsonEncodedText PropName_HardwareDongleBluetoothMacAddress = JsonEncodedText.Encode("HardwareDongleBluetoothMacAddress");
+        private static readonly JsonEncodedText PropName_HardwareDongleLedPresent = JsonEncodedText.Encode("HardwareDongleLedPresent");
+        private static readonly JsonEncodedText PropName_IsSerialPortExists = JsonEncodedText.Encode("IsSerialPortExists");
+        private static readonly JsonEncodedText PropName_BluetoothLocalRadioAddress = JsonEncodedText.Encode("BluetoothLocalRadioAddress");
+        private static readonly JsonEncodedText PropName_IsOnlineAndCorrect = JsonEncodedText.Encode("IsOnlineAndCorrect");
+        private static readonly JsonEncodedText PropName_IsOffline = JsonEncodedText.Encode("IsOffline");
+        private static readonly JsonEncodedText PropName_IsBluetoothSecureSimpleParingIsNotPresent = JsonEncodedText.Encode("IsBluetoothSecureSimpleParingIsNotPresent");
+        private static readonly JsonEncodedText PropName_IsBluetoothRebootRequired = JsonEncodedText.Encode("IsBluetoothRebootRequired");
+        private static readonly JsonEncodedText PropName_ID = JsonEncodedText.Encode("ID");
+        private static readonly JsonEncodedText PropName_DisplayName = JsonEncodedText.Encode("DisplayName");
+        private static readonly JsonEncodedText PropName_DisplayNameComboBox = JsonEncodedText.Encode("DisplayNameComboBox");
+        private static readonly JsonEncodedText PropName_GamepadAuthStatus = JsonEncodedText.Encode("GamepadAuthStatus");
+    }
+}
+#pragma warning restore CS9113, CS0108, CS0109, CS8019

@@ -1,0 +1,69 @@
+using JalraLia.NET.Common.Localization;
+using reWASDCommon.Enums;
+using reWASDCommon.SupportedControllers.Base;
+using reWASDCommon.SupportedControllers.Groups;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace reWASDCommon.SupportedControllers
+{
+    /// <summary>
+    /// Describes the Elite model. Its button table is a superset of the plain Xbox One table: the
+    /// same face, shoulder, menu, stick-click, D-pad and trigger-zone entries, plus the four
+    /// paddles.
+    /// </summary>
+    internal class XboxElite : SupportedGamepad
+    {
+        /// <summary>
+        /// XboxElite2 overrides only this value, so any other change here also changes the Elite 2
+        /// description.
+        /// </summary>
+        public override ControllerTypeEnum ControllerType => ControllerTypeEnum.XboxElite;
+        public override string Icon => "MiniGamepadXBElite";
+        public override string IconBT => "MiniGamepadXBEliteBluetooth";
+
+        /// <summary>
+        /// Expression-bodied, so every read builds a new dictionary and a new LeftStick and
+        /// RightStick. Callers that read it often should cache the result. Edits to a returned
+        /// dictionary are never seen by later reads.
+        /// </summary>
+        public override Dictionary<GamepadButton, SupportedGamepadButton> Buttons => new Dictionary<GamepadButton, SupportedGamepadButton>() {
+            { GamepadButton.BUTTON_1, new SupportedGamepadButton("A", "IcoXbBtnA", null, false) },
+            { GamepadButton.BUTTON_2, new SupportedGamepadButton("B", "IcoXbBtnB", null, false) },
+            { GamepadButton.BUTTON_3, new SupportedGamepadButton("X", "IcoXbBtnX", null, false) },
+            { GamepadButton.BUTTON_4, new SupportedGamepadButton("Y", "IcoXbBtnY", null, false) },
+            { GamepadButton.BUTTON_5, new SupportedGamepadButton(DTLocalization.GetString(11816), "IcoXbBtnLB", null, false) },
+            { GamepadButton.BUTTON_6, new SupportedGamepadButton(DTLocalization.GetString(11818), "IcoXbBtnRB", null, false) },
+            { GamepadButton.BUTTON_7, new SupportedGamepadButton(DTLocalization.GetString(11046), "IcoXbBtnView", null, false) },
+            { GamepadButton.BUTTON_8, new SupportedGamepadButton(DTLocalization.GetString(11680), "IcoXbBtnMenu", null, false) },
+            { GamepadButton.BUTTON_9, new SupportedGamepadButton(DTLocalization.GetString(11683), "IcoXBLThumb", null, false) },
+            { GamepadButton.BUTTON_10, new SupportedGamepadButton(DTLocalization.GetString(11683), "IcoXBRThumb", null, false) },
+            { GamepadButton.BUTTON_11, new SupportedGamepadButton("Xbox", "IcoXbButton", null, false) },
+            { GamepadButton.BTN_LEFT_UPPER_PADDLE, new SupportedGamepadButton(DTLocalization.GetString(11690), "IcoXBRTPaddle", null, false) },
+            { GamepadButton.BTN_RIGHT_UPPER_PADDLE, new SupportedGamepadButton(DTLocalization.GetString(11692), "IcoXBLTPaddle", null, false) },
+            { GamepadButton.BTN_LEFT_LOWER_PADDLE, new SupportedGamepadButton(DTLocalization.GetString(11694), "IcoXBRBPaddle", null, false) },
+            { GamepadButton.BTN_RIGHT_LOWER_PADDLE, new SupportedGamepadButton(DTLocalization.GetString(11696), "IcoXBLBPaddle", null, false) },
+            { GamepadButton.BTN_DPAD_UP, new SupportedGamepadButton(DTLocalization.GetString(11047), "IcoXBDPADUp", null, false) },
+            { GamepadButton.BTN_DPAD_DOWN, new SupportedGamepadButton(DTLocalization.GetString(11048), "IcoXBDPADDown", null, false) },
+            { GamepadButton.BTN_DPAD_LEFT, new SupportedGamepadButton(DTLocalization.GetString(11049), "IcoXBDPADLeft", null, false) },
+            { GamepadButton.BTN_DPAD_RIGHT, new SupportedGamepadButton(DTLocalization.GetString(11050), "IcoXBDPADRight", null, false) },
+            { GamepadButton.BTN_LEFT_TRIGGER, new SupportedGamepadButton(DTLocalization.GetString(11817), "IcoXbBtnLT", null, false) },
+            { GamepadButton.BTN_LEFT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11697), "UriZoneLow", "UriZoneLowLT", false) },
+            { GamepadButton.BTN_LEFT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11704), "UriZoneMed", "UriZoneMedLT", false) },
+            { GamepadButton.BTN_LEFT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11711), "UriZoneHigh", "UriZoneHighLT", false) },
+            { GamepadButton.BTN_RIGHT_TRIGGER, new SupportedGamepadButton(DTLocalization.GetString(11819), "IcoXbBtnRT", null, false) },
+            { GamepadButton.BTN_RIGHT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11699), "UriZoneLow", "UriZoneLowRT", false) },
+            { GamepadButton.BTN_RIGHT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11706), "UriZoneMed", "UriZoneMedRT", false) },
+            { GamepadButton.BTN_RIGHT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11713), "UriZoneHigh", "UriZoneHighRT", false) }
+        }.Union(new LeftStick().Buttons).Union(new RightStick().Buttons).ToDictionary(k => k.Key, v => v.Value);
+    }
+
+    /// <summary>
+    /// Takes the Elite button table and icons unchanged. Only the reported controller type differs,
+    /// so both models show the same buttons and mini icons.
+    /// </summary>
+    internal class XboxElite2 : XboxElite
+    {
+        public override ControllerTypeEnum ControllerType => ControllerTypeEnum.XboxElite2;
+    }
+}

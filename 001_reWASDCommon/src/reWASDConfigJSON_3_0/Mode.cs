@@ -1,0 +1,16 @@
+/*
+ * Button modes; the first two match MacroSequenceType's numbers 0 and 1.
+ */
+using System.Text.Json.Serialization;
+
+namespace reWASDConfigJSON_3_0;
+
+[JsonConverter(typeof(ModeConverter))]
+public enum Mode
+{
+	HoldUntilRelease,
+	Onetime,
+	Repeat,
+	Toggle,
+	Turbo
+}

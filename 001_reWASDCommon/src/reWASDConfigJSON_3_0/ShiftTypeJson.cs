@@ -1,0 +1,15 @@
+/*
+ * Four shift kinds; Unlock is 2 here but 1 in ShiftType.
+ */
+using System.Text.Json.Serialization;
+
+namespace reWASDConfigJSON_3_0;
+
+[JsonConverter(typeof(ShiftTypeConverter))]
+public enum ShiftTypeJson
+{
+	Default,
+	Toggle,
+	Unlock,
+	RadialMenu,
+}

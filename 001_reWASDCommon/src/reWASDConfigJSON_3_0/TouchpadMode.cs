@@ -1,0 +1,13 @@
+/*
+ * Touchpad output as analog or digital, handled by TouchpadModeConverter.
+ */
+using System.Text.Json.Serialization;
+
+namespace reWASDConfigJSON_3_0;
+
+[JsonConverter(typeof(TouchpadModeConverter))]
+public enum TouchpadMode
+{
+	Analog,
+	Digital
+}

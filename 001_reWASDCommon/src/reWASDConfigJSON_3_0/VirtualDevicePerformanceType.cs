@@ -1,0 +1,13 @@
+/*
+ * Normal 0 and High 1, the same numbers as Performance.
+ */
+using System.Text.Json.Serialization;
+
+namespace reWASDConfigJSON_3_0;
+
+[JsonConverter(typeof(VirtualDevicePerformanceTypeConverter))]
+public enum VirtualDevicePerformanceType
+{
+	Normal,
+	High
+}
