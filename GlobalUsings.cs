@@ -1,0 +1,8 @@
+// Namespaces the files of the five parts use without a using line of their own.
+global using System;
+global using System.Collections.Generic;
+global using System.IO;
+global using System.Linq;
+global using System.Net.Http;
+global using System.Threading;
+global using System.Threading.Tasks;

@@ -1,0 +1,27 @@
+// Stand-in for Prism (Prism.Unity's PrismApplication and Prism.Ioc's container registry), which no
+// registry here serves. It holds only what the program calls: an Application that lets the subclass
+// register its services and then creates and shows the shell window.
+using System.Windows;
+using Prism.Ioc;
+
+namespace Prism.Unity
+{
+    public abstract class PrismApplication : Application
+    {
+        protected abstract Window CreateShell();
+
+        protected abstract void RegisterTypes(IContainerRegistry containerRegistry);
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            RegisterTypes(new ContainerRegistry());
+            Window shell = CreateShell();
+            if (shell != null)
+            {
+                MainWindow = shell;
+                shell.Show();
+            }
+        }
+    }
+}
