@@ -6,3 +6,24 @@ global using System.Linq;
 global using System.Net.Http;
 global using System.Threading;
 global using System.Threading.Tasks;
+
+// Enums that one generation of the files imports from reWASDCommon.Enums and the other from
+// reWASDCommon.Infrastructure.Enums (or another namespace); each is written once and reached
+// from both. Names that also stand for another type in an imported namespace (Direction and
+// ZoneName in reWASDConfigJSON_3_0, VirtualGamepadType in reWASDProtocol) get no alias here.
+global using GamepadButton = reWASDCommon.Infrastructure.Enums.GamepadButton;
+global using GamepadButtonCategory = reWASDCommon.Infrastructure.Enums.GamepadButtonCategory;
+global using KeyScanCodeCategory = reWASDCommon.Infrastructure.Enums.KeyScanCodeCategory;
+global using MacroItemType = reWASDCommon.Infrastructure.Enums.MacroItemType;
+global using MacroKeyType = reWASDCommon.Infrastructure.Enums.MacroKeyType;
+global using MacroSequenceType = reWASDCommon.Infrastructure.Enums.MacroSequenceType;
+global using PCKeyCategory = reWASDCommon.Infrastructure.Enums.PCKeyCategory;
+global using RewasdHiddenServiceCommand = reWASDCommon.Infrastructure.Enums.RewasdHiddenServiceCommand;
+global using Stick = reWASDCommon.Infrastructure.Enums.Stick;
+global using LEDBlinkMode = reWASDCommon.Infrastructure.Enums.LEDBlinkMode;
+global using LEDColorMode = reWASDCommon.Infrastructure.Enums.LEDColorMode;
+global using ShiftModificatorNum = reWASDCommon.Enums.ShiftModificatorNum;
+global using Slot = reWASDCommon.Enums.Slot;
+global using BatteryLevel = reWASDCommon.Enums.BatteryLevel;
+global using BatteryChargingState = reWASDCommon.Enums.BatteryChargingState;
+global using SupportedControllerType = reWASDCommon.Infrastructure.SupportedControllers.SupportedControllerType;

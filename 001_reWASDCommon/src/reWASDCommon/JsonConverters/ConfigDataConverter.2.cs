@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using reWASDCommon.Enums;
+using VirtualGamepadType = reWASDCommon.Infrastructure.Enums.VirtualGamepadType;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -61,7 +61,7 @@ namespace reWASDCommon.JsonConverters
             // Button, sequence type and activator are constructor arguments, so they are read
             // before any items are added.
             MacroSequence macroSequence = new MacroSequence(jObject["ControllerButton"].ToObject<AssociatedControllerButton>(),
-                jObject["MacroSequenceType"].ToObject<reWASDCommon.Enums.MacroSequenceType>(), jObject["ActivatorType"].ToObject<reWASDCommon.Enums.ActivatorType>());
+                jObject["MacroSequenceType"].ToObject<reWASDCommon.Infrastructure.Enums.MacroSequenceType>(), jObject["ActivatorType"].ToObject<reWASDCommon.Enums.ActivatorType>());
 
             if(macroSequenceCollection != null)
             {

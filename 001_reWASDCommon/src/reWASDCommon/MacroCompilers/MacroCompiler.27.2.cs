@@ -30,14 +30,14 @@ namespace reWASDCommon.MacroCompilers
 				int leftTriggerReleaseLength = 0;
 				if (isGamepadLeftTriggerMacroSequencePresent)
 				{
-					leftTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER, 0, isVirtualPress: false);
+					leftTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER, 0, isVirtualPress: false);
 					leftTriggerReleaseLength = leftTriggerRelease.Length;
 				}
 				byte[] rightTriggerRelease = null;
 				int rightTriggerReleaseLength = 0;
 				if (isGamepadRightTriggerMacroSequencePresent)
 				{
-					rightTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER, 0, isVirtualPress: false);
+					rightTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER, 0, isVirtualPress: false);
 					rightTriggerReleaseLength = rightTriggerRelease.Length;
 				}
 				byte[] resetHoldJumpToLayer = null;
@@ -144,13 +144,13 @@ namespace reWASDCommon.MacroCompilers
 				byte[] leftTriggerRelease = null;
 				if (isGamepadLeftTriggerMacroSequencePresent)
 				{
-					leftTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER, 0, isVirtualPress: false);
+					leftTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER, 0, isVirtualPress: false);
 					jumpLength += leftTriggerRelease.Length;
 				}
 				byte[] rightTriggerRelease = null;
 				if (isGamepadRightTriggerMacroSequencePresent)
 				{
-					rightTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER, 0, isVirtualPress: false);
+					rightTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER, 0, isVirtualPress: false);
 					jumpLength += rightTriggerRelease.Length;
 				}
 				byte lowByte = (byte)(jumpLength & 0xFF);
@@ -198,14 +198,14 @@ namespace reWASDCommon.MacroCompilers
 				int leftTriggerReleaseLength = 0;
 				if (isGamepadLeftTriggerMacroSequencePresent)
 				{
-					leftTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER, 0, isVirtualPress: false);
+					leftTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER, 0, isVirtualPress: false);
 					leftTriggerReleaseLength = leftTriggerRelease.Length;
 				}
 				byte[] rightTriggerRelease = null;
 				int rightTriggerReleaseLength = 0;
 				if (isGamepadRightTriggerMacroSequencePresent)
 				{
-					rightTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER, 0, isVirtualPress: false);
+					rightTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER, 0, isVirtualPress: false);
 					rightTriggerReleaseLength = rightTriggerRelease.Length;
 				}
 				byte[] resetJumpToLayerBytes = null;
@@ -271,14 +271,14 @@ namespace reWASDCommon.MacroCompilers
 				int leftTriggerReleaseLength = 0;
 				if (isGamepadLeftTriggerMacroSequencePresent)
 				{
-					leftTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER, 0, isVirtualPress: false);
+					leftTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER, 0, isVirtualPress: false);
 					leftTriggerReleaseLength = leftTriggerRelease.Length;
 				}
 				byte[] rightTriggerRelease = null;
 				int rightTriggerReleaseLength = 0;
 				if (isGamepadRightTriggerMacroSequencePresent)
 				{
-					rightTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER, 0, isVirtualPress: false);
+					rightTriggerRelease = CompileVirtualGamepadTriggerButtonAbs(reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER, 0, isVirtualPress: false);
 					rightTriggerReleaseLength = rightTriggerRelease.Length;
 				}
 				byte[] initEnd = new byte[1] { 1 };

@@ -31,21 +31,21 @@ namespace reWASDCommon.MacroCompilers
             var masks = new ushort[4];
 
             // Any slot value not listed below keeps the Slot1 command.
-            Enums.RewasdHiddenServiceCommand rewasdHiddenServiceCommand = Enums.RewasdHiddenServiceCommand.Slot1Activated;
+            reWASDCommon.Infrastructure.Enums.RewasdHiddenServiceCommand rewasdHiddenServiceCommand = reWASDCommon.Infrastructure.Enums.RewasdHiddenServiceCommand.Slot1Activated;
 
             switch (slot)
             {
                 case Enums.Slot.Slot1:
-                    rewasdHiddenServiceCommand = Enums.RewasdHiddenServiceCommand.Slot1Activated;
+                    rewasdHiddenServiceCommand = reWASDCommon.Infrastructure.Enums.RewasdHiddenServiceCommand.Slot1Activated;
                     break;
                 case Enums.Slot.Slot2:
-                    rewasdHiddenServiceCommand = Enums.RewasdHiddenServiceCommand.Slot2Activated;
+                    rewasdHiddenServiceCommand = reWASDCommon.Infrastructure.Enums.RewasdHiddenServiceCommand.Slot2Activated;
                     break;
                 case Enums.Slot.Slot3:
-                    rewasdHiddenServiceCommand = Enums.RewasdHiddenServiceCommand.Slot3Activated;
+                    rewasdHiddenServiceCommand = reWASDCommon.Infrastructure.Enums.RewasdHiddenServiceCommand.Slot3Activated;
                     break;
                 case Enums.Slot.Slot4:
-                    rewasdHiddenServiceCommand = Enums.RewasdHiddenServiceCommand.Slot4Activated;
+                    rewasdHiddenServiceCommand = reWASDCommon.Infrastructure.Enums.RewasdHiddenServiceCommand.Slot4Activated;
                     break;
             }
 

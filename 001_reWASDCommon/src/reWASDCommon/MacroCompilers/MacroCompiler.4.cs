@@ -22,7 +22,6 @@ using XBEliteWPF.Infrastructure.HID.Enums;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 using static BelsaZo.JALRALIA_REWASD_SERVICE;
-using GamepadButton = reWASDCommon.Infrastructure.Enums.GamepadButton;
 
 namespace reWASDCommon.MacroCompilers
 {

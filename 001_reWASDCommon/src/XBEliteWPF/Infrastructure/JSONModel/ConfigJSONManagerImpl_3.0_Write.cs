@@ -1,4 +1,5 @@
 using reWASDCommon.Enums;
+using VirtualGamepadType = reWASDCommon.Infrastructure.Enums.VirtualGamepadType;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.Mask;
 

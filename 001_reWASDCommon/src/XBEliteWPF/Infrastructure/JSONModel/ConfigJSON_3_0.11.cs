@@ -39,7 +39,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
         /// is looked up or created.
         /// </summary>
         private void WriteGamepadMappedButtonActivators(byte deviceIndex, XBBinding binding, bool isShift,
-            Enums.ShiftModificatorNum shiftNum = Enums.ShiftModificatorNum.Shift1, bool complexMask = false, uint complexMaskCounter = 0U)
+            reWASDCommon.Enums.ShiftModificatorNum shiftNum = reWASDCommon.Enums.ShiftModificatorNum.Shift1, bool complexMask = false, uint complexMaskCounter = 0U)
         {
             // When there is no JSON object, nothing is written and the method returns without
             // error.
@@ -155,7 +155,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                             // With an empty macro, the sequence type is chosen below from the
                             // mapped key instead of from the sequence.
-                            Enums.MacroSequenceType newMacroSequenceType = Enums.MacroSequenceType.Onetime;
+                            reWASDCommon.Infrastructure.Enums.MacroSequenceType newMacroSequenceType = reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime;
 
                             if (keyValuePair.Value.MacroSequence.Count > 0)
                             {
@@ -168,28 +168,28 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                 // release. On any other press type it fires once.
                                 if (keyValuePair.Value.MappedKey is KeyScanCodeV2 key && key != KeyScanCodeV2.NoMap)
                                 {
-                                    if (keyValuePair.Value.MacroSequence.ActivatorType == Enums.ActivatorType.Long ||
-                                        keyValuePair.Value.MacroSequence.ActivatorType == Enums.ActivatorType.Double ||
-                                        keyValuePair.Value.MacroSequence.ActivatorType == Enums.ActivatorType.Triple)
+                                    if (keyValuePair.Value.MacroSequence.ActivatorType == reWASDCommon.Enums.ActivatorType.Long ||
+                                        keyValuePair.Value.MacroSequence.ActivatorType == reWASDCommon.Enums.ActivatorType.Double ||
+                                        keyValuePair.Value.MacroSequence.ActivatorType == reWASDCommon.Enums.ActivatorType.Triple)
                                     {
-                                        newMacroSequenceType = Enums.MacroSequenceType.HoldUntilRelease;
+                                        newMacroSequenceType = reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease;
                                     }
                                     else
                                     {
-                                        newMacroSequenceType = Enums.MacroSequenceType.Onetime;
+                                        newMacroSequenceType = reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime;
                                     }
                                 }
 
                                 // A user command always fires once, whatever the press type.
                                 if (keyValuePair.Value.MappedKey is BaseRewasdUserCommand)
                                 {
-                                    newMacroSequenceType = Enums.MacroSequenceType.Onetime;
+                                    newMacroSequenceType = reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime;
                                 }
                             }
 
                             switch (keyValuePair.Value.MacroSequence.ActivatorType)
                             {
-                                case Enums.ActivatorType.Long:
+                                case reWASDCommon.Enums.ActivatorType.Long:
                                     macro.Condition.Mask.Activator = new RewasdJson.Activator
                                     {
                                         Type = RewasdJson.ActivatorType.Long
@@ -197,7 +197,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                                     break;
 
-                                case Enums.ActivatorType.Double:
+                                case reWASDCommon.Enums.ActivatorType.Double:
                                     macro.Condition.Mask.Activator = new RewasdJson.Activator
                                     {
                                         Type = RewasdJson.ActivatorType.Double
@@ -205,7 +205,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                                     break;
 
-                                case Enums.ActivatorType.Triple:
+                                case reWASDCommon.Enums.ActivatorType.Triple:
                                     macro.Condition.Mask.Activator = new RewasdJson.Activator
                                     {
                                         Type = RewasdJson.ActivatorType.Triple
@@ -213,13 +213,13 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                                     break;
 
-                                case Enums.ActivatorType.Start:
+                                case reWASDCommon.Enums.ActivatorType.Start:
 
                                     // Start is not exported when a non-empty macro is
                                     // hold-until-release, or when turbo is on. The && binds
                                     // tighter than ||, so turbo alone is enough to skip.
                                     if (keyValuePair.Value.MacroSequence.Count > 0 &&
-                                        keyValuePair.Value.MacroSequence.MacroSequenceType == Enums.MacroSequenceType.HoldUntilRelease ||
+                                        keyValuePair.Value.MacroSequence.MacroSequenceType == reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease ||
                                         keyValuePair.Value.turboFlagForCompiler)
                                     {
                                         continue;
@@ -232,13 +232,13 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                                     break;
 
-                                case Enums.ActivatorType.Release:
+                                case reWASDCommon.Enums.ActivatorType.Release:
 
                                     // The same skip rule as Start applies to Release: a non-empty
                                     // hold-until-release macro, or turbo on its own, drops the
                                     // press type.
                                     if (keyValuePair.Value.MacroSequence.Count > 0 &&
-                                        keyValuePair.Value.MacroSequence.MacroSequenceType == Enums.MacroSequenceType.HoldUntilRelease ||
+                                        keyValuePair.Value.MacroSequence.MacroSequenceType == reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease ||
                                         keyValuePair.Value.turboFlagForCompiler)
                                     {
                                         continue;
@@ -263,9 +263,9 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                     macro.Description = keyValuePair.Value.Description;
                                 }
 
-                                if (keyValuePair.Value.MacroSequence.ActivatorType == Enums.ActivatorType.Long ||
-                                    keyValuePair.Value.MacroSequence.ActivatorType == Enums.ActivatorType.Double ||
-                                    keyValuePair.Value.MacroSequence.ActivatorType == Enums.ActivatorType.Triple)
+                                if (keyValuePair.Value.MacroSequence.ActivatorType == reWASDCommon.Enums.ActivatorType.Long ||
+                                    keyValuePair.Value.MacroSequence.ActivatorType == reWASDCommon.Enums.ActivatorType.Double ||
+                                    keyValuePair.Value.MacroSequence.ActivatorType == reWASDCommon.Enums.ActivatorType.Triple)
                                 {
                                     // If long, double or triple press cannot be converted to a
                                     // JSON mode, that press type is dropped entirely.
@@ -305,8 +305,8 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                     // other type is dropped here.
                                     switch (keyValuePair.Value.MacroSequence.ActivatorType)
                                     {
-                                        case Enums.ActivatorType.Start:
-                                        case Enums.ActivatorType.Release:
+                                        case reWASDCommon.Enums.ActivatorType.Start:
+                                        case reWASDCommon.Enums.ActivatorType.Release:
                                             macro.Condition.Mask.Activator.Mode = resultActivatorType;
 
                                             if (resultActivatorType == RewasdJson.Mode.Onetime)
@@ -461,7 +461,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                             {
                                                 var gamepadButton = KeyScanCodeV2.FindGamepadButtonByKeyScanCode(scanCodeKey);
 
-                                                if (gamepadButton != Enums.GamepadButton.BTN_EMPTY)
+                                                if (gamepadButton != reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_EMPTY)
                                                 {
                                                     var gamepadButtonDescription = GamepadButtonDescription.FindGamepadButtonDescriptionByGamepadButton(gamepadButton);
 
@@ -477,7 +477,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                                         // For hold-until-release the action is left unset,
                                                         // giving a single held step. Otherwise an explicit
                                                         // Down is paired with an Up further below.
-                                                        if (newMacroSequenceType != Enums.MacroSequenceType.HoldUntilRelease)
+                                                        if (newMacroSequenceType != reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease)
                                                         {
                                                             macroItem.Gamepad.Action = RewasdJson.Action.Down;
                                                         }
@@ -498,8 +498,8 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                                                         if (gamepadButton.IsTouchpadSwipeOrZoom())
                                                         {
-                                                            if (keyValuePair.Value.MacroSequence.ActivatorType == Enums.ActivatorType.Start
-                                                                || keyValuePair.Value.MacroSequence.ActivatorType == Enums.ActivatorType.Release)
+                                                            if (keyValuePair.Value.MacroSequence.ActivatorType == reWASDCommon.Enums.ActivatorType.Start
+                                                                || keyValuePair.Value.MacroSequence.ActivatorType == reWASDCommon.Enums.ActivatorType.Release)
                                                             {
                                                                 // A swipe or zoom mapped on Start or Release drops
                                                                 // the whole mapping for that press type, not just
@@ -522,7 +522,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                                                         macro.Macros.Add(macroItem);
 
-                                                        if (newMacroSequenceType != Enums.MacroSequenceType.HoldUntilRelease)
+                                                        if (newMacroSequenceType != reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease)
                                                         {
                                                             var macroItemUp = new RewasdJson.RewasdJso();
 
@@ -557,7 +557,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                                         macroItem.Keyboard = new RewasdJson.MacroKeyboard();
                                                     }
 
-                                                    if (newMacroSequenceType != Enums.MacroSequenceType.HoldUntilRelease)
+                                                    if (newMacroSequenceType != reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease)
                                                     {
                                                         macroItem.Keyboard.Action = RewasdJson.Action.Down;
                                                     }
@@ -575,7 +575,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                                                     if (keyValuePair.Value.MappedKey.IsMouseDigital)
                                                     {
-                                                        if (newMacroSequenceType != Enums.MacroSequenceType.HoldUntilRelease)
+                                                        if (newMacroSequenceType != reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease)
                                                         {
                                                             macroItem.Mouse.Action = RewasdJson.Action.Down;
                                                         }
@@ -609,7 +609,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                                 // The Up step mirrors the Down step, with the same
                                                 // key, mouse button, direction or wheel, so the key
                                                 // is released within the same mapping.
-                                                if (newMacroSequenceType != Enums.MacroSequenceType.HoldUntilRelease)
+                                                if (newMacroSequenceType != reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease)
                                                 {
                                                     var macroItemUp = new RewasdJson.RewasdJso();
 
@@ -779,7 +779,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                             }
 
                                             Int16 deflectionPercentage = gamepadStick.DeflectionPercentage;
-                                            Enums.GamepadButton gamepadButton = gamepadStick.GamepadButtonDescription.Button;
+                                            reWASDCommon.Infrastructure.Enums.GamepadButton gamepadButton = gamepadStick.GamepadButtonDescription.Button;
 
                                             // A negative deflection is written as a positive value
                                             // on the opposite axis direction. For example, -50% on
@@ -819,7 +819,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                     // Compensation is written only for Onetime sequences, and only
                                     // from the first compensation entry found.
                                     if (keyValuePair.Value.MacroSequence[i].IsGamepadStickCompensation &&
-                                        keyValuePair.Value.MacroSequence.MacroSequenceType == Enums.MacroSequenceType.Onetime &&
+                                        keyValuePair.Value.MacroSequence.MacroSequenceType == reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime &&
                                         !isConfigSticksCompensationAdded
                                     )
                                     {
@@ -830,22 +830,22 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                             // Each non-zero axis becomes its own step. The X axes
                                             // use the RIGHT direction and the Y axes use UP, with
                                             // the value itself carrying the offset.
-                                            macro.Macros.Add(this.CreateVirtualStickCompensation(compensation.GamepadIndex, Enums.GamepadButton.BTN_LEFT_THUMBSTICK_RIGHT, compensation.LeftStickX));
+                                            macro.Macros.Add(this.CreateVirtualStickCompensation(compensation.GamepadIndex, reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_RIGHT, compensation.LeftStickX));
                                         }
 
                                         if (compensation.LeftStickY != 0)
                                         {
-                                            macro.Macros.Add(this.CreateVirtualStickCompensation(compensation.GamepadIndex, Enums.GamepadButton.BTN_LEFT_THUMBSTICK_UP, compensation.LeftStickY));
+                                            macro.Macros.Add(this.CreateVirtualStickCompensation(compensation.GamepadIndex, reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_UP, compensation.LeftStickY));
                                         }
 
                                         if (compensation.RightStickX != 0)
                                         {
-                                            macro.Macros.Add(this.CreateVirtualStickCompensation(compensation.GamepadIndex, Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_RIGHT, compensation.RightStickX));
+                                            macro.Macros.Add(this.CreateVirtualStickCompensation(compensation.GamepadIndex, reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_RIGHT, compensation.RightStickX));
                                         }
 
                                         if (compensation.RightStickY != 0)
                                         {
-                                            macro.Macros.Add(this.CreateVirtualStickCompensation(compensation.GamepadIndex, Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_UP, compensation.RightStickY));
+                                            macro.Macros.Add(this.CreateVirtualStickCompensation(compensation.GamepadIndex, reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_UP, compensation.RightStickY));
                                         }
 
                                         isConfigSticksCompensationAdded = true;
@@ -873,17 +873,17 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                                         // Hold-until-release sequences leave every step action
                                         // unset. Any other MacroKeyType leaves it unset too.
-                                        if (keyValuePair.Value.MacroSequence.MacroSequenceType != Enums.MacroSequenceType.HoldUntilRelease)
+                                        if (keyValuePair.Value.MacroSequence.MacroSequenceType != reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease)
                                         {
-                                            if (gamepad.MacroKeyType == Enums.MacroKeyType.Down)
+                                            if (gamepad.MacroKeyType == reWASDCommon.Infrastructure.Enums.MacroKeyType.Down)
                                             {
                                                 macroItem.Gamepad.Action = RewasdJson.Action.Down;
                                             }
-                                            else if (gamepad.MacroKeyType == Enums.MacroKeyType.SingleDown)
+                                            else if (gamepad.MacroKeyType == reWASDCommon.Infrastructure.Enums.MacroKeyType.SingleDown)
                                             {
                                                 macroItem.Gamepad.Action = RewasdJson.Action.SingleDown;
                                             }
-                                            else if (gamepad.MacroKeyType == Enums.MacroKeyType.Up)
+                                            else if (gamepad.MacroKeyType == reWASDCommon.Infrastructure.Enums.MacroKeyType.Up)
                                             {
                                                 macroItem.Gamepad.Action = RewasdJson.Action.Up;
                                             }
@@ -923,7 +923,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                                 {
                                                     var gamepadButton = KeyScanCodeV2.FindGamepadButtonByKeyScanCode(keyBinding.KeyScanCode);
 
-                                                    if (gamepadButton != Enums.GamepadButton.BTN_EMPTY)
+                                                    if (gamepadButton != reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_EMPTY)
                                                     {
                                                         var gamepadButtonDescription = GamepadButtonDescription.FindGamepadButtonDescriptionByGamepadButton(gamepadButton);
 
@@ -961,17 +961,17 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                                                 macroGamepad.Gamepad.Description = gamepadButtonDescriptionString;
                                                             }
 
-                                                            if (keyValuePair.Value.MacroSequence.MacroSequenceType != Enums.MacroSequenceType.HoldUntilRelease)
+                                                            if (keyValuePair.Value.MacroSequence.MacroSequenceType != reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease)
                                                             {
-                                                                if (keyBinding.MacroKeyType == Enums.MacroKeyType.Down)
+                                                                if (keyBinding.MacroKeyType == reWASDCommon.Infrastructure.Enums.MacroKeyType.Down)
                                                                 {
                                                                     macroGamepad.Gamepad.Action = RewasdJson.Action.Down;
                                                                 }
-                                                                else if (keyBinding.MacroKeyType == Enums.MacroKeyType.SingleDown)
+                                                                else if (keyBinding.MacroKeyType == reWASDCommon.Infrastructure.Enums.MacroKeyType.SingleDown)
                                                                 {
                                                                     macroGamepad.Gamepad.Action = RewasdJson.Action.SingleDown;
                                                                 }
-                                                                else if (keyBinding.MacroKeyType == Enums.MacroKeyType.Up)
+                                                                else if (keyBinding.MacroKeyType == reWASDCommon.Infrastructure.Enums.MacroKeyType.Up)
                                                                 {
                                                                     macroGamepad.Gamepad.Action = RewasdJson.Action.Up;
                                                                 }
@@ -996,17 +996,17 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                                         macroItem.Keyboard.ButtonId = keyId;
                                                         macroItem.Keyboard.Description = KeyScanCodeV2.SCAN_CODE_TABLE[(int)keyId].Description;
 
-                                                        if (keyValuePair.Value.MacroSequence.MacroSequenceType != Enums.MacroSequenceType.HoldUntilRelease)
+                                                        if (keyValuePair.Value.MacroSequence.MacroSequenceType != reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease)
                                                         {
-                                                            if (keyBinding.MacroKeyType == Enums.MacroKeyType.Down)
+                                                            if (keyBinding.MacroKeyType == reWASDCommon.Infrastructure.Enums.MacroKeyType.Down)
                                                             {
                                                                 macroItem.Keyboard.Action = RewasdJson.Action.Down;
                                                             }
-                                                            else if (keyBinding.MacroKeyType == Enums.MacroKeyType.SingleDown)
+                                                            else if (keyBinding.MacroKeyType == reWASDCommon.Infrastructure.Enums.MacroKeyType.SingleDown)
                                                             {
                                                                 macroItem.Keyboard.Action = RewasdJson.Action.SingleDown;
                                                             }
-                                                            else if (keyBinding.MacroKeyType == Enums.MacroKeyType.Up)
+                                                            else if (keyBinding.MacroKeyType == reWASDCommon.Infrastructure.Enums.MacroKeyType.Up)
                                                             {
                                                                 macroItem.Keyboard.Action = RewasdJson.Action.Up;
                                                             }
@@ -1026,17 +1026,17 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                                             // mapping above: index 248 becomes mouse button 1.
                                                             macroItem.Mouse.ButtonId = keyId - 248u + 1u;
 
-                                                            if (keyValuePair.Value.MacroSequence.MacroSequenceType != Enums.MacroSequenceType.HoldUntilRelease)
+                                                            if (keyValuePair.Value.MacroSequence.MacroSequenceType != reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease)
                                                             {
-                                                                if (keyBinding.MacroKeyType == Enums.MacroKeyType.Down)
+                                                                if (keyBinding.MacroKeyType == reWASDCommon.Infrastructure.Enums.MacroKeyType.Down)
                                                                 {
                                                                     macroItem.Mouse.Action = RewasdJson.Action.Down;
                                                                 }
-                                                                else if (keyBinding.MacroKeyType == Enums.MacroKeyType.SingleDown)
+                                                                else if (keyBinding.MacroKeyType == reWASDCommon.Infrastructure.Enums.MacroKeyType.SingleDown)
                                                                 {
                                                                     macroItem.Mouse.Action = RewasdJson.Action.SingleDown;
                                                                 }
-                                                                else if (keyBinding.MacroKeyType == Enums.MacroKeyType.Up)
+                                                                else if (keyBinding.MacroKeyType == reWASDCommon.Infrastructure.Enums.MacroKeyType.Up)
                                                                 {
                                                                     macroItem.Mouse.Action = RewasdJson.Action.Up;
                                                                 }
@@ -1112,8 +1112,8 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                                         // A break is kept only in Onetime or hold-until-release
                                         // sequences.
-                                        if (keyValuePair.Value.MacroSequence.MacroSequenceType == Enums.MacroSequenceType.Onetime ||
-                                            keyValuePair.Value.MacroSequence.MacroSequenceType == Enums.MacroSequenceType.HoldUntilRelease)
+                                        if (keyValuePair.Value.MacroSequence.MacroSequenceType == reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime ||
+                                            keyValuePair.Value.MacroSequence.MacroSequenceType == reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease)
                                         {
                                             isBreak = true;
                                         }

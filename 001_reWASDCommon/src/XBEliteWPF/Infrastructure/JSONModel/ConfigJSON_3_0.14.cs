@@ -142,7 +142,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                         // && binds tighter than ||, so turbo alone is enough to skip, whether or
                         // not a macro is present.
                         if (activatorXbBinding.MacroSequence.Count > 0 &&
-                            activatorXbBinding.MacroSequence.MacroSequenceType == reWASDCommon.Enums.MacroSequenceType.Onetime ||
+                            activatorXbBinding.MacroSequence.MacroSequenceType == reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime ||
                             activatorXbBinding.turboFlagForCompiler)
                         {
                             break;
@@ -152,7 +152,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                         break;
                     case ActivatorType.Release:
                         if (activatorXbBinding.MacroSequence.Count > 0 &&
-                            activatorXbBinding.MacroSequence.MacroSequenceType == reWASDCommon.Enums.MacroSequenceType.Onetime ||
+                            activatorXbBinding.MacroSequence.MacroSequenceType == reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime ||
                             activatorXbBinding.turboFlagForCompiler)
                         {
                             break;

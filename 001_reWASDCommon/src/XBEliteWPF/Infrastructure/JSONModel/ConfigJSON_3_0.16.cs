@@ -262,7 +262,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                     continue;
                 }
 
-                int deviceN = CalculatePeripheralDeviceIndex(deviceIndex, reWASDCommon.Enums.KeyScanCodeCategory.MouseAnalog);
+                int deviceN = CalculatePeripheralDeviceIndex(deviceIndex, reWASDCommon.Infrastructure.Enums.KeyScanCodeCategory.MouseAnalog);
                 if (!IsValidPeripheralDeviceIndex(deviceN))
                 {
                     continue;
@@ -281,9 +281,9 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             {
                 // The category here is fixed, so the device index is computed once for all shift
                 // layers.
-                int deviceN = CalculatePeripheralDeviceIndex(deviceIndex, reWASDCommon.Enums.KeyScanCodeCategory.MouseAnalog);
+                int deviceN = CalculatePeripheralDeviceIndex(deviceIndex, reWASDCommon.Infrastructure.Enums.KeyScanCodeCategory.MouseAnalog);
                 // The initial button is a placeholder. It is replaced before every comparison.
-                XBEliteWPF.Infrastructure.KeyBindingsModel.Mask.MaskItemCondition tempItem = new XBEliteWPF.Infrastructure.KeyBindingsModel.Mask.MaskItemCondition((byte)deviceN, reWASDCommon.Enums.GamepadButton.BTN_CONNECT)
+                XBEliteWPF.Infrastructure.KeyBindingsModel.Mask.MaskItemCondition tempItem = new XBEliteWPF.Infrastructure.KeyBindingsModel.Mask.MaskItemCondition((byte)deviceN, reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_CONNECT)
                 {
                     ControllerFamily = reWASDCommon.Enums.ControllerFamily.Gamepad
                 };

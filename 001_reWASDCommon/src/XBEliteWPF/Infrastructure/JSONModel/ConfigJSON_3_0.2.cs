@@ -17,7 +17,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
         /// to 1..9999 and the key delay to 0..500. The interval is clamped to 60000 with turbo and
         /// 2550 otherwise, so 5000 ms stays 5000 for turbo but becomes 2550 for toggle.
         /// </summary>
-        private reWASDCommon.Enums.MacroSequenceType ConvertToMacroSequenceType(
+        private reWASDCommon.Infrastructure.Enums.MacroSequenceType ConvertToMacroSequenceType(
             reWASDConfigJSON_3_0.Mode? jsonmode,
             long? jsonRepeatCount,
             long? jsonRepeatInterval,
@@ -30,7 +30,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
         {
             // A missing mode is treated as one-time, and none of the ref outputs are touched.
             if (jsonmode is null)
-                return reWASDCommon.Enums.MacroSequenceType.Onetime;
+                return reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime;
 
             string mode;
             if (jsonmode is not null)
@@ -59,11 +59,11 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                     // An unknown enum value also returns Onetime before any ref output changes.
                     default:
-                        return reWASDCommon.Enums.MacroSequenceType.Onetime;
+                        return reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime;
                 }
             }
             else
-                return reWASDCommon.Enums.MacroSequenceType.Onetime;
+                return reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime;
 
             // Turbo, toggle and repeat are exclusive, so at most one of the flag or count outputs
             // changes. Flags are only ever set to true here, never cleared.
@@ -124,11 +124,11 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             // Only hold_until_release yields its own type. Every other mode returns Onetime,
             // including turbo, toggle and repeat, which differ only in the ref outputs set above.
             if (mode == @"hold_until_release")
-                return reWASDCommon.Enums.MacroSequenceType.HoldUntilRelease;
+                return reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease;
             else if (mode == @"onetime")
-                return reWASDCommon.Enums.MacroSequenceType.Onetime;
+                return reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime;
 
-            return reWASDCommon.Enums.MacroSequenceType.Onetime;
+            return reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime;
         }
 
         #endregion Macro and Key SeqType utilities
@@ -140,7 +140,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
         /// kind, and JSON points with Id 1 to 4 override slots 0 to 3. A null curves argument
         /// returns the defaults unchanged.
         /// </summary>
-        private BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION GetStickDeflection([CanBeNull] reWASDConfigJSON_3_0.Curves curves, reWASDCommon.Enums.Stick stick)
+        private BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION GetStickDeflection([CanBeNull] reWASDConfigJSON_3_0.Curves curves, reWASDCommon.Infrastructure.Enums.Stick stick)
         {
             // Defaults
             BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION stickDeflection = BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION.CreateBlankInstance();
@@ -148,14 +148,14 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             // Each default curve has two distinct points: slot 0 is copied into slot 1 and slot 2
             // into slot 3. For an ordinary stick, travel 8190 maps to 8195 and travel 24575 maps
             // to 24575.
-            if (stick == reWASDCommon.Enums.Stick.Gyro)
+            if (stick == reWASDCommon.Infrastructure.Enums.Stick.Gyro)
             {
                 stickDeflection.HorizontalPoint[0].TravelDistance = 8000;
                 stickDeflection.HorizontalPoint[0].NewValue = 16000;
                 stickDeflection.HorizontalPoint[2].TravelDistance = 16384;
                 stickDeflection.HorizontalPoint[2].NewValue = 32768;
             }
-            else if (stick == reWASDCommon.Enums.Stick.TrackPad1 || stick == reWASDCommon.Enums.Stick.TrackPad2)
+            else if (stick == reWASDCommon.Infrastructure.Enums.Stick.TrackPad1 || stick == reWASDCommon.Infrastructure.Enums.Stick.TrackPad2)
             {
                 stickDeflection.HorizontalPoint[0].TravelDistance = 8190;
                 stickDeflection.HorizontalPoint[0].NewValue = 9584;

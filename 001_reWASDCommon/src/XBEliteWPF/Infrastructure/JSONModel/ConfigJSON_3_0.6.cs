@@ -67,12 +67,12 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                 bindings.Touchpad2DirectionalGroup.XSensitivity = 13573;
                 bindings.Touchpad2DirectionalGroup.YSensitivity = 13573;
             }
-            foreach (reWASDCommon.Enums.GamepadButton button in Enum.GetValues(typeof(reWASDCommon.Enums.GamepadButton)))
+            foreach (reWASDCommon.Infrastructure.Enums.GamepadButton button in Enum.GetValues(typeof(reWASDCommon.Infrastructure.Enums.GamepadButton)))
             {
                 // Two-line rule for the main loop. Sentinel values are skipped, and so are
                 // mouse-stick and scroll entries. Every other button gets a fresh set of rumble,
                 // mask and mapping locals, so nothing carries over from the previous button.
-                if (button == reWASDCommon.Enums.GamepadButton.BTN_EMPTY || button == reWASDCommon.Enums.GamepadButton.BTN_LAST_ITEM || button.IsMouseStick() || button.IsMouseScroll())
+                if (button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_EMPTY || button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LAST_ITEM || button.IsMouseStick() || button.IsMouseScroll())
                     continue;
 
                 bool isGamepadButtonAdaptiveTriggerUpdated = false;
@@ -102,13 +102,13 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                     // throws if an input code does not name a GamepadButton, so any such code in
                     // the list aborts the whole read.
                     if (mappingList?.Count > 0)
-                        regHardwareMapping = mappingList.Find(x => x.Condition == null && button == (reWASDCommon.Enums.GamepadButton)Enum.Parse(typeof(reWASDCommon.Enums.GamepadButton), x.Input.Code));
+                        regHardwareMapping = mappingList.Find(x => x.Condition == null && button == (reWASDCommon.Infrastructure.Enums.GamepadButton)Enum.Parse(typeof(reWASDCommon.Infrastructure.Enums.GamepadButton), x.Input.Code));
 
                     // maskList is dereferenced without a null check, unlike mappingList, so the
                     // caller must pass a non-null list. An empty list means no button has a mask.
                     if (maskList.Count > 0)
                     {
-                        currMask = maskList.Find(x => button == (reWASDCommon.Enums.GamepadButton)Enum.Parse(typeof(reWASDCommon.Enums.GamepadButton), x.Input.Code))?.MaskMask;
+                        currMask = maskList.Find(x => button == (reWASDCommon.Infrastructure.Enums.GamepadButton)Enum.Parse(typeof(reWASDCommon.Infrastructure.Enums.GamepadButton), x.Input.Code))?.MaskMask;
 
                         if (currMask != null)
                         {
@@ -154,9 +154,9 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                         // BUTTON_9 and BUTTON_10 pass this range test but are handled by their own
                         // block. Everything in BTN_A..BTN_RIGHT_THUMBSTICK is handled as a stick
                         // zone or direction.
-                        if ((gbd.Button >= reWASDCommon.Enums.GamepadButton.BTN_A && gbd.Button <= reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK) || gbd.Button == reWASDCommon.Enums.GamepadButton.BUTTON_9 || gbd.Button == reWASDCommon.Enums.GamepadButton.BUTTON_10)
+                        if ((gbd.Button >= reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_A && gbd.Button <= reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK) || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_9 || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_10)
                         {
-                            if (gbd.Button == reWASDCommon.Enums.GamepadButton.BUTTON_9 || gbd.Button == reWASDCommon.Enums.GamepadButton.BUTTON_10)
+                            if (gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_9 || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_10)
                             {
                                 // Hardware remap is read here only for BUTTON_9 and BUTTON_10.
                                 // Zone and direction entries keep the button's own description as
@@ -186,7 +186,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                 }
                             }
 
-                            if (gbd.Button >= reWASDCommon.Enums.GamepadButton.BTN_A && gbd.Button <= reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK)
+                            if (gbd.Button >= reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_A && gbd.Button <= reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK)
                             {
                                 if (isMaskInherited)
                                     currButtonRemap = reWASDMapping.KeyScanCodes.KeyScanCodeV2.NoInheritance;
@@ -200,7 +200,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                 // Rumble is taken only for the LOW, MED and HIGH thumbstick zones.
                                 // Other direction entries in this range ignore any rumble in their
                                 // macro.
-                                if ((gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_LOW || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_MED || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_HIGH || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_LOW || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_MED || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_HIGH) && currButtonSingleActivatorMapping != null && currButtonSingleActivatorMapping.Macros?.Count > 0)
+                                if ((gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_LOW || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_MED || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_HIGH || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_LOW || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_MED || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_HIGH) && currButtonSingleActivatorMapping != null && currButtonSingleActivatorMapping.Macros?.Count > 0)
                                 {
                                     var rumble = currButtonSingleActivatorMapping.Macros[0].Rumble;
                                     if (rumble != null)
@@ -212,12 +212,12 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                             }
                         }
                         //buttons LT/RT--------------------------------------------------------------------------
-                        else if ((gbd.Button >= reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER && gbd.Button <= reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_MED) || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_FULL_PULL || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_FULL_PULL)
+                        else if ((gbd.Button >= reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER && gbd.Button <= reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_MED) || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_FULL_PULL || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_FULL_PULL)
                         {
                             // The plain trigger and full-pull entries behave like buttons, with a
                             // hardware remap and every activator type read. The LOW, MED and HIGH
                             // zones below get only a single zone activator.
-                            if (gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_FULL_PULL || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_FULL_PULL)
+                            if (gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_FULL_PULL || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_FULL_PULL)
                             {
                                 currButtonRemapHard = ReadButtonHardwareRemap(gbd, regHardwareMapping);
 
@@ -242,7 +242,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                 }
                             }
 
-                            if (gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_LOW || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_MED || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_HIGH || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_LOW || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_MED || gbd.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_HIGH)
+                            if (gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_LOW || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_MED || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_HIGH || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_LOW || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_MED || gbd.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_HIGH)
                             {
                                 if (isMaskInherited)
                                     currButtonRemap = reWASDMapping.KeyScanCodes.KeyScanCodeV2.NoInheritance;
@@ -475,7 +475,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                     }
                 }
 
-                BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION leftStickDeflection = GetStickDeflection(regLeftStickElement.Curves, reWASDCommon.Enums.Stick.Left);
+                BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION leftStickDeflection = GetStickDeflection(regLeftStickElement.Curves, reWASDCommon.Infrastructure.Enums.Stick.Left);
                 XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE tmpSensitivity = new XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(leftStickDeflection);
                 // A first curve point with travel distance but zero output forms a dead zone. It
                 // is stored as XLow and flagged as a hardware dead zone, which always counts as a
@@ -593,7 +593,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                     }
                 }
 
-                BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION rightStickDeflection = GetStickDeflection(regRightStickElement.Curves, reWASDCommon.Enums.Stick.Right);
+                BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION rightStickDeflection = GetStickDeflection(regRightStickElement.Curves, reWASDCommon.Infrastructure.Enums.Stick.Right);
                 XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE tmpSensitivity = new XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(rightStickDeflection);
                 if (tmpSensitivity.HorizontalPoint[0].TravelDistance != 0 && tmpSensitivity.HorizontalPoint[0].NewValue == 0)
                 {
@@ -665,7 +665,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             //get gyro stick settings 
             if (regGyroStickElement != null)
             {
-                BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION gyroStickDeflection = GetStickDeflection(regGyroStickElement.Curves, reWASDCommon.Enums.Stick.Gyro);
+                BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION gyroStickDeflection = GetStickDeflection(regGyroStickElement.Curves, reWASDCommon.Infrastructure.Enums.Stick.Gyro);
                 XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE tmpSensitivity = new XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(gyroStickDeflection);
                 // For the gyro, a dead-zone first point sets XLow but marks neither a hardware
                 // dead zone nor a change. Gyro curves and mouse values never set isSetChanged.

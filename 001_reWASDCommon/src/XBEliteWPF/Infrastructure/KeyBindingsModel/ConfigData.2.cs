@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using reWASDCommon.Enums;
+using VirtualGamepadType = reWASDCommon.Infrastructure.Enums.VirtualGamepadType;
 using reWASDCommon.Infrastructure;
 using reWASDCommon.Infrastructure.LED;
 using reWASDCommon.JsonConverters;

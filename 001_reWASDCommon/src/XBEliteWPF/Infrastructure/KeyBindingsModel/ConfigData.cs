@@ -82,7 +82,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel
             }
         }
 
-        public Enums.Performance VirtualDevicePerformance { get; set; }
+        public reWASDCommon.Infrastructure.Enums.Performance VirtualDevicePerformance { get; set; }
         public List<AdditionalDataItem> AdditionalData { get; set; }
 
         public ILEDSettingsPerCollectionContainer GetLedSettingsContainer()

@@ -971,7 +971,7 @@ namespace XBEliteWPF.Infrastructure.XML
                             if ( ( activatorKeyValueByte == activatorKeyValueByte1 ) &&
                                  ( keyItem.action == reWASDConfigXML_2_0.activatorKeyAction.down ) && ( keyItem1.action == reWASDConfigXML_2_0.activatorKeyAction.up ) && ( macroSequence.RepeatCount < 2 ) )
                             {
-                                macroSequence.MacroSequenceType = reWASDCommon.Enums.MacroSequenceType.HoldUntilRelease;
+                                macroSequence.MacroSequenceType = reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease;
                                 firstMappedKeyByte = activatorKeyValueByte;
                                 return;
                             }
@@ -989,7 +989,7 @@ namespace XBEliteWPF.Infrastructure.XML
                             if ( ( activatorKeyValueByte == activatorKeyValueByte1 ) &&
                                  ( keyItem.action == reWASDConfigXML_2_0.activatorKeyAction.down ) && ( keyItem1.action == reWASDConfigXML_2_0.activatorKeyAction.up ) && ( macroSequence.RepeatCount < 2 ) )
                             {
-                                macroSequence.MacroSequenceType = reWASDCommon.Enums.MacroSequenceType.HoldUntilRelease;
+                                macroSequence.MacroSequenceType = reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease;
                                 firstMappedKeyByte = activatorKeyValueByte;
                                 return;
                             }
@@ -1187,7 +1187,7 @@ namespace XBEliteWPF.Infrastructure.XML
                             if ( ( activatorKeyValueByte == activatorKeyValueByte1 ) &&
                                  ( keyItem.action == reWASDConfigXML_2_0.activatorKeyAction.down ) && ( keyItem1.action == reWASDConfigXML_2_0.activatorKeyAction.up ) && ( macroSequence.RepeatCount < 2 ) )
                             {
-                                macroSequence.MacroSequenceType = reWASDCommon.Enums.MacroSequenceType.HoldUntilRelease;
+                                macroSequence.MacroSequenceType = reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease;
                                 firstMappedKeyByte = activatorKeyValueByte;
                                 return;
                             }
@@ -1204,7 +1204,7 @@ namespace XBEliteWPF.Infrastructure.XML
                             if ( ( activatorKeyValueByte == activatorKeyValueByte1 ) &&
                                  ( keyItem.action == reWASDConfigXML_2_0.activatorKeyAction.down ) && ( keyItem1.action == reWASDConfigXML_2_0.activatorKeyAction.up ) && ( macroSequence.RepeatCount < 2 ) )
                             {
-                                macroSequence.MacroSequenceType = reWASDCommon.Enums.MacroSequenceType.HoldUntilRelease;
+                                macroSequence.MacroSequenceType = reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease;
                                 firstMappedKeyByte = activatorKeyValueByte;
                                 return;
                             }
@@ -1547,7 +1547,7 @@ namespace XBEliteWPF.Infrastructure.XML
 
                         if ( firsByte == 0 )
                         {
-                            MacroSequenceType macroSequenceType = reWASDCommon.Enums.MacroSequenceType.Onetime;
+                            MacroSequenceType macroSequenceType = reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime;
                             // singleActivatorMode is never assigned in this method, so this branch
                             // is not taken and the defaults above stay.
                             if ( singleActivatorMode !="" )

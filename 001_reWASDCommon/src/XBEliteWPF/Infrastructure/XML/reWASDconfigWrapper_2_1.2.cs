@@ -33,8 +33,8 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
 
     // Each button is handled on its own. Every variable below is reset per button, so nothing from
     // one button's rumble, keys or description carries into the next.
-    foreach (reWASDCommon.Enums.GamepadButton button in Enum.GetValues(typeof(reWASDCommon.Enums.GamepadButton))) {
-        if (button == reWASDCommon.Enums.GamepadButton.BTN_EMPTY)
+    foreach (reWASDCommon.Infrastructure.Enums.GamepadButton button in Enum.GetValues(typeof(reWASDCommon.Infrastructure.Enums.GamepadButton))) {
+        if (button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_EMPTY)
             continue;
         // The ReadRumble calls fill these rumble values by ref. They are applied to the single
         // activator only when rumble_isPresent ends up true.
@@ -86,11 +86,11 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                 // Each case below tests one specific button, so a value in the range that matches
                 // no case is left to the fallback path.
                 if ((int)(curButtonDescription.Button) >= 37 && (int)(curButtonDescription.Button) <= 50
-                    || curButtonDescription.Button==reWASDCommon.Enums.GamepadButton.BUTTON_9
-                    || curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BUTTON_10) {
+                    || curButtonDescription.Button==reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_9
+                    || curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_10) {
                     // The left stick's click is stored under the left stick's button node, not in
                     // the section's button list.
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BUTTON_9) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_9) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.left, false);
                         if (sth != null) {
                             curMapTo = ReadButtonHardwareRemap(curButtonDescription, sth.button, mainBinding);
@@ -117,7 +117,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BUTTON_10) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_10) {
                         // This handles the right stick's click, the same way as the left one
                         // above.
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.right, false);
@@ -140,7 +140,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                     }
                     // Zone and direction cases only read the single activator of the mapping. They
                     // never read a hardware remap or rumble.
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_LOW) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_LOW) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.left, false);
                         if (sth != null) {
                             // When the stick has no such zone, the button falls through to the
@@ -159,7 +159,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_MED) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_MED) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.left, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.zone zon = GetStickZone(sth, reWASDConfigXML_2_1.zoneName.med, false);
@@ -176,7 +176,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_HIGH) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_HIGH) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.left, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.zone zon = GetStickZone(sth, reWASDConfigXML_2_1.zoneName.high, false);
@@ -193,7 +193,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_LOW) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_LOW) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.right, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.zone zon = GetStickZone(sth, reWASDConfigXML_2_1.zoneName.low, false);
@@ -210,7 +210,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_MED) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_MED) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.right, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.zone zon = GetStickZone(sth, reWASDConfigXML_2_1.zoneName.med, false);
@@ -227,7 +227,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_HIGH) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_HIGH) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.right, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.zone zon = GetStickZone(sth, reWASDConfigXML_2_1.zoneName.high, false);
@@ -246,7 +246,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                     }
                     // Directions reuse ReadZoneSingleActivator, because a direction's mapping has
                     // the same shape as a zone's.
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_UP) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_UP) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.left, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.direction dir = GetStickDirection(sth, reWASDConfigXML_2_1.directionName.up, false);
@@ -263,7 +263,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_DOWN) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_DOWN) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.left, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.direction dir = GetStickDirection(sth, reWASDConfigXML_2_1.directionName.down, false);
@@ -280,7 +280,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_LEFT) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_LEFT) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.left, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.direction dir = GetStickDirection(sth, reWASDConfigXML_2_1.directionName.left, false);
@@ -297,7 +297,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_RIGHT) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_RIGHT) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.left, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.direction dir = GetStickDirection(sth, reWASDConfigXML_2_1.directionName.right, false);
@@ -314,7 +314,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_UP) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_UP) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.right, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.direction dir = GetStickDirection(sth, reWASDConfigXML_2_1.directionName.up, false);
@@ -331,7 +331,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_DOWN) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_DOWN) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.right, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.direction dir = GetStickDirection(sth, reWASDConfigXML_2_1.directionName.down, false);
@@ -348,7 +348,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_LEFT) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_LEFT) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.right, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.direction dir = GetStickDirection(sth, reWASDConfigXML_2_1.directionName.left, false);
@@ -365,7 +365,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_RIGHT) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_RIGHT) {
                         reWASDConfigXML_2_1.stick sth = GetStick(currNode, reWASDConfigXML_2_1.stickName.right, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.direction dir = GetStickDirection(sth, reWASDConfigXML_2_1.directionName.right, false);
@@ -387,7 +387,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                     // The numeric range 51..58 holds the triggers and their zones. The full-pull
                     // trigger is handled first; its analog key list takes priority over its button
                     // mapping.
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER) {
                         reWASDConfigXML_2_1.trigger sth = GetTrigger(currNode, reWASDConfigXML_2_1.triggerName.left, false);
                         if (sth != null) {
                             curMapTo = ReadButtonHardwareRemap(curButtonDescription, sth.button, mainBinding);
@@ -415,7 +415,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                         }
                     }
                     // This handles the right trigger, the same way as the left one.
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER) {
                         reWASDConfigXML_2_1.trigger sth = GetTrigger(currNode, reWASDConfigXML_2_1.triggerName.right, false);
                         if (sth != null) {
                             curMapTo = ReadButtonHardwareRemap(curButtonDescription, sth.button, mainBinding);
@@ -439,7 +439,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                     }
                     // Trigger zones follow the same rule as stick zones: single activator only,
                     // with no hardware remap and no rumble.
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_LOW) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_LOW) {
                         reWASDConfigXML_2_1.trigger sth = GetTrigger(currNode, reWASDConfigXML_2_1.triggerName.left, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.zone zon = GetTriggerZone(sth, reWASDConfigXML_2_1.zoneName.low, false);
@@ -456,7 +456,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_MED) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_MED) {
                         reWASDConfigXML_2_1.trigger sth = GetTrigger(currNode, reWASDConfigXML_2_1.triggerName.left, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.zone zon = GetTriggerZone(sth, reWASDConfigXML_2_1.zoneName.med, false);
@@ -473,7 +473,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_HIGH) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_HIGH) {
                         reWASDConfigXML_2_1.trigger sth = GetTrigger(currNode, reWASDConfigXML_2_1.triggerName.left, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.zone zon = GetTriggerZone(sth, reWASDConfigXML_2_1.zoneName.high, false);
@@ -490,7 +490,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_LOW) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_LOW) {
                         reWASDConfigXML_2_1.trigger sth = GetTrigger(currNode, reWASDConfigXML_2_1.triggerName.right, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.zone zon = GetTriggerZone(sth, reWASDConfigXML_2_1.zoneName.low, false);
@@ -507,7 +507,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_MED) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_MED) {
                         reWASDConfigXML_2_1.trigger sth = GetTrigger(currNode, reWASDConfigXML_2_1.triggerName.right, false);
                         if (sth != null) {
                             reWASDConfigXML_2_1.zone zon = GetTriggerZone(sth, reWASDConfigXML_2_1.zoneName.med, false);
@@ -524,7 +524,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                             }
                         }
                     }
-                    if(curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_HIGH) {
+                    if(curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_HIGH) {
                         reWASDConfigXML_2_1.trigger sth = GetTrigger(currNode, reWASDConfigXML_2_1.triggerName.right, false);
                         if(sth != null) {
                             reWASDConfigXML_2_1.zone zon = GetTriggerZone(sth, reWASDConfigXML_2_1.zoneName.high, false);
@@ -546,7 +546,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                     // For BUTTON_12, the entry with id 63 is used when the section has one. It is
                     // read in place of the button's own id, and the else-if means the own-id entry
                     // is then ignored.
-                    if (curButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BUTTON_12 && currNode.button.Exists(x => x.id == ((ushort)63).ToString())) {
+                    if (curButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_12 && currNode.button.Exists(x => x.id == ((ushort)63).ToString())) {
                         reWASDConfigXML_2_1.button cfgbutton = currNode.button.Find(x => x.id == ((ushort)63).ToString());
                         // For plain buttons, rumble is read before the unmapped check, so an
                         // unmapped button can still carry rumble.
@@ -616,7 +616,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                 // The macro is also built when slot 0 is empty. In that case it simply holds no
                 // keys. The unmapped marker alone keeps keyChanged non-zero and skips the macro.
                 if(keyChanged == 0) {
-                    reWASDCommon.Enums.MacroSequenceType seqType = reWASDCommon.Enums.MacroSequenceType.Onetime;
+                    reWASDCommon.Infrastructure.Enums.MacroSequenceType seqType = reWASDCommon.Infrastructure.Enums.MacroSequenceType.Onetime;
                     if(turbo != "") {
                         seqType = ConvertToMacroSequenceType(turbo, toggle, repeatCount, keyDelay, ref turboFlag, ref toggleFlag, ref macroRepeatCount, ref macroRepeatInterval, ref macroKeyDelay);
                     }
@@ -624,7 +624,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                     // Zero slots are skipped, so a gap between keys does not add an empty entry.
                     for(int k = 0; k < KEYS_COUNT; k++) {
                         if(keysArray[k] != 0) {
-                            macroSeq.Add(new KeyBindingsModel.MacroBinding.MacroKeyBinding(keysArray[k], reWASDCommon.Enums.MacroKeyType.Down));
+                            macroSeq.Add(new KeyBindingsModel.MacroBinding.MacroKeyBinding(keysArray[k], reWASDCommon.Infrastructure.Enums.MacroKeyType.Down));
                         }
                     }
                     macroSeq.RepeatCount = macroRepeatCount;

@@ -19,7 +19,7 @@ namespace XBEliteWPF.Infrastructure.XML
         /// written afterwards, so the Single entry must already exist in bindings[button].
         /// </summary>
         void ReadZoneSingleActivator(ref BaseXBBindingCollection bindings, reWASDConfigXML_2_1.zoneAndDirectionMapping mapping,
-            reWASDCommon.Enums.GamepadButton button, GamepadButtonDescription curButtonDescription, GamepadButtonDescription remappedToButtonDescription, string mappingDescription)
+            reWASDCommon.Infrastructure.Enums.GamepadButton button, GamepadButtonDescription curButtonDescription, GamepadButtonDescription remappedToButtonDescription, string mappingDescription)
         {
             byte keycode = 0;
             MacroBinding.MacroSequence keyMacroSequence = null;
@@ -46,7 +46,7 @@ namespace XBEliteWPF.Infrastructure.XML
                 // macro steps, the binding becomes HoldUntilRelease.
                 if (keycode != 0 && keyMacroSequence?.Count == 0)
                     xboxButtonActivatorXbBinding.ActivatorXBBindingDictionary[reWASDCommon.Enums.ActivatorType.Single].MacroSequence.MacroSequenceType =
-                        reWASDCommon.Enums.MacroSequenceType.HoldUntilRelease;
+                        reWASDCommon.Infrastructure.Enums.MacroSequenceType.HoldUntilRelease;
                 xboxButtonActivatorXbBinding.SingleActivator.SetIsTurboLocal(turbo);
                 xboxButtonActivatorXbBinding.SingleActivator.SetIsToggleLocal(toggle);
                 // The compiler flags are kept apart from the local turbo and toggle flags and are

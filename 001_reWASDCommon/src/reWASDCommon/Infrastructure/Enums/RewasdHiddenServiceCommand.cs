@@ -11,9 +11,12 @@ namespace reWASDCommon.Infrastructure.Enums
 	{
 		Shift0Activated	= 0,
 		Shift1Activated	= 1,
+		Shift2Activated	= 2,
+		Shift3Activated	= 3,
+		Shift4Activated	= 4,
 		/// <summary>
-		/// Only shifts 0, 1 and this last one are named. Shifts in between exist only as the
-		/// numbers 2 to 20, and Slot1Activated follows at 22.
+		/// Shifts 0 to 4 and this last one are named. Shifts in between exist only as the
+		/// numbers 5 to 20, and Slot1Activated follows at 22.
 		/// </summary>
 		ShiftLastActivated = 21,
 
@@ -28,6 +31,9 @@ namespace reWASDCommon.Infrastructure.Enums
 		OverlayHideRadialMenu = 29,
 
 		Shift1ActivatedToggle = 30,
+		Shift2ActivatedToggle = 31,
+		Shift3ActivatedToggle = 32,
+		Shift4ActivatedToggle = 33,
 		/// <summary>
 		/// The toggle versions span 30 up to this value, 50.
 		/// </summary>

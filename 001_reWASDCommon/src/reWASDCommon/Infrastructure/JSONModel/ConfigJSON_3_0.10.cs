@@ -69,9 +69,9 @@ namespace reWASDCommon.Infrastructure.JSONModel {
                 bindings.Touchpad2DirectionalGroup.YSensitivity = 13573;
             }
 
-            foreach (object obj in Enum.GetValues(typeof(reWASDCommon.Enums.GamepadButton))) {
-                reWASDCommon.Enums.GamepadButton button = (reWASDCommon.Enums.GamepadButton)obj;
-                if (button != reWASDCommon.Enums.GamepadButton.BTN_EMPTY && button != reWASDCommon.Enums.GamepadButton.BTN_LAST_ITEM && !XBEliteWPF.Utils.Extensions.GamepadButtonExtensions.IsMouseStick(button) && !XBEliteWPF.Utils.Extensions.GamepadButtonExtensions.IsMouseScroll(button)) {
+            foreach (object obj in Enum.GetValues(typeof(reWASDCommon.Infrastructure.Enums.GamepadButton))) {
+                reWASDCommon.Infrastructure.Enums.GamepadButton button = (reWASDCommon.Infrastructure.Enums.GamepadButton)obj;
+                if (button != reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_EMPTY && button != reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LAST_ITEM && !XBEliteWPF.Utils.Extensions.GamepadButtonExtensions.IsMouseStick(button) && !XBEliteWPF.Utils.Extensions.GamepadButtonExtensions.IsMouseScroll(button)) {
                     bool isRumblePresent = false;
                     uint rumbleDuration = 0U;
                     byte rumbleLeftTriggerSpeed = 0;
@@ -141,8 +141,8 @@ namespace reWASDCommon.Infrastructure.JSONModel {
                                 // through this branch. Only 9 and 10 get the full button treatment
                                 // and a hardware remap; the rest are zones read as a single
                                 // activator.
-                                if ((int)gamepadButtonDescription.Button >= 37 && (int)gamepadButtonDescription.Button <= 50 || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BUTTON_9 || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BUTTON_10) {
-                                    if (gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BUTTON_10 || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BUTTON_9) {
+                                if ((int)gamepadButtonDescription.Button >= 37 && (int)gamepadButtonDescription.Button <= 50 || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_9 || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_10) {
+                                    if (gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_10 || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BUTTON_9) {
                                         remapedDescription = this.ReadButtonHardwareRemap(gamepadButtonDescription, remapMapping);
                                         if (isShiftGamepadMapping) {
                                             baseRewasdMapping = KeyScanCodeV2.NoInheritance;
@@ -177,7 +177,7 @@ namespace reWASDCommon.Infrastructure.JSONModel {
                                             isTouchPadEnabled = true;
                                             this.ReadStickZoneAndDirectionSingleActivator(ref rewasdJson, ref bindings, singleMapping, button, gamepadButtonDescription, description, false, false);
                                         }
-                                        if ((gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_LOW || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_MED || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_HIGH || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_LOW || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_MED || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_HIGH) && singleMapping != null && singleMapping.Macros?.Count > 0) {
+                                        if ((gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_LOW || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_MED || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_THUMBSTICK_HIGH || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_LOW || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_MED || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_THUMBSTICK_HIGH) && singleMapping != null && singleMapping.Macros?.Count > 0) {
                                             reWASDConfigJSON_3_0.Rumble rumble2 = singleMapping.Macros[0].Rumble;
                                             if (!(rumble2 != null && rumble2.Macro == true) && singleMapping.Macros[0].Rumble != null) {
                                                 isRumblePresent = true;
@@ -185,12 +185,12 @@ namespace reWASDCommon.Infrastructure.JSONModel {
                                             }
                                         }
                                     }
-                                } else if ((int)gamepadButtonDescription.Button >= 51 && (int)gamepadButtonDescription.Button <= 58 || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_FULL_PULL || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_FULL_PULL) {
+                                } else if ((int)gamepadButtonDescription.Button >= 51 && (int)gamepadButtonDescription.Button <= 58 || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_FULL_PULL || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_FULL_PULL) {
                                     // In the trigger range, only the whole triggers and the
                                     // full-pull buttons are treated as ordinary buttons with a
                                     // hardware remap and all activators. The LOW/MED/HIGH trigger
                                     // zones below are read like stick zones.
-                                    if (gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_FULL_PULL || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_FULL_PULL) {
+                                    if (gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_FULL_PULL || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_FULL_PULL) {
                                         remapedDescription = this.ReadButtonHardwareRemap(gamepadButtonDescription, remapMapping);
                                         if (isShiftGamepadMapping) {
                                             baseRewasdMapping = KeyScanCodeV2.NoInheritance;
@@ -208,7 +208,7 @@ namespace reWASDCommon.Infrastructure.JSONModel {
                                             }
                                         }
                                     }
-                                    if (gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_LOW || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_MED || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_LEFT_TRIGGER_HIGH || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_LOW || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_MED || gamepadButtonDescription.Button == reWASDCommon.Enums.GamepadButton.BTN_RIGHT_TRIGGER_HIGH) {
+                                    if (gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_LOW || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_MED || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_LEFT_TRIGGER_HIGH || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_LOW || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_MED || gamepadButtonDescription.Button == reWASDCommon.Infrastructure.Enums.GamepadButton.BTN_RIGHT_TRIGGER_HIGH) {
                                         if (isShiftGamepadMapping) {
                                             baseRewasdMapping = KeyScanCodeV2.NoInheritance;
                                         } else {
@@ -448,7 +448,7 @@ namespace reWASDCommon.Infrastructure.JSONModel {
                         }
                     }
                 }
-                BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION leftDeflection = GetStickDeflection(leftStickHardware.Curves, reWASDCommon.Enums.Stick.Left);
+                BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION leftDeflection = GetStickDeflection(leftStickHardware.Curves, reWASDCommon.Infrastructure.Enums.Stick.Left);
                 XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE leftDeflectionNProp = new XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(leftDeflection);
                 // A first curve point with a travel distance but zero output is a dead zone. Its
                 // travel distance is copied to XLow and marked as a hardware dead zone. For
@@ -575,7 +575,7 @@ namespace reWASDCommon.Infrastructure.JSONModel {
                         }
                     }
                 }
-                BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION rightDeflection = GetStickDeflection(rightStickHardware.Curves, reWASDCommon.Enums.Stick.Right);
+                BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION rightDeflection = GetStickDeflection(rightStickHardware.Curves, reWASDCommon.Infrastructure.Enums.Stick.Right);
                 XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE rightDeflectionNProp = new XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(rightDeflection);
                 if (rightDeflectionNProp.HorizontalPoint[0].TravelDistance != 0 && rightDeflectionNProp.HorizontalPoint[0].NewValue == 0) {
                     bindings.RightStickDirectionalGroup.XLow = Convert.ToUInt16(rightDeflectionNProp.HorizontalPoint[0].TravelDistance);
@@ -689,7 +689,7 @@ namespace reWASDCommon.Infrastructure.JSONModel {
                             }
                         }
                     }
-                    BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION additionalDeflection = GetStickDeflection(additionalStickHardware.Curves, reWASDCommon.Enums.Stick.Additional);
+                    BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION additionalDeflection = GetStickDeflection(additionalStickHardware.Curves, reWASDCommon.Infrastructure.Enums.Stick.Additional);
                     XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE additionalDeflectionNProp = new XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(additionalDeflection);
                     if (additionalDeflectionNProp.HorizontalPoint[0].TravelDistance != 0 && additionalDeflectionNProp.HorizontalPoint[0].NewValue == 0) {
                         bindings.AdditionalStickDirectionalGroup.XLow = Convert.ToUInt16(additionalDeflectionNProp.HorizontalPoint[0].TravelDistance);
@@ -765,7 +765,7 @@ namespace reWASDCommon.Infrastructure.JSONModel {
                 // Gyro uses its own curve, but the dead zone rule is the same as for the sticks.
                 // Unlike the sticks, the gyro does not mark a hardware dead zone or raise the
                 // non-default flag for a dead zone, custom curve, sensitivity or smoothing.
-                XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE gyroDeflectionNProp = new XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(GetStickDeflection(gyroHardware.Curves, reWASDCommon.Enums.Stick.Gyro));
+                XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE gyroDeflectionNProp = new XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(GetStickDeflection(gyroHardware.Curves, reWASDCommon.Infrastructure.Enums.Stick.Gyro));
                 if (gyroDeflectionNProp.HorizontalPoint[0].TravelDistance != 0 && gyroDeflectionNProp.HorizontalPoint[0].NewValue == 0) {
                     bindings.GyroTiltDirectionalGroup.XLow = Convert.ToUInt16(gyroDeflectionNProp.HorizontalPoint[0].TravelDistance);
                 }

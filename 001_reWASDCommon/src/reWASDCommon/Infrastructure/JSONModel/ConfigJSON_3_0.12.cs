@@ -107,7 +107,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 // rule never affects them.
                 if (bindingsCollections.Shift1VirtualSticks?.VirtualLeftStick != null && bindingsCollections.Shift1VirtualSticks.VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
                 {
-                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, Enums.ShiftModificatorNum.Shift1, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
+                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift1, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
                     if (jsonVirtualStickLeft != null)
                     {
                         WriteVirtualDeviceSticksSettings(ref jsonVirtualStickLeft, bindingsCollections.Shift1VirtualSticks.VirtualLeftStick, false);
@@ -116,7 +116,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
 
                 if (bindingsCollections.Shift2VirtualSticks?.VirtualLeftStick != null && bindingsCollections.Shift2VirtualSticks.VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
                 {
-                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, Enums.ShiftModificatorNum.Shift2, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
+                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift2, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
                     if (jsonVirtualStickLeft != null)
                     {
                         WriteVirtualDeviceSticksSettings(ref jsonVirtualStickLeft, bindingsCollections.Shift2VirtualSticks.VirtualLeftStick, false);
@@ -125,7 +125,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
 
                 if (bindingsCollections.Shift3VirtualSticks?.VirtualLeftStick != null && bindingsCollections.Shift3VirtualSticks.VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
                 {
-                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, Enums.ShiftModificatorNum.Shift3, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
+                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift3, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
                     if (jsonVirtualStickLeft != null)
                     {
                         WriteVirtualDeviceSticksSettings(ref jsonVirtualStickLeft, bindingsCollections.Shift3VirtualSticks.VirtualLeftStick, false);
@@ -134,7 +134,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
 
                 if (bindingsCollections.Shift4VirtualSticks?.VirtualLeftStick != null && bindingsCollections.Shift4VirtualSticks.VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
                 {
-                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, Enums.ShiftModificatorNum.Shift4, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
+                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift4, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
                     if (jsonVirtualStickLeft != null)
                     {
                         WriteVirtualDeviceSticksSettings(ref jsonVirtualStickLeft, bindingsCollections.Shift4VirtualSticks.VirtualLeftStick, false);
@@ -154,7 +154,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
 
                 if (bindingsCollections.Shift1VirtualSticks?.VirtualRightStick != null && bindingsCollections.Shift1VirtualSticks.VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
                 {
-                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, Enums.ShiftModificatorNum.Shift1, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
+                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift1, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
                     if (jsonVirtualStickRight != null)
                     {
                         WriteVirtualDeviceSticksSettings(ref jsonVirtualStickRight, bindingsCollections.Shift1VirtualSticks.VirtualRightStick, false);
@@ -163,7 +163,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
 
                 if (bindingsCollections.Shift2VirtualSticks?.VirtualRightStick != null && bindingsCollections.Shift2VirtualSticks.VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
                 {
-                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, Enums.ShiftModificatorNum.Shift2, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
+                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift2, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
                     if (jsonVirtualStickRight != null)
                     {
                         WriteVirtualDeviceSticksSettings(ref jsonVirtualStickRight, bindingsCollections.Shift2VirtualSticks.VirtualRightStick, false);
@@ -172,7 +172,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
 
                 if (bindingsCollections.Shift3VirtualSticks?.VirtualRightStick != null && bindingsCollections.Shift3VirtualSticks.VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
                 {
-                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, Enums.ShiftModificatorNum.Shift3, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
+                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift3, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
                     if (jsonVirtualStickRight != null)
                     {
                         WriteVirtualDeviceSticksSettings(ref jsonVirtualStickRight, bindingsCollections.Shift3VirtualSticks.VirtualRightStick, false);
@@ -181,7 +181,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
 
                 if (bindingsCollections.Shift4VirtualSticks?.VirtualRightStick != null && bindingsCollections.Shift4VirtualSticks.VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
                 {
-                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, Enums.ShiftModificatorNum.Shift4, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
+                    reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift4, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
                     if (jsonVirtualStickRight != null)
                     {
                         WriteVirtualDeviceSticksSettings(ref jsonVirtualStickRight, bindingsCollections.Shift4VirtualSticks.VirtualRightStick, false);

@@ -7,6 +7,7 @@ using JalraLia.NET.Common.StringStuff;
 using JalraLia.NET.Common.Utils;
 using reWASDCommon.Classes;
 using reWASDCommon.Enums;
+using VirtualGamepadType = reWASDCommon.Infrastructure.Enums.VirtualGamepadType;
 using reWASDCommon.Interfaces;
 using reWASDCommon.Utils;
 using reWASDCommon.Utils.MessageReporting;

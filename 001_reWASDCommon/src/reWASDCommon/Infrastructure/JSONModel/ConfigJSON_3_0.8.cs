@@ -66,7 +66,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                         jsonException.Message.Contains("is not a valid") ||
                         
                         jsonException.Message.Contains("is not valid")
-                        ) //"Unterminated string. Expected delimiter: ". Path 'data.keyboard.mouse.0.name', line 61, position 73.";: "GamepadButton "MouseWheelLeft" is not a valid reWASDCommon.Enums.GamepadButton value."
+                        ) //"Unterminated string. Expected delimiter: ". Path 'data.keyboard.mouse.0.name', line 61, position 73.";: "GamepadButton "MouseWheelLeft" is not a valid reWASDCommon.Infrastructure.Enums.GamepadButton value."
                     {
                         Tracer.TraceWrite("reWASDconfigWrapper_3.0_read: Error: " + jsonException.Message);
                         Tracer.TraceWrite("reWASDconfigWrapper_3.0_read: revert JSON config to default.");

@@ -102,17 +102,17 @@ namespace reWASDCommon.Infrastructure.JSONModel
         /// Builds a four-point response curve per axis. It starts from defaults chosen by stick
         /// kind and then applies any stored points, keyed by Id 1 to 4, onto slots 0 to 3.
         /// </summary>
-        BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION GetStickDeflection([CanBeNull] reWASDConfigJSON_3_0.Curves curves, reWASDCommon.Enums.Stick stick) {
+        BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION GetStickDeflection([CanBeNull] reWASDConfigJSON_3_0.Curves curves, reWASDCommon.Infrastructure.Enums.Stick stick) {
             var stickDeflection = BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION.CreateBlankInstance();
             // The gyro default doubles the output at both knees: 8000 travel gives 16000, and
             // 16384 gives 32768.
-            if (stick == reWASDCommon.Enums.Stick.Gyro) {
+            if (stick == reWASDCommon.Infrastructure.Enums.Stick.Gyro) {
                 stickDeflection.HorizontalPoint[0].TravelDistance = 8000;
                 stickDeflection.HorizontalPoint[0].NewValue = 16000;
                 stickDeflection.HorizontalPoint[2].TravelDistance = 16384;
                 stickDeflection.HorizontalPoint[2].NewValue = 32768;
             }
-            else if (stick == reWASDCommon.Enums.Stick.TrackPad1 || stick == reWASDCommon.Enums.Stick.TrackPad2) {
+            else if (stick == reWASDCommon.Infrastructure.Enums.Stick.TrackPad1 || stick == reWASDCommon.Infrastructure.Enums.Stick.TrackPad2) {
                 // For the touchpads, the upper knee sits at 32767 - 4767 = 28000 travel and
                 // reaches the full 32768 output. The lower knee maps 8190 to 9584.
                 stickDeflection.HorizontalPoint[0].TravelDistance = 8190;
