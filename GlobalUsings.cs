@@ -24,6 +24,7 @@ global using LEDBlinkMode = reWASDCommon.Infrastructure.Enums.LEDBlinkMode;
 global using LEDColorMode = reWASDCommon.Infrastructure.Enums.LEDColorMode;
 global using ShiftModificatorNum = reWASDCommon.Enums.ShiftModificatorNum;
 global using Slot = reWASDCommon.Enums.Slot;
+global using ISettingsChanger = reWASDCommon.Infrastructure.LED.Settings.ISettingsChanger;
 global using BatteryLevel = reWASDCommon.Enums.BatteryLevel;
 global using BatteryChargingState = reWASDCommon.Enums.BatteryChargingState;
 global using SupportedControllerType = reWASDCommon.Infrastructure.SupportedControllers.SupportedControllerType;
