@@ -6,3 +6,13 @@ global using System.Linq;
 global using System.Net.Http;
 global using System.Threading;
 global using System.Threading.Tasks;
+
+// Framework types that two generations import from JalraLia.NET.Common.* and from the
+// same-named JalraLia.NET.Base.* namespace; each is written once and reached from both.
+global using Tracer = JalraLia.NET.Common.Utils.Tracer;
+global using RegistryHelper = JalraLia.NET.Common.Utils.RegistryHelper;
+global using DTLocalization = JalraLia.NET.Common.Localization.DTLocalization;
+global using Localizable = JalraLia.NET.Common.Localization.Localizable;
+global using TranslationManager = JalraLia.NET.Common.Localization.TranslationManager;
+global using LocalizedDescriptionAttribute = JalraLia.NET.Base.Utils.Attributes.LocalizedDescriptionAttribute;
+global using CanBeNullAttribute = JetBrains.Annotations.CanBeNullAttribute;

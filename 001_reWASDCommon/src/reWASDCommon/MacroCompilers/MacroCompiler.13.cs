@@ -3,7 +3,6 @@ using BelsaZo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Tracer = JalraLia.NET.Common.Utils.Tracer;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.OverlayMenu;

@@ -12,7 +12,6 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
-using Tracer = JalraLia.NET.Common.Utils.Tracer;
 
 namespace reWASDCommon.MacroCompilers
 {

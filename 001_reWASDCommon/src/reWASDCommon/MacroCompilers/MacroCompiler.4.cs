@@ -9,7 +9,7 @@
  * device statistics flags, trigger indices and timer periods come from small stateless lookups, so
  * no state carries over between calls.
  */
-using JalraLia.NET.Base.Utils.ExtensionMethods;
+using JalraLia.NET.Common.Utils.ExtensionMethods;
 using JalraLia.Services.RemapService.Enums;
 using BelsaZo;
 using reWASDCommon.Infrastructure.Enums;

@@ -116,9 +116,9 @@ namespace reWASDCommon.MacroCompilers
 
                 // The trace logs the source values, so a substituted zero point still shows as 0 /
                 // 0.
-                if (JalraLia.NET.Base.Utils.Tracer.IsTextFileTraceEnabled && !string.IsNullOrEmpty(traceWriteTag))
+                if (JalraLia.NET.Common.Utils.Tracer.IsTextFileTraceEnabled && !string.IsNullOrEmpty(traceWriteTag))
                 {
-                    JalraLia.NET.Base.Utils.Tracer.TraceWriteTag(traceWriteTag, $"    [{pointIndex}] TravelDistance / NewValue = {point.TravelDistance} / {point.NewValue}", false);
+                    JalraLia.NET.Common.Utils.Tracer.TraceWriteTag(traceWriteTag, $"    [{pointIndex}] TravelDistance / NewValue = {point.TravelDistance} / {point.NewValue}", false);
                 }
 
                 pointIndex++;
@@ -233,7 +233,7 @@ namespace reWASDCommon.MacroCompilers
             var configJson = new ConfigJSON_3_0();
             if (configFileName == null)
             {
-                JalraLia.NET.Base.Utils.Tracer.TraceWrite("ParseConfigFile: config file name is empty", false);
+                JalraLia.NET.Common.Utils.Tracer.TraceWrite("ParseConfigFile: config file name is empty", false);
                 return false;
             }
 
@@ -243,7 +243,7 @@ namespace reWASDCommon.MacroCompilers
                 // as they are.
                 if (configFileName != "LizardMode.rewasd" && configFileName != "SteamDeckLizardMode.rewasd" && configFileName != "Default.rewasd" && !File.Exists(configFileName))
                 {
-                    JalraLia.NET.Base.Utils.Tracer.TraceWrite("ParseConfigFile: config file name is not exist", false);
+                    JalraLia.NET.Common.Utils.Tracer.TraceWrite("ParseConfigFile: config file name is not exist", false);
                     return false;
                 }
 
@@ -266,7 +266,7 @@ namespace reWASDCommon.MacroCompilers
             }
             catch (Exception ex)
             {
-                JalraLia.NET.Base.Utils.Tracer.TraceException(ex, "ParseConfigFile");
+                JalraLia.NET.Common.Utils.Tracer.TraceException(ex, "ParseConfigFile");
                 // The caught exception is kept in the result, so callers can tell a failure from
                 // an empty read.
                 parseConfigOutputResult.exception = ex;
@@ -287,7 +287,7 @@ namespace reWASDCommon.MacroCompilers
         {
             if (mainMacroCounter < 0 || mainMacroCounter >= 2048 || macroCounter >= 2048U)
             {
-                JalraLia.NET.Base.Utils.Tracer.TraceWrite("CopyMainMacrosToShift: invalid macro counter (error, skip macro)", false);
+                JalraLia.NET.Common.Utils.Tracer.TraceWrite("CopyMainMacrosToShift: invalid macro counter (error, skip macro)", false);
                 return;
             }
 

@@ -27,7 +27,6 @@ using Microsoft.Win32;
 using Prism.Ioc;
 using Prism.Unity;
 using QuickConverter;
-using Tracer = JalraLia.NET.Base.Utils.Tracer;
 
 namespace reWASDCommonUI.DSBaseApp
 {
@@ -130,11 +129,11 @@ namespace reWASDCommonUI.DSBaseApp
             InitDebugTestStuff();
 
             AppDomain.CurrentDomain.UnhandledException += 
-                new UnhandledExceptionEventHandler(JalraLia.NET.Base.Utils.Tracer.CurrentDomainOnUnhandledException);
+                new UnhandledExceptionEventHandler(JalraLia.NET.Common.Utils.Tracer.CurrentDomainOnUnhandledException);
 
             if (e.Args.Contains("-trace"))
             {
-                JalraLia.NET.Base.Utils.Tracer.IsNonLogmanTraceEnabled = true;
+                JalraLia.NET.Common.Utils.Tracer.IsNonLogmanTraceEnabled = true;
             }
 
             if (e.Args.Contains("-turnontracetext"))
@@ -152,7 +151,7 @@ namespace reWASDCommonUI.DSBaseApp
 
             if (e.Args.Contains("-tracetext") || Convert.ToBoolean(RegistryHelper.GetValue("Preferences\\General\\Logger", "IsGUILogger", 0)))
             {
-                JalraLia.NET.Base.Utils.Tracer.IsTextFileTraceEnabled = true;
+                JalraLia.NET.Common.Utils.Tracer.IsTextFileTraceEnabled = true;
             }
 
             CheckDPIAwareResources();

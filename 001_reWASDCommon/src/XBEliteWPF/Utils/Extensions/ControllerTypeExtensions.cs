@@ -15,7 +15,7 @@ using reWASDProtocol.Infrastructure.Enums;
 
 using System.Collections.Generic;
 using System.Linq;
-using JalraLia.NET.Base.Utils.ExtensionMethods;
+using JalraLia.NET.Common.Utils.ExtensionMethods;
 
 namespace XBEliteWPF.Utils.Extensions
 {

@@ -11,7 +11,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Security.Principal;
 using System.Threading.Tasks;
-using JalraLia.NET.Base.Utils.ExtensionMethods;
+using JalraLia.NET.Common.Utils.ExtensionMethods;
 using Newtonsoft.Json;
 using JalraLia.NET.Base.Utils;
 using reWASDCommon.Services;

@@ -8,7 +8,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using JalraLia.NET.Base;
+using Localization = JalraLia.NET.Common.Localization;
 using reWASDCommon.Infrastructure.Enums;
 using reWASDCommon.Infrastructure.SupportedControllers.Base;
 using reWASDCommon.Infrastructure.SupportedControllers.Buttons;

@@ -68,27 +68,27 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
 			},
 			{
 				GamepadButton.BUTTON_5,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11816), "IcoXbBtnLB")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11816), "IcoXbBtnLB")
 			},
 			{
 				GamepadButton.BUTTON_6,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11818), "IcoXbBtnRB")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11818), "IcoXbBtnRB")
 			},
 			{
 				GamepadButton.BUTTON_7,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11046), "IcoXbBtnView")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11046), "IcoXbBtnView")
 			},
 			{
 				GamepadButton.BUTTON_8,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11680), "IcoXbBtnMenu")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11680), "IcoXbBtnMenu")
 			},
 			{
 				GamepadButton.BUTTON_9,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11683), "IcoXBLThumb")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11683), "IcoXBLThumb")
 			},
 			{
 				GamepadButton.BUTTON_10,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11683), "IcoXBRThumb")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11683), "IcoXBRThumb")
 			},
 			{
 				GamepadButton.BUTTON_11,
@@ -96,55 +96,55 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
 			},
 			{
 				GamepadButton.BUTTON_13,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11677), "IcoSSBtnShare")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11677), "IcoSSBtnShare")
 			},
 			{
 				GamepadButton.BTN_DPAD_UP,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11047), "IcoXBDPADUp")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11047), "IcoXBDPADUp")
 			},
 			{
 				GamepadButton.BTN_DPAD_DOWN,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11048), "IcoXBDPADDown")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11048), "IcoXBDPADDown")
 			},
 			{
 				GamepadButton.BTN_DPAD_LEFT,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11049), "IcoXBDPADLeft")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11049), "IcoXBDPADLeft")
 			},
 			{
 				GamepadButton.BTN_DPAD_RIGHT,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11050), "IcoXBDPADRight")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11050), "IcoXBDPADRight")
 			},
 			{
 				GamepadButton.BTN_LEFT_TRIGGER,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11817), "IcoXbBtnLT")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11817), "IcoXbBtnLT")
 			},
 			{
 				GamepadButton.BTN_LEFT_TRIGGER_LOW,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11697), "UriZoneLow", "UriZoneLowLT")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11697), "UriZoneLow", "UriZoneLowLT")
 			},
 			{
 				GamepadButton.BTN_LEFT_TRIGGER_MED,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11704), "UriZoneMed", "UriZoneMedLT")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11704), "UriZoneMed", "UriZoneMedLT")
 			},
 			{
 				GamepadButton.BTN_LEFT_TRIGGER_HIGH,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11711), "UriZoneHigh", "UriZoneHighLT")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11711), "UriZoneHigh", "UriZoneHighLT")
 			},
 			{
 				GamepadButton.BTN_RIGHT_TRIGGER,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11819), "IcoXbBtnRT")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11819), "IcoXbBtnRT")
 			},
 			{
 				GamepadButton.BTN_RIGHT_TRIGGER_LOW,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11699), "UriZoneLow", "UriZoneLowRT")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11699), "UriZoneLow", "UriZoneLowRT")
 			},
 			{
 				GamepadButton.BTN_RIGHT_TRIGGER_MED,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11706), "UriZoneMed", "UriZoneMedRT")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11706), "UriZoneMed", "UriZoneMedRT")
 			},
 			{
 				GamepadButton.BTN_RIGHT_TRIGGER_HIGH,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11713), "UriZoneHigh", "UriZoneHighRT")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11713), "UriZoneHigh", "UriZoneHighRT")
 			}
 		}.Union(new LeftStick().Buttons).Union(new RightStick().Buttons).ToDictionary((KeyValuePair<GamepadButton, SupportedGamepadButton> k) => k.Key, (KeyValuePair<GamepadButton, SupportedGamepadButton> v) => v.Value);
 	}

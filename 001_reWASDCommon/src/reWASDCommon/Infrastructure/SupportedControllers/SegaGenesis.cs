@@ -69,35 +69,35 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
 			},
 			{
 				GamepadButton.BUTTON_8,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11681), "IcoSNESBtnStart")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11681), "IcoSNESBtnStart")
 			},
 			{
 				GamepadButton.BUTTON_11,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11684), "IcoNSBtnHome")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11684), "IcoNSBtnHome")
 			},
 			{
 				GamepadButton.BUTTON_12,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11687), "IcoNSBtnCapture")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11687), "IcoNSBtnCapture")
 			},
 			{
 				GamepadButton.BTN_RIGHT_TRIGGER,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(12437), "IcoGSGBtnMode")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(12437), "IcoGSGBtnMode")
 			},
 			{
 				GamepadButton.BTN_DPAD_UP,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11047), "IcoXBDPADUp")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11047), "IcoXBDPADUp")
 			},
 			{
 				GamepadButton.BTN_DPAD_DOWN,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11048), "IcoXBDPADDown")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11048), "IcoXBDPADDown")
 			},
 			{
 				GamepadButton.BTN_DPAD_LEFT,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11049), "IcoXBDPADLeft")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11049), "IcoXBDPADLeft")
 			},
 			{
 				GamepadButton.BTN_DPAD_RIGHT,
-				new SupportedGamepadButton(JalraLia.NET.Base.Localization.DTLocalization.GetString(11050), "IcoXBDPADRight")
+				new SupportedGamepadButton(JalraLia.NET.Common.Localization.DTLocalization.GetString(11050), "IcoXBDPADRight")
 			}
 		}.ToDictionary((KeyValuePair<GamepadButton, SupportedGamepadButton> k) => k.Key, (KeyValuePair<GamepadButton, SupportedGamepadButton> v) => v.Value);
 	}

@@ -4,7 +4,7 @@
  * InfoType. Serialization is opt-in, so only members marked JsonProperty are written, and
  * ServiceControllerType is left out.
  */
-using JalraLia.NET.Base.Utils.ExtensionMethods;
+using JalraLia.NET.Common.Utils.ExtensionMethods;
 using Newtonsoft.Json;
 using reWASDCommon.Infrastructure.SupportedControllers.Controllers.Interfaces;
 using reWASDProtocol.Infrastructure;
