@@ -11,6 +11,10 @@ global using System.Threading.Tasks;
 // same-named JalraLia.NET.Base.* namespace; each is written once and reached from both.
 global using Tracer = JalraLia.NET.Common.Utils.Tracer;
 global using RegistryHelper = JalraLia.NET.Common.Utils.RegistryHelper;
+global using DSUtils = JalraLia.NET.Common.Utils.DSUtils;
+global using AsyncSemaphore = JalraLia.NET.Common.Utils.AsyncSemaphore;
+global using AsyncLock = JalraLia.NET.Common.Utils.AsyncLock;
+global using NativeNamedPipeClient = JalraLia.NET.Common.Utils.NativeNamedPipeClient;
 global using DTLocalization = JalraLia.NET.Common.Localization.DTLocalization;
 global using Localizable = JalraLia.NET.Common.Localization.Localizable;
 global using TranslationManager = JalraLia.NET.Common.Localization.TranslationManager;

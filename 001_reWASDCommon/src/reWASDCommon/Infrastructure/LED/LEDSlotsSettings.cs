@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using JalraLia.NET.Common.Interfaces;
+using JalraLia.NET.Base.Interfaces;
 using reWASDCommon.Enums;
 using System;
 using XBEliteWPF.Infrastructure.LED;
