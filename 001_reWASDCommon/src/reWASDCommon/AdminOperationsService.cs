@@ -1,4 +1,3 @@
-using JalraLia.NET.Common.Threading;
 using JalraLia.NET.Common.Utils;
 using JalraLia.NET.Common.WCF;
 using Microsoft.Win32;

@@ -25,7 +25,6 @@ using System.Linq;
 using System.Windows;
 using JalraLia.NET.Base.Localization;
 using System.Security.AccessControl;
-using JalraLia.NET.Common.External;
 using System.Security.Principal;
 using Microsoft.AspNetCore.Hosting;
 using reWASDCommonUI.AdminActions;

@@ -1,4 +1,4 @@
-using JalraLia.NET.Common.DSBaseApp;
+using reWASDCommonUI.DSBaseApp;
 using JalraLia.NET.Common.Localization;
 using JalraLia.NET.Common.Utils;
 using JalraLia.NET.Common.View.SecondaryWindows.DTMessageBox;

@@ -1,5 +1,4 @@
 using JalraLia.NET.Common.Utils;
-using JalraLia.NET.Common.Infrastructure.Enums;
 using BelsaZo;
 using Newtonsoft.Json;
 using System;

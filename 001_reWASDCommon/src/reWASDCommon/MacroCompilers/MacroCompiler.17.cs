@@ -1,6 +1,4 @@
-using JalraLia.NET.Common.Comparator;
 using JalraLia.NET.Common.Utils;
-using JalraLia.NET.Common.Utils.FileTransfer;
 using BelsaZo;
 using Manatee.Json.Schema;
 using Manatee.Json.Serialization;

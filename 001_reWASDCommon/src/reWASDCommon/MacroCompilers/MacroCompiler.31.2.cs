@@ -1,6 +1,4 @@
-using JalraLia.NET.Common.SimpleMagicMotion.Enums;
 using JalraLia.NET.Common.Utils.Clases;
-using JalraLia.NET.Common.Utils.Extensions;
 using BelsaZo;
 using Microsoft.Win32;
 using Newtonsoft.Json;

@@ -1,7 +1,4 @@
-using JalraLia.NET.Common.DoubleClicker.Key;
-using JalraLia.NET.Common.Macro;
 using JalraLia.NET.Common.ReWASD;
-using JalraLia.NET.Common.ReWASD.Encryption;
 using JalraLia.NET.Common.Utils;
 using BelsaZo;
 using Newtonsoft.Json;
@@ -24,7 +21,6 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
-using ParseHotkeyFunction = JalraLia.NET.Common.Macro.MacroUtils.Parser.ParseHotkeyFunction;
 
 namespace reWASDCommon.MacroCompilers
 {

@@ -21,7 +21,6 @@ using XBEliteWPF.Model.ServiceModel.FanExtenderUtility.ColoringFunctions;
 using XBEliteWPFPlugin.Infrastructure.reWASDMapping.KeyScanCodes.Mouse.Movement;
 using XBEliteWPF.DAL.LimitedVariablesDAL.Infrastructure.StickCirclesCoefsInnerOuter;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes.MouseWheel.Movement;
-using JalraLia.NET.Common.Infrastructure.JalraLiaDll.Common;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes.Mouse.Movement.Class.StickCirclesCommonClasses;
 using XInputDevice;
 using Manatee.Json;
@@ -37,7 +36,6 @@ using reWASDCommon.Protocol;
 using XBEliteWPF.DAL.XAIscDAL.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding.LayerHold.JumpToLayerHold;
-using JalraLia.NET.Common.Infrastructure.Macros.MacroSimulator;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding.LayerHold.Shift;
 using XBEliteWPF.Infrastructure.FileFolderPath;
 

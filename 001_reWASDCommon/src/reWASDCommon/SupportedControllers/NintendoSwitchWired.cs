@@ -2,8 +2,6 @@ using Manatee.Json;
 using Manatee.Json.Serialization;
 using reWASDCommon.SupportedControllers.Base;
 using reWASDCommon.SupportedControllers.Groups;
-using JalraLia.NET.Common.Attributes.JsonSerializableClasses;
-using JalraLia.NET.Common.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;

@@ -3,7 +3,6 @@
  * kinds, and RewasdUserServiceCommand numbers a smaller service set. All three are written to JSON
  * by name.
  */
-using JalraLia.NET.Base.Utils.Extensions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 

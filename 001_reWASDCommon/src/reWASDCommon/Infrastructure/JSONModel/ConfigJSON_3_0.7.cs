@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using JalraLia.NET.Common;
 using JalraLia.NET.Common.ColorStuff;
-using JalraLia.NET.Common.CompairersEqualityComparers;
-using JalraLia.NET.Common.StringStuff;
 using JalraLia.NET.Common.Utils;
 using reWASDCommon.Classes;
 using reWASDCommon.Enums;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using JalraLia.NET.Common.Properties;
 using BelsaZo;
 using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands;
 using reWASDCommon.Enums;

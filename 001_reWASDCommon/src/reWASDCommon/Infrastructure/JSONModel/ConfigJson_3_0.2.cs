@@ -1,4 +1,3 @@
-using JalraLia.NET.Common.Infrastructure;
 using JalraLia.NET.Common.Utils;
 using reWASDCommon.Enums;
 using reWASDCommon.Global;

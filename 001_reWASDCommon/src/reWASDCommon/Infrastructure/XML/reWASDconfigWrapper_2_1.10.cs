@@ -1,4 +1,3 @@
-using JalraLia.NET.Common.Extensions;
 using reWASDCommon.Enums;
 using reWASDCommon.Utils;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;

@@ -1,5 +1,4 @@
 using BelsaZo;
-using JalraLia.NET.Common.XmlRdp;
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure.XML;
 using reWASDCommon.Utils;

@@ -1,4 +1,3 @@
-using JalraLia.NET.Common.Translation;
 using JalraLia.NET.Common.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
