@@ -6,3 +6,7 @@ global using System.Linq;
 global using System.Net.Http;
 global using System.Threading;
 global using System.Threading.Tasks;
+
+// One bindable base under the names the two generations of model classes give it.
+global using ZBindable = JalraLia.NET.Base.ViewModel.BindableBase.ZBindableBase;
+global using NotifyPropertyChangedObject = JalraLia.NET.Base.ViewModel.BindableBase.ZBindableBase;

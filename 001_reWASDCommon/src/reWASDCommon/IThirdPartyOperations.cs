@@ -1,4 +1,4 @@
-using JalraLia.NET.Common.ColorStuff;
+using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 using JalraLia.NET.Common.Interfaces;
 using reWASDCommon.Enums;
 using System.ServiceModel;

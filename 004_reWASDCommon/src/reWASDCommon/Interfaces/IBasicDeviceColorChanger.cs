@@ -7,7 +7,7 @@
  */
 using System.Threading.Tasks;
 using System.Windows.Media;
-using JalraLia.NET.Common.ColorStuff;
+using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 using reWASD3rdPartyHelper.Enums;
 using reWASDCommon._3dPartyManufacturersAPI;
 

@@ -5,7 +5,7 @@ using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
 using XBEliteWPF.Utils.Wrappers;
-using JalraLia.NET.Common.ColorStuff;
+using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 using System.Collections.Generic;
 
 namespace XBEliteWPF.Infrastructure.JSONModel

@@ -1,5 +1,5 @@
 using System;
-using JalraLia.NET.Common.ColorStuff;
+using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 using System.Collections.ObjectModel;
 using reWASDCommon.Enums;
 using System.Windows.Media;

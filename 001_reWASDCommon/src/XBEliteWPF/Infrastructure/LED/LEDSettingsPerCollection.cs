@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Windows.Media;
 
-using JalraLia.NET.Common.ColorStuff;
+using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure;

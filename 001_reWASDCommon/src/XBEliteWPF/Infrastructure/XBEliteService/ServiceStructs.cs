@@ -1,4 +1,4 @@
-using JalraLia.NET.Common.ViewModel.BindableBase;
+using JalraLia.NET.Base.ViewModel.BindableBase;
 using BelsaZo;
 using XBEliteWPF.Utils.Wrappers;
 

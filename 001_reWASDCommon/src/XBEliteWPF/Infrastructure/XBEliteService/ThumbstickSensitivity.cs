@@ -1,5 +1,5 @@
 using JalraLia.NET.Common.Localization;
-using JalraLia.NET.Common.ViewModel.BindableBase;
+using JalraLia.NET.Base.ViewModel.BindableBase;
 using BelsaZo;
 using System;
 using System.Linq;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JalraLia.NET.Common;
-using JalraLia.NET.Common.ColorStuff;
+using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 using XBEliteWPF.Common;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;

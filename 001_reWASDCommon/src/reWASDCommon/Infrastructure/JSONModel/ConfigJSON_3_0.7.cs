@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using JalraLia.NET.Common;
-using JalraLia.NET.Common.ColorStuff;
+using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 using JalraLia.NET.Common.CompairersEqualityComparers;
 using JalraLia.NET.Common.StringStuff;
 using JalraLia.NET.Common.Utils;

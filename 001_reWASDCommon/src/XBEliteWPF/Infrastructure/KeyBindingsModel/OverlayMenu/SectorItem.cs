@@ -1,5 +1,5 @@
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
-using JalraLia.NET.Common.ColorStuff;
+using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 using reWASDCommon.Infrastructure;
 
 namespace XBEliteWPF.Infrastructure.KeyBindingsModel.OverlayMenu

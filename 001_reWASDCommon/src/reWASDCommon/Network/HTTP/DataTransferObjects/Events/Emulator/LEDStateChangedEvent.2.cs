@@ -1,4 +1,4 @@
-using JalraLia.NET.Common.ColorStuff;
+using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 using Newtonsoft.Json;
 
 namespace reWASDCommon.Network.HTTP.DataTransferObjects.Events.Emulator
