@@ -20,3 +20,7 @@ global using Localizable = JalraLia.NET.Common.Localization.Localizable;
 global using TranslationManager = JalraLia.NET.Common.Localization.TranslationManager;
 global using LocalizedDescriptionAttribute = JalraLia.NET.Base.Utils.Attributes.LocalizedDescriptionAttribute;
 global using CanBeNullAttribute = JetBrains.Annotations.CanBeNullAttribute;
+
+// One bindable base under the names the two generations of model classes give it.
+global using ZBindable = JalraLia.NET.Base.ViewModel.BindableBase.ZBindableBase;
+global using NotifyPropertyChangedObject = JalraLia.NET.Base.ViewModel.BindableBase.ZBindableBase;
