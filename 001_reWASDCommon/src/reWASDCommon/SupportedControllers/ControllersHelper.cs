@@ -58,7 +58,7 @@ namespace reWASDCommon.SupportedControllers
             new Keyboard(),
             new Mouse(),
             new Consumer(),
-            new System(),
+            new Controllers.System(),
             new HID(),
 
             new Controllers.MaxKeyboard(),

@@ -5,7 +5,6 @@ using reWASDCommon.Enums;
 using reWASDCommon.SupportedControllers.Base;
 using reWASDCommon.SupportedControllers.Groups;
 using JalraLia.NET.Common.Localization;
-using reWASDCommon.MappingCore;
 
 namespace reWASDCommon.SupportedControllers
 {

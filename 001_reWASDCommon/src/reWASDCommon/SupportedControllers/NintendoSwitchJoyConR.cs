@@ -1,6 +1,5 @@
 using reWASDCommon.Enums;
 using reWASDCommon.SupportedControllers.Base;
-using reWASDCommon.SupportedControllers.Categories;
 using reWASDCommon.SupportedControllers.Groups;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,16 +2,12 @@ using Manatee.Json;
 using Manatee.Json.Serialization;
 using reWASDCommon.SupportedControllers.Base;
 using reWASDCommon.SupportedControllers.Groups;
-using JalraLia.NET.Common.Attributes.JsonSerializableClasses;
-using JalraLia.NET.Common.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using reWASDCommon.Enums;
-using reWASDCommon.Internal;
 using JalraLia.NET.Common.Localization;
-using reWASDCommon.MappingCore;
 
 namespace reWASDCommon.SupportedControllers
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using JalraLia.NET.Common.Localization;
 using reWASDCommon.Enums;
 using reWASDCommon.SupportedControllers.Base;
-using reWASDCommon.Properties;
 
 namespace reWASDCommon.SupportedControllers
 {

@@ -5,7 +5,7 @@ using reWASDCommon.SupportedControllers.Base;
 using reWASDCommon.SupportedControllers.Groups;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 
-namespace reWASDCommon.SupportedControllers
+namespace reWASDCommon.SupportedControllers.Controllers
 {
     /// <summary>
     /// System keys that do not belong to any gamepad. Three extra scan codes are listed ahead of

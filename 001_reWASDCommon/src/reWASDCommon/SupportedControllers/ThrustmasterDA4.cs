@@ -4,7 +4,6 @@ using JalraLia.NET.Common.Localization;
 using reWASDCommon.Enums;
 using reWASDCommon.SupportedControllers.Base;
 using reWASDCommon.SupportedControllers.Groups;
-using reWASDCommon.Properties;
 
 namespace reWASDCommon.SupportedControllers
 {

@@ -44,91 +44,91 @@ internal class AzeronCyro : SupportedGamepad
         {
             {
                 GamepadButton.BUTTON_1,
-                new SupportedGamepadButton("Button 1", "IcoACBtnButton1", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 1", "IcoACBtnButton1", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_2,
-                new SupportedGamepadButton("Button 2", "IcoACBtnButton2", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 2", "IcoACBtnButton2", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_3,
-                new SupportedGamepadButton("Button 3", "IcoACBtnButton3", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 3", "IcoACBtnButton3", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_4,
-                new SupportedGamepadButton("Button 4", "IcoACBtnButton4", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 4", "IcoACBtnButton4", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_5,
-                new SupportedGamepadButton("Button 5", "IcoACBtnButton5", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 5", "IcoACBtnButton5", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_6,
-                new SupportedGamepadButton("Button 6", "IcoACBtnButton6", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 6", "IcoACBtnButton6", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_7,
-                new SupportedGamepadButton("Button 7", "IcoACBtnButton7", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 7", "IcoACBtnButton7", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_8,
-                new SupportedGamepadButton("Button 8", "IcoACBtnButton8", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 8", "IcoACBtnButton8", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_9,
-                new SupportedGamepadButton("Button 9", "IcoXBLThumb", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 9", "IcoXBLThumb", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_10,
-                new SupportedGamepadButton("Button 10", "IcoABtnButton10", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 10", "IcoABtnButton10", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_13,
-                new SupportedGamepadButton("Button 13", "IcoACBtnButton13", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 13", "IcoACBtnButton13", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_14,
-                new SupportedGamepadButton("Button 14", "IcoACBtnButton14", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 14", "IcoACBtnButton14", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_15,
-                new SupportedGamepadButton("Button 15", "IcoACBtnButton15", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 15", "IcoACBtnButton15", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_16,
-                new SupportedGamepadButton("Button 16", "IcoACBtnButton16", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 16", "IcoACBtnButton16", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_17,
-                new SupportedGamepadButton("Button 17", "IcoACBtnButton17", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 17", "IcoACBtnButton17", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_18,
-                new SupportedGamepadButton("Button 18", "IcoACBtnButton18", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 18", "IcoACBtnButton18", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_19,
-                new SupportedGamepadButton("Button 19", "IcoACBtnButton19", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 19", "IcoACBtnButton19", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BUTTON_20,
-                new SupportedGamepadButton("Button 20", "IcoACBtnButton20", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton("Button 20", "IcoACBtnButton20", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BTN_DPAD_UP,
-                new SupportedGamepadButton(DTLocalization.GetString(11047), "IcoXBDPADUp", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton(DTLocalization.GetString(11047), "IcoXBDPADUp", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BTN_DPAD_DOWN,
-                new SupportedGamepadButton(DTLocalization.GetString(11048), "IcoXBDPADDown", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton(DTLocalization.GetString(11048), "IcoXBDPADDown", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BTN_DPAD_LEFT,
-                new SupportedGamepadButton(DTLocalization.GetString(11049), "IcoXBDPADLeft", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton(DTLocalization.GetString(11049), "IcoXBDPADLeft", null, isVirtual: false, new RealButton(null))
             },
             {
                 GamepadButton.BTN_DPAD_RIGHT,
-                new SupportedGamepadButton(DTLocalization.GetString(11050), "IcoXBDPADRight", null, isAnalog: false, new RealButton(null))
+                new SupportedGamepadButton(DTLocalization.GetString(11050), "IcoXBDPADRight", null, isVirtual: false, new RealButton(null))
             }
         }.Union(new Groups.LeftStick().Buttons.Select(delegate (KeyValuePair<GamepadButton, SupportedGamepadButton> b)
         {

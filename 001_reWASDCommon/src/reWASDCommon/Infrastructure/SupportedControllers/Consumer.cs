@@ -1,7 +1,8 @@
 /*
- * Describes a consumer-control peripheral: its type, a plain icon name, and the keys it can send.
+ * Describes a consumer-control peripheral: its type and service type, a plain icon name, and the
+ * keys it can send.
  * Keys is rebuilt on every read from fixed entries of KeyScanCodeV2.SCAN_CODE_TABLE, each paired
- * with an icon resource name. The standard keyboard keys from a fresh Groups.KeyboardStandard
+ * with an icon resource name. The standard keyboard keys from a fresh KeyboardStandard group
  * follow.
  */
 using System.Collections.Generic;
@@ -16,6 +17,7 @@ namespace reWASDCommon.Infrastructure.SupportedControllers;
 internal class Consumer : SupportedPeripheral
 {
     public override ControllerTypeEnum ControllerType => ControllerTypeEnum.Consumer;
+    public override uint ServiceControllerType => 0x80000002;
 
     public override string Icon => "MiniGamepadPlain";
 
@@ -47,5 +49,5 @@ internal class Consumer : SupportedPeripheral
             new SupportedKey(KeyScanCodeV2.SCAN_CODE_TABLE[235], "IcoKeyboard"),
             new SupportedKey(KeyScanCodeV2.SCAN_CODE_TABLE[236], "IcoKeyboard"),
             new SupportedKey(KeyScanCodeV2.SCAN_CODE_TABLE[237], "IcoKeyboard")
-        }.Union(new Groups.KeyboardStandard().Keys).ToList();
+        }.Union(new reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups.KeyboardStandard().Keys).ToList();
 }

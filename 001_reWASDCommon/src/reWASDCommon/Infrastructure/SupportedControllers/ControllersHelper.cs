@@ -73,7 +73,7 @@ public static class ControllersHelper
         new Keyboard(),
         new Mouse(),
         new Consumer(),
-        new System(),
+        new Controllers.System(),
         new HID(),
         new MaxKeyboard(),
         new MaxMouse(),

@@ -11,7 +11,6 @@ using reWASDCommon.Infrastructure.Enums;
 using reWASDCommon.Infrastructure.SupportedControllers.Base;
 using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.Infrastructure.SupportedControllers.Buttons.VirtualToReal;
-using reWASDCommon.Infrastructure.SupportedControllers.Csgo;
 using reWASDCommon.Infrastructure.SupportedControllers.Groups;
 using reWASDProtocol.Infrastructure.Enums;
 using System.Collections.Generic;

@@ -53,7 +53,7 @@ class FlydigiApex1 : SupportedGamepad
             // The collection initializer calls Add per entry, so listing one GamepadButton twice
             // throws ArgumentException when the getter runs. Entry order, such as BUTTON_13 before
             // BUTTON_12, has no effect on lookup. Trigger zones share the UriZoneLow/Med/High
-            // icons and differ by side only through altIcon.
+            // icons and differ by side only through extendedIconResourceName.
             var buttontToIconMap = new Dictionary<GamepadButton, SupportedGamepadButton>
             {
                 { GamepadButton.BUTTON_1, new SupportedGamepadButton("A", "IcoXbBtnA") },
@@ -84,14 +84,14 @@ class FlydigiApex1 : SupportedGamepad
                 { GamepadButton.BTN_DPAD_RIGHT, new SupportedGamepadButton(DTLocalization.GetString(11050), "IcoDSDPADRight") },
 
                 { GamepadButton.BTN_LEFT_TRIGGER, new SupportedGamepadButton("L2", "IcoDSBtnL2") },
-                { GamepadButton.BTN_LEFT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11698), "UriZoneLow", altIcon : "UriZoneLowLT") },
-                { GamepadButton.BTN_LEFT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11705), "UriZoneMed", altIcon : "UriZoneMedLT") },
-                { GamepadButton.BTN_LEFT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11712), "UriZoneHigh", altIcon : "UriZoneHighLT") },
+                { GamepadButton.BTN_LEFT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11698), "UriZoneLow", extendedIconResourceName: "UriZoneLowLT") },
+                { GamepadButton.BTN_LEFT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11705), "UriZoneMed", extendedIconResourceName: "UriZoneMedLT") },
+                { GamepadButton.BTN_LEFT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11712), "UriZoneHigh", extendedIconResourceName: "UriZoneHighLT") },
 
                 { GamepadButton.BTN_RIGHT_TRIGGER, new SupportedGamepadButton("R2", "IcoDSBtnR2") },
-                { GamepadButton.BTN_RIGHT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11700), "UriZoneLow", altIcon : "UriZoneLowRT") },
-                { GamepadButton.BTN_RIGHT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11707), "UriZoneMed", altIcon : "UriZoneMedRT") },
-                { GamepadButton.BTN_RIGHT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11714), "UriZoneHigh", altIcon : "UriZoneHighRT") },
+                { GamepadButton.BTN_RIGHT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11700), "UriZoneLow", extendedIconResourceName: "UriZoneLowRT") },
+                { GamepadButton.BTN_RIGHT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11707), "UriZoneMed", extendedIconResourceName: "UriZoneMedRT") },
+                { GamepadButton.BTN_RIGHT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11714), "UriZoneHigh", extendedIconResourceName: "UriZoneHighRT") },
             };
 
             // Union drops only pairs equal in both key and value. A key found both here and in a

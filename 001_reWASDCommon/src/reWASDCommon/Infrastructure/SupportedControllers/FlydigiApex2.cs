@@ -56,7 +56,7 @@ class FlydigiApex2 : SupportedGamepad
             // Adding an entry here needs a GamepadButton not already listed, or the initializer
             // throws ArgumentException at read time. BUTTON_16 and BUTTON_17 carry the extra M5
             // and M6 paddles. In each trigger block the plain trigger keeps the DS icon while LOW,
-            // MED and HIGH share zone icons told apart by an LT or RT altIcon.
+            // MED and HIGH share zone icons told apart by an LT or RT extendedIconResourceName.
             var buttontToIconMap = new Dictionary<GamepadButton, SupportedGamepadButton>
             {
                 { GamepadButton.BUTTON_1, new SupportedGamepadButton("A", "IcoXbBtnA") },
@@ -89,14 +89,14 @@ class FlydigiApex2 : SupportedGamepad
                 { GamepadButton.BTN_DPAD_RIGHT, new SupportedGamepadButton(DTLocalization.GetString(11050), "IcoDSDPADRight") },
 
                 { GamepadButton.BTN_LEFT_TRIGGER, new SupportedGamepadButton("L2", "IcoDSBtnL2") },
-                { GamepadButton.BTN_LEFT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11698), "UriZoneLow", altIcon : "UriZoneLowLT") },
-                { GamepadButton.BTN_LEFT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11705), "UriZoneMed", altIcon : "UriZoneMedLT") },
-                { GamepadButton.BTN_LEFT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11712), "UriZoneHigh", altIcon : "UriZoneHighLT") },
+                { GamepadButton.BTN_LEFT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11698), "UriZoneLow", extendedIconResourceName: "UriZoneLowLT") },
+                { GamepadButton.BTN_LEFT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11705), "UriZoneMed", extendedIconResourceName: "UriZoneMedLT") },
+                { GamepadButton.BTN_LEFT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11712), "UriZoneHigh", extendedIconResourceName: "UriZoneHighLT") },
 
                 { GamepadButton.BTN_RIGHT_TRIGGER, new SupportedGamepadButton("R2", "IcoDSBtnR2") },
-                { GamepadButton.BTN_RIGHT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11700), "UriZoneLow", altIcon : "UriZoneLowRT") },
-                { GamepadButton.BTN_RIGHT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11707), "UriZoneMed", altIcon : "UriZoneMedRT") },
-                { GamepadButton.BTN_RIGHT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11714), "UriZoneHigh", altIcon : "UriZoneHighRT") },
+                { GamepadButton.BTN_RIGHT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11700), "UriZoneLow", extendedIconResourceName: "UriZoneLowRT") },
+                { GamepadButton.BTN_RIGHT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11707), "UriZoneMed", extendedIconResourceName: "UriZoneMedRT") },
+                { GamepadButton.BTN_RIGHT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11714), "UriZoneHigh", extendedIconResourceName: "UriZoneHighRT") },
             };
 
             // The hand-written map goes first in the union. ToDictionary fails with

@@ -126,83 +126,83 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
         new SupportedGamepadButton("R2", "IcoHFCOPSBtnR2")
       },
       {
-        // The tap, zoom and swipe gestures pass isGyro: true as a named argument, while the
+        // The tap, zoom and swipe gestures pass isVirtual: true as a named argument, while the
         // trackpad click and tap further down leave it unset.
         GamepadButton.BTN_TOUCHPAD_TAP_LEFT,
-        new SupportedGamepadButton(DTLocalization.GetString(11250), "IcoTapLeft", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11250), "IcoTapLeft", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_TAP_RIGHT,
-        new SupportedGamepadButton(DTLocalization.GetString(11251), "IcoTapRight", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11251), "IcoTapRight", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_TAP_CENTER,
-        new SupportedGamepadButton(DTLocalization.GetString(11252), "IcoTapCenter", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11252), "IcoTapCenter", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_MULTI_TAP,
-        new SupportedGamepadButton(DTLocalization.GetString(11253), "IcoTapDouble", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11253), "IcoTapDouble", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_ZOOM_IN,
-        new SupportedGamepadButton(DTLocalization.GetString(11254), "IcoZoomIn", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11254), "IcoZoomIn", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_ZOOM_OUT,
-        new SupportedGamepadButton(DTLocalization.GetString(11255), "IcoZoomOut", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11255), "IcoZoomOut", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_UP,
-        new SupportedGamepadButton(DTLocalization.GetString(11256), "IcoSwipeUp", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11256), "IcoSwipeUp", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_DOWN,
-        new SupportedGamepadButton(DTLocalization.GetString(11257), "IcoSwipeDown", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11257), "IcoSwipeDown", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_LEFT,
-        new SupportedGamepadButton(DTLocalization.GetString(11258), "IcoSwipeLeft", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11258), "IcoSwipeLeft", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_RIGHT,
-        new SupportedGamepadButton(DTLocalization.GetString(11259), "IcoSwipeRight", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11259), "IcoSwipeRight", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_UP,
-        new SupportedGamepadButton(DTLocalization.GetString(11260), "IcoTwoSwipeUp", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11260), "IcoTwoSwipeUp", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_DOWN,
-        new SupportedGamepadButton(DTLocalization.GetString(11261), "IcoTwoSwipeDown", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11261), "IcoTwoSwipeDown", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_LEFT,
-        new SupportedGamepadButton(DTLocalization.GetString(11262), "IcoTwoSwipeLeft", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11262), "IcoTwoSwipeLeft", isVirtual: true)
       },
       {
         GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_RIGHT,
-        new SupportedGamepadButton(DTLocalization.GetString(11263), "IcoTwoSwipeRight", isGyro: true)
+        new SupportedGamepadButton(DTLocalization.GetString(11263), "IcoTwoSwipeRight", isVirtual: true)
       },
       {
         // Each trackpad direction carries a RealButton built from its own key and true, so
         // BTN_TRACKPAD_1_UP wraps GamepadButton.BTN_TRACKPAD_1_UP.
         GamepadButton.BTN_TRACKPAD_1_UP,
-        new SupportedGamepadButton(DTLocalization.GetString(11690), "IcoDSTouchLeftTop", new RealButton(new GamepadButton?(GamepadButton.BTN_TRACKPAD_1_UP), true))
+        new SupportedGamepadButton(DTLocalization.GetString(11690), "IcoDSTouchLeftTop", realButton: new RealButton(new GamepadButton?(GamepadButton.BTN_TRACKPAD_1_UP), true))
       },
       {
         GamepadButton.BTN_TRACKPAD_1_DOWN,
-        new SupportedGamepadButton(DTLocalization.GetString(11696), "IcoDSTouchRightBottom", new RealButton(new GamepadButton?(GamepadButton.BTN_TRACKPAD_1_DOWN), true))
+        new SupportedGamepadButton(DTLocalization.GetString(11696), "IcoDSTouchRightBottom", realButton: new RealButton(new GamepadButton?(GamepadButton.BTN_TRACKPAD_1_DOWN), true))
       },
       {
         GamepadButton.BTN_TRACKPAD_1_LEFT,
-        new SupportedGamepadButton(DTLocalization.GetString(11694), "IcoDSTouchLeftBottom", new RealButton(new GamepadButton?(GamepadButton.BTN_TRACKPAD_1_LEFT), true))
+        new SupportedGamepadButton(DTLocalization.GetString(11694), "IcoDSTouchLeftBottom", realButton: new RealButton(new GamepadButton?(GamepadButton.BTN_TRACKPAD_1_LEFT), true))
       },
       {
         GamepadButton.BTN_TRACKPAD_1_RIGHT,
-        new SupportedGamepadButton(DTLocalization.GetString(11692), "IcoDSTouchRightTop", new RealButton(new GamepadButton?(GamepadButton.BTN_TRACKPAD_1_RIGHT), true))
+        new SupportedGamepadButton(DTLocalization.GetString(11692), "IcoDSTouchRightTop", realButton: new RealButton(new GamepadButton?(GamepadButton.BTN_TRACKPAD_1_RIGHT), true))
       },
       {
-        // Click and tap use the plain two-argument form, with no RealButton and no isGyro flag.
+        // Click and tap use the plain two-argument form, with no RealButton and no isVirtual flag.
         GamepadButton.BTN_TRACKPAD_1_CLICK,
         new SupportedGamepadButton(DTLocalization.GetString(11683), "IcoDSTouchClick")
       },
@@ -212,21 +212,21 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
       },
       {
         // The virtual touchpad directions have a null display name and carry only an icon and
-        // isGyro: true.
+        // isVirtual: true.
         GamepadButton.BTN_VIRTUAL_TOUCHPAD_UP,
-        new SupportedGamepadButton((string) null, "DS4TouchPadUp", isGyro: true)
+        new SupportedGamepadButton((string) null, "DS4TouchPadUp", isVirtual: true)
       },
       {
         GamepadButton.BTN_VIRTUAL_TOUCHPAD_DOWN,
-        new SupportedGamepadButton((string) null, "DS4TouchPadDown", isGyro: true)
+        new SupportedGamepadButton((string) null, "DS4TouchPadDown", isVirtual: true)
       },
       {
         GamepadButton.BTN_VIRTUAL_TOUCHPAD_LEFT,
-        new SupportedGamepadButton((string) null, "DS4TouchPadLeft", isGyro: true)
+        new SupportedGamepadButton((string) null, "DS4TouchPadLeft", isVirtual: true)
       },
       {
         GamepadButton.BTN_VIRTUAL_TOUCHPAD_RIGHT,
-        new SupportedGamepadButton((string) null, "DS4TouchPadRight", isGyro: true)
+        new SupportedGamepadButton((string) null, "DS4TouchPadRight", isVirtual: true)
       }
     }).Union<KeyValuePair<GamepadButton, SupportedGamepadButton>>((IEnumerable<KeyValuePair<GamepadButton, SupportedGamepadButton>>) new LeftStick().Buttons)).Union<KeyValuePair<GamepadButton, SupportedGamepadButton>>((IEnumerable<KeyValuePair<GamepadButton, SupportedGamepadButton>>) new Gyro().Buttons)).ToDictionary<KeyValuePair<GamepadButton, SupportedGamepadButton>, GamepadButton, SupportedGamepadButton>((Func<KeyValuePair<GamepadButton, SupportedGamepadButton>, GamepadButton>) (k => k.Key), (Func<KeyValuePair<GamepadButton, SupportedGamepadButton>, SupportedGamepadButton>) (v => v.Value));
 

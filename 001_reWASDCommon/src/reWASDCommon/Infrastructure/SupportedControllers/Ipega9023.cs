@@ -15,14 +15,13 @@ using reWASDCommon.Infrastructure.SupportedControllers.Base;
 using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.Infrastructure.SupportedControllers.Groups;
 
-using Enums = reWASDProtocol.Infrastructure.Enums;
 
 namespace reWASDCommon.Infrastructure.SupportedControllers
 {
     class Ipega9023 : SupportedGamepad
     {
         //"Ipega 9023"
-        public override Enums.ControllerType ControllerType { get { return Enums.ControllerType.Ipega9023; } }
+        public override reWASDProtocol.Infrastructure.Enums.ControllerType ControllerType { get { return reWASDProtocol.Infrastructure.Enums.ControllerType.Ipega9023; } }
         public override uint ServiceControllerType => 120;
 
         public override string Icon { get { return "MiniGamepadiPegaPG-9023"; } }

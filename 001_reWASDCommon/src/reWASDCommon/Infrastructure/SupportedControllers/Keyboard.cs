@@ -9,14 +9,13 @@ using reWASDCommon.Infrastructure.Enums;
 using reWASDCommon.Infrastructure.SupportedControllers;
 using reWASDCommon.Infrastructure.SupportedControllers.Base;
 using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
-using Enums = reWASDProtocol.Infrastructure.Enums;
 
 namespace reWASDCommon.Infrastructure.SupportedControllers
 {
     class Keyboard : SupportedPeripheral
     {
         //Standard Keyboard
-        public override Enums.ControllerType ControllerType => Enums.ControllerType.Keyboard;
+        public override reWASDProtocol.Infrastructure.Enums.ControllerType ControllerType => reWASDProtocol.Infrastructure.Enums.ControllerType.Keyboard;
         public override uint ServiceControllerType => 0x80000000;
 
         public override string Icon => "MiniGamepadKeyboard";
@@ -25,7 +24,7 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
         /// <summary>
         /// A new KeyboardStandard, and so a new list, is created on every read.
         /// </summary>
-        public override List<SupportedKey> Keys => new Groups.KeyboardStandard().Keys;
+        public override List<SupportedKey> Keys => new reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups.KeyboardStandard().Keys;
 
    }
 }

@@ -15,13 +15,12 @@ using reWASDCommon.Infrastructure.SupportedControllers.Base;
 using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.Infrastructure.SupportedControllers.Groups;
 
-using Enums = reWASDProtocol.Infrastructure.Enums;
 
 namespace reWASDCommon.Infrastructure.SupportedControllers
 {
     class Logitech : SupportedGamepad
     {
-        public override Enums.ControllerType ControllerType { get { return Enums.ControllerType.Logitech_F710; } }
+        public override reWASDProtocol.Infrastructure.Enums.ControllerType ControllerType { get { return reWASDProtocol.Infrastructure.Enums.ControllerType.Logitech_F710; } }
         public override uint ServiceControllerType => 200;
 
         public override string Icon { get { return "MiniGamepadLogitech"; } }

@@ -10,13 +10,12 @@ using reWASDCommon.Infrastructure.SupportedControllers;
 using reWASDCommon.Infrastructure.SupportedControllers.Base;
 using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 
-using Enums = reWASDProtocol.Infrastructure.Enums;
 
 namespace reWASDCommon.Infrastructure.SupportedControllers
 {
     class Mouse : SupportedGamepadAndPeripheral
     {
-        public override Enums.ControllerType ControllerType => Enums.ControllerType.MouseStandard;
+        public override reWASDProtocol.Infrastructure.Enums.ControllerType ControllerType => reWASDProtocol.Infrastructure.Enums.ControllerType.MouseStandard;
         public override uint ServiceControllerType => 0x80000001;
 
         public override string Icon => "MiniGamepadMouse5btn";

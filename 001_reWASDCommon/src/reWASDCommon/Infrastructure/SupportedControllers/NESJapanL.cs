@@ -14,14 +14,13 @@ using reWASDCommon.Infrastructure.SupportedControllers.Base;
 using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.Infrastructure.SupportedControllers.Groups;
 
-using Enums = reWASDProtocol.Infrastructure.Enums;
 
 namespace reWASDCommon.Infrastructure.SupportedControllers
 {
     class NESJapanL : SupportedGamepad
     {
         //"NES and SNES accessories (Japanese version)"
-        public override Enums.ControllerType ControllerType { get { return Enums.ControllerType.NESandSNESControllers; } }
+        public override reWASDProtocol.Infrastructure.Enums.ControllerType ControllerType { get { return reWASDProtocol.Infrastructure.Enums.ControllerType.NESandSNESControllers; } }
         public override uint ServiceControllerType => 53;
         public override string Icon { get { return "MiniGamepadNESJapaneseversionI"; } }
         /// <summary>

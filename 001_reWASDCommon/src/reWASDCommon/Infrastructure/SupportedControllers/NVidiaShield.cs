@@ -22,7 +22,7 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
     /// <summary>
     /// Besides the physical buttons, the map lists low, medium and high press zones for each
     /// trigger, fourteen touch gestures and four virtual touchpad directions. The gestures and
-    /// virtual directions pass primaryNotSupported: true, and the virtual directions have a null
+    /// virtual directions pass isVirtual: true, and the virtual directions have a null
     /// label. BUTTON_12 has no entry, so a lookup for that code misses.
     /// </summary>
     class NVidiaShield : SupportedGamepad
@@ -74,29 +74,29 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
             {GamepadButton.BTN_RIGHT_TRIGGER_MED  , new SupportedGamepadButton(DTLocalization.GetString(11706), "UriZoneMed", "UriZoneMedRT") },
             {GamepadButton.BTN_RIGHT_TRIGGER_HIGH , new SupportedGamepadButton(DTLocalization.GetString(11713), "UriZoneHigh", "UriZoneHighRT") },
 
-            {GamepadButton.BTN_TOUCHPAD_TAP_LEFT, new SupportedGamepadButton("Button 77", "IcoTapLeft", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_TAP_RIGHT, new SupportedGamepadButton("Button 78", "IcoTapRight", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_TAP_CENTER, new SupportedGamepadButton("Button 79", "IcoTapCenter", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_MULTI_TAP, new SupportedGamepadButton("Button 80", "IcoTapDouble", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_ZOOM_IN, new SupportedGamepadButton("Button 81", "IcoZoomIn", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_ZOOM_OUT, new SupportedGamepadButton("Button 82", "IcoZoomOut", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_UP , new SupportedGamepadButton("Button 83", "IcoSwipeUp", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_DOWN , new SupportedGamepadButton("Button 84", "IcoSwipeDown", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_LEFT , new SupportedGamepadButton("Button 85", "IcoSwipeLeft", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_RIGHT , new SupportedGamepadButton("Button 86", "IcoSwipeRight", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_UP , new SupportedGamepadButton("Button 87", "IcoTwoSwipeUp", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_DOWN, new SupportedGamepadButton("Button 88", "IcoTwoSwipeDown", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_LEFT, new SupportedGamepadButton("Button 89", "IcoTwoSwipeLeft", primaryNotSupported: true) },
-            {GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_RIGHT, new SupportedGamepadButton("Button 90", "IcoTwoSwipeRight", primaryNotSupported: true) },
+            {GamepadButton.BTN_TOUCHPAD_TAP_LEFT, new SupportedGamepadButton("Button 77", "IcoTapLeft", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_TAP_RIGHT, new SupportedGamepadButton("Button 78", "IcoTapRight", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_TAP_CENTER, new SupportedGamepadButton("Button 79", "IcoTapCenter", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_MULTI_TAP, new SupportedGamepadButton("Button 80", "IcoTapDouble", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_ZOOM_IN, new SupportedGamepadButton("Button 81", "IcoZoomIn", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_ZOOM_OUT, new SupportedGamepadButton("Button 82", "IcoZoomOut", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_UP , new SupportedGamepadButton("Button 83", "IcoSwipeUp", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_DOWN , new SupportedGamepadButton("Button 84", "IcoSwipeDown", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_LEFT , new SupportedGamepadButton("Button 85", "IcoSwipeLeft", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_RIGHT , new SupportedGamepadButton("Button 86", "IcoSwipeRight", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_UP , new SupportedGamepadButton("Button 87", "IcoTwoSwipeUp", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_DOWN, new SupportedGamepadButton("Button 88", "IcoTwoSwipeDown", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_LEFT, new SupportedGamepadButton("Button 89", "IcoTwoSwipeLeft", isVirtual: true) },
+            {GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_RIGHT, new SupportedGamepadButton("Button 90", "IcoTwoSwipeRight", isVirtual: true) },
 
             {GamepadButton.BTN_TRACKPAD_1_CLICK      , new SupportedGamepadButton(DTLocalization.GetString(11683), "IcoNS15BtnClick") },
             {GamepadButton.BTN_TRACKPAD_1_TAP        , new SupportedGamepadButton(DTLocalization.GetString(12375), "IcoNS15BtnTap") },
 
 
-            {GamepadButton.BTN_VIRTUAL_TOUCHPAD_UP,    new SupportedGamepadButton(null, "DS4TouchPadUp", primaryNotSupported: true) },
-            {GamepadButton.BTN_VIRTUAL_TOUCHPAD_DOWN,  new SupportedGamepadButton(null, "DS4TouchPadDown", primaryNotSupported: true) },
-            {GamepadButton.BTN_VIRTUAL_TOUCHPAD_LEFT,  new SupportedGamepadButton(null, "DS4TouchPadLeft", primaryNotSupported: true) },
-            {GamepadButton.BTN_VIRTUAL_TOUCHPAD_RIGHT, new SupportedGamepadButton(null, "DS4TouchPadRight", primaryNotSupported: true) },
+            {GamepadButton.BTN_VIRTUAL_TOUCHPAD_UP,    new SupportedGamepadButton(null, "DS4TouchPadUp", isVirtual: true) },
+            {GamepadButton.BTN_VIRTUAL_TOUCHPAD_DOWN,  new SupportedGamepadButton(null, "DS4TouchPadDown", isVirtual: true) },
+            {GamepadButton.BTN_VIRTUAL_TOUCHPAD_LEFT,  new SupportedGamepadButton(null, "DS4TouchPadLeft", isVirtual: true) },
+            {GamepadButton.BTN_VIRTUAL_TOUCHPAD_RIGHT, new SupportedGamepadButton(null, "DS4TouchPadRight", isVirtual: true) },
 
         }.Union(new LeftStick().Buttons).Union(new RightStick().Buttons).ToDictionary(k => k.Key, v => v.Value);
 

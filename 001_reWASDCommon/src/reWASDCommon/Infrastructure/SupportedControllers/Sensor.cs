@@ -32,7 +32,7 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
 		public override bool IsBackVisible => false;
 
 		/// <summary>
-		/// Labels are plain English strings flagged isLocalized: false, while the other controllers
+		/// Labels are plain English strings passed with isVirtual: false, while the other controllers
 		/// fetch their labels through DTLocalization. The third argument, which holds a second icon
 		/// name in the trigger entries of RazerWolverine2, is null here, and each entry gets its
 		/// own RealButton. Union removes only identical pairs, so ToDictionary throws if Gyro
@@ -42,35 +42,35 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
 		{
 			{
 				GamepadButton.BUTTON_1,
-				new SupportedGamepadButton("Button 1", "IcoABtnButton1", null, isLocalized: false, new RealButton())
+				new SupportedGamepadButton("Button 1", "IcoABtnButton1", null, isVirtual: false, new RealButton())
 			},
 			{
 				GamepadButton.BUTTON_2,
-				new SupportedGamepadButton("Button 2", "IcoABtnButton2", null, isLocalized: false, new RealButton())
+				new SupportedGamepadButton("Button 2", "IcoABtnButton2", null, isVirtual: false, new RealButton())
 			},
 			{
 				GamepadButton.BUTTON_3,
-				new SupportedGamepadButton("Button 3", "IcoABtnButton3", null, isLocalized: false, new RealButton())
+				new SupportedGamepadButton("Button 3", "IcoABtnButton3", null, isVirtual: false, new RealButton())
 			},
 			{
 				GamepadButton.BUTTON_4,
-				new SupportedGamepadButton("Button 4", "IcoABtnButton4", null, isLocalized: false, new RealButton())
+				new SupportedGamepadButton("Button 4", "IcoABtnButton4", null, isVirtual: false, new RealButton())
 			},
 			{
 				GamepadButton.BUTTON_5,
-				new SupportedGamepadButton("Button 5", "IcoABtnButton5", null, isLocalized: false, new RealButton())
+				new SupportedGamepadButton("Button 5", "IcoABtnButton5", null, isVirtual: false, new RealButton())
 			},
 			{
 				GamepadButton.BUTTON_6,
-				new SupportedGamepadButton("Button 6", "IcoABtnButton6", null, isLocalized: false, new RealButton())
+				new SupportedGamepadButton("Button 6", "IcoABtnButton6", null, isVirtual: false, new RealButton())
 			},
 			{
 				GamepadButton.BUTTON_7,
-				new SupportedGamepadButton("Button 7", "IcoABtnButton7", null, isLocalized: false, new RealButton())
+				new SupportedGamepadButton("Button 7", "IcoABtnButton7", null, isVirtual: false, new RealButton())
 			},
 			{
 				GamepadButton.BUTTON_8,
-				new SupportedGamepadButton("Button 8", "IcoABtnButton8", null, isLocalized: false, new RealButton())
+				new SupportedGamepadButton("Button 8", "IcoABtnButton8", null, isVirtual: false, new RealButton())
 			}
 		}.Union(new Gyro().Buttons).ToDictionary((KeyValuePair<GamepadButton, SupportedGamepadButton> k) => k.Key, (KeyValuePair<GamepadButton, SupportedGamepadButton> v) => v.Value);
 	}

@@ -105,20 +105,20 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
 
                 #region Touchpad Conditions
 
-                 { GamepadButton.BTN_TOUCHPAD_TAP_LEFT, new SupportedGamepadButton(DTLocalization.GetString(11250), "IcoTapLeft", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_TAP_RIGHT, new SupportedGamepadButton(DTLocalization.GetString(11251), "IcoTapRight", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_TAP_CENTER, new SupportedGamepadButton(DTLocalization.GetString(11252), "IcoTapCenter", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_MULTI_TAP, new SupportedGamepadButton(DTLocalization.GetString(11253), "IcoTapDouble", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_ZOOM_IN, new SupportedGamepadButton(DTLocalization.GetString(11254), "IcoZoomIn", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_ZOOM_OUT, new SupportedGamepadButton(DTLocalization.GetString(11255), "IcoZoomOut", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_UP, new SupportedGamepadButton(DTLocalization.GetString(11256), "IcoSwipeUp", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_DOWN, new SupportedGamepadButton(DTLocalization.GetString(11257), "IcoSwipeDown", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_LEFT, new SupportedGamepadButton(DTLocalization.GetString(11258), "IcoSwipeLeft", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_RIGHT, new SupportedGamepadButton(DTLocalization.GetString(11259), "IcoSwipeRight", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_UP, new SupportedGamepadButton(DTLocalization.GetString(11260), "IcoTwoSwipeUp", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_DOWN, new SupportedGamepadButton(DTLocalization.GetString(11261), "IcoTwoSwipeDown", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_LEFT, new SupportedGamepadButton(DTLocalization.GetString(11262), "IcoTwoSwipeLeft", isCondition: true) },
-                 { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_RIGHT, new SupportedGamepadButton(DTLocalization.GetString(11263), "IcoTwoSwipeRight", isCondition: true) },
+                 { GamepadButton.BTN_TOUCHPAD_TAP_LEFT, new SupportedGamepadButton(DTLocalization.GetString(11250), "IcoTapLeft", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_TAP_RIGHT, new SupportedGamepadButton(DTLocalization.GetString(11251), "IcoTapRight", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_TAP_CENTER, new SupportedGamepadButton(DTLocalization.GetString(11252), "IcoTapCenter", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_MULTI_TAP, new SupportedGamepadButton(DTLocalization.GetString(11253), "IcoTapDouble", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_ZOOM_IN, new SupportedGamepadButton(DTLocalization.GetString(11254), "IcoZoomIn", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_ZOOM_OUT, new SupportedGamepadButton(DTLocalization.GetString(11255), "IcoZoomOut", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_UP, new SupportedGamepadButton(DTLocalization.GetString(11256), "IcoSwipeUp", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_DOWN, new SupportedGamepadButton(DTLocalization.GetString(11257), "IcoSwipeDown", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_LEFT, new SupportedGamepadButton(DTLocalization.GetString(11258), "IcoSwipeLeft", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_RIGHT, new SupportedGamepadButton(DTLocalization.GetString(11259), "IcoSwipeRight", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_UP, new SupportedGamepadButton(DTLocalization.GetString(11260), "IcoTwoSwipeUp", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_DOWN, new SupportedGamepadButton(DTLocalization.GetString(11261), "IcoTwoSwipeDown", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_LEFT, new SupportedGamepadButton(DTLocalization.GetString(11262), "IcoTwoSwipeLeft", isVirtual: true) },
+                 { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_RIGHT, new SupportedGamepadButton(DTLocalization.GetString(11263), "IcoTwoSwipeRight", isVirtual: true) },
 
                 #endregion
 
@@ -128,28 +128,28 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
                     new SupportedGamepadButton(
                         DTLocalization.GetString(11690),
                         "IcoDSTouchLeftTop",
-                        new RealButton(GamepadButton.BTN_TRACKPAD_1_UP))
+                        realButton: new RealButton(GamepadButton.BTN_TRACKPAD_1_UP))
                 },
                 {
                     GamepadButton.BTN_TRACKPAD_1_DOWN,
                     new SupportedGamepadButton(
                         DTLocalization.GetString(11696),
                         "IcoDSTouchRightBottom",
-                        new RealButton(GamepadButton.BTN_TRACKPAD_1_DOWN))
+                        realButton: new RealButton(GamepadButton.BTN_TRACKPAD_1_DOWN))
                 },
                 {
                     GamepadButton.BTN_TRACKPAD_1_LEFT,
                     new SupportedGamepadButton(
                         DTLocalization.GetString(11694),
                         "IcoDSTouchLeftBottom",
-                        new RealButton(GamepadButton.BTN_TRACKPAD_1_LEFT))
+                        realButton: new RealButton(GamepadButton.BTN_TRACKPAD_1_LEFT))
                 },
                 {
                     GamepadButton.BTN_TRACKPAD_1_RIGHT,
                     new SupportedGamepadButton(
                         DTLocalization.GetString(11692),
                         "IcoDSTouchRightTop",
-                        new RealButton(GamepadButton.BTN_TRACKPAD_1_RIGHT))
+                        realButton: new RealButton(GamepadButton.BTN_TRACKPAD_1_RIGHT))
                 },
                 {
                     GamepadButton.BTN_TRACKPAD_1_CLICK,
@@ -169,26 +169,30 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
                 {
                     GamepadButton.BTN_VIRTUAL_TOUCHPAD_UP,
                     new SupportedGamepadButton(
-                        icon: "DS4TouchPadUp",
-                        isCondition: true)
+                        buttonName: null,
+                        iconResourceName: "DS4TouchPadUp",
+                        isVirtual: true)
                 },
                 {
                     GamepadButton.BTN_VIRTUAL_TOUCHPAD_DOWN,
                     new SupportedGamepadButton(
-                        icon: "DS4TouchPadDown",
-                        isCondition: true)
+                        buttonName: null,
+                        iconResourceName: "DS4TouchPadDown",
+                        isVirtual: true)
                 },
                 {
                     GamepadButton.BTN_VIRTUAL_TOUCHPAD_LEFT,
                     new SupportedGamepadButton(
-                        icon: "DS4TouchPadLeft",
-                        isCondition: true)
+                        buttonName: null,
+                        iconResourceName: "DS4TouchPadLeft",
+                        isVirtual: true)
                 },
                 {
                     GamepadButton.BTN_VIRTUAL_TOUCHPAD_RIGHT,
                     new SupportedGamepadButton(
-                        icon: "DS4TouchPadRight",
-                        isCondition: true)
+                        buttonName: null,
+                        iconResourceName: "DS4TouchPadRight",
+                        isVirtual: true)
                 }
             #endregion
             }.Union(new LeftStick().Buttons).Union(new RightStick().Buttons).Union(new Gyro().Buttons).ToDictionary(k => k.Key, v => v.Value);

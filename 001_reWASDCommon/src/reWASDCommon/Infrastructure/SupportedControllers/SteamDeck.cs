@@ -95,270 +95,274 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
             { GamepadButton.BTN_LEFT_TRIGGER, new SupportedGamepadButton("L2", "IcoVSDBtnL2") },
             {
                 GamepadButton.BTN_LEFT_TRIGGER_LOW, new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11698),
-                    icon: "UriZoneLow",
-                    customTriggerIcon: "UriZoneLowLT")
+                    buttonName: DTLocalization.GetString(11698),
+                    iconResourceName: "UriZoneLow",
+                    extendedIconResourceName: "UriZoneLowLT")
             },
             {
                 GamepadButton.BTN_LEFT_TRIGGER_MED, new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11705),
-                    icon: "UriZoneMed",
-                    customTriggerIcon: "UriZoneMedLT")
+                    buttonName: DTLocalization.GetString(11705),
+                    iconResourceName: "UriZoneMed",
+                    extendedIconResourceName: "UriZoneMedLT")
             },
             {
                 GamepadButton.BTN_LEFT_TRIGGER_HIGH, new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11712),
-                    icon: "UriZoneHigh",
-                    customTriggerIcon: "UriZoneHighLT")
+                    buttonName: DTLocalization.GetString(11712),
+                    iconResourceName: "UriZoneHigh",
+                    extendedIconResourceName: "UriZoneHighLT")
             },
             { GamepadButton.BTN_RIGHT_TRIGGER, new SupportedGamepadButton("R2", "IcoVSDBtnR2") },
             {
                 GamepadButton.BTN_RIGHT_TRIGGER_LOW, new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11700),
-                    icon: "UriZoneLow",
-                    customTriggerIcon: "UriZoneLowRT")
+                    buttonName: DTLocalization.GetString(11700),
+                    iconResourceName: "UriZoneLow",
+                    extendedIconResourceName: "UriZoneLowRT")
             },
             {
                 GamepadButton.BTN_RIGHT_TRIGGER_MED, new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11707),
-                    icon: "UriZoneMed",
-                    customTriggerIcon: "UriZoneMedRT")
+                    buttonName: DTLocalization.GetString(11707),
+                    iconResourceName: "UriZoneMed",
+                    extendedIconResourceName: "UriZoneMedRT")
             },
             {
                 GamepadButton.BTN_RIGHT_TRIGGER_HIGH, new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11714),
-                    icon: "UriZoneHigh",
-                    customTriggerIcon: "UriZoneHighRT")
+                    buttonName: DTLocalization.GetString(11714),
+                    iconResourceName: "UriZoneHigh",
+                    extendedIconResourceName: "UriZoneHighRT")
             },
 
-            { GamepadButton.BTN_TOUCHPAD_TAP_LEFT, new SupportedGamepadButton("Button 77", "IcoTapLeft", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_TAP_RIGHT, new SupportedGamepadButton("Button 78", "IcoTapRight", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_TAP_CENTER, new SupportedGamepadButton("Button 79", "IcoTapCenter", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_MULTI_TAP, new SupportedGamepadButton("Button 80", "IcoTapDouble", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_ZOOM_IN, new SupportedGamepadButton("Button 81", "IcoZoomIn", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_ZOOM_OUT, new SupportedGamepadButton("Button 82", "IcoZoomOut", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_UP, new SupportedGamepadButton("Button 83", "IcoSwipeUp", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_DOWN, new SupportedGamepadButton("Button 84", "IcoSwipeDown", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_LEFT, new SupportedGamepadButton("Button 85", "IcoSwipeLeft", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_RIGHT, new SupportedGamepadButton("Button 86", "IcoSwipeRight", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_UP, new SupportedGamepadButton("Button 87", "IcoTwoSwipeUp", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_DOWN, new SupportedGamepadButton("Button 88", "IcoTwoSwipeDown", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_LEFT, new SupportedGamepadButton("Button 89", "IcoTwoSwipeLeft", isOnlyForSecondaryMapping: true) },
-            { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_RIGHT, new SupportedGamepadButton("Button 90", "IcoTwoSwipeRight", isOnlyForSecondaryMapping: true) },
+            { GamepadButton.BTN_TOUCHPAD_TAP_LEFT, new SupportedGamepadButton("Button 77", "IcoTapLeft", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_TAP_RIGHT, new SupportedGamepadButton("Button 78", "IcoTapRight", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_TAP_CENTER, new SupportedGamepadButton("Button 79", "IcoTapCenter", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_MULTI_TAP, new SupportedGamepadButton("Button 80", "IcoTapDouble", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_ZOOM_IN, new SupportedGamepadButton("Button 81", "IcoZoomIn", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_ZOOM_OUT, new SupportedGamepadButton("Button 82", "IcoZoomOut", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_UP, new SupportedGamepadButton("Button 83", "IcoSwipeUp", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_DOWN, new SupportedGamepadButton("Button 84", "IcoSwipeDown", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_LEFT, new SupportedGamepadButton("Button 85", "IcoSwipeLeft", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_RIGHT, new SupportedGamepadButton("Button 86", "IcoSwipeRight", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_UP, new SupportedGamepadButton("Button 87", "IcoTwoSwipeUp", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_DOWN, new SupportedGamepadButton("Button 88", "IcoTwoSwipeDown", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_LEFT, new SupportedGamepadButton("Button 89", "IcoTwoSwipeLeft", isVirtual: true) },
+            { GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_RIGHT, new SupportedGamepadButton("Button 90", "IcoTwoSwipeRight", isVirtual: true) },
 
             {
                 GamepadButton.BTN_TRACKPAD_1_UP,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11927),
-                    icon: "IcoVSDTrackPadUpL",
+                    buttonName: DTLocalization.GetString(11927),
+                    iconResourceName: "IcoVSDTrackPadUpL",
                     realButton: new RealButton())
             },
             {
                 GamepadButton.BTN_TRACKPAD_1_DOWN,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11928),
-                    icon: "IcoVSDTrackPadDownL",
+                    buttonName: DTLocalization.GetString(11928),
+                    iconResourceName: "IcoVSDTrackPadDownL",
                     realButton: new RealButton())
             },
             {
                 GamepadButton.BTN_TRACKPAD_1_LEFT,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11929),
-                    icon: "IcoVSDTrackPadLeftL",
+                    buttonName: DTLocalization.GetString(11929),
+                    iconResourceName: "IcoVSDTrackPadLeftL",
                     realButton: new RealButton())
             },
             {
                 GamepadButton.BTN_TRACKPAD_1_RIGHT,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11930),
-                    icon: "IcoVSDTrackPadRightL",
+                    buttonName: DTLocalization.GetString(11930),
+                    iconResourceName: "IcoVSDTrackPadRightL",
                     realButton: new RealButton())
             },
             {
                 GamepadButton.BTN_TRACKPAD_1_UP_LEFT,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11890),
-                    icon: "IcoVSDTrackPadUp-LeftL")
+                    buttonName: DTLocalization.GetString(11890),
+                    iconResourceName: "IcoVSDTrackPadUp-LeftL")
             },
             {
                 GamepadButton.BTN_TRACKPAD_1_UP_RIGHT,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11889),
-                    icon: "IcoVSDTrackPadUp-RightL")
+                    buttonName: DTLocalization.GetString(11889),
+                    iconResourceName: "IcoVSDTrackPadUp-RightL")
             },
             {
                 GamepadButton.BTN_TRACKPAD_1_DOWN_LEFT,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11892),
-                    icon: "IcoVSDTrackPadDown-LeftL")
+                    buttonName: DTLocalization.GetString(11892),
+                    iconResourceName: "IcoVSDTrackPadDown-LeftL")
             },
             {
                 GamepadButton.BTN_TRACKPAD_1_DOWN_RIGHT,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11891),
-                    icon: "IcoVSDTrackPadDown-RightL")
+                    buttonName: DTLocalization.GetString(11891),
+                    iconResourceName: "IcoVSDTrackPadDown-RightL")
             },
             {
                 GamepadButton.BTN_TRACKPAD_1_CLICK,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11931),
-                    icon: "IcoSTrackPadClickL",
+                    buttonName: DTLocalization.GetString(11931),
+                    iconResourceName: "IcoSTrackPadClickL",
                     realButton: new RealButton())
             },
             {
                 GamepadButton.BTN_TRACKPAD_1_TAP,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11932),
-                    icon: "IcoSTrackPadTapL",
+                    buttonName: DTLocalization.GetString(11932),
+                    iconResourceName: "IcoSTrackPadTapL",
                     realButton: new RealButton())
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_UP,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11933),
-                    icon: "IcoVSDTrackPadUpR",
+                    buttonName: DTLocalization.GetString(11933),
+                    iconResourceName: "IcoVSDTrackPadUpR",
                     realButton: new RealButton())
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_DOWN,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11934),
-                    icon: "IcoVSDTrackPadDownR",
+                    buttonName: DTLocalization.GetString(11934),
+                    iconResourceName: "IcoVSDTrackPadDownR",
                     realButton: new RealButton())
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_LEFT,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11935),
-                    icon: "IcoVSDTrackPadLeftR",
+                    buttonName: DTLocalization.GetString(11935),
+                    iconResourceName: "IcoVSDTrackPadLeftR",
                     realButton: new RealButton())
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_RIGHT,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11936),
-                    icon: "IcoVSDTrackPadRightR",
+                    buttonName: DTLocalization.GetString(11936),
+                    iconResourceName: "IcoVSDTrackPadRightR",
                     realButton: new RealButton())
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_UP_LEFT,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11890),
-                    icon: "IcoVSDTrackPadUp-LeftR")
+                    buttonName: DTLocalization.GetString(11890),
+                    iconResourceName: "IcoVSDTrackPadUp-LeftR")
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_UP_RIGHT,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11889),
-                    icon: "IcoVSDTrackPadUp-RightR")
+                    buttonName: DTLocalization.GetString(11889),
+                    iconResourceName: "IcoVSDTrackPadUp-RightR")
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_DOWN_LEFT,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11892),
-                    icon: "IcoVSDTrackPadDown-LeftR")
+                    buttonName: DTLocalization.GetString(11892),
+                    iconResourceName: "IcoVSDTrackPadDown-LeftR")
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_DOWN_RIGHT,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11891),
-                    icon: "IcoVSDTrackPadDown-RightR")
+                    buttonName: DTLocalization.GetString(11891),
+                    iconResourceName: "IcoVSDTrackPadDown-RightR")
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_CLICK,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11937),
-                    icon: "IcoSTrackPadClickR",
+                    buttonName: DTLocalization.GetString(11937),
+                    iconResourceName: "IcoSTrackPadClickR",
                     realButton: new RealButton())
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_TAP,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(11938),
-                    icon: "IcoSTrackPadTapR",
+                    buttonName: DTLocalization.GetString(11938),
+                    iconResourceName: "IcoSTrackPadTapR",
                     realButton: new RealButton())
             },
 
             {
                 GamepadButton.BTN_TRACKPAD_1_PRESSURE_LOW,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(12750),
-                    icon: "UriZoneLow",
-                    customTriggerIcon: "UriZoneLowLT",
-                    realButton: new RealButton(GamepadButton.BTN_LEFT_TRIGGER_LOW, internalUseOnly: true))
+                    buttonName: DTLocalization.GetString(12750),
+                    iconResourceName: "UriZoneLow",
+                    extendedIconResourceName: "UriZoneLowLT",
+                    realButton: new RealButton(GamepadButton.BTN_LEFT_TRIGGER_LOW, nullIfUnmapped: true))
             },
             {
                 GamepadButton.BTN_TRACKPAD_1_PRESSURE_MED,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(12751),
-                    icon: "UriZoneMed",
-                    customTriggerIcon: "UriZoneMedLT",
-                    realButton: new RealButton(GamepadButton.BTN_LEFT_TRIGGER_MED, internalUseOnly: true))
+                    buttonName: DTLocalization.GetString(12751),
+                    iconResourceName: "UriZoneMed",
+                    extendedIconResourceName: "UriZoneMedLT",
+                    realButton: new RealButton(GamepadButton.BTN_LEFT_TRIGGER_MED, nullIfUnmapped: true))
             },
             {
                 GamepadButton.BTN_TRACKPAD_1_PRESSURE_HIGH,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(12752),
-                    icon: "UriZoneHigh",
-                    customTriggerIcon: "UriZoneHighLT",
-                    realButton: new RealButton(GamepadButton.BTN_LEFT_TRIGGER_HIGH, internalUseOnly: true))
+                    buttonName: DTLocalization.GetString(12752),
+                    iconResourceName: "UriZoneHigh",
+                    extendedIconResourceName: "UriZoneHighLT",
+                    realButton: new RealButton(GamepadButton.BTN_LEFT_TRIGGER_HIGH, nullIfUnmapped: true))
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_PRESSURE_LOW,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(12753),
-                    icon: "UriZoneLow",
-                    customTriggerIcon: "UriZoneLowRT",
-                    realButton: new RealButton(GamepadButton.BTN_RIGHT_TRIGGER_LOW, internalUseOnly: true))
+                    buttonName: DTLocalization.GetString(12753),
+                    iconResourceName: "UriZoneLow",
+                    extendedIconResourceName: "UriZoneLowRT",
+                    realButton: new RealButton(GamepadButton.BTN_RIGHT_TRIGGER_LOW, nullIfUnmapped: true))
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_PRESSURE_MED,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(12754),
-                    icon: "UriZoneMed",
-                    customTriggerIcon: "UriZoneMedRT",
-                    realButton: new RealButton(GamepadButton.BTN_RIGHT_TRIGGER_MED, internalUseOnly: true))
+                    buttonName: DTLocalization.GetString(12754),
+                    iconResourceName: "UriZoneMed",
+                    extendedIconResourceName: "UriZoneMedRT",
+                    realButton: new RealButton(GamepadButton.BTN_RIGHT_TRIGGER_MED, nullIfUnmapped: true))
             },
             {
                 GamepadButton.BTN_TRACKPAD_2_PRESSURE_HIGH,
                 new SupportedGamepadButton(
-                    title: DTLocalization.GetString(12755),
-                    icon: "UriZoneHigh",
-                    customTriggerIcon: "UriZoneHighRT",
-                    realButton: new RealButton(GamepadButton.BTN_RIGHT_TRIGGER_HIGH, internalUseOnly: true))
+                    buttonName: DTLocalization.GetString(12755),
+                    iconResourceName: "UriZoneHigh",
+                    extendedIconResourceName: "UriZoneHighRT",
+                    realButton: new RealButton(GamepadButton.BTN_RIGHT_TRIGGER_HIGH, nullIfUnmapped: true))
             },
             {
                 GamepadButton.BTN_VIRTUAL_TOUCHPAD_UP,
                 new SupportedGamepadButton(
-                    icon: "DS4TouchPadUp",
-                    isOnlyForSecondaryMapping: true)
+                    buttonName: null,
+                    iconResourceName: "DS4TouchPadUp",
+                    isVirtual: true)
             },
             {
                 GamepadButton.BTN_VIRTUAL_TOUCHPAD_DOWN,
                 new SupportedGamepadButton(
-                    icon: "DS4TouchPadDown",
-                    isOnlyForSecondaryMapping: true)
+                    buttonName: null,
+                    iconResourceName: "DS4TouchPadDown",
+                    isVirtual: true)
             },
             {
                 GamepadButton.BTN_VIRTUAL_TOUCHPAD_LEFT,
                 new SupportedGamepadButton(
-                    icon: "DS4TouchPadLeft",
-                    isOnlyForSecondaryMapping: true)
+                    buttonName: null,
+                    iconResourceName: "DS4TouchPadLeft",
+                    isVirtual: true)
             },
             {
                 GamepadButton.BTN_VIRTUAL_TOUCHPAD_RIGHT,
                 new SupportedGamepadButton(
-                    icon: "DS4TouchPadRight",
-                    isOnlyForSecondaryMapping: true)
+                    buttonName: null,
+                    iconResourceName: "DS4TouchPadRight",
+                    isVirtual: true)
             },
 
             { GamepadButton.BTN_LEFT_TRIGGER_FULL_PULL, new SupportedGamepadButton(
-                    title: DTLocalization.GetString(12760),
-                    icon: "UriTriggerFullL2") 
+                    buttonName: DTLocalization.GetString(12760),
+                    iconResourceName: "UriTriggerFullL2") 
             },
             { GamepadButton.BTN_RIGHT_TRIGGER_FULL_PULL, new SupportedGamepadButton(
-                    title: DTLocalization.GetString(12761),
-                    icon: "UriTriggerFullR2") 
+                    buttonName: DTLocalization.GetString(12761),
+                    iconResourceName: "UriTriggerFullR2") 
             },
 
         }

@@ -11,8 +11,9 @@ using reWASDProtocol.Infrastructure.Enums;
 using reWASDCommon.Infrastructure.SupportedControllers.Base;
 using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.Infrastructure.SupportedControllers.Groups;
+using KeyboardStandard = reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups.KeyboardStandard;
 
-namespace reWASDCommon.Infrastructure.SupportedControllers
+namespace reWASDCommon.Infrastructure.SupportedControllers.Controllers
 {
     internal class System : SupportedPeripheral
     {

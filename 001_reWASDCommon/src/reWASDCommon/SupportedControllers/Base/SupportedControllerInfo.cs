@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
-using reWASDCommon.Data;
 using reWASDCommon.Enums;
-using reWASDCommon.SupportedControllers.Controllers.Interfaces;
+using reWASDCommon.Infrastructure.SupportedControllers.Controllers.Interfaces;
 
 namespace reWASDCommon.SupportedControllers.Base
 {

@@ -6,9 +6,10 @@ namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
     using JalraLia.NET.Common.Localization;
     using reWASDCommon.Enums;
     using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-    using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
-    using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons.VirtualToReal;
+    using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
+    using reWASDCommon.Infrastructure.SupportedControllers.Buttons.VirtualToReal;
     using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups;
+    using LeftStick = reWASDCommon.Infrastructure.SupportedControllers.Groups.LeftStick;
 
     /// <summary>
     /// Describes the one-handed keypad; every button, d-pad and left-stick direction it exposes is

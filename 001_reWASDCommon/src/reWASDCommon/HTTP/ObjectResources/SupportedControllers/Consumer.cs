@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using reWASDCommon.Enums;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 

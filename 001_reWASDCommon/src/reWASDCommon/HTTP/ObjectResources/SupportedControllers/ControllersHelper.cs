@@ -2,9 +2,9 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using reWASDCommon.Enums;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Controllers;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.interfaces;
+using reWASDCommon.Infrastructure.SupportedControllers.interfaces;
 using System.Linq;
 using System.Collections.Generic;
 

@@ -1,8 +1,9 @@
 using JalraLia.NET.Common.Localization;
 using reWASDCommon.Enums;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups;
+using LeftStick = reWASDCommon.Infrastructure.SupportedControllers.Groups.LeftStick;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -47,7 +48,7 @@ namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
                 {GamepadButton.BUTTON_10, new SupportedGamepadButton("R3",                         "IcoDSBtnR3")},
                 {GamepadButton.BUTTON_11, new SupportedGamepadButton(DTLocalization.GetString(11684), "IcoFA2BtnSelectHome")},
                 {GamepadButton.BUTTON_13, new SupportedGamepadButton(DTLocalization.GetString(11675), "IcoFA2BtnSelectBack")},
-                {GamepadButton.BUTTON_12, new SupportedGamepadButton(DTLocalization.GetString(11869), "IcoFA2BtnSelectPair", display: false)},
+                {GamepadButton.BUTTON_12, new SupportedGamepadButton(DTLocalization.GetString(11869), "IcoFA2BtnSelectPair", isVirtual: false)},
                 {GamepadButton.BUTTON_14, new SupportedGamepadButton("C",                          "IcoFA1BtnC")},
                 {GamepadButton.BUTTON_15, new SupportedGamepadButton("Z",                          "IcoFA1BtnZ")},
                 {GamepadButton.BTN_RIGHT_LOWER_PADDLE, new SupportedGamepadButton("M1",            "IcoFA1BtnM1")},

@@ -5,9 +5,10 @@ using System.Text;
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
 {
     using Base;
-    using Buttons;
+    using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
     using Enums;
     using Groups;
+    using LeftStick = reWASDCommon.Infrastructure.SupportedControllers.Groups.LeftStick;
     using JalraLia.NET.Common.Localization;
 
     /// <summary>

@@ -1,7 +1,8 @@
 using reWASDCommon.Enums;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups;
+using LeftStick = reWASDCommon.Infrastructure.SupportedControllers.Groups.LeftStick;
 
 using System.Collections.Generic;
 using System.Linq;

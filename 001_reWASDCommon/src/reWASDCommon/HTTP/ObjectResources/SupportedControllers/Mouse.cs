@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using JalraLia.NET.Common.Localization;
 using reWASDCommon.Enums;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups;
 
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers

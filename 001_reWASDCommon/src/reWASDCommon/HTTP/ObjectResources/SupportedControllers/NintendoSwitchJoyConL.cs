@@ -4,7 +4,7 @@ using JalraLia.NET.Common.Localization;
 using reWASDCommon.Enums;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
 {

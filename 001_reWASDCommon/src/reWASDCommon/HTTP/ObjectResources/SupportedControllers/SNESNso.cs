@@ -5,7 +5,7 @@ namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
     using JalraLia.NET.Common.Localization;
     using reWASDCommon.Enums;
     using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-    using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+    using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 
     /// <summary>
     /// Describes the retro console controller: its type, icons and the label and icon of each

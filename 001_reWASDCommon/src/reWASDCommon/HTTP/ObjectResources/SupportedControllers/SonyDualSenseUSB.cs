@@ -3,10 +3,10 @@ using System.Linq;
 using JalraLia.NET.Common.Localization;
 using reWASDCommon.Enums;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons.VirtualToReal;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups.Base;
+using LeftStick = reWASDCommon.Infrastructure.SupportedControllers.Groups.LeftStick;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons.VirtualToReal;
 
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
 {

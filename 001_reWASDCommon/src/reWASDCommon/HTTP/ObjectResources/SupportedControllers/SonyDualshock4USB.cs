@@ -6,8 +6,8 @@ using System.Text;
 using JalraLia.NET.Common.Localization;
 
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons.VirtualToReal;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons.VirtualToReal;
 
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
 {
@@ -98,7 +98,7 @@ namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
                     { GamepadButton.BTN_VIRTUAL_TOUCHPAD_DOWN, new SupportedGamepadButton(null, "DS4TouchPadDown", null, true) },
                     { GamepadButton.BTN_VIRTUAL_TOUCHPAD_LEFT, new SupportedGamepadButton(null, "DS4TouchPadLeft", null, true) },
                     { GamepadButton.BTN_VIRTUAL_TOUCHPAD_RIGHT, new SupportedGamepadButton(null, "DS4TouchPadRight", null, true) },
-                }.Union(new Groups.LeftStick().Buttons)
+                }.Union(new reWASDCommon.Infrastructure.SupportedControllers.Groups.LeftStick().Buttons)
                 .Union(new Groups.RightStick().Buttons)
                 .Union(new Groups.Gyro().Buttons)
                 .ToDictionary(k => k.Key, v => v.Value);

@@ -6,7 +6,7 @@ using System.Text;
 using JalraLia.NET.Common.Localization;
 
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
 {
@@ -48,7 +48,7 @@ namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
                     { GamepadButton.BTN_LEFT_TRIGGER_LOW, new SupportedGamepadButton(DTLocalization.GetString(11698), "UriZoneLow", "UriZoneLowLT") },
                     { GamepadButton.BTN_LEFT_TRIGGER_MED, new SupportedGamepadButton(DTLocalization.GetString(11705), "UriZoneMed", "UriZoneMedLT") },
                     { GamepadButton.BTN_LEFT_TRIGGER_HIGH, new SupportedGamepadButton(DTLocalization.GetString(11712), "UriZoneHigh", "UriZoneHighLT") },                  
-                }.Union(new Groups.LeftStick().Buttons)
+                }.Union(new reWASDCommon.Infrastructure.SupportedControllers.Groups.LeftStick().Buttons)
                 .ToDictionary(k => k.Key, v => v.Value);
             }
         }

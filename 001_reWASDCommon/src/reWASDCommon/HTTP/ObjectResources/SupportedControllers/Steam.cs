@@ -2,7 +2,8 @@ using JalraLia.NET.Common.Localization;
 using reWASDCommon;
 using reWASDCommon.Enums;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
+using VirtualToReal = reWASDCommon.Infrastructure.SupportedControllers.Buttons.VirtualToReal;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -106,7 +107,7 @@ namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
 					{GamepadButton.BTN_LEFT_TRIGGER_FULL_PULL, new SupportedGamepadButton(DTLocalization.GetString(11957), "UriTriggerFullL")},
 					{GamepadButton.BTN_RIGHT_TRIGGER_FULL_PULL, new SupportedGamepadButton(DTLocalization.GetString(11958), "UriTriggerFullR")},
 
-				}.Union(new Groups.LeftStick().Buttons)
+				}.Union(new reWASDCommon.Infrastructure.SupportedControllers.Groups.LeftStick().Buttons)
 				. Union(new Groups.Gyro().Buttons)
 				.ToDictionary(k => k.Key, v => v.Value);
 			}

@@ -2,8 +2,9 @@ using JalraLia.NET.Common.Localization;
 using System.Collections.Generic;
 using System.Linq;
 using reWASDCommon.Enums;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups;
+using LeftStick = reWASDCommon.Infrastructure.SupportedControllers.Groups.LeftStick;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
 
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers

@@ -1,4 +1,4 @@
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
 using System.Collections.Generic;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
@@ -7,12 +7,12 @@ using reWASDCommon;
 using reWASDCommon.Enums;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers;
 
-namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
+namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers.Controllers
 {
 	/// <summary>
 	/// Describes the system device: three special keys followed by the standard keyboard group.
-	/// Inside this namespace the simple name System refers to this class, so code here that names
-	/// the framework namespace needs the global:: prefix.
+	/// It sits in the Controllers namespace, as ControllersHelper names it, so that the simple name
+	/// System still means the framework namespace in the catalog namespace above.
 	/// </summary>
 	class System : SupportedPeripheral
 	{

@@ -1,4 +1,4 @@
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
 using System.Collections.Generic;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers;

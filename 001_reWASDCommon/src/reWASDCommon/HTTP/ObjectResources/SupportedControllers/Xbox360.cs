@@ -4,8 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using reWASDCommon.Enums;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups;
+using LeftStick = reWASDCommon.Infrastructure.SupportedControllers.Groups.LeftStick;
 
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers
 {

@@ -1,8 +1,9 @@
 using JalraLia.NET.Common.Localization;
 using reWASDCommon.Enums;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups;
+using LeftStick = reWASDCommon.Infrastructure.SupportedControllers.Groups.LeftStick;
 using System.Collections.Generic;
 using System.Linq;
 

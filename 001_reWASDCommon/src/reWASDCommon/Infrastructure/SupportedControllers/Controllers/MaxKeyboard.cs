@@ -5,6 +5,8 @@
 using reWASDCommon.Infrastructure.SupportedControllers.Base;
 using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using reWASDCommon.Infrastructure.SupportedControllers.Groups;
+using KeyboardStandard = reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups.KeyboardStandard;
+using KeyboardConsumer = reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups.KeyboardConsumer;
 using reWASDProtocol.Infrastructure.Enums;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using reWASDCommon.Enums;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Controllers.Interfaces;
+using reWASDCommon.Infrastructure.SupportedControllers.Controllers.Interfaces;
 
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base
 {

@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using reWASDCommon.Enums;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.interfaces;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.interfaces;
 using System.Collections.Generic;
 
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers.Base

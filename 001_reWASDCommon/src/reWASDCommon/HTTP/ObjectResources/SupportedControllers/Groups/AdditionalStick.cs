@@ -5,8 +5,8 @@ namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups
     using JalraLia.NET.Common.Localization;
 
     using reWASDCommon.Enums;
-    using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
-    using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons.VirtualToReal;
+    using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
+    using reWASDCommon.Infrastructure.SupportedControllers.Buttons.VirtualToReal;
 
     /// <summary>
     /// Catalogue of the third thumbstick's mappable inputs: three deflection zones, four

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using reWASDCommon.Enums;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups
 {

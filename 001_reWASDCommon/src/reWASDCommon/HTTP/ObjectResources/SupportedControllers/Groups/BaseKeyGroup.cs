@@ -2,7 +2,7 @@ namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups
 {
     using System.Collections.Generic;
 
-    using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+    using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 
     /// <summary>
     /// Base for groups that expose a flat list of keyboard keys rather than gamepad buttons.

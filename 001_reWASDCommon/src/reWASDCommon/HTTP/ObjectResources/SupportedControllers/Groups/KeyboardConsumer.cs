@@ -2,7 +2,7 @@ namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups
 {
     using System.Collections.Generic;
 
-    using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+    using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 
     using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups

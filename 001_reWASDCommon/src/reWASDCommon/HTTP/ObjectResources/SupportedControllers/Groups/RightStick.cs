@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using JalraLia.NET.Common.Localization;
 using reWASDCommon.Enums;
-using reWASDCommon.HTTP.ObjectResources.SupportedControllers.Buttons;
+using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
 
 namespace reWASDCommon.HTTP.ObjectResources.SupportedControllers.Groups
 {

@@ -32,8 +32,11 @@ namespace reWASDCommon.Infrastructure.SupportedControllers.Buttons.VirtualToReal
 		#region ctor
 		/// <summary>
 		/// One button serves both modes: new RealButton(X) gives Button X, DigitalModeButton X and
-		/// NullIfUnmapped false. Null is accepted for either button.
+		/// NullIfUnmapped false. Null is accepted for either button, and new RealButton() names no
+		/// real button for either mode.
 		/// </summary>
+		public RealButton() : this(null, null, false)
+		{ }
 		public RealButton(GamepadButton? button) : this(button, button, false)
 		{ }
 		public RealButton(GamepadButton? button, bool nullIfUnmapped) : this(button, button, nullIfUnmapped)
