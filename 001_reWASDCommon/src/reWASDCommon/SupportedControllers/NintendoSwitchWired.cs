@@ -7,9 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using reWASDCommon.Enums;
-using reWASDCommon.Internal;
 using JalraLia.NET.Common.Localization;
-using reWASDCommon.MappingCore;
 
 namespace reWASDCommon.SupportedControllers
 {
