@@ -40,9 +40,28 @@ global using RewasdHiddenServiceCommand = reWASDCommon.Infrastructure.Enums.Rewa
 global using Stick = reWASDCommon.Infrastructure.Enums.Stick;
 global using LEDBlinkMode = reWASDCommon.Infrastructure.Enums.LEDBlinkMode;
 global using LEDColorMode = reWASDCommon.Infrastructure.Enums.LEDColorMode;
+global using KeyboardRepeatType = reWASDCommon.Infrastructure.Enums.KeyboardRepeatType;
+global using PlayerLEDMode = reWASDCommon.Infrastructure.Enums.PlayerLEDMode;
+global using RewasdUserServiceCommand = reWASDCommon.Infrastructure.Enums.RewasdUserServiceCommand;
+global using LEDSupportedDevice = reWASDCommon.Infrastructure.Enums.LEDSupportedDevice;
+global using LEDEnableMode = reWASD3rdPartyHelper.Enums.LEDEnableMode;
 global using ShiftModificatorNum = reWASDCommon.Enums.ShiftModificatorNum;
 global using Slot = reWASDCommon.Enums.Slot;
 global using ISettingsChanger = reWASDCommon.Infrastructure.LED.Settings.ISettingsChanger;
 global using BatteryLevel = reWASDCommon.Enums.BatteryLevel;
 global using BatteryChargingState = reWASDCommon.Enums.BatteryChargingState;
 global using SupportedControllerType = reWASDCommon.Infrastructure.SupportedControllers.SupportedControllerType;
+
+// Enums that stand as the same list in both reWASDCommon.Enums and reWASDCommon.Infrastructure.Enums
+// (or in reWASD3rdPartyHelper.Enums): the fuller copy is built and reached under both names.
+global using AdaptiveTriggerPreset = reWASDCommon.Enums.AdaptiveTriggerPreset;
+global using ApplyResultStatus = reWASDCommon.Infrastructure.Enums.ApplyResultStatus;
+global using Axis = reWASDCommon.Infrastructure.Enums.Axis;
+global using BatteryKind = reWASDCommon.Infrastructure.Enums.BatteryKind;
+global using ConfigTemplate = reWASDCommon.Infrastructure.Enums.ConfigTemplate;
+global using ConfigType = reWASDCommon.Infrastructure.Enums.ConfigType;
+global using ConsoleType = reWASDCommon.Infrastructure.Enums.ConsoleType;
+global using ControllerBindingFrameAdditionalModes = reWASDCommon.Infrastructure.Enums.ControllerBindingFrameAdditionalModes;
+global using ControllerButtonTag = reWASDCommon.Infrastructure.Enums.ControllerButtonTag;
+global using ControllerManufacturer = reWASDCommon.Infrastructure.Enums.ControllerManufacturer;
+global using LEDSupportedDeviceHelper = reWASDCommon.Infrastructure.Enums.LEDSupportedDeviceHelper;

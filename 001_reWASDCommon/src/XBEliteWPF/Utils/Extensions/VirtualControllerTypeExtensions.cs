@@ -5,7 +5,6 @@
  */
 using reWASDCommon.Infrastructure.Enums;
 using reWASDProtocol.Infrastructure.Enums;
-using ConsoleType = reWASDCommon.Infrastructure.Enums.ConsoleType;
 
 namespace XBEliteWPF.Utils.Extensions
 {
