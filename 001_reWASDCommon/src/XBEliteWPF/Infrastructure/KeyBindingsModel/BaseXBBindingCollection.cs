@@ -18,7 +18,7 @@ using XBEliteWPF.Utils.Extensions;
 namespace XBEliteWPF.Infrastructure.KeyBindingsModel
 {
     [JsonObject(MemberSerialization.OptIn)]
-    public class BaseXBBindingCollection : List<XBBinding>, IDisposable
+    public partial class BaseXBBindingCollection : List<XBBinding>, IDisposable
     {
         [JsonProperty("BindingCollection")]
         public List<XBBinding> JsonBindingCollection { get; set; }

@@ -25,7 +25,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel
     /// holds one entry per layer, and entry 0 is the main layer.
     /// </summary>
     [JsonConverter(typeof(ConfigDataConverter))]
-    public class ConfigData : List<SubConfigData>, IDisposable
+    public partial class ConfigData : List<SubConfigData>, IDisposable
     {
         /// <summary>
         /// This is a struct, so reading AdditionalData[i] yields a copy. Assigning a property on
