@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using System;
-using XBEliteWPF.ViewModels.Base;
 
 namespace reWASDCommon.Infrastructure.KeyBindingsModel
 {
