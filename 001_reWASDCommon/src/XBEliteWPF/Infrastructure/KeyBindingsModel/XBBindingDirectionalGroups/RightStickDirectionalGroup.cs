@@ -1,0 +1,51 @@
+using Newtonsoft.Json;
+using reWASDCommon.Enums;
+using reWASDCommon.Infrastructure;
+
+namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups
+{
+    /// <summary>
+    /// The right thumbstick: its directions, diagonals, zones and click, and its default zone
+    /// thresholds.
+    /// </summary>
+    [JsonObject(MemberSerialization.OptIn)]
+    public class RightStickDirectionalGroup : BaseStickDirectionalGroup
+    {
+        public RightStickDirectionalGroup(BaseXBBindingCollection baseHostCollection) : base(baseHostCollection)
+        {
+        }
+
+        public override string GroupLabel => "Right Stick";
+        public override GamepadButton LeftDirection => GamepadButton.BTN_RIGHT_THUMBSTICK_LEFT;
+        public override GamepadButton UpDirection => GamepadButton.BTN_RIGHT_THUMBSTICK_UP;
+        public override GamepadButton RightDirection => GamepadButton.BTN_RIGHT_THUMBSTICK_RIGHT;
+        public override GamepadButton DownDirection => GamepadButton.BTN_RIGHT_THUMBSTICK_DOWN;
+        public override GamepadButton UpLeft => GamepadButton.BTN_RIGHT_THUMBSTICK_UP_LEFT;
+        public override GamepadButton UpRight => GamepadButton.BTN_RIGHT_THUMBSTICK_UP_RIGHT;
+        public override GamepadButton DownLeft => GamepadButton.BTN_RIGHT_THUMBSTICK_DOWN_LEFT;
+        public override GamepadButton DownRight => GamepadButton.BTN_RIGHT_THUMBSTICK_DOWN_RIGHT;
+        public override GamepadButton LowZone => GamepadButton.BTN_RIGHT_THUMBSTICK_LOW;
+        public override GamepadButton MedZone => GamepadButton.BTN_RIGHT_THUMBSTICK_MED;
+        public override GamepadButton HighZone => GamepadButton.BTN_RIGHT_THUMBSTICK_HIGH;
+        public override GamepadButton LowZoneUp => GamepadButton.BTN_RIGHT_THUMBSTICK_LOW_UP;
+        public override GamepadButton LowZoneDown => GamepadButton.BTN_RIGHT_THUMBSTICK_LOW_DOWN;
+        public override GamepadButton LowZoneLeft => GamepadButton.BTN_RIGHT_THUMBSTICK_LOW_LEFT;
+        public override GamepadButton LowZoneRight => GamepadButton.BTN_RIGHT_THUMBSTICK_LOW_RIGHT;
+        public override GamepadButton MedZoneUp => GamepadButton.BTN_RIGHT_THUMBSTICK_MED_UP;
+        public override GamepadButton MedZoneDown => GamepadButton.BTN_RIGHT_THUMBSTICK_MED_DOWN;
+        public override GamepadButton MedZoneLeft => GamepadButton.BTN_RIGHT_THUMBSTICK_MED_LEFT;
+        public override GamepadButton MedZoneRight => GamepadButton.BTN_RIGHT_THUMBSTICK_MED_RIGHT;
+        public override GamepadButton HighZoneUp => GamepadButton.BTN_RIGHT_THUMBSTICK_HIGH_UP;
+        public override GamepadButton HighZoneDown => GamepadButton.BTN_RIGHT_THUMBSTICK_HIGH_DOWN;
+        public override GamepadButton HighZoneLeft => GamepadButton.BTN_RIGHT_THUMBSTICK_HIGH_LEFT;
+        public override GamepadButton HighZoneRight => GamepadButton.BTN_RIGHT_THUMBSTICK_HIGH_RIGHT;
+        public override GamepadButton Click => GamepadButton.BUTTON_10;
+
+        public override ushort DefaultXLow => Constants.RightStickLowZone;
+        public override ushort DefaultYLow => Constants.RightStickLowZoneY;
+        public override ushort DefaultXMed => Constants.RightStickMedZone;
+        public override ushort DefaultYMed => Constants.RightStickMedZoneY;
+        public override ushort DefaultXHigh => Constants.RightStickHighZone;
+        public override ushort DefaultYHigh => Constants.RightStickHighZoneY;
+    }
+}
