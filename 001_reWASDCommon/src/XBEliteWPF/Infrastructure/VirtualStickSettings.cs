@@ -2,8 +2,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using reWASDCommon.Enums;
 using System.ComponentModel.DataAnnotations;
-using XBEliteWPF.ViewModels.Base;
-using XBEliteWPF.ViewModels.VM;
 
 namespace XBEliteWPF.Infrastructure
 {

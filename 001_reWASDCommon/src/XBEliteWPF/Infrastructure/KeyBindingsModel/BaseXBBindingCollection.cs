@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using reWASDCommon.Enums;
-using reWASDCommon.Enums.KeyBindingsModel.Defaults;
 using reWASDCommon.Infrastructure.KeyBindingsModel;
-using reWASDCommon.Infrastructure.Userdata_Management;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using reWASDCommon.Infrastructure;
 using reWASDCommon.Infrastructure.Enums;
 using reWASDCommon.Infrastructure.LED.Settings;
 using reWASDCommon.JsonConverters;
-using reWASDCommon.Misc;
 using reWASDCommon.Network.HTTP.DataTransferObjects;
 using reWASDCommon.Utils;
 using reWASDEngine.Utils;

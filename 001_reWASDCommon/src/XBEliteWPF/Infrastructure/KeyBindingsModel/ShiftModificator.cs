@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using Newtonsoft.Json.Converters;
 using reWASDCommon.Enums;
-using XBEliteWPF.Infrastructure.LED;
 
 namespace XBEliteWPF.Infrastructure.KeyBindingsModel
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Media;
-using reWASDCommon.Enums;
+using reWASDCommon.Infrastructure.Enums;
 
 // ReSharper disable once CheckNamespace
 namespace XBEliteWPF.Utils.Extensions

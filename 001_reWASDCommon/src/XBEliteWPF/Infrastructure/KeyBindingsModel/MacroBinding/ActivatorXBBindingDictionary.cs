@@ -5,7 +5,6 @@ using reWASDCommon.Enums;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
-using XBEliteWPF.ViewModel.BindingEditVM.XB;
 
 namespace XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding
 {

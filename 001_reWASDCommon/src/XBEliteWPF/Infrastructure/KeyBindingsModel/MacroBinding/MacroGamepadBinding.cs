@@ -1,6 +1,5 @@
 using reWASDCommon.Enums;
 using Newtonsoft.Json;
-using XBEliteWPF.Infrastructure.reWASDMapping.Keys.Gamepad;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 
 namespace XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding

@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using reWASDCommon.Enums;
 using System.Collections.Generic;
-using XBEliteWPF.Infrastructure.Tools.Helper.NewMapping;
 
 #endregion
 

@@ -10,9 +10,7 @@ using System.Xml.Serialization;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Utils.XBUtilModel;
 using static XBEliteWPF.Utils.XBUtilModel.XBUtils;
-using reWASDCommon.AutomatedUpdate;
 using reWASDCommon.Enums;
-using reWASDCommon.Object;
 
 namespace XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes
 {

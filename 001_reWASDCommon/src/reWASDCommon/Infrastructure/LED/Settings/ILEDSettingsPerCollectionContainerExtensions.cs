@@ -8,7 +8,6 @@
 using System.Collections.Generic;
 using JalraLia.NET.Base.ColorStuff;
 using reWASDCommon.Infrastructure.Enums;
-using reWASDCommon.Profiles;
 
 namespace reWASDCommon.Infrastructure.LED.Settings
 {

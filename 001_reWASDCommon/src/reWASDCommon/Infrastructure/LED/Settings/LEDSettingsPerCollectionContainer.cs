@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using reWASDCommon.Infrastructure.Enums;
-using reWASDCommon.Profiles;
 using reWASDCommon.ViewModel.Base;
 
 namespace reWASDCommon.Infrastructure.LED.Settings
