@@ -1,7 +1,7 @@
 /*
  * Order is Down, SingleDown, Up; MacroKeyType puts Up second instead.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

@@ -1,7 +1,7 @@
 /*
- * Activator kinds; System.Text.Json reads and writes them through ActivatorTypeConverter.
+ * Activator kinds; Newtonsoft.Json reads and writes them through ActivatorTypeConverter.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

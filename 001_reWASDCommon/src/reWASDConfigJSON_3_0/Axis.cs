@@ -1,7 +1,7 @@
 /*
- * Stick axis, X or Y, handled by AxisConverter in System.Text.Json.
+ * Stick axis, X or Y, handled by AxisConverter in Newtonsoft.Json.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

@@ -1,7 +1,7 @@
 /*
  * Four directions listed alphabetically, so Down is 0; DirectionConverter handles JSON.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

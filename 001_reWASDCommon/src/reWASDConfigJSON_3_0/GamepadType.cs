@@ -1,7 +1,7 @@
 /*
  * Gamepad kinds numbered from Ds4 at 0; GamepadTypeConverter handles JSON.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

@@ -1,7 +1,7 @@
 /*
- * Two hardware device kinds, converted by HardwareDeviceTypeConverter in System.Text.Json.
+ * Two hardware device kinds, converted by HardwareDeviceTypeConverter in Newtonsoft.Json.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

@@ -1,7 +1,7 @@
 /*
  * Icon source with no Unknown member; Standard 0 and User 1 match RadialMenuIconType.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

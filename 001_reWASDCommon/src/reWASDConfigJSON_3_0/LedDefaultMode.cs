@@ -1,7 +1,7 @@
 /*
  * LED effects without None; Rainbow 4 and Breath 5 reverse LEDColorMode's order.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

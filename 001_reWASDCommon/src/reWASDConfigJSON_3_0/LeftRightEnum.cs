@@ -1,7 +1,7 @@
 /*
  * Left 0, Right 1, Gyro 2; Stick puts Gyro at 3.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

@@ -1,7 +1,7 @@
 /*
  * Button modes; the first two match MacroSequenceType's numbers 0 and 1.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

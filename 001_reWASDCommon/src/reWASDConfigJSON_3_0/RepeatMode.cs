@@ -1,7 +1,7 @@
 /*
- * Fixed or random repeat, handled by RepeatModeConverter in System.Text.Json.
+ * Fixed or random repeat, handled by RepeatModeConverter in Newtonsoft.Json.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

@@ -1,7 +1,7 @@
 /*
  * Four shift kinds; Unlock is 2 here but 1 in ShiftType.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

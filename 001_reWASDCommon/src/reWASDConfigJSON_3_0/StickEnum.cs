@@ -1,7 +1,7 @@
 /*
  * Stick sources where Mouse is 1 and Right is 2, unlike Stick.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

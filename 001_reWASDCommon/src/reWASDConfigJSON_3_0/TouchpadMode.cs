@@ -1,7 +1,7 @@
 /*
  * Touchpad output as analog or digital, handled by TouchpadModeConverter.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

@@ -1,7 +1,7 @@
 /*
  * Normal 0 and High 1, the same numbers as Performance.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

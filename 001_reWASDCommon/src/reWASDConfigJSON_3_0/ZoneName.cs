@@ -1,7 +1,7 @@
 /*
  * Zone names listed alphabetically, so High is 0 here while Zone.High is 2.
  */
-using System.Text.Json.Serialization;
+using Newtonsoft.Json;
 
 namespace reWASDConfigJSON_3_0;
 

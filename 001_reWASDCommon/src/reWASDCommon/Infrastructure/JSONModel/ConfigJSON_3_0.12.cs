@@ -5,7 +5,6 @@ using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 
 using reWASDConfigJSON_4_0 = reWASD_Json_Models.Config.Json_V4_0;
-using reWASDConfigJSON_3_0 = reWASD_Json_Models.Config.Json_V3_0;
 
 namespace reWASDCommon.Infrastructure.JSONModel
 {

@@ -9,7 +9,7 @@ using XBEliteWPF.Utils.XBUtilModel;
 using reWASDCommon;
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure.JSONModel;
-using static reWASDCommon.Infrastructure.JSONModel.reWASDConfigJSON_3_0;
+using reWASDConfigJSON_3_0;
 using Formatting = Newtonsoft.Json.Formatting;
 
 namespace reWASDCommon.Infrastructure.JSONModel

@@ -28,7 +28,6 @@ using XBEliteWPF.Infrastructure.XBDevicesUtils.Virtual;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
-using reWASDConfigJSON_3_0 = reWASDCommon.Infrastructure.JSONModel.ConfigJSON_3_0;
 // ReSharper disable FunctionNeverReturns
 // ReSharper disable SwitchStatementMissingSomeEnumCasesNoDefault
 namespace reWASDCommon.Infrastructure.JSONModel

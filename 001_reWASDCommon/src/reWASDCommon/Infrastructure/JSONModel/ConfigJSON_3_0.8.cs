@@ -160,7 +160,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                         if (gamepadButton.Button.IsShiftModifierable())
                                         {
                                             shiftModificatorDictionary[(ShiftModificatorNum)shiftId].GamepadButton = gamepadButton.Button;
-                                            if (itemShift.Type == ShiftType.Toggle)
+                                            if (itemShift.Type == ShiftTypeJson.Toggle)
                                                 shiftModificatorDictionary[(ShiftModificatorNum)shiftId].IsToggle = true;
                                         }
 
@@ -176,7 +176,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                             if (keyScanCode.IsShiftModifierable())
                                             {
                                                 shiftModificatorDictionary[(ShiftModificatorNum)shiftId].KeyScanCode = keyScanCode;
-                                                if (itemShift.Type == ShiftType.Toggle)
+                                                if (itemShift.Type == ShiftTypeJson.Toggle)
                                                     shiftModificatorDictionary[(ShiftModificatorNum)shiftId].IsToggle = true;
                                             }
 
@@ -196,7 +196,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                             if (keyScanCode.IsShiftModifierable())
                                             {
                                                 shiftModificatorDictionary[(ShiftModificatorNum)shiftId].KeyScanCode = keyScanCode;
-                                                if (itemShift.Type == ShiftType.Toggle)
+                                                if (itemShift.Type == ShiftTypeJson.Toggle)
                                                     shiftModificatorDictionary[(ShiftModificatorNum)shiftId].IsToggle = true;
                                             }
                                         }
@@ -239,7 +239,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 // whatever their JSON ids are.
                 byte internalDeviceIdx = 0;
                 var jsonGamepadDevicesHardware =
-                    jsonDevicesHardware.Where(device => device.Name == DeviceName.gamepad); //locate all gamepads in JSON 
+                    jsonDevicesHardware.Where(device => device.Name == "gamepad"); //locate all gamepads in JSON 
 
                 foreach (var jsonGamepadHardware in jsonGamepadDevicesHardware)
                 {

@@ -141,11 +141,11 @@ namespace reWASDCommon.Infrastructure.JSONModel
             // key, so key 0 is written as shift 1.
             foreach (var shiftModificators in shiftModificatorsCollection)
             {
-                reWASDConfigJSON_3_0.ShiftType shiftType = reWASDConfigJSON_3_0.ShiftType.Default;
+                reWASDConfigJSON_3_0.ShiftTypeJson shiftType = reWASDConfigJSON_3_0.ShiftTypeJson.Default;
                 
                 if (shiftModificators.Value.IsToggle)
                 {
-                    shiftType = reWASDConfigJSON_3_0.ShiftType.Toggle;
+                    shiftType = reWASDConfigJSON_3_0.ShiftTypeJson.Toggle;
                 }
                 
                 var jsonShift = new reWASDConfigJSON_3_0.ShiftShift
@@ -424,7 +424,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                         };
                         if (shiftModificator.Value.IsToggle)
                         {
-                            jsonShiftList[(int) shiftModificator.Key].ShiftShift.Type = reWASDConfigJSON_3_0.ShiftType.Toggle;
+                            jsonShiftList[(int) shiftModificator.Key].ShiftShift.Type = reWASDConfigJSON_3_0.ShiftTypeJson.Toggle;
                         }
                     }
 
@@ -458,7 +458,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                             };
                             if (shiftModificator.Value.IsToggle)
                             {
-                                jsonShiftList[(int) shiftModificator.Key].ShiftShift.Type = reWASDConfigJSON_3_0.ShiftType.Toggle;
+                                jsonShiftList[(int) shiftModificator.Key].ShiftShift.Type = reWASDConfigJSON_3_0.ShiftTypeJson.Toggle;
                             }
                         }
 
@@ -481,7 +481,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                             };
                             if (shiftModificator.Value.IsToggle)
                             {
-                                jsonShiftList[(int) shiftModificator.Key].ShiftShift.Type = reWASDConfigJSON_3_0.ShiftType.Toggle;
+                                jsonShiftList[(int) shiftModificator.Key].ShiftShift.Type = reWASDConfigJSON_3_0.ShiftTypeJson.Toggle;
                             }
                         }
 
@@ -509,7 +509,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                             };
                             if (shiftModificator.Value.IsToggle)
                             {
-                                jsonShiftList[(int) shiftModificator.Key].ShiftShift.Type = reWASDConfigJSON_3_0.ShiftType.Toggle;
+                                jsonShiftList[(int) shiftModificator.Key].ShiftShift.Type = reWASDConfigJSON_3_0.ShiftTypeJson.Toggle;
                             }
                         }
                     }
