@@ -1,6 +1,6 @@
 using BelsaZo;
 using reWASDCommon.Enums;
-using reWASDCommon.Infrastructure.XML.reWASDConfigXML_1_0;
+using reWASDConfigXML_1_0;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
