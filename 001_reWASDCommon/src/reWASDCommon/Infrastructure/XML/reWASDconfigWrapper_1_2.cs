@@ -4,7 +4,7 @@ using System.Xml;
 using BelsaZo;
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure;
-using reWASDCommon.Infrastructure.XML.reWASDConfigXML_1_2;
+using reWASDConfigXML_1_2;
 using XBEliteWPF;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
