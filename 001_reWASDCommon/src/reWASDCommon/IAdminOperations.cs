@@ -50,5 +50,29 @@ namespace reWASDCommon
 
         [OperationContract]
         Task<bool> RemoveHttpUrlReservation(bool isOverLocalNetwork, int port);
+
+        [OperationContract]
+        Task<bool> ReserveUDPEmulatorPort(int port);
+
+        [OperationContract]
+        Task<bool> RemoveUDPEmulatorPort(int port);
+
+        [OperationContract]
+        Task<bool> SetUsePhysicalUSBHub(bool value);
+
+        [OperationContract]
+        Task<bool> SetAppleTrackPadSupport(bool value);
+
+        [OperationContract]
+        bool SetDisableOnCadValue(bool value);
+
+        [OperationContract]
+        Task<bool> ChangeESP32DeviceLatency(string serialPort, int value);
+
+        [OperationContract]
+        Task<bool> DeleteESP32DeviceRegKeys(string bluetoothMacAddress);
+
+        [OperationContract]
+        Task<bool> DeleteESP32TargetRegValues(string bluetoothMacAddress);
     }
 }

@@ -27,7 +27,6 @@ using JalraLia.NET.Base.Localization;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using Microsoft.AspNetCore.Hosting;
-using reWASDCommonUI.AdminActions;
 
 /// <summary>
 ///     Сервис для выполнения действий, требующих полных прав доступа (UAC/администратор)
