@@ -65,3 +65,12 @@ global using ControllerBindingFrameAdditionalModes = reWASDCommon.Infrastructure
 global using ControllerButtonTag = reWASDCommon.Infrastructure.Enums.ControllerButtonTag;
 global using ControllerManufacturer = reWASDCommon.Infrastructure.Enums.ControllerManufacturer;
 global using LEDSupportedDeviceHelper = reWASDCommon.Infrastructure.Enums.LEDSupportedDeviceHelper;
+
+// The controller kind, written once as reWASDProtocol.Infrastructure.Enums.ControllerType; the
+// older files name it ControllerTypeEnum. The protocol enums the older files import from
+// reWASDCommon.Enums are reached under their own names too.
+global using ControllerTypeEnum = reWASDProtocol.Infrastructure.Enums.ControllerType;
+global using ControllerFamily = reWASDCommon.Enums.ControllerFamily;
+global using VirtualGamepadType = reWASDProtocol.Infrastructure.Enums.VirtualGamepadType;
+global using ExternalDeviceType = reWASDProtocol.Infrastructure.Enums.ExternalDeviceType;
+global using EnableRemapButtonAction = reWASDProtocol.Infrastructure.Enums.EnableRemapButtonAction;

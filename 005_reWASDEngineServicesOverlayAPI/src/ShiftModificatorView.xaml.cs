@@ -15,7 +15,7 @@ namespace reWASDEngine.Services.OverlayAPI
         /// The default is Unknown, so the view reports an unknown controller until a value is bound
         /// or set.
         /// </summary>
-        public static readonly DependencyProperty ControllerTypeProperty = DependencyProperty.Register("ControllerType", typeof(reWASDCommon.Enums.ControllerTypeEnum), typeof(ShiftModificatorView), new PropertyMetadata(reWASDCommon.Enums.ControllerTypeEnum.Unknown));
+        public static readonly DependencyProperty ControllerTypeProperty = DependencyProperty.Register("ControllerType", typeof(ControllerTypeEnum), typeof(ShiftModificatorView), new PropertyMetadata(ControllerTypeEnum.Unknown));
 
         /// <summary>
         /// The default is null, so no highlight brush applies until one is supplied.
@@ -29,11 +29,11 @@ namespace reWASDEngine.Services.OverlayAPI
         /// </summary>
         public static readonly DependencyProperty ShiftDrawingProperty = DependencyProperty.Register("ShiftDrawing", typeof(Drawing), typeof(ShiftModificatorView), new PropertyMetadata(null));
 
-        public reWASDCommon.Enums.ControllerTypeEnum ControllerType
+        public ControllerTypeEnum ControllerType
         {
             // WPF bindings and XAML call GetValue and SetValue directly and skip these wrappers,
             // so any extra logic placed here would not run for bound values.
-            get => (reWASDCommon.Enums.ControllerTypeEnum)this.GetValue(ControllerTypeProperty);
+            get => (ControllerTypeEnum)this.GetValue(ControllerTypeProperty);
             set => this.SetValue(ControllerTypeProperty, value);
         }
 

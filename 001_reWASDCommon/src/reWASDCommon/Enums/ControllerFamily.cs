@@ -32,6 +32,20 @@ namespace reWASDCommon.Enums
         /// </summary>
         [Description("Composite")]
         [LocalizedDescription(11541)]
-        Composite
+        Composite,
+
+        /// <summary>
+        /// The members below are the names the other generations of the files use: None and
+        /// NotAssigned for an empty controller slot, FakeController and Footpedals for the
+        /// slots those devices fill, VIDEO for a video device, and the upper-case spellings of
+        /// Keyboard and Mouse.
+        /// </summary>
+        None,
+        NotAssigned = None,
+        FakeController,
+        Footpedals,
+        VIDEO,
+        KEYBOARD = Keyboard,
+        MOUSE = Mouse
     }
 }

@@ -25,7 +25,7 @@ namespace reWASDCommon.MacroCompilers
         /// the left lower and 14 the right upper one.
         /// </summary>
         private static string GetGamepadButtonDescriptionForTrace(JALRALIA_GAMEPAD_BUTTON button,
-            reWASDCommon.Enums.ControllerTypeEnum controllerType)
+            ControllerTypeEnum controllerType)
         {
             var result = XBUtils.GetGamepadButtonDescription(button, controllerType);
             if (result.StartsWith("button "))
@@ -62,7 +62,7 @@ namespace reWASDCommon.MacroCompilers
         /// as neither gives an empty string.
         /// </summary>
         private static string GetGamepadButtonDescriptionForTrace(GamepadButton button,
-            reWASDCommon.Enums.ControllerTypeEnum controllerType, bool isTiltMode)
+            ControllerTypeEnum controllerType, bool isTiltMode)
         {
             if (IsVirtualGlobalAnalogEnumValid(button, isTiltMode))
             {
@@ -196,7 +196,7 @@ namespace reWASDCommon.MacroCompilers
 
 
 
-        private static bool IsAnyTrackPadAllowed(reWASDCommon.Enums.ControllerTypeEnum controllerType)
+        private static bool IsAnyTrackPadAllowed(ControllerTypeEnum controllerType)
         {
             return IsTrackPad1Allowed(controllerType) || IsTrackPad2Allowed(controllerType);
         }
@@ -207,7 +207,7 @@ namespace reWASDCommon.MacroCompilers
         /// Touchpad 1 exists on Steam, DS4, DualSense and the 2015 NVIDIA Shield controllers;
         /// touchpad 2 exists only on Steam.
         /// </summary>
-        private static bool IsTrackPad1Allowed(reWASDCommon.Enums.ControllerTypeEnum controllerType)
+        private static bool IsTrackPad1Allowed(ControllerTypeEnum controllerType)
         {
             return controllerType.IsSteam() || controllerType.IsSonyDS4OrDualSense() ||
                     controllerType.IsNVidiaShield2015();
@@ -215,7 +215,7 @@ namespace reWASDCommon.MacroCompilers
 
 
 
-        private static bool IsTrackPad2Allowed(reWASDCommon.Enums.ControllerTypeEnum controllerType)
+        private static bool IsTrackPad2Allowed(ControllerTypeEnum controllerType)
         {
             return controllerType.IsSteam();
         }
@@ -252,7 +252,7 @@ namespace reWASDCommon.MacroCompilers
         /// macro analysis. The checks only add exclusions; the order among them does not change the
         /// result.
         /// </summary>
-        private static bool SkipAnalyzeGamepadButton(GamepadButton gamepadButton, byte controllerIndex, reWASDCommon.Enums.ControllerTypeEnum controllerType,
+        private static bool SkipAnalyzeGamepadButton(GamepadButton gamepadButton, byte controllerIndex, ControllerTypeEnum controllerType,
                 bool controllerAnalogTriggersPresent, bool controllerGyroPresent, bool isTiltMode, bool joyconPair, bool isClone)
         {
             if (gamepadButton.IsMouseStick() || gamepadButton.IsMouseScroll())

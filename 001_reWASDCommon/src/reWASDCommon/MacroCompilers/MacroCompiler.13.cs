@@ -237,7 +237,7 @@ namespace reWASDCommon.MacroCompilers
 			{
 				needMacroFeature = true;
 			}
-			List<reWASDCommon.Infrastructure.Enums.ControllerTypeEnum> list = ControllerTypeExtensions.ConvertPhysicalTypesToEnums(reWASDCommon.Infrastructure.Enums.ControllerTypeEnum.Unknown, controllerProfile.Type, controllerProfile.Id).ToList();
+			List<ControllerTypeEnum> list = ControllerTypeExtensions.ConvertPhysicalTypesToEnums(ControllerTypeEnum.Unknown, controllerProfile.Type, controllerProfile.Id).ToList();
 			List<int> fakeButtonList = new List<int>();
 			KeyboardData globalKeyboardData = new KeyboardData(bindingCollection.VirtualKeyboardRepeatRate, bindingCollection.VirtualKeyboardRepeatValue);
 			MouseData globalMouseData = new MouseData(bindingCollection.MouseSensitivity, bindingCollection.MouseDeflection, bindingCollection.MouseAcceleration, bindingCollection.WheelDeflection);

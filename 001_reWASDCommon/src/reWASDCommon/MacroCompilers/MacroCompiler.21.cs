@@ -14,7 +14,7 @@ namespace reWASDCommon.MacroCompilers {
         /// optional mode block and a closing 3-byte command. Returns null for any command other
         /// than the two sticks, the two fingers and m_get_trigger.
         /// </summary>
-        private static byte[] VirtualStickPress(ConfigDataAnalyzer configDataAnalyzer, reWASDCommon.Infrastructure.Enums.ControllerTypeEnum controllerType, ushort controllerIndexBitmask, REWASD_MACRO_COMMAND command, byte dstStickX, byte dstStickY, byte varGlobalX, byte varLocalX, byte varGlobalY, byte varLocalY, ref List<JALRALIA_GAMEPAD_STICK_DEFLECTION_POINT> deflectionPoints, bool invertX, bool invertY, byte varVirtualStickDeflection, byte modeIndex = 0, ushort scaleFactorX = 0, ushort scaleFactorY = 0, bool specialMode = false, short rotation = 0, bool additionalStick = false, bool additionalStickNativeMode = false, bool trackballFrictionPresent = false) {
+        private static byte[] VirtualStickPress(ConfigDataAnalyzer configDataAnalyzer, ControllerTypeEnum controllerType, ushort controllerIndexBitmask, REWASD_MACRO_COMMAND command, byte dstStickX, byte dstStickY, byte varGlobalX, byte varLocalX, byte varGlobalY, byte varLocalY, ref List<JALRALIA_GAMEPAD_STICK_DEFLECTION_POINT> deflectionPoints, bool invertX, bool invertY, byte varVirtualStickDeflection, byte modeIndex = 0, ushort scaleFactorX = 0, ushort scaleFactorY = 0, bool specialMode = false, short rotation = 0, bool additionalStick = false, bool additionalStickNativeMode = false, bool trackballFrictionPresent = false) {
             List<byte[]> list = new List<byte[]>();
             // Rotation is emitted only for nonzero values from -90 to 90; other values add no
             // rotation bytes at all. Because the magnitude is at most 90, the high byte written
@@ -407,7 +407,7 @@ namespace reWASDCommon.MacroCompilers {
         /// </summary>
         private static byte[] VirtualStickSpringModePress(
             ConfigDataAnalyzer configDataAnalyzer,
-            reWASDCommon.Infrastructure.Enums.ControllerTypeEnum controllerType,
+            ControllerTypeEnum controllerType,
             ushort controllerIndexBitmask,
             REWASD_MACRO_COMMAND command,
             byte dstStickX,

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BelsaZo;
 using JalraLia.NET.Common.Utils;
-using ControllerTypeEnum = reWASDCommon.Infrastructure.Enums.ControllerTypeEnum;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Services.Interfaces;
 using XBEliteWPF.Utils.Extensions;

@@ -16,7 +16,7 @@ public static partial class MacroCompiler
         private bool CompileOnlySingleActivator(ConfigDataAnalyzer configDataAnalyzer,
             ref BelsaZo.REWASD_CONTROLLER_PROFILE controllerProfile, bool onlyZeroRumble,
             bool onlyJumpToLayer, ref List<MaskItemConditionCompiler> maskItemConditions,
-            ref List<Infrastructure.Enums.ControllerTypeEnum> controllerTypeList,
+            ref List<ControllerTypeEnum> controllerTypeList,
             ref List<int> controllerBitmaskList, bool controllerAnalogTriggersPresent,
             bool controllerTriggerRumbleMotorPresent, bool joyconPair,
             ref bool isCheatsExist, XBEliteWPF.Infrastructure.LicenseData licenseData,

@@ -68,7 +68,7 @@ namespace reWASDCommon.MacroCompilers
                         }
 
                         if ((controllerInfo.ControllerFamily == reWASDCommon.Enums.ControllerFamily.Gamepad) &&
-                            (controllerInfo.ControllerProfileInfos.Any(x => x.ControllerType != reWASDCommon.Enums.ControllerTypeEnum.Unknown)))
+                            (controllerInfo.ControllerProfileInfos.Any(x => x.ControllerType != ControllerTypeEnum.Unknown)))
                         {
                             // --- gamepad ---
                             ulong id = 0;
@@ -182,7 +182,7 @@ namespace reWASDCommon.MacroCompilers
 
                         if ((controllerInfo.ControllerFamily == reWASDCommon.Enums.ControllerFamily.Keyboard ||
                             controllerInfo.ControllerFamily == reWASDCommon.Enums.ControllerFamily.Mouse) &&
-                            (controllerInfo.ControllerProfileInfos.Any(x => x.ControllerType != reWASDCommon.Enums.ControllerTypeEnum.Unknown)))
+                            (controllerInfo.ControllerProfileInfos.Any(x => x.ControllerType != ControllerTypeEnum.Unknown)))
                         {
                             // --- keyboard OR mouse ---
                             MainXBBindingCollection mainXBBindingCollection = null;
@@ -260,7 +260,7 @@ namespace reWASDCommon.MacroCompilers
                             // Keyboard and mouse collections advance the controller index by their
                             // count of known-type profiles, not by one. GetControllerInfo computes
                             // bit positions with the same count, so the two must stay in step.
-                            controllerIndex += (byte)controllerInfo.ControllerProfileInfos.Count(x => x.ControllerType != reWASDCommon.Enums.ControllerTypeEnum.Unknown);
+                            controllerIndex += (byte)controllerInfo.ControllerProfileInfos.Count(x => x.ControllerType != ControllerTypeEnum.Unknown);
                         }
                     }
                 }
@@ -498,7 +498,7 @@ namespace reWASDCommon.MacroCompilers
                                 // The bit position comes from the known-type profiles in the
                                 // collections that come before the one holding this id. The same
                                 // count drives the controller index in the constructor.
-                                index += (byte)fromControllerInfo.ControllerProfileInfos.Count(x => x.ControllerType != reWASDCommon.Enums.ControllerTypeEnum.Unknown);
+                                index += (byte)fromControllerInfo.ControllerProfileInfos.Count(x => x.ControllerType != ControllerTypeEnum.Unknown);
                                 continue;
                             }
                             else
@@ -509,7 +509,7 @@ namespace reWASDCommon.MacroCompilers
                                     int profileIndex = 0;
                                     foreach (var controllerProfileInfo in fromControllerInfo.ControllerProfileInfos)
                                     {
-                                        if (controllerProfileInfo.ControllerType != reWASDCommon.Enums.ControllerTypeEnum.Unknown)
+                                        if (controllerProfileInfo.ControllerType != ControllerTypeEnum.Unknown)
                                         {
                                             if (controllerProfileInfo.ControllerType == controllerType)
                                             {

@@ -18,9 +18,9 @@ namespace reWASDCommon.SupportedControllers
         /// Identifies this layout to the rest of the tool, and subclasses override it to reuse the
         /// same buttons under another device type.
         /// </summary>
-        public override reWASDCommon.Enums.ControllerTypeEnum ControllerType
+        public override ControllerTypeEnum ControllerType
         {
-            get { return reWASDCommon.Enums.ControllerTypeEnum.SonyDualshock3; }
+            get { return ControllerTypeEnum.SonyDualshock3; }
         }
 
         public override string Icon
@@ -122,9 +122,9 @@ namespace reWASDCommon.SupportedControllers
     /// </summary>
     class SonyDualshock3Adapter : SonyDualshock3
     {
-        public override reWASDCommon.Enums.ControllerTypeEnum ControllerType
+        public override ControllerTypeEnum ControllerType
         {
-            get { return reWASDCommon.Enums.ControllerTypeEnum.SonyDualshock3Adapter; }
+            get { return ControllerTypeEnum.SonyDualshock3Adapter; }
         }
     }
 
@@ -134,9 +134,9 @@ namespace reWASDCommon.SupportedControllers
     /// </summary>
     class SonyDualshock4BT : SonyDualshock4USB
     {
-        public override reWASDCommon.Enums.ControllerTypeEnum ControllerType
+        public override ControllerTypeEnum ControllerType
         {
-            get { return reWASDCommon.Enums.ControllerTypeEnum.SonyDualshock4BT; }
+            get { return ControllerTypeEnum.SonyDualshock4BT; }
         }
     }
 }

@@ -21,7 +21,7 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
     /// </summary>
     internal class WiiUPro : Base.SupportedGamepad
     {
-        public override Enums.ControllerTypeEnum ControllerType => Enums.ControllerTypeEnum.WiiUPro;
+        public override ControllerTypeEnum ControllerType => ControllerTypeEnum.WiiUPro;
         public override uint ServiceControllerType => 46;
 
         public override string Icon => "MiniGamepadWiiPro";

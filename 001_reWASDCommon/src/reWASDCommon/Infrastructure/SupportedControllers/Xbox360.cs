@@ -17,7 +17,7 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
     /// </summary>
     internal class Xbox360 : Base.SupportedGamepad
     {
-        public override Enums.ControllerTypeEnum ControllerType => Enums.ControllerTypeEnum.Xbox360;
+        public override ControllerTypeEnum ControllerType => ControllerTypeEnum.Xbox360;
         public override uint ServiceControllerType => 1;
 
         public override string Icon => "MiniGamepadXB360";
