@@ -10,7 +10,6 @@
  * no state carries over between calls.
  */
 using JalraLia.NET.Common.Utils.ExtensionMethods;
-using JalraLia.Services.RemapService.Enums;
 using BelsaZo;
 using reWASDCommon.Infrastructure.Enums;
 using reWASDProtocol.Infrastructure.Enums;
@@ -21,7 +20,7 @@ using XBEliteWPF.Infrastructure.ExternalDeviceRelations;
 using XBEliteWPF.Infrastructure.HID.Enums;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
-using static BelsaZo.JALRALIA_REWASD_SERVICE;
+using static BelsaZo.JalraLiaReWASDService;
 
 namespace reWASDCommon.MacroCompilers
 {

@@ -21,7 +21,6 @@ using XBEliteWPF.Utils.Extensions;
 using reWASDProtocol.Infrastructure.Enums;
 using reWASDConsts;
 using reWASDCommon.Infrastructure.Utils;
-using JalraLia.NET.Driver.Infrastructure.Enums;
 using MacroCompilerV3;
 using reWASDCommon.RuntimeData;
 using reWASDCommon.Utils.Converters;
