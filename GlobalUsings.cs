@@ -74,3 +74,7 @@ global using ControllerFamily = reWASDCommon.Enums.ControllerFamily;
 global using VirtualGamepadType = reWASDProtocol.Infrastructure.Enums.VirtualGamepadType;
 global using ExternalDeviceType = reWASDProtocol.Infrastructure.Enums.ExternalDeviceType;
 global using EnableRemapButtonAction = reWASDProtocol.Infrastructure.Enums.EnableRemapButtonAction;
+global using EnableRemapBundle = reWASDProtocol.Infrastructure.EnableRemapBundle;
+global using EnableRemapResponse = reWASDProtocol.Infrastructure.EnableRemapResponse;
+global using EnableRemapResponseDialog = reWASDProtocol.Infrastructure.EnableRemapResponseDialog;
+global using EnableRemapResponseButton = reWASDProtocol.Infrastructure.EnableRemapResponseButton;

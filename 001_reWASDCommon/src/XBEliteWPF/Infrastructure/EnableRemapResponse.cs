@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
-using reWASDCommon.Enums;
+using reWASDProtocol.Infrastructure.Enums;
 
-namespace XBEliteWPF.Infrastructure
+namespace reWASDProtocol.Infrastructure
 {
     /// <summary>
     /// Response to a request to switch remapping on; dialogs are shown to the user and PostAction

@@ -25,11 +25,11 @@ namespace XBEliteWPF.Infrastructure.XBEliteService
         public const int  JALRALIA_KERNEL_REMAP_SIZE = 128;
         /// <summary>
         /// These part names follow the STRUCT_part_SIZE pattern, so
-        /// GetServiceStructSize("JALRALIA_KERNEL_REMAP_Gamepad") returns 12, whereas
+        /// GetServiceStructSize("JALRALIA_KERNEL_REMAP_Gamepad") returns 128, whereas
         /// GetServiceStructMemberSize("JALRALIA_KERNEL_REMAP", "Gamepad") looks for
         /// "JALRALIA_KERNEL_REMAP_SIZE_Gamepad" and returns -1.
         /// </summary>
-        public const int  JALRALIA_KERNEL_REMAP_Gamepad_SIZE = 12;
+        public const int  JALRALIA_KERNEL_REMAP_Gamepad_SIZE = 128;
         public const int  JALRALIA_KERNEL_REMAP_Keyboard_SIZE = 32;
         public const int  JALRALIA_KERNEL_REMAP_Mouse_SIZE = 2;
         public const int  JALRALIA_KERNEL_REMAP_Consumer_SIZE = 32;
