@@ -150,6 +150,10 @@ namespace BelsaZo
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = JalraLiaReWASDService.REWASD_MACRO_TABLE_SIZE)]
         public byte[] Macros;
 
+        // @347312: the table states Remap 73216 bytes after the end of Macros.
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 73216)]
+        private byte[] _reserved347312;
+
         // @420528: the union records; on the wire each is 128 bytes (see the header comment).
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = REWASD_CONTROLLERS_MAX_COUNT)]
         public JALRALIA_KERNEL_REMAP[] Remap;
@@ -176,6 +180,7 @@ namespace BelsaZo
                 ProfileVariables = new long[256],
                 Buttons = buttons,
                 Macros = new byte[JalraLiaReWASDService.REWASD_MACRO_TABLE_SIZE],
+                _reserved347312 = new byte[73216],
                 Remap = GeneratorUtils.CreateInitializedArray<JALRALIA_KERNEL_REMAP>(REWASD_CONTROLLERS_MAX_COUNT)
             };
         }
