@@ -25,10 +25,8 @@ using System.Linq;
 using System.Windows;
 using JalraLia.NET.Base.Localization;
 using System.Security.AccessControl;
-using JalraLia.NET.Common.External;
 using System.Security.Principal;
 using Microsoft.AspNetCore.Hosting;
-using reWASDCommonUI.AdminActions;
 
 /// <summary>
 ///     Сервис для выполнения действий, требующих полных прав доступа (UAC/администратор)

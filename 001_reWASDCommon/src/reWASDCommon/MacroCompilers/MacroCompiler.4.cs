@@ -9,7 +9,7 @@
  * device statistics flags, trigger indices and timer periods come from small stateless lookups, so
  * no state carries over between calls.
  */
-using JalraLia.NET.Base.Utils.ExtensionMethods;
+using JalraLia.NET.Common.Utils.ExtensionMethods;
 using JalraLia.Services.RemapService.Enums;
 using BelsaZo;
 using reWASDCommon.Infrastructure.Enums;
@@ -22,7 +22,6 @@ using XBEliteWPF.Infrastructure.HID.Enums;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 using static BelsaZo.JALRALIA_REWASD_SERVICE;
-using GamepadButton = reWASDCommon.Infrastructure.Enums.GamepadButton;
 
 namespace reWASDCommon.MacroCompilers
 {

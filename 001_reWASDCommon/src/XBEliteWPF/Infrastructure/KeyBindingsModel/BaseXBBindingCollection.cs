@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using reWASDCommon.Enums;
-using reWASDCommon.Enums.KeyBindingsModel.Defaults;
 using reWASDCommon.Infrastructure.KeyBindingsModel;
-using reWASDCommon.Infrastructure.Userdata_Management;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +16,7 @@ using XBEliteWPF.Utils.Extensions;
 namespace XBEliteWPF.Infrastructure.KeyBindingsModel
 {
     [JsonObject(MemberSerialization.OptIn)]
-    public class BaseXBBindingCollection : List<XBBinding>, IDisposable
+    public partial class BaseXBBindingCollection : List<XBBinding>, IDisposable
     {
         [JsonProperty("BindingCollection")]
         public List<XBBinding> JsonBindingCollection { get; set; }

@@ -3,7 +3,6 @@ using reWASDCommon.Infrastructure;
 using reWASDCommon.Infrastructure.Enums;
 using reWASDCommon.Infrastructure.LED.Settings;
 using reWASDCommon.JsonConverters;
-using reWASDCommon.Misc;
 using reWASDCommon.Network.HTTP.DataTransferObjects;
 using reWASDCommon.Utils;
 using reWASDEngine.Utils;
@@ -25,7 +24,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel
     /// holds one entry per layer, and entry 0 is the main layer.
     /// </summary>
     [JsonConverter(typeof(ConfigDataConverter))]
-    public class ConfigData : List<SubConfigData>, IDisposable
+    public partial class ConfigData : List<SubConfigData>, IDisposable
     {
         /// <summary>
         /// This is a struct, so reading AdditionalData[i] yields a copy. Assigning a property on
@@ -82,7 +81,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel
             }
         }
 
-        public Enums.Performance VirtualDevicePerformance { get; set; }
+        public reWASDCommon.Infrastructure.Enums.Performance VirtualDevicePerformance { get; set; }
         public List<AdditionalDataItem> AdditionalData { get; set; }
 
         public ILEDSettingsPerCollectionContainer GetLedSettingsContainer()

@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using JalraLia.NET.Common;
-using JalraLia.NET.Common.ColorStuff;
-using JalraLia.NET.Common.CompairersEqualityComparers;
-using JalraLia.NET.Common.StringStuff;
+using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 using JalraLia.NET.Common.Utils;
 using reWASDCommon.Classes;
 using reWASDCommon.Enums;
+using VirtualGamepadType = reWASDCommon.Infrastructure.Enums.VirtualGamepadType;
 using reWASDCommon.Interfaces;
 using reWASDCommon.Utils;
 using reWASDCommon.Utils.MessageReporting;

@@ -1,4 +1,3 @@
-using JalraLia.NET.Common.Translation;
 using JalraLia.NET.Common.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -11,9 +10,7 @@ using System.Xml.Serialization;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Utils.XBUtilModel;
 using static XBEliteWPF.Utils.XBUtilModel.XBUtils;
-using reWASDCommon.AutomatedUpdate;
 using reWASDCommon.Enums;
-using reWASDCommon.Object;
 
 namespace XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes
 {
