@@ -520,7 +520,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             touchpadElement.Id = id;
             // Mode is always written, so any touchpad element produced here carries at least Id
             // and Mode.
-            touchpadElement.Mode = touchpadGroup.TouchpadDigitalMode ? TouchpadMode.digital : TouchpadMode.analog;
+            touchpadElement.Mode = touchpadGroup.TouchpadDigitalMode ? TouchpadMode.Digital : TouchpadMode.Analog;
 
             if (touchpadGroup.TouchpadAnalogMode)
             {

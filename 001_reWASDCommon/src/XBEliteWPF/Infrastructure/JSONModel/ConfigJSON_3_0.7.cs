@@ -157,7 +157,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel {
                             // Turbo/Toggle from MaskMapping
                             if (MaskMapping.Condition?.Mask?.Activator?.Mode.HasValue ?? false) {
                                 switch (MaskMapping.Condition.Mask.Activator.Mode.GetValueOrDefault()) {
-                                    case Mode.Hold:
+                                    case Mode.HoldUntilRelease:
                                         if (maskItem.XBBinding.SingleActivator.MacroSequence is not null) {
                                             // Fix mode for Hold activator
                                             maskItem.XBBinding.SingleActivator.MacroSequence.MacroSequenceType = MacroSequenceType.HoldUntilRelease;
