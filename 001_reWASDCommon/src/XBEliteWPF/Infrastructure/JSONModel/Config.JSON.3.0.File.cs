@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using reWASDCommon.Enums;
-using static reWASDConfigJSON_3_0;
+using reWASDConfigJSON_3_0;
 using reWASDCommon.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Utils.XBUtilModel;

@@ -10,7 +10,7 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel.Mask;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Utils.XBUtilModel;
-using static XBEliteWPF.Infrastructure.JSONModel.reWASDConfigJSON_3_0;
+using reWASDConfigJSON_3_0;
 
 
 namespace XBEliteWPF.Infrastructure.JSONModel

@@ -1,5 +1,6 @@
 using reWASDCommon.Enums;
 using reWASDConfigJSON_3_0;
+using ActivatorType = reWASDCommon.Enums.ActivatorType;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -11,6 +11,7 @@ using reWASDCommon.Utils;
 using reWASDCommon.Utils.MessageReporting;
 using reWASDCommon.Utils.RegistryUtils;
 using reWASDConfigJSON_3_0;
+using ActivatorType = reWASDCommon.Enums.ActivatorType;
 using reWASDEngine;
 using reWASDVersionConversion;
 using XBEliteWPF.Infrastructure;

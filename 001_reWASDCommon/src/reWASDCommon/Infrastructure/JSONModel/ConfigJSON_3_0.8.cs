@@ -28,6 +28,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
     using reWASDCommon.Localization;
     using reWASDCommon.Utils;
     using reWASDConfigJSON_3_0;
+    using ActivatorType = reWASDCommon.Enums.ActivatorType;
     using JalraLia.NET.Common.Utils;
     using System.Reflection;
 
