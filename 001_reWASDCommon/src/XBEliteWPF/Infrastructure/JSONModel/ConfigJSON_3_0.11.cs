@@ -66,7 +66,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                 // Shift ids in the JSON are 1-based: ShiftModificatorNum.Shift1 is stored as id 1,
                 // Shift2 as 2, and so on. The same +1 is applied to Condition.ShiftId below, so
                 // the two must stay in step.
-                shift = shiftList.Find(x => x.ShiftShift.Id == (int) shiftNum + 1)?.ShiftShift;
+                shift = shiftList.Find(x => x.ShiftShift.Id == (int) shiftNum + 1).ShiftShift;
                 
                 if (shift == null)
                 {
