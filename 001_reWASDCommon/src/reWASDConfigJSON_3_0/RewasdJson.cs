@@ -8,7 +8,6 @@
  * strings by the converter named on each enum; null members are left out of the written text.
  * Shift and Mask are union entries: an object, or (for a shift) a bare number.
  */
-using System.Globalization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
