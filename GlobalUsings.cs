@@ -65,3 +65,5 @@ global using ControllerBindingFrameAdditionalModes = reWASDCommon.Infrastructure
 global using ControllerButtonTag = reWASDCommon.Infrastructure.Enums.ControllerButtonTag;
 global using ControllerManufacturer = reWASDCommon.Infrastructure.Enums.ControllerManufacturer;
 global using LEDSupportedDeviceHelper = reWASDCommon.Infrastructure.Enums.LEDSupportedDeviceHelper;
+global using MappingsLayers = reWASDCommon.Infrastructure.Enums.LayerType;
+global using VirtualKeyboardRepeatRateEnum = reWASDCommon.Infrastructure.Enums.KeyboardRepeatType;

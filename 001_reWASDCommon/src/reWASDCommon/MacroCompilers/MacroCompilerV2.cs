@@ -11,7 +11,7 @@ using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.Profiles;
-using XBEliteWPF.Infrastructure.Radial.InfoTree;
+using FeatureFlags = XBEliteWPF.Services.Interfaces.MacroFeatureFlags;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;

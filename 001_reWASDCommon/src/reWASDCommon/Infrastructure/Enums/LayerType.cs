@@ -8,6 +8,14 @@ namespace reWASDCommon.Infrastructure.Enums
 	{
 		LayerStartIndex = 0,
 		/// <summary>
+		/// The main layer and the four shift layers, numbered 0 to 4 from LayerStartIndex.
+		/// </summary>
+		Layer0 = LayerStartIndex,
+		Layer1 = LayerStartIndex + 1,
+		Layer2 = LayerStartIndex + 2,
+		Layer3 = LayerStartIndex + 3,
+		Layer4 = LayerStartIndex + 4,
+		/// <summary>
 		/// Normal layers therefore run 0 through 19.
 		/// </summary>
 		LayerMaxIndex = LayerStartIndex + 19, //20 layers
@@ -17,12 +25,22 @@ namespace reWASDCommon.Infrastructure.Enums
 
 		MappingLayerStartIndex = 70,
 		MappingLayerEndIndex = MappingLayerStartIndex + 19, //20 layers
+		MappingLayer0 = MappingLayerStartIndex,
+		MappingLayer1 = MappingLayerStartIndex + 1,
+		MappingLayer2 = MappingLayerStartIndex + 2,
+		MappingLayer3 = MappingLayerStartIndex + 3,
+		MappingLayer4 = MappingLayerStartIndex + 4,
 		/// <summary>
 		/// Mapping layers span 70 to 89 and lock layers 90 to 109, so JumpToLayerExecuted at 110
 		/// comes right after them.
 		/// </summary>
 		MappingLockLayerStartIndex = 90,
 		MappingLockLayerEndIndex = MappingLockLayerStartIndex + 19, //20 layers
+		MappingLockLayer0 = MappingLockLayerStartIndex,
+		MappingLockLayer1 = MappingLockLayerStartIndex + 1,
+		MappingLockLayer2 = MappingLockLayerStartIndex + 2,
+		MappingLockLayer3 = MappingLockLayerStartIndex + 3,
+		MappingLockLayer4 = MappingLockLayerStartIndex + 4,
 
 		JumpToLayerExecuted = 110, //layer entered by single click activator
 		JumpToLayerExecutedDoubleActivator = 111,
@@ -30,6 +48,11 @@ namespace reWASDCommon.Infrastructure.Enums
 		JumpToLayerExecutedSingleToggleActivator = 113,
 
 		Base = 150,
+		/// <summary>
+		/// The group button of a mask condition's source sits on the base layer; the other copy
+		/// of that compiler step passes 150 for it.
+		/// </summary>
+		MacroActivatorVgButtonGroups = Base,
 		BaseCustom = 160, //!<base layer for the button with empty mappings and custom keys
 
 		SlotManager = 170, //!<layer that contain mappings to switch slots
