@@ -1,17 +1,17 @@
 using JalraLia.NET.Common.Utils.ExtensionMethods;
-using reWASDCommon.Infrastructure.Enums;
 
 namespace reWASDCommon.Utils.EnumLocalization
 {
     /// <summary>
-    /// The display name of an LED color mode in the current language, taken from the string id of
-    /// its LocalizedDescription attribute.
+    /// Display name of an LED colour mode: the localized text when the mode names one, else its
+    /// [Description] text.
     /// </summary>
     public static class LEDColorModeLocalization
     {
         public static string LocalizedDescription(LEDColorMode ledColorMode)
         {
-            return ledColorMode.TryGetLocalizedDescription();
+            var localized = ledColorMode.TryGetLocalizedDescription();
+            return localized != ledColorMode.ToString() ? localized : ledColorMode.TryGetDescription();
         }
     }
 }
