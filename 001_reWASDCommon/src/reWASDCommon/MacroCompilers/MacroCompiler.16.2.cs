@@ -1,5 +1,6 @@
 using BelsaZo;
 using reWASDCommon.Enums;
+using Direction = reWASDCommon.Infrastructure.Enums.Direction;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -247,7 +247,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                     {
                                         // Keyboard repeat and mouse settings go onto the gamepad
                                         // device as well. A Default repeat rate writes nothing.
-                                        if (bindings.VirtualKeyboardRepeatRate != KeyboardRepeatType.Default && !WriteKeyboardSettings(device, bindings))
+                                        if (bindings.VirtualKeyboardRepeatRate != KeyboardRepeatType.Native && !WriteKeyboardSettings(device, bindings))
                                         {
                                             Tracer.TraceWrite("reWASDconfigWrapperJSON_3.0_write: writing keyboard settings failed");
                                             return false;
@@ -315,7 +315,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                 }
                                 if (bindings != null)
                                 {
-                                    if (bindings.VirtualKeyboardRepeatRate != KeyboardRepeatType.Default && !WriteKeyboardSettings(device, bindings))
+                                    if (bindings.VirtualKeyboardRepeatRate != KeyboardRepeatType.Native && !WriteKeyboardSettings(device, bindings))
                                     {
                                         Tracer.TraceWrite("reWASDconfigWrapperJSON_3.0_write: writing keyboard settings failed");
                                         return false;
@@ -337,7 +337,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                 }
                                 if (bindings != null)
                                 {
-                                    if (bindings.VirtualKeyboardRepeatRate != KeyboardRepeatType.Default && !WriteKeyboardSettings(device, bindings))
+                                    if (bindings.VirtualKeyboardRepeatRate != KeyboardRepeatType.Native && !WriteKeyboardSettings(device, bindings))
                                     {
                                         Tracer.TraceWrite("reWASDconfigWrapperJSON_3.0_write: writing keyboard settings failed");
                                         return false;
@@ -361,7 +361,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                 {
                                     // Keyboard repeat settings are also written onto the mouse
                                     // device when they are not Default.
-                                    if (bindings.VirtualKeyboardRepeatRate != KeyboardRepeatType.Default && !WriteKeyboardSettings(device, bindings))
+                                    if (bindings.VirtualKeyboardRepeatRate != KeyboardRepeatType.Native && !WriteKeyboardSettings(device, bindings))
                                     {
                                         Tracer.TraceWrite("reWASDconfigWrapperJSON_3.0_write: writing keyboard settings failed");
                                         return false;

@@ -655,9 +655,9 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                             rewasdSubMacro.Gamepad.Description = strDescr;
                         }
 
-                        // Per-step actions are left out for SingleDown sequences, so the sequence
+                        // Per-step actions are left out for Onetime sequences, so the sequence
                         // type alone controls how the press behaves.
-                        if (activatorXBBinding.MacroSequence.MacroSequenceType != MacroSequenceType.SingleDown)
+                        if (activatorXBBinding.MacroSequence.MacroSequenceType != MacroSequenceType.Onetime)
                         {
                             if (s.MacroKeyType == MacroKeyType.Down) rewasdSubMacro.Gamepad.Action = reWASDConfigJSON_3_0.Action.Down;
                             else if (s.MacroKeyType == MacroKeyType.SingleDown) rewasdSubMacro.Gamepad.Action = reWASDConfigJSON_3_0.Action.SingleDown;
@@ -730,7 +730,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                             rewasdSubMacro.Gamepad.Description = strDescr;
                                         }
 
-                                        if (activatorXBBinding.MacroSequence.MacroSequenceType != MacroSequenceType.SingleDown)
+                                        if (activatorXBBinding.MacroSequence.MacroSequenceType != MacroSequenceType.Onetime)
                                         {
                                             if (s.MacroKeyType == MacroKeyType.Down) rewasdSubMacro.Gamepad.Action = reWASDConfigJSON_3_0.Action.Down;
                                             else if (s.MacroKeyType == MacroKeyType.SingleDown) rewasdSubMacro.Gamepad.Action = reWASDConfigJSON_3_0.Action.SingleDown;
@@ -755,7 +755,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                         // the same value that is stored as ButtonId.
                                         rewasdSubMacro.Keyboard.Description = KeyScanCodeV2.SCAN_CODE_TABLE[scanCode].Description;
 
-                                        if (activatorXBBinding.MacroSequence.MacroSequenceType != MacroSequenceType.SingleDown)
+                                        if (activatorXBBinding.MacroSequence.MacroSequenceType != MacroSequenceType.Onetime)
                                         {
                                             if (s.MacroKeyType == MacroKeyType.Down) rewasdSubMacro.Keyboard.Action = reWASDConfigJSON_3_0.Action.Down;
                                             else if (s.MacroKeyType == MacroKeyType.SingleDown) rewasdSubMacro.Keyboard.Action = reWASDConfigJSON_3_0.Action.SingleDown;
@@ -771,7 +771,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                         {
                                             rewasdSubMacro.Mouse.ButtonId = scanCode - 0xF8 + 1;
 
-                                            if (activatorXBBinding.MacroSequence.MacroSequenceType != MacroSequenceType.SingleDown)
+                                            if (activatorXBBinding.MacroSequence.MacroSequenceType != MacroSequenceType.Onetime)
                                             {
                                                 if (s.MacroKeyType == MacroKeyType.Down) rewasdSubMacro.Mouse.Action = reWASDConfigJSON_3_0.Action.Down;
                                                 else if (s.MacroKeyType == MacroKeyType.SingleDown) rewasdSubMacro.Mouse.Action = reWASDConfigJSON_3_0.Action.SingleDown;
@@ -850,7 +850,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                         // Outside one-time and single-down sequences, a break ends the loop. Every
                         // step after it is dropped.
                         if ((activatorXBBinding.MacroSequence.MacroSequenceType != MacroSequenceType.Onetime) &&
-                            (activatorXBBinding.MacroSequence.MacroSequenceType != MacroSequenceType.SingleDown))
+                            (activatorXBBinding.MacroSequence.MacroSequenceType != MacroSequenceType.Onetime))
                             break;
 
                         reWASDConfigJSON_3_0.RewasdJso rewasdSubMacro = new reWASDConfigJSON_3_0.RewasdJso();

@@ -690,11 +690,11 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                         }
 
                         // An action is set only for non-one-time macros. A key type other than
-                        // Normal, SingleDown or Up leaves it unset.
+                        // Down, SingleDown or Up leaves it unset.
                         if (activatorXbBinding.MacroSequence.MacroSequenceType !=
                             MacroSequenceType.Onetime)
                         {
-                            if (macroGamepadBinding.MacroKeyType == MacroKeyType.Normal)
+                            if (macroGamepadBinding.MacroKeyType == MacroKeyType.Down)
                             {
                                 rewasdJso.Gamepad.Action = Action.Down;
                             }
@@ -770,7 +770,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                                         if (activatorXbBinding.MacroSequence.MacroSequenceType != MacroSequenceType.Onetime)
                                         {
-                                            if (macroKeyBinding.MacroKeyType == MacroKeyType.Normal)
+                                            if (macroKeyBinding.MacroKeyType == MacroKeyType.Down)
                                             {
                                                 rewasdJso.Gamepad.Action = Action.Down;
                                             }
@@ -800,7 +800,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                                         if (activatorXbBinding.MacroSequence.MacroSequenceType != MacroSequenceType.Onetime)
                                         {
-                                            if (macroKeyBinding.MacroKeyType == MacroKeyType.Normal)
+                                            if (macroKeyBinding.MacroKeyType == MacroKeyType.Down)
                                             {
                                                 rewasdJso.Keyboard.Action = Action.Down;
                                             }
@@ -826,7 +826,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                             if (activatorXbBinding.MacroSequence.MacroSequenceType !=
                                                 MacroSequenceType.Onetime)
                                             {
-                                                if (macroKeyBinding.MacroKeyType == MacroKeyType.Normal)
+                                                if (macroKeyBinding.MacroKeyType == MacroKeyType.Down)
                                                 {
                                                     rewasdJso.Mouse.Action = Action.Down;
                                                 }

@@ -403,16 +403,16 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
             // somethingChanged covers the main layer plus the four shift layers. shiftsChanged
             // covers the shifts only and lets the method stop after the main layer.
-            var somethingChanged = bindingsCollections.MainLEDSettings.LEDColorMode != LEDColorMode.off
-                                || bindingsCollections.Shift1LEDSettings.LEDColorMode != LEDColorMode.off
-                                || bindingsCollections.Shift2LEDSettings.LEDColorMode != LEDColorMode.off
-                                || bindingsCollections.Shift3LEDSettings.LEDColorMode != LEDColorMode.off
-                                || bindingsCollections.Shift4LEDSettings.LEDColorMode != LEDColorMode.off;
+            var somethingChanged = bindingsCollections.MainLEDSettings.LEDColorMode != LEDColorMode.None
+                                || bindingsCollections.Shift1LEDSettings.LEDColorMode != LEDColorMode.None
+                                || bindingsCollections.Shift2LEDSettings.LEDColorMode != LEDColorMode.None
+                                || bindingsCollections.Shift3LEDSettings.LEDColorMode != LEDColorMode.None
+                                || bindingsCollections.Shift4LEDSettings.LEDColorMode != LEDColorMode.None;
 
-            var shiftsChanged = bindingsCollections.Shift1LEDSettings.LEDColorMode != LEDColorMode.off
-                                || bindingsCollections.Shift2LEDSettings.LEDColorMode != LEDColorMode.off
-                                || bindingsCollections.Shift3LEDSettings.LEDColorMode != LEDColorMode.off
-                                || bindingsCollections.Shift4LEDSettings.LEDColorMode != LEDColorMode.off;
+            var shiftsChanged = bindingsCollections.Shift1LEDSettings.LEDColorMode != LEDColorMode.None
+                                || bindingsCollections.Shift2LEDSettings.LEDColorMode != LEDColorMode.None
+                                || bindingsCollections.Shift3LEDSettings.LEDColorMode != LEDColorMode.None
+                                || bindingsCollections.Shift4LEDSettings.LEDColorMode != LEDColorMode.None;
 
             if (!somethingChanged)
             {
@@ -426,7 +426,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             }
 
             #region Main LED settings
-            if (bindingsCollections.MainLEDSettings.LEDColorMode != LEDColorMode.off)
+            if (bindingsCollections.MainLEDSettings.LEDColorMode != LEDColorMode.None)
             {
                 // A null defaults section is skipped without error and the method goes on to the
                 // shifts.
@@ -481,7 +481,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             // added in ShiftId order 1 to 4, skipping shifts that are off.
             outShifts.Clear();
             #region Shift 1
-            if (bindingsCollections.Shift1LEDSettings.LEDColorMode != LEDColorMode.off)
+            if (bindingsCollections.Shift1LEDSettings.LEDColorMode != LEDColorMode.None)
             {
                 // A fresh element per shift, so Loop and Colors appear only when set below.
                 var outShift = new LedShiftElement();
@@ -512,7 +512,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             #endregion Shift 1
 
             #region Shift 2
-            if (bindingsCollections.Shift2LEDSettings.LEDColorMode != LEDColorMode.off)
+            if (bindingsCollections.Shift2LEDSettings.LEDColorMode != LEDColorMode.None)
             {
                 var outShift = new LedShiftElement();
                 outShift.ShiftId = 2;
@@ -539,7 +539,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             #endregion Shift 2
 
             #region Shift 3
-            if (bindingsCollections.Shift3LEDSettings.LEDColorMode != LEDColorMode.off)
+            if (bindingsCollections.Shift3LEDSettings.LEDColorMode != LEDColorMode.None)
             {
                 var outShift = new LedShiftElement();
                 outShift.ShiftId = 3;
@@ -566,7 +566,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             #endregion Shift 3
 
             #region Shift 4
-            if (bindingsCollections.Shift4LEDSettings.LEDColorMode != LEDColorMode.off)
+            if (bindingsCollections.Shift4LEDSettings.LEDColorMode != LEDColorMode.None)
             {
                 var outShift = new LedShiftElement();
                 outShift.ShiftId = 4;

@@ -1,4 +1,5 @@
 using reWASDCommon.Enums;
+using Direction = reWASDCommon.Infrastructure.Enums.Direction;
 
 namespace XBEliteWPF.Utils.Extensions
 {

@@ -211,8 +211,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 return false;
             }
 
-            // These objects are created even when the repeat type is Default. Default writes no
-            // RepeatMode or RepeatValue, which is why callers skip this method for Default.
+            // These objects are created even when the repeat type is Native. Native writes no
+            // RepeatMode or RepeatValue, which is why callers skip this method for Native.
             if (device.Keyboard == null)
             {
                 device.Keyboard = new reWASDConfigJSON_3_0.VirtualKeyboard();
@@ -384,7 +384,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                             if (bindings != null)
                                             {
                                                 // KEYBOARD SETTINGS
-                                                if (bindings.VirtualKeyboardRepeatRate != Enums.KeyboardRepeatType.Default)
+                                                if (bindings.VirtualKeyboardRepeatRate != Enums.KeyboardRepeatType.Native)
                                                 {
                                                     if (!WriteKeyboardSettings(device, bindings))
                                                     {
@@ -486,7 +486,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                         if (bindings != null)
                                         {
                                             // KEYBOARD SETTINGS
-                                            if (bindings.VirtualKeyboardRepeatRate != Enums.KeyboardRepeatType.Default)
+                                            if (bindings.VirtualKeyboardRepeatRate != Enums.KeyboardRepeatType.Native)
                                             {
                                                 if (!WriteKeyboardSettings(device1, bindings))
                                                 {
@@ -520,7 +520,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                         if (bindings != null)
                                         {
                                             // KEYBOARD SETTINGS
-                                            if (bindings.VirtualKeyboardRepeatRate != Enums.KeyboardRepeatType.Default)
+                                            if (bindings.VirtualKeyboardRepeatRate != Enums.KeyboardRepeatType.Native)
                                             {
                                                 if (!WriteKeyboardSettings(device1, bindings))
                                                 {
@@ -557,7 +557,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                         if (bindings != null)
                                         {
                                             // KEYBOARD SETTINGS
-                                            if (bindings.VirtualKeyboardRepeatRate != Enums.KeyboardRepeatType.Default)
+                                            if (bindings.VirtualKeyboardRepeatRate != Enums.KeyboardRepeatType.Native)
                                             {
                                                 if (!WriteKeyboardSettings(device1, bindings))
                                                 {
