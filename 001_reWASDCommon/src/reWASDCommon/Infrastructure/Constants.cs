@@ -1094,5 +1094,17 @@ namespace reWASDCommon.Infrastructure
             SlotHotkeyPressTimeInMs = (ushort)RegistryHelper.GetValue(ACTIVATORS_REG_PATH, REG_SLOT_HOTKEY_PRESS_TIME, (int)SlotHotkeyPressTimeDefaultInMs, false);
         }
 
+        /// <summary>
+        /// Layers of the virtual global buttons that record which activator of a mask entered a
+        /// layer; they are LayerType's JumpToLayerExecuted block (110 to 113).
+        /// </summary>
+        public enum GlobalActivatorsIndexEnum : byte
+        {
+            JumpToLayer = Enums.LayerType.JumpToLayerExecuted,
+            JumpToLayerDoubleActivator = Enums.LayerType.JumpToLayerExecutedDoubleActivator,
+            JumpToLayerTripleActivator = Enums.LayerType.JumpToLayerExecutedTripleActivator,
+            SingleToggleActivator = Enums.LayerType.JumpToLayerExecutedSingleToggleActivator
+        }
+
     }
 }

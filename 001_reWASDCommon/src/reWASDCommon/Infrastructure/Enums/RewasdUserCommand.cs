@@ -88,7 +88,22 @@ namespace reWASDCommon.Infrastructure.Enums
 		ReconnectToExternalTarget = 4,
 		GyroTiltTurnOn = 5,
 		GyroTiltTurnOff = 6,
-		VirtualGyroReset = 7
+		VirtualGyroReset = 7,
+		/// <summary>
+		/// The commands of the user command table from here on have no number in the code; they
+		/// follow on from VirtualGyroReset in the table's order.
+		/// </summary>
+		SwapPartyGames = 8,
+		SwitchGyroControlAxis = 9,
+		ResetTilt = 10,
+		ResetSteeringStick = 11,
+		ToggleThirdPersonControls = 12,
+		SwitchSteeringStyle = 13,
+		NextFlightSimTrimMode = 14,
+		PreviousSimFlightTrimMode = 15,
+		ResetSimFlightTrimMode = 16,
+		HelicopterSimFlightTrimReset = 17,
+		ResetDrivingMode = 18
 	}
 
 
