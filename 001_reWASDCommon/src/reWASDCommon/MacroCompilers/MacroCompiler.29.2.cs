@@ -5,7 +5,7 @@ using JalraLia.NET.Common.Utils;
 using BelsaZo;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.GamepadButtonsDescriptionModel;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.FeatureFlagsNamespace;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
@@ -555,7 +555,7 @@ namespace reWASDCommon.MacroCompilers
                         }
                         else
                         {
-                            if (onlyJumpToLayer && licenseData.IsTurboFeatureUnlocked && licenseData.IsToggleFeatureUnlocked && _binding.TripleActivator.IsJumpToShiftPresent && _binding.TripleActivator.IsDelayBerforeJumpChecked && _binding.TripleActivator.DelayBerforeJump > 0 && _binding.TripleActivator.GetCurrentShiftType() != DeadHoldChangeLayer.LayerGamepadBindingType.Gear)
+                            if (onlyJumpToLayer && licenseData.IsTurboFeatureUnlocked && licenseData.IsToggleFeatureUnlocked && _binding.TripleActivator.IsJumpToShiftPresent && _binding.TripleActivator.IsDelayBerforeJumpChecked && _binding.TripleActivator.DelayBerforeJump > 0 && _binding.TripleActivator.GetCurrentShiftType() != ActivatorShiftType.Hold)
                             {
                                 newBytesReleaseMacro.Add(CommandResetAndRet);
                             }
@@ -575,7 +575,7 @@ namespace reWASDCommon.MacroCompilers
 
                             newBytesReleaseMacro.Add(CommandStopPressMacro);
 
-                            if (onlyJumpToLayer && _binding.TripleActivator.IsJumpToShiftPresent && _binding.TripleActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.TripleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                            if (onlyJumpToLayer && _binding.TripleActivator.IsJumpToShiftPresent && _binding.TripleActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.TripleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                             {
                                 newBytesReleaseMacro.Add(_binding.TripleActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                             }
@@ -609,7 +609,7 @@ namespace reWASDCommon.MacroCompilers
                     {
                         newBytesReleaseMacro.Add(CommandStopPressMacro);
 
-                        if (onlyJumpToLayer && _binding.TripleActivator.IsJumpToShiftPresent && _binding.TripleActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.TripleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                        if (onlyJumpToLayer && _binding.TripleActivator.IsJumpToShiftPresent && _binding.TripleActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.TripleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                         {
                             newBytesReleaseMacro.Add(_binding.TripleActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                         }
@@ -688,7 +688,7 @@ namespace reWASDCommon.MacroCompilers
                             if (!IsTripleActivatorExist)
                             {
                                 if ((_binding.DoubleActivator.IsActivatorCompiledOneKeyMappingBytesNotNull || _binding.DoubleActivator.MacroSequence?.IsHoldUntilRelease == true || isTurboDoubleActivator)
-                                    && (!onlyJumpToLayer || !licenseData.IsTurboFeatureUnlocked || !licenseData.IsToggleFeatureUnlocked || !_binding.DoubleActivator.IsJumpToShiftPresent || !_binding.DoubleActivator.IsDelayBerforeJumpChecked || _binding.DoubleActivator.DelayBerforeJump <= 0 || _binding.DoubleActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear))
+                                    && (!onlyJumpToLayer || !licenseData.IsTurboFeatureUnlocked || !licenseData.IsToggleFeatureUnlocked || !_binding.DoubleActivator.IsJumpToShiftPresent || !_binding.DoubleActivator.IsDelayBerforeJumpChecked || _binding.DoubleActivator.DelayBerforeJump <= 0 || _binding.DoubleActivator.GetCurrentShiftType() == ActivatorShiftType.Hold))
                                 {
                                     if (_binding.DoubleActivator.MacroSequence?.Count == 0 && (_binding.DoubleActivator.IsOneKeySwipeOrZoomMappingPresent))
                                     {
@@ -701,7 +701,7 @@ namespace reWASDCommon.MacroCompilers
                                     {
                                         newBytesReleaseMacro.Add(CommandStopPressMacro);
 
-                                        if (onlyJumpToLayer && _binding.DoubleActivator.IsJumpToShiftPresent && _binding.DoubleActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.DoubleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                                        if (onlyJumpToLayer && _binding.DoubleActivator.IsJumpToShiftPresent && _binding.DoubleActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.DoubleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                                         {
                                             newBytesReleaseMacro.Add(_binding.DoubleActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                                         }
@@ -831,7 +831,7 @@ namespace reWASDCommon.MacroCompilers
                                 byte[] pause1 = CompilePause(1);
                                 newBytesReleaseMacro.Add(pause1);
 
-                                if (onlyJumpToLayer && _binding.DoubleActivator.IsJumpToShiftPresent && _binding.DoubleActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.DoubleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                                if (onlyJumpToLayer && _binding.DoubleActivator.IsJumpToShiftPresent && _binding.DoubleActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.DoubleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                                 {
                                     newBytesReleaseMacro.Add(_binding.DoubleActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                                 }
@@ -929,7 +929,7 @@ namespace reWASDCommon.MacroCompilers
 
                     if (!isToggleCounterFlagPresentInAllActivators)
                     {
-                        if (onlyJumpToLayer && _binding.DoubleActivator.IsJumpToShiftPresent && _binding.DoubleActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.DoubleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                        if (onlyJumpToLayer && _binding.DoubleActivator.IsJumpToShiftPresent && _binding.DoubleActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.DoubleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                         {
                             newBytesReleaseMacro.Add(_binding.DoubleActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                         }
@@ -1082,7 +1082,7 @@ namespace reWASDCommon.MacroCompilers
                         if (!isToggleLongActivator && (_binding.LongActivator.MacroSequence.IsHoldUntilRelease || isTurboLongActivator))
                         {
                             newBytesReleaseMacro.Add(CommandStopPressMacro);
-                            if (onlyJumpToLayer && _binding.LongActivator.IsJumpToShiftPresent && _binding.LongActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.LongActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                            if (onlyJumpToLayer && _binding.LongActivator.IsJumpToShiftPresent && _binding.LongActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.LongActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                             {
                                 newBytesReleaseMacro.Add(_binding.LongActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                             }
@@ -1128,7 +1128,7 @@ namespace reWASDCommon.MacroCompilers
                         newBytesReleaseMacro.Add(CommandStopPressMacro);
                         if (onlyJumpToLayer && _binding.LongActivator.IsJumpToShiftPresent)
                         {
-                            if (_binding.LongActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.LongActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                            if (_binding.LongActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.LongActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                             {
                                 newBytesReleaseMacro.Add(_binding.LongActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                             }
@@ -1181,7 +1181,7 @@ namespace reWASDCommon.MacroCompilers
 
                         if (onlyJumpToLayer && _binding.LongActivator.IsJumpToShiftPresent)
                         {
-                            if (_binding.LongActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.LongActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                            if (_binding.LongActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.LongActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                             {
                                 newBytesReleaseMacro.Add(_binding.LongActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                             }
@@ -1302,7 +1302,7 @@ namespace reWASDCommon.MacroCompilers
 
                                 newBytesReleaseMacro.Add(CommandStopPressMacro);
 
-                                if (onlyJumpToLayer && _binding.SingleActivator.IsJumpToShiftPresent && _binding.SingleActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.SingleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                                if (onlyJumpToLayer && _binding.SingleActivator.IsJumpToShiftPresent && _binding.SingleActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.SingleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                                 {
                                     newBytesReleaseMacro.Add(_binding.SingleActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                                 }
@@ -1338,7 +1338,7 @@ namespace reWASDCommon.MacroCompilers
                             {
                                 newBytesReleaseMacro.Add(CommandStopPressMacro);
 
-                                if (onlyJumpToLayer && _binding.SingleActivator.IsJumpToShiftPresent && _binding.SingleActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.SingleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                                if (onlyJumpToLayer && _binding.SingleActivator.IsJumpToShiftPresent && _binding.SingleActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.SingleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                                 {
                                     newBytesReleaseMacro.Add(_binding.SingleActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                                 }
@@ -1404,7 +1404,7 @@ namespace reWASDCommon.MacroCompilers
 
                             newBytesReleaseMacro.Add(pauseX);
                             newBytesReleaseMacro.Add(CommandStopPressMacro);
-                            if (onlyJumpToLayer && _binding.SingleActivator.IsJumpToShiftPresent && _binding.SingleActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.SingleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                            if (onlyJumpToLayer && _binding.SingleActivator.IsJumpToShiftPresent && _binding.SingleActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.SingleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                             {
                                 newBytesReleaseMacro.Add(_binding.SingleActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                             }
@@ -1624,7 +1624,7 @@ namespace reWASDCommon.MacroCompilers
 
                     if (!isToggleCounterFlagPresentInAllActivators)
                     {
-                        if (onlyJumpToLayer && _binding.SingleActivator.IsJumpToShiftPresent && _binding.SingleActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.SingleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                        if (onlyJumpToLayer && _binding.SingleActivator.IsJumpToShiftPresent && _binding.SingleActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.SingleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                         {
                             newBytesReleaseMacro.Add(_binding.SingleActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                         }
@@ -1656,7 +1656,7 @@ namespace reWASDCommon.MacroCompilers
 
                         if (_binding.TripleActivator != null && IsOnlyTripleActivatorExistInFirst4Activators())
                         {
-                            if (onlyJumpToLayer && _binding.TripleActivator.IsJumpToShiftPresent && _binding.TripleActivator.GetCurrentShiftType() == DeadHoldChangeLayer.LayerGamepadBindingType.Gear && _binding.TripleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                            if (onlyJumpToLayer && _binding.TripleActivator.IsJumpToShiftPresent && _binding.TripleActivator.GetCurrentShiftType() == ActivatorShiftType.Hold && _binding.TripleActivator.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                             {
                                 newBytesReleaseMacro.Add(_binding.TripleActivator.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
                             }

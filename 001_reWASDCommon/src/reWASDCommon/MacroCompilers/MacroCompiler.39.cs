@@ -16,6 +16,7 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.RadialMenu;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftBinding;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 
@@ -1299,7 +1300,7 @@ namespace reWASDCommon.MacroCompilers
                                 && _binding.TripleActivator.IsJumpToShiftPresent == true
                                 && _binding.TripleActivator.IsDelayBerforeJumpChecked == true
                                 && _binding.TripleActivator.DelayBerforeJump > 0
-                                && _binding.TripleActivator.GetCurrentShiftType() != ShiftTypeEnum.NONE)
+                                && _binding.TripleActivator.GetCurrentShiftType() != ActivatorShiftType.None)
                             {
                                 compiledReleaseBytes.Add(CommandResetAndRet);
                             }
@@ -1327,7 +1328,7 @@ namespace reWASDCommon.MacroCompilers
                             // in every release branch below.
                             if (onlyJumpToLayer
                                 && _binding.TripleActivator.IsJumpToShiftPresent == true
-                                && _binding.TripleActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                                && _binding.TripleActivator.GetCurrentShiftType() == ActivatorShiftType.None
                                 && _binding.TripleActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                             {
                                 compiledReleaseBytes.Add(_binding.TripleActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
@@ -1358,7 +1359,7 @@ namespace reWASDCommon.MacroCompilers
 
                         if (onlyJumpToLayer
                             && _binding.TripleActivator.IsJumpToShiftPresent == true
-                            && _binding.TripleActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                            && _binding.TripleActivator.GetCurrentShiftType() == ActivatorShiftType.None
                             && _binding.TripleActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                         {
                             compiledReleaseBytes.Add(_binding.TripleActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
@@ -1448,7 +1449,7 @@ namespace reWASDCommon.MacroCompilers
                                     && _binding.DoubleActivator.IsJumpToShiftPresent == true
                                     && _binding.DoubleActivator.IsDelayBerforeJumpChecked == true
                                     && _binding.DoubleActivator.DelayBerforeJump > 0
-                                    && _binding.DoubleActivator.GetCurrentShiftType() != ShiftTypeEnum.NONE))
+                                    && _binding.DoubleActivator.GetCurrentShiftType() != ActivatorShiftType.None))
                                 {
                                     // A one-key swipe or zoom without a macro skips the stop-press
                                     // block. Under turbo it only releases the touchpad.
@@ -1465,7 +1466,7 @@ namespace reWASDCommon.MacroCompilers
 
                                         if (onlyJumpToLayer
                                             && _binding.DoubleActivator.IsJumpToShiftPresent == true
-                                            && _binding.DoubleActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                                            && _binding.DoubleActivator.GetCurrentShiftType() == ActivatorShiftType.None
                                             && _binding.DoubleActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                                         {
                                             compiledReleaseBytes.Add(_binding.DoubleActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
@@ -1613,7 +1614,7 @@ namespace reWASDCommon.MacroCompilers
 
                                 if (onlyJumpToLayer
                                     && _binding.DoubleActivator.IsJumpToShiftPresent == true
-                                    && _binding.DoubleActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                                    && _binding.DoubleActivator.GetCurrentShiftType() == ActivatorShiftType.None
                                     && _binding.DoubleActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                                 {
                                     compiledReleaseBytes.Add(_binding.DoubleActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
@@ -1734,7 +1735,7 @@ namespace reWASDCommon.MacroCompilers
                     {
                         if (onlyJumpToLayer
                             && _binding.DoubleActivator.IsJumpToShiftPresent == true
-                            && _binding.DoubleActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                            && _binding.DoubleActivator.GetCurrentShiftType() == ActivatorShiftType.None
                             && _binding.DoubleActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                         {
                             compiledReleaseBytes.Add(_binding.DoubleActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
@@ -1936,7 +1937,7 @@ namespace reWASDCommon.MacroCompilers
 
                             if (onlyJumpToLayer
                                 && _binding.LongActivator.IsJumpToShiftPresent == true
-                                && _binding.LongActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                                && _binding.LongActivator.GetCurrentShiftType() == ActivatorShiftType.None
                                 && _binding.LongActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                             {
                                 compiledReleaseBytes.Add(_binding.LongActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
@@ -1987,7 +1988,7 @@ namespace reWASDCommon.MacroCompilers
                         if (onlyJumpToLayer
                             && _binding.LongActivator.IsJumpToShiftPresent == true)
                         {
-                            if (_binding.LongActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                            if (_binding.LongActivator.GetCurrentShiftType() == ActivatorShiftType.None
                                 && _binding.LongActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                             {
                                 compiledReleaseBytes.Add(_binding.LongActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
@@ -2035,7 +2036,7 @@ namespace reWASDCommon.MacroCompilers
                         if (onlyJumpToLayer
                             && _binding.LongActivator.IsJumpToShiftPresent == true)
                         {
-                            if (_binding.LongActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                            if (_binding.LongActivator.GetCurrentShiftType() == ActivatorShiftType.None
                                 && _binding.LongActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                             {
                                 compiledReleaseBytes.Add(_binding.LongActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
@@ -2157,7 +2158,7 @@ namespace reWASDCommon.MacroCompilers
 
                                 if (onlyJumpToLayer
                                     && _binding.SingleActivator.IsJumpToShiftPresent == true
-                                    && _binding.SingleActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                                    && _binding.SingleActivator.GetCurrentShiftType() == ActivatorShiftType.None
                                     && _binding.SingleActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                                 {
                                     compiledReleaseBytes.Add(_binding.SingleActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
@@ -2189,7 +2190,7 @@ namespace reWASDCommon.MacroCompilers
 
                                 if (onlyJumpToLayer
                                     && _binding.SingleActivator.IsJumpToShiftPresent == true
-                                    && _binding.SingleActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                                    && _binding.SingleActivator.GetCurrentShiftType() == ActivatorShiftType.None
                                     && _binding.SingleActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                                 {
                                     compiledReleaseBytes.Add(_binding.SingleActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
@@ -2258,7 +2259,7 @@ namespace reWASDCommon.MacroCompilers
 
                             if (onlyJumpToLayer
                                 && _binding.SingleActivator.IsJumpToShiftPresent == true
-                                && _binding.SingleActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                                && _binding.SingleActivator.GetCurrentShiftType() == ActivatorShiftType.None
                                 && _binding.SingleActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                             {
                                 compiledReleaseBytes.Add(_binding.SingleActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
@@ -2536,7 +2537,7 @@ namespace reWASDCommon.MacroCompilers
                     {
                         if (onlyJumpToLayer
                             && _binding.SingleActivator.IsJumpToShiftPresent == true
-                            && _binding.SingleActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                            && _binding.SingleActivator.GetCurrentShiftType() == ActivatorShiftType.None
                             && _binding.SingleActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                         {
                             compiledReleaseBytes.Add(_binding.SingleActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
@@ -2577,7 +2578,7 @@ namespace reWASDCommon.MacroCompilers
                         {
                             if (onlyJumpToLayer
                                && _binding.TripleActivator.IsJumpToShiftPresent == true
-                               && _binding.TripleActivator.GetCurrentShiftType() == ShiftTypeEnum.NONE
+                               && _binding.TripleActivator.GetCurrentShiftType() == ActivatorShiftType.None
                                && _binding.TripleActivator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull == true)
                             {
                                 compiledReleaseBytes.Add(_binding.TripleActivator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes);
