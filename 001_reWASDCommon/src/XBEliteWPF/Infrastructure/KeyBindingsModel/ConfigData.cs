@@ -222,8 +222,8 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel
                     IsDelayBeforeOpening = false,
                     DelayBeforeOpening = 500,
                     DelayControls = 300,
-                    HorizontalAlignment = HorizontalAlignment.Center,
-                    VerticalAlignment = VerticalAlignment.Center,
+                    HorizontalAlignment = System.Windows.HorizontalAlignment.Center,
+                    VerticalAlignment = System.Windows.VerticalAlignment.Center,
                     HorizontalOffset = 50,
                     VerticalOffset = 50,
                     IsAnimationAllowed = true
