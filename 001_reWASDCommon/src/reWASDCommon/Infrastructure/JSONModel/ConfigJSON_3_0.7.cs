@@ -627,7 +627,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     return LEDColorMode.Solid;
             }
         }
-        private void ReadLEDSettingsInternal(LED.LEDSettingsBasic ledSettingsPerCollection, LedShiftElement ledShiftElement)
+        private void ReadLEDSettingsInternal(LED.Settings.LEDSettingsBasic ledSettingsPerCollection, LedShiftElement ledShiftElement)
         {
             ledSettingsPerCollection.LEDColorMode = LedConvertMode(ledShiftElement.Mode);
             // A missing Loop value counts as false.
