@@ -8,7 +8,6 @@ namespace reWASDCommon.MacroCompilers
     using BelsaZo;
     using Microsoft.Win32;
     using reWASDCommon.Enums;
-    using VirtualGamepadType = reWASDCommon.Infrastructure.Enums.VirtualGamepadType;
     using reWASDCommon.Infrastructure;
     using reWASDCommon.Utils;
     using System;

@@ -1,5 +1,4 @@
 using reWASDCommon.Enums;
-using VirtualGamepadType = reWASDCommon.Infrastructure.Enums.VirtualGamepadType;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.Mask;
 

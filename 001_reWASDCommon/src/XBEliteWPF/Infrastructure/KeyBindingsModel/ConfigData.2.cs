@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using reWASDCommon.Enums;
-using VirtualGamepadType = reWASDCommon.Infrastructure.Enums.VirtualGamepadType;
 using reWASDCommon.Infrastructure;
 using reWASDCommon.Infrastructure.LED;
 using reWASDCommon.JsonConverters;

@@ -1,6 +1,5 @@
 using JalraLia.NET.Common.Utils.ExtensionMethods;
 using reWASDCommon.Enums;
-using VirtualGamepadType = reWASDCommon.Infrastructure.Enums.VirtualGamepadType;
 using System.Collections.Generic;
 using System.Linq;
 

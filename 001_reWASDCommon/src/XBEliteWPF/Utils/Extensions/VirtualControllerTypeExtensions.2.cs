@@ -1,7 +1,6 @@
 using JalraLia.NET.Common.Localization;
 using JalraLia.NET.Common.Utils.ExtensionMethods;
 using reWASDCommon.Enums;
-using VirtualGamepadType = reWASDCommon.Infrastructure.Enums.VirtualGamepadType;
 
 namespace XBEliteWPF.Utils.Extensions
 {

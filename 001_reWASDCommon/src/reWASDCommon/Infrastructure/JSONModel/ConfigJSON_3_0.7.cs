@@ -5,7 +5,6 @@ using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 using JalraLia.NET.Common.Utils;
 using reWASDCommon.Classes;
 using reWASDCommon.Enums;
-using VirtualGamepadType = reWASDCommon.Infrastructure.Enums.VirtualGamepadType;
 using reWASDCommon.Interfaces;
 using reWASDCommon.Utils;
 using reWASDCommon.Utils.MessageReporting;
