@@ -45,3 +45,7 @@ global using Slot = reWASDCommon.Enums.Slot;
 global using BatteryLevel = reWASDCommon.Enums.BatteryLevel;
 global using BatteryChargingState = reWASDCommon.Enums.BatteryChargingState;
 global using SupportedControllerType = reWASDCommon.Infrastructure.SupportedControllers.SupportedControllerType;
+
+// Binding model: ControllerFamily lives in reWASDCommon.Enums and is imported from
+// reWASDCommon.Infrastructure.Enums by the config model, its converters and the compiler.
+global using ControllerFamily = reWASDCommon.Enums.ControllerFamily;

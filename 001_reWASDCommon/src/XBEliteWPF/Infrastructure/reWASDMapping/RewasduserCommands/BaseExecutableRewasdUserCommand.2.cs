@@ -1,4 +1,5 @@
 using reWASDCommon.Enums;
+using reWASDCommon.Infrastructure.Enums;
 using System;
 using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands;
 
@@ -19,14 +20,16 @@ namespace XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands
             int id,
             string displayName,
             int displayNameStrId,
-            string drawingResourceName)
+            string drawingResourceName,
+            RewasdUserCommandType rewasdUserCommandType = RewasdUserCommandType.Common)
             : base(
                  id,
                  displayName,
                  displayNameStrId,
                  drawingResourceName,
                  0,
-                 PCKeyCategory.CMDUserCommand)
+                 PCKeyCategory.CMDUserCommand,
+                 rewasdUserCommandType)
         {
         }
 
