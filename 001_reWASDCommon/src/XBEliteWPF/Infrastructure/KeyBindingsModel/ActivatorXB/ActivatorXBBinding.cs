@@ -125,16 +125,28 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB
         [JsonProperty("MacroSequence")]
         public MacroSequence MacroSequence { get; set; }
 
+        private BaseRewasdMapping _mappedKey;
+
         /// <summary>
-        /// The one key sent; NoMap when none, NoInheritance to stop a shift layer inheriting.
+        /// The one key sent; NoMap when none was set, NoInheritance to stop a shift layer
+        /// inheriting. Unset, it reads as NoMap without the scan code table being touched before.
         /// </summary>
         [JsonProperty("MappedKey")]
-        public BaseRewasdMapping MappedKey { get; set; } = KeyScanCodeV2.NoMap;
+        public BaseRewasdMapping MappedKey
+        {
+            get => _mappedKey ?? KeyScanCodeV2.NoMap;
+            set => _mappedKey = value;
+        }
+
+        /// <summary>
+        /// MappedKey is NoInheritance.
+        /// </summary>
+        internal bool IsDoNotInheritMapping => _mappedKey != null && _mappedKey.IsDoNotInherit;
 
         /// <summary>
         /// Scan code table index of MappedKey, 0 for anything that is not a table key.
         /// </summary>
-        public uint MappedKeyBytes => MappedKey is KeyScanCodeV2 keyScanCode ? (uint)KeyScanCodeV2.GetIndex(keyScanCode) : 0;
+        public uint MappedKeyBytes => _mappedKey is KeyScanCodeV2 keyScanCode ? (uint)KeyScanCodeV2.GetIndex(keyScanCode) : 0;
 
         [JsonProperty("Description")]
         public string Description { get; set; }
@@ -146,7 +158,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB
         /// <summary>
         /// A single mapped key and no macro; NoMap and NoInheritance are not mappings.
         /// </summary>
-        public bool IsOneKeyVirtualMappingPresent => !IsMacroMapping && MappedKey != null && !MappedKey.IsNotMapped && !MappedKey.IsDoNotInherit;
+        public bool IsOneKeyVirtualMappingPresent => !IsMacroMapping && _mappedKey != null && !_mappedKey.IsNotMapped && !_mappedKey.IsDoNotInherit;
 
         public bool IsVirtualMappingPresentSkipJumpToLayer => IsOneKeyVirtualMappingPresent || IsMacroMapping || IsRumble;
 
@@ -155,7 +167,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB
         /// <summary>
         /// Mapped, labelled or jumping: the activator holds something worth keeping.
         /// </summary>
-        public bool IsNotEmpty => IsVirtualMappingPresent || IsDescriptionPresent || (MappedKey != null && MappedKey.IsDoNotInherit);
+        public bool IsNotEmpty => IsVirtualMappingPresent || IsDescriptionPresent || IsDoNotInheritMapping;
 
         public bool IsOneKeySwipeOrZoomMappingPresent => IsOneKeyVirtualMappingPresent && MappedKey.IsVirtualTouchpadSwipeOrZoom;
 
@@ -399,7 +411,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB
         {
             var clone = new ActivatorXBBinding(controllerButton, ActivatorType)
             {
-                MappedKey = MappedKey,
+                _mappedKey = _mappedKey,
                 Description = Description,
                 TurboDelay = TurboDelay,
                 RumbleLeftMotorSpeed = RumbleLeftMotorSpeed,

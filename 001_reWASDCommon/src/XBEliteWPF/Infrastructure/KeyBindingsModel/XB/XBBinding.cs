@@ -209,7 +209,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XB
         /// </summary>
         public bool IsAnyMacroSequenceNeedLicence => AnyActivator(a => a.IsMacroMapping);
 
-        public bool IsDoNotInheritPresent => AnyActivator(a => a.MappedKey != null && a.MappedKey.IsDoNotInherit);
+        public bool IsDoNotInheritPresent => AnyActivator(a => a.IsDoNotInheritMapping);
 
         public bool IsFirstFourActivatorVirtualMappingPresentSkipJumpToLayer =>
             SingleActivator?.IsVirtualMappingPresentSkipJumpToLayer == true ||
