@@ -1,19 +1,17 @@
 using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
-using reWASDCommon.Enums;
+using XBEliteWPF.Infrastructure.ReWASDProfileDataStructureModel;
 
 namespace reWASDCommon.Infrastructure.KeyBindingsModel
 {
     /// <summary>
-    /// The adaptive trigger effect of one DualSense trigger in one layer: the effect mode and its
-    /// parameters, and the preset it came from. In a shift layer the Inherited preset takes the
-    /// main layer's effect and DoNotInherit switches the effect off.
+    /// The adaptive trigger effect of one DualSense trigger on one layer: the preset it came from
+    /// and the effect bytes the compiler sends (Mode, then the parameters that mode reads). A new
+    /// object holds only the preset and its display name, with every byte 0.
     /// </summary>
     [JsonObject(MemberSerialization.OptIn)]
     public class AdaptiveTriggerSettings
     {
         [JsonProperty("Preset")]
-        [JsonConverter(typeof(StringEnumConverter))]
         public AdaptiveTriggerPreset Preset { get; set; }
 
         [JsonProperty("Name")]
@@ -22,9 +20,6 @@ namespace reWASDCommon.Infrastructure.KeyBindingsModel
         [JsonProperty("IsCustom")]
         public bool IsCustom { get; set; }
 
-        /// <summary>
-        /// The effect the controller runs; 0 is no effect.
-        /// </summary>
         [JsonProperty("Mode")]
         public byte Mode { get; set; }
 
@@ -43,32 +38,42 @@ namespace reWASDCommon.Infrastructure.KeyBindingsModel
         [JsonProperty("Frequency")]
         public byte Frequency { get; set; }
 
-        public bool IsInherited => Preset == AdaptiveTriggerPreset.Inherited;
-
+        /// <summary>
+        /// A shift layer with this preset drops the main layer's effect instead of taking it over.
+        /// </summary>
         public bool IsDoNotInherit => Preset == AdaptiveTriggerPreset.DoNotInherit;
+
+        /// <summary>
+        /// A shift layer with this preset takes over the main layer's effect.
+        /// </summary>
+        public bool IsInherited => Preset == AdaptiveTriggerPreset.Inherited;
 
         public AdaptiveTriggerSettings(AdaptiveTriggerPreset preset)
         {
             Preset = preset;
+            Name = AdaptiveTriggerPresetExtensions.GetDescription(preset);
+            IsCustom = preset == AdaptiveTriggerPreset.Custom;
         }
 
         /// <summary>
-        /// Anything other than no preset and no effect.
+        /// True when the settings differ from a new object with preset None: another preset or any
+        /// effect byte other than 0.
         /// </summary>
         public bool AdaptiveTriggerSettingsNonDefault()
         {
-            return Preset != AdaptiveTriggerPreset.None || Mode != 0 || StartResistance != 0 || EndResistance != 0 ||
-                   Force != 0 || Strength != 0 || Frequency != 0;
+            return Preset != AdaptiveTriggerPreset.None || Mode != 0 || StartResistance != 0 ||
+                   EndResistance != 0 || Force != 0 || Strength != 0 || Frequency != 0;
         }
 
         /// <summary>
-        /// Same effect: preset, mode and parameters; the name and custom flag are not compared.
+        /// True when other would compile to the same effect: the same preset and the same bytes.
+        /// Name and IsCustom are only for display and are not compared.
         /// </summary>
         public bool EqualTo(AdaptiveTriggerSettings other)
         {
-            return other != null && Preset == other.Preset && Mode == other.Mode && StartResistance == other.StartResistance &&
-                   EndResistance == other.EndResistance && Force == other.Force && Strength == other.Strength &&
-                   Frequency == other.Frequency;
+            return other != null && Preset == other.Preset && Mode == other.Mode &&
+                   StartResistance == other.StartResistance && EndResistance == other.EndResistance &&
+                   Force == other.Force && Strength == other.Strength && Frequency == other.Frequency;
         }
     }
 }
