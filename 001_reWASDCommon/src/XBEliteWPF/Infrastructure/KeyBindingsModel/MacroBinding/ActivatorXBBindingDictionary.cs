@@ -146,10 +146,12 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding
 
         /// <summary>
         /// Copies each entry and points the clone back to this dictionary. When given,
-        /// controllerButton goes into every clone. HostXBBinding stays null.
+        /// controllerButton goes into every clone and into activators FillEmpty adds later (else
+        /// the source's button does). HostXBBinding stays null.
         /// </summary>
         public ActivatorXBBindingDictionary(ActivatorXBBindingDictionary dictionary, AssociatedControllerButton controllerButton = null)
         {
+            _controllerButton = controllerButton ?? dictionary._controllerButton;
             foreach (var kvp in dictionary)
             {
                 ActivatorXBBinding clone = controllerButton != null ? kvp.Value.Clone(controllerButton) : kvp.Value.Clone();
