@@ -63,14 +63,6 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding
 
         public int MacroPauseBetweenItems { get; set; }
 
-        /// <summary>
-        /// Turbo and toggle state of the activator that plays this sequence, set by that
-        /// activator.
-        /// </summary>
-        public bool IsParentBindingTurbo { get; set; }
-
-        public bool IsParentBindingToggle { get; set; }
-
         public bool IsHoldUntilRelease => MacroSequenceType == MacroSequenceType.HoldUntilRelease;
 
         public bool IsOnetime => MacroSequenceType == MacroSequenceType.Onetime;
