@@ -11,7 +11,6 @@ using JalraLia.NET.Common.Utils;
 using Newtonsoft.Json;
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure;
-using reWASDCommon.MacroCompilers;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
@@ -31,7 +30,7 @@ namespace XBEliteWPF.Utils.XBUtilModel
     /// client: new configs, struct/byte conversion for the service pipe, response curves, trigger
     /// thresholds, hotkeys as mask conditions, and the drawings shown for mappings.
     /// </summary>
-    public static class XBUtils
+    public static partial class XBUtils
     {
         #region Config
 
@@ -408,26 +407,6 @@ namespace XBEliteWPF.Utils.XBUtilModel
                    && first.toggleFlagForCompiler == second.toggleFlagForCompiler
                    && first.JumpToShift == second.JumpToShift
                    && JsonConvert.SerializeObject(first.MacroSequence) == JsonConvert.SerializeObject(second.MacroSequence);
-        }
-
-        /// <summary>
-        /// The conditions can be compiled when each one was matched to a connected device: the
-        /// device lists hold one type and one device bit mask per condition, and none is unknown
-        /// or empty.
-        /// </summary>
-        public static bool IsMaskItemConditionsValid(this List<MacroCompiler.MaskItemConditionCompiler> maskItemConditions, List<ControllerTypeEnum> controllerTypes, List<int> controllerBitmasks)
-        {
-            if (maskItemConditions == null || controllerTypes == null || controllerBitmasks == null || maskItemConditions.Count == 0)
-            {
-                return false;
-            }
-
-            if (controllerTypes.Count != maskItemConditions.Count || controllerBitmasks.Count != maskItemConditions.Count)
-            {
-                return false;
-            }
-
-            return !controllerTypes.Any(controllerType => controllerType == ControllerTypeEnum.Unknown) && !controllerBitmasks.Any(bitmask => bitmask == 0);
         }
 
         /// <summary>
