@@ -51,10 +51,6 @@ global using ISettingsChanger = reWASDCommon.Infrastructure.LED.Settings.ISettin
 global using BatteryLevel = reWASDCommon.Enums.BatteryLevel;
 global using BatteryChargingState = reWASDCommon.Enums.BatteryChargingState;
 global using SupportedControllerType = reWASDCommon.Infrastructure.SupportedControllers.SupportedControllerType;
-
-// Binding model: ControllerFamily lives in reWASDCommon.Enums and is imported from
-// reWASDCommon.Infrastructure.Enums by the config model, its converters and the compiler.
-global using ControllerFamily = reWASDCommon.Enums.ControllerFamily;
 // Enums that stand as the same list in both reWASDCommon.Enums and reWASDCommon.Infrastructure.Enums
 // (or in reWASD3rdPartyHelper.Enums): the fuller copy is built and reached under both names.
 global using AdaptiveTriggerPreset = reWASDCommon.Enums.AdaptiveTriggerPreset;
