@@ -17,7 +17,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB
     /// JumpToShift -1 means no jump; 0 is the main layer, n the n-th shift layer.
     /// </summary>
     [JsonObject(MemberSerialization.OptIn)]
-    public class ActivatorXBBinding
+    public partial class ActivatorXBBinding
     {
         #region Compiler flags
 

@@ -17,7 +17,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XB
     /// RemapedTo; GamepadButtonDescription.Unmapped there means the control is switched off.
     /// </summary>
     [JsonObject(MemberSerialization.OptIn)]
-    public class XBBinding
+    public partial class XBBinding
     {
         /// <summary>
         /// Filled by the compiler (passed by ref), 0 until then.
