@@ -11,15 +11,15 @@ namespace GIMXEngine
     /// Flashes controller firmware by running the bundled avrdude.exe against an ATmega32U4
     /// bootloader on a serial port.
     /// </summary>
-    public class FirmwareLoader
+    public partial class FirmwareLoader
     {
-        private readonly string _solutionPath;
+        protected readonly string _solutionPath;
         private readonly string _avrdudePath;
 
         private string _firmwarePath;
-        private string _loaderComPort;
+        protected string _loaderComPort;
 
-        public bool AreToolsAvailable { get; private set; }
+        public bool AreToolsAvailable { get; protected set; }
 
         public FirmwareLoader(string loaderComPort)
         {
@@ -34,7 +34,7 @@ namespace GIMXEngine
             AreToolsAvailable = File.Exists(_avrdudePath) && File.Exists(_firmwarePath);
         }
 
-        private void SetFirmwarePath()
+        protected virtual void SetFirmwarePath()
         {
             try
             {
@@ -117,8 +117,11 @@ namespace GIMXEngine
                     Logger.LogMessage(standardErrorMessage); // avrdude always print to STDERR
                 }
 
-                // Success is reported regardless of avrdude's exit code, because only the timeout
-                // and exceptions count as failures.
+                // avrdude exits non-zero when it cannot open the port or write or verify the
+                // flash; that failure shares the catch below with the timeout.
+                if (process.ExitCode != 0)
+                    throw new Exception($"avrdude exited with code {process.ExitCode}.");
+
                 Logger.LogMessage("Write firmware process finished successfully.");
                 return true;
             }

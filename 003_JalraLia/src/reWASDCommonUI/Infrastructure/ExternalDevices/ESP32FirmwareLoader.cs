@@ -32,7 +32,7 @@ namespace reWASDCommonUI.Infrastructure.ExternalDevices
         /// IsEsptoolExistAndCorrect to return true.
         /// </summary>
         public static readonly string EsptoolThumbprint = "a29af09d98cc733e44c9f358d147f3246a574bee";
-        private static readonly string _esptoolPath = Path.Combine(Constants.PROGRAMM_DATA_DIRECTORY_PATH, @"esptool\esptool.exe");
+        internal static string _esptoolPath = Path.Combine(Constants.PROGRAMM_DATA_DIRECTORY_PATH, @"esptool\esptool.exe");
         
         public ESP32FirmwareLoader(string loaderComPort) : base(loaderComPort)
         {
