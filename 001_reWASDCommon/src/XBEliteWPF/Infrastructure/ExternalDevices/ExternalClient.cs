@@ -31,7 +31,7 @@ namespace XBEliteWPF.Infrastructure.ExternalDevices
 
         public ConsoleType ConsoleType { get; set; }
         
-        public bool IsConsole => ConsoleType != ConsoleType.None;
+        public bool IsConsole => ConsoleType != ConsoleType.Unknown;
         public bool IsSonyConsole => ConsoleType == ConsoleType.PS4 || ConsoleType == ConsoleType.PS5;
         public bool IsXboxConsole => ConsoleType == ConsoleType.Xbox;
         public bool IsNintendoSwitchConsole => ConsoleType == ConsoleType.NintendoSwitch;
@@ -55,7 +55,7 @@ namespace XBEliteWPF.Infrastructure.ExternalDevices
 
         /// <summary>
         /// For example, a PS5 client gives "PS5-" followed by its colon-separated MAC in upper
-        /// case. Any client with ConsoleType.None gives "AddNewClient".
+        /// case. Any client with ConsoleType.Unknown gives "AddNewClient".
         /// </summary>
         public string ExternalClientFriendlyString
         {
