@@ -2,8 +2,6 @@ using JalraLia.NET.Common.Utils;
 using Microsoft.Win32.SafeHandles;
 using Newtonsoft.Json;
 using reWASDCommon.Services.HttpServer;
-using reWASDCommon.Tools;
-using reWASDCommon.Utils.UtilsNative;
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
