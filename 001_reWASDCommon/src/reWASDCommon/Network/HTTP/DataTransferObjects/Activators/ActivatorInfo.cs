@@ -3,12 +3,7 @@
  * all three, and they stay settable afterwards.
  */
 using Newtonsoft.Json;
-using reWASDCommon.Infrastructure.Enums;
-using XBEliteWPF.JoystickInput;
-using XBEliteWPF.Managers.ConfigurationManager;
-using XBEliteWPF.Models.Settings.Modes;
-using XBEliteWPF.Models.Settings.Modes.Activation;
-using XBEliteWPF.Utils.Logic;
+using reWASDCommon.Enums;
 
 namespace reWASDCommon.Network.HTTP.DataTransferObjects.Activators
 {
