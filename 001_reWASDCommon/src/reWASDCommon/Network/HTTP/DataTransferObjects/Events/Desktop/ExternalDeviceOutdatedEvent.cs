@@ -5,13 +5,7 @@
 using Newtonsoft.Json;
 using reWASDProtocol.Events;
 using System;
-using XBEliteWPF.Device;
-using XBEliteWPF.Events.SDL;
-using XBEliteWPF.Events.Settings;
 using XBEliteWPF.Infrastructure.ExternalDevices;
-using XBEliteWPF.Macro.Events;
-using XBEliteWPF.Managers.ConfigurationManager;
-using XBEliteWPF.Models.Settings;
 using XBEliteWPF.Services;
 
 namespace reWASDCommon.Network.HTTP.DataTransferObjects.Events.Desktop

@@ -6,13 +6,7 @@ using Newtonsoft.Json;
 using reWASDProtocol.Events;
 using System;
 using XBEliteWPF;
-using XBEliteWPF.Device;
-using XBEliteWPF.Events.SDL;
-using XBEliteWPF.Events.Settings;
 using XBEliteWPF.License.Licensing.ComStructures;
-using XBEliteWPF.Macro.Events;
-using XBEliteWPF.Managers.ConfigurationManager;
-using XBEliteWPF.Models.Settings;
 using XBEliteWPF.Services;
 
 namespace reWASDCommon.Network.HTTP.DataTransferObjects.Events.Desktop
