@@ -1,10 +1,11 @@
+/*
+ * The icon chosen for a radial-menu sector, saved with the sector; Resource names the image, and
+ * an empty one means the sector shows no icon.
+ */
 namespace XBEliteWPF.Infrastructure.KeyBindingsModel.OverlayMenu
 {
-    /// <summary>
-    /// The icon chosen for a radial menu sector: the resource it is drawn from (empty for none).
-    /// </summary>
     public class RadialMenuIcon
     {
-        public string Resource;
+        public string Resource { get; set; }
     }
 }
