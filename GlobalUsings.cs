@@ -45,13 +45,16 @@ global using PlayerLEDMode = reWASDCommon.Infrastructure.Enums.PlayerLEDMode;
 global using RewasdUserServiceCommand = reWASDCommon.Infrastructure.Enums.RewasdUserServiceCommand;
 global using LEDSupportedDevice = reWASDCommon.Infrastructure.Enums.LEDSupportedDevice;
 global using LEDEnableMode = reWASD3rdPartyHelper.Enums.LEDEnableMode;
+global using LayerType = reWASDCommon.Infrastructure.Enums.LayerType;
+global using MouseButton = reWASDCommon.Infrastructure.Enums.MouseButton;
+global using RewasdUserCommand = reWASDCommon.Infrastructure.Enums.RewasdUserCommand;
+global using Zone = reWASDCommon.Infrastructure.Enums.Zone;
 global using ShiftModificatorNum = reWASDCommon.Enums.ShiftModificatorNum;
 global using Slot = reWASDCommon.Enums.Slot;
 global using ISettingsChanger = reWASDCommon.Infrastructure.LED.Settings.ISettingsChanger;
 global using BatteryLevel = reWASDCommon.Enums.BatteryLevel;
 global using BatteryChargingState = reWASDCommon.Enums.BatteryChargingState;
 global using SupportedControllerType = reWASDCommon.Infrastructure.SupportedControllers.SupportedControllerType;
-
 // Enums that stand as the same list in both reWASDCommon.Enums and reWASDCommon.Infrastructure.Enums
 // (or in reWASD3rdPartyHelper.Enums): the fuller copy is built and reached under both names.
 global using AdaptiveTriggerPreset = reWASDCommon.Enums.AdaptiveTriggerPreset;
@@ -78,3 +81,5 @@ global using EnableRemapBundle = reWASDProtocol.Infrastructure.EnableRemapBundle
 global using EnableRemapResponse = reWASDProtocol.Infrastructure.EnableRemapResponse;
 global using EnableRemapResponseDialog = reWASDProtocol.Infrastructure.EnableRemapResponseDialog;
 global using EnableRemapResponseButton = reWASDProtocol.Infrastructure.EnableRemapResponseButton;
+global using MappingsLayers = reWASDCommon.Infrastructure.Enums.LayerType;
+global using VirtualKeyboardRepeatRateEnum = reWASDCommon.Infrastructure.Enums.KeyboardRepeatType;

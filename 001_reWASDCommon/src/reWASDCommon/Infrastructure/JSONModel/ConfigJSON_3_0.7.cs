@@ -5,12 +5,12 @@ using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 using JalraLia.NET.Common.Utils;
 using reWASDCommon.Classes;
 using reWASDCommon.Enums;
-using VirtualGamepadType = reWASDCommon.Infrastructure.Enums.VirtualGamepadType;
 using reWASDCommon.Interfaces;
 using reWASDCommon.Utils;
 using reWASDCommon.Utils.MessageReporting;
 using reWASDCommon.Utils.RegistryUtils;
 using reWASDConfigJSON_3_0;
+using ActivatorType = reWASDCommon.Enums.ActivatorType;
 using reWASDEngine;
 using reWASDVersionConversion;
 using XBEliteWPF.Infrastructure;
@@ -626,7 +626,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     return LEDColorMode.Solid;
             }
         }
-        private void ReadLEDSettingsInternal(LED.LEDSettingsBasic ledSettingsPerCollection, LedShiftElement ledShiftElement)
+        private void ReadLEDSettingsInternal(LED.Settings.LEDSettingsBasic ledSettingsPerCollection, LedShiftElement ledShiftElement)
         {
             ledSettingsPerCollection.LEDColorMode = LedConvertMode(ledShiftElement.Mode);
             // A missing Loop value counts as false.
