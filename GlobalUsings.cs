@@ -83,3 +83,4 @@ global using EnableRemapResponseDialog = reWASDProtocol.Infrastructure.EnableRem
 global using EnableRemapResponseButton = reWASDProtocol.Infrastructure.EnableRemapResponseButton;
 global using MappingsLayers = reWASDCommon.Infrastructure.Enums.LayerType;
 global using VirtualKeyboardRepeatRateEnum = reWASDCommon.Infrastructure.Enums.KeyboardRepeatType;
+global using PeripheralPhysicalType = reWASDProtocol.Infrastructure.Enums.PeripheralPhysicalType;

@@ -681,7 +681,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
             bindings.LeftStickDirectionalGroup.Unmap();
             ret = true;
         }
-        Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE sensitivity = new Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(GetStickDeflection(leftStickCfg));
+        XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE sensitivity = new XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(GetStickDeflection(leftStickCfg));
         // A first horizontal point that has a travel distance but a new value of 0 flattens the
         // start of the curve. That distance is taken as a hardware dead zone. For example, a point
         // of (15, 0) sets XLow to 15.
@@ -716,7 +716,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
         // blank one. This does not count as a change.
         BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION templ_deflection = BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION.CreateBlankInstance();
         XBUtilModel.XBUtils.SetStickCurveDeflectionDefault(ref templ_deflection);
-        Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE sensitivity = new Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(templ_deflection);
+        XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE sensitivity = new XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(templ_deflection);
         bindings.LeftStickDirectionalGroup.Sensitivity = sensitivity;
     }
     // The right stick gets the same stick-wide handling as the left stick above.
@@ -728,7 +728,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
             bindings.RightStickDirectionalGroup.Unmap();
             ret = true;
         }
-        Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE sensitivity = new Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(GetStickDeflection(rightStickCfg));
+        XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE sensitivity = new XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(GetStickDeflection(rightStickCfg));
         if (sensitivity.HorizontalPoint[0].TravelDistance != 0 && sensitivity.HorizontalPoint[0].NewValue == 0) {
             bindings.RightStickDirectionalGroup.XLow = Convert.ToUInt16(sensitivity.HorizontalPoint[0].TravelDistance);
             bindings.RightStickDirectionalGroup.IsHardwareDeadzone = true;
@@ -750,7 +750,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
     else {
         BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION templ_deflection = BelsaZo.JALRALIA_GAMEPAD_STICK_DEFLECTION.CreateBlankInstance();
         XBUtilModel.XBUtils.SetStickCurveDeflectionDefault(ref templ_deflection);
-        Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE sensitivity = new Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(templ_deflection);
+        XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE sensitivity = new XBEliteWPF.Utils.Wrappers.JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(templ_deflection);
         bindings.RightStickDirectionalGroup.Sensitivity = sensitivity;
     }
 
