@@ -1,0 +1,68 @@
+using System.Threading.Tasks;
+using JalraLia.NET.Common.WCF;
+using reWASDCommon;
+using XBEliteWPF.Infrastructure;
+using XBEliteWPF.Utils;
+using Xunit;
+
+namespace Tests.Admin
+{
+    // The communicators take an IAdminOperations, cast it to AdminOperationsDecider and run the
+    // service set-up through their container (XBServiceCommunicator's constructor and
+    // CheckServicesAreStarted). The decider chooses its path by elevation; these two pin it.
+    public class AdminOperationsDeciderTests
+    {
+        private class InProcessDecider : AdminOperationsDecider
+        {
+            protected override bool IsExecuteInternally => true;
+        }
+
+        private class RemoteDecider : AdminOperationsDecider
+        {
+            protected override bool IsExecuteInternally => false;
+        }
+
+        private class Container : IAdminOperationsDeciderContainer
+        {
+            public AdminOperationsDecider AdminOperationsDecider { get; set; }
+
+            public Container(IAdminOperations ao)
+            {
+                AdminOperationsDecider = (AdminOperationsDecider)ao;
+            }
+        }
+
+        [Fact]
+        public void InProcessCallsReachTheServiceAndItsAnswersComeBack()
+        {
+            var container = new Container(new InProcessDecider());
+            AdminOperationsDecider decider = container.AdminOperationsDecider;
+
+            Assert.True(decider.Ping());
+            // No service can be listed on this machine: InstallServices traces the error and, with
+            // no installer exit code recorded, answers 0.
+            Assert.Equal(0, decider.InstallServices());
+            // StopSystemServices lets the same error out; the decider turns it into -1.
+            Assert.Equal(-1, decider.StopSystemServices());
+            Assert.False(container.StartServices());
+            Assert.Equal(0, BaseInterProcessCommunicationServiceWCF.RunningTasksCounter);
+        }
+
+        [Fact]
+        public async Task WithNoHelperTheRemotePathReportsFailure()
+        {
+            var container = new Container(new RemoteDecider());
+            AdminOperationsDecider decider = container.AdminOperationsDecider;
+
+            // The helper's mutex is absent and the helper can't be launched here: int operations
+            // answer 740 (elevation required), bool ones false.
+            Assert.Equal(740, decider.InstallServices());
+            Assert.Equal(740, await decider.InitBluetoothSettingsForRewasd());
+            Assert.False(await decider.ReserveHttpUrl(true, 35474));
+            Assert.False(decider.SetDisableOnCadValue(true));
+            Assert.False(decider.RunWCFIfNeeded());
+            Assert.False(decider.IsServiceLaunched);
+            Assert.False(container.StartServices());
+        }
+    }
+}
