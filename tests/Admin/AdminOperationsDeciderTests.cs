@@ -33,7 +33,7 @@ namespace Tests.Admin
         }
 
         [Fact]
-        public void InProcessCallsReachTheServiceAndItsAnswersComeBack()
+        public async Task InProcessCallsReachTheServiceAndItsAnswersComeBack()
         {
             var container = new Container(new InProcessDecider());
             AdminOperationsDecider decider = container.AdminOperationsDecider;
@@ -45,6 +45,9 @@ namespace Tests.Admin
             // StopSystemServices lets the same error out; the decider turns it into -1.
             Assert.Equal(-1, decider.StopSystemServices());
             Assert.False(container.StartServices());
+            // The driver's registry key can't be opened here: false, and the operation no longer
+            // counts as running (a raised counter keeps the helper from ever quitting).
+            Assert.False(await decider.SwitchVirtualAdapter(true));
             Assert.Equal(0, BaseInterProcessCommunicationServiceWCF.RunningTasksCounter);
         }
 

@@ -379,26 +379,34 @@ public class AdminOperationsService : BaseInterProcessCommunicationServiceWCF, I
     public Task<bool> SwitchVirtualAdapter(bool isEnabled)
     {
         RunningTasksCounter++;
-        const string subKey = @"SYSTEM\CurrentControlSet\Services\hidgamemap\Parameters";
-        const string valueName = @"VirtualInputDeviceEnabled";
+        // Lowered in finally, as in the operations below: a missing Parameters key (no driver) or
+        // a registry error would otherwise leave the counter raised, and the helper would neither
+        // time out nor let the session end.
+        try
+        {
+            const string subKey = @"SYSTEM\CurrentControlSet\Services\hidgamemap\Parameters";
+            const string valueName = @"VirtualInputDeviceEnabled";
 
-        var localMachineRegistryKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
-        var key = localMachineRegistryKey.OpenSubKey(subKey, true);
+            var localMachineRegistryKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            var key = localMachineRegistryKey.OpenSubKey(subKey, true);
 
-        // The stored value is inverted: isEnabled true means 0, false means 1, and a missing value
-        // reads as 1. Example: isEnabled true with no value reads 1, which differs from 0, so 0 is
-        // written and true returned; a second identical call reads 0 and returns false without
-        // writing.
-        if (key.GetValue(valueName, 1).Equals(isEnabled ? 0 : 1))
+            // The stored value is inverted: isEnabled true means 0, false means 1, and a missing value
+            // reads as 1. Example: isEnabled true with no value reads 1, which differs from 0, so 0 is
+            // written and true returned; a second identical call reads 0 and returns false without
+            // writing.
+            if (key.GetValue(valueName, 1).Equals(isEnabled ? 0 : 1))
+            {
+                return Task.FromResult(false);
+            }
+
+            key.SetValue(valueName, isEnabled ? 0 : 1);
+
+            return Task.FromResult(true);
+        }
+        finally
         {
             RunningTasksCounter--;
-            return Task.FromResult(false);
         }
-
-        key.SetValue(valueName, isEnabled ? 0 : 1);
-        RunningTasksCounter--;
-
-        return Task.FromResult(true);
     }
 
     public async Task<int> InitBluetoothSettingsForRewasd()
