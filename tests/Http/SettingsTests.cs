@@ -6,6 +6,7 @@ namespace Tests.Http
 {
     // The registry is Windows-only: here every read gives the default the code names, and a write is
     // traced and dropped, so these tests show the defaults and the address rules, not a round trip.
+    [Collection("HttpServerSettings.CurrentRoute")]
     public class SettingsTests
     {
         [Fact]
