@@ -8,6 +8,7 @@ using reWASDCommon.Network.HTTP.DataTransferObjects.Events;
 using reWASDCommon.Network.HTTP.DataTransferObjects.Events.Desktop;
 using reWASDCommon.Network.HTTP.DataTransferObjects.Events.Emulator;
 using reWASDCommon.Network.HTTP.DataTransferObjects.Events.System;
+using XBEliteWPF.License.Licensing.ComStructures;
 using Xunit;
 
 namespace Tests.Http
@@ -59,6 +60,13 @@ namespace Tests.Http
             Assert.Equal(99, (int)battery["BatteryLevelPercent"]);
             Assert.Equal("Slot1", (string)JObject.FromObject(samples[typeof(ConfigAppliedEvent)])["Slot"]);
             Assert.Equal("newPath", (string)JObject.FromObject(samples[typeof(ConfigRenamedEvent)])["Parameters"]["NewPath"]);
+
+            // The events outside BaseEvent fix their kind in a getter-only Type.
+            var license = new LicenseChangedEvent(new LicenseCheckResult { Message = "ok", TrialDaysLeft = 3 }, true);
+            string licenseJson = JsonConvert.SerializeObject(license);
+            Assert.Equal("LicenseChanged", (string)JObject.Parse(licenseJson)["Type"]);
+            var licenseBack = JsonConvert.DeserializeObject<LicenseChangedEvent>(licenseJson);
+            Assert.Equal((3, true), (licenseBack.Result.TrialDaysLeft, licenseBack.OnlineActivation));
         }
 
         // LEDStateChangedEvent is left to the code: its zColor has a constructor taking the WPF
