@@ -8,6 +8,7 @@ using reWASDCommon.Network.HTTP.DataTransferObjects.Events;
 using reWASDCommon.Network.HTTP.DataTransferObjects.Events.Desktop;
 using reWASDCommon.Network.HTTP.DataTransferObjects.Events.Emulator;
 using reWASDCommon.Network.HTTP.DataTransferObjects.Events.System;
+using XBEliteWPF.Infrastructure.ExternalDevices;
 using XBEliteWPF.License.Licensing.ComStructures;
 using Xunit;
 
@@ -67,6 +68,11 @@ namespace Tests.Http
             Assert.Equal("LicenseChanged", (string)JObject.Parse(licenseJson)["Type"]);
             var licenseBack = JsonConvert.DeserializeObject<LicenseChangedEvent>(licenseJson);
             Assert.Equal((3, true), (licenseBack.Result.TrialDaysLeft, licenseBack.OnlineActivation));
+
+            var outdated = new ExternalDeviceOutdatedEvent(new ExternalDevice { SortIndex = 2 });
+            string outdatedJson = JsonConvert.SerializeObject(outdated);
+            Assert.Equal("ExternalDeviceOutdated", (string)JObject.Parse(outdatedJson)["Type"]);
+            Assert.Equal(2, JsonConvert.DeserializeObject<ExternalDeviceOutdatedEvent>(outdatedJson).ExternalDevice.SortIndex);
         }
 
         // LEDStateChangedEvent is left to the code: its zColor has a constructor taking the WPF
