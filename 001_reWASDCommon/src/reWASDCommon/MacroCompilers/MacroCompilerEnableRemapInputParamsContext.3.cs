@@ -9,14 +9,14 @@ namespace reWASDCommon.MacroCompilers
         /// library's enum converter in value metadata, and that converter writes the numeric value
         /// by default, so a member whose underlying value is 3 becomes the JSON number 3.
         /// </summary>
-        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::reWASDProtocol.Infrastructure.Enums.ControllerFamily> Create_ControllerFamily(global::System.Text.Json.JsonSerializerOptions options)
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::reWASDCommon.Enums.ControllerFamily> Create_ControllerFamily(global::System.Text.Json.JsonSerializerOptions options)
         {
-            global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::reWASDProtocol.Infrastructure.Enums.ControllerFamily> info;
+            global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::reWASDCommon.Enums.ControllerFamily> info;
             // The out variable is assigned on both branches, so info is never left unset when the
             // if block is skipped.
-            if (!TryGetTypeInfoForRuntimeCustomConverter<global::reWASDProtocol.Infrastructure.Enums.ControllerFamily>(options, out info))
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::reWASDCommon.Enums.ControllerFamily>(options, out info))
             {
-                info = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateValueInfo<global::reWASDProtocol.Infrastructure.Enums.ControllerFamily>(options, global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.GetEnumConverter<global::reWASDProtocol.Infrastructure.Enums.ControllerFamily>(options));
+                info = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateValueInfo<global::reWASDCommon.Enums.ControllerFamily>(options, global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.GetEnumConverter<global::reWASDCommon.Enums.ControllerFamily>(options));
             }
             // This runs after both branches, including the custom-converter one, so every instance
             // returned here records this context as the resolver that produced it.

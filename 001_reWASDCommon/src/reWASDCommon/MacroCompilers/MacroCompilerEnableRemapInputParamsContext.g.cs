@@ -356,7 +356,7 @@ namespace reWASDCommon.MacroCompilers
         {
             var properties = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[2];
 
-            var info0 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::reWASDProtocol.Infrastructure.Enums.ControllerFamily>
+            var info0 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::reWASDCommon.Enums.ControllerFamily>
             {
                 IsProperty = true,
                 IsPublic = true,

@@ -413,7 +413,7 @@ namespace reWASDCommon.MacroCompilers {
             writer.WriteEndObject();
         }
 
-        public JsonTypeInfo<global::reWASDProtocol.Infrastructure.Enums.ControllerFamily> ControllerFamily => _ControllerFamily ??= (JsonTypeInfo<global::reWASDProtocol.Infrastructure.Enums.ControllerFamily>)Options.GetTypeInfo(typeof(global::reWASDProtocol.Infrastructure.Enums.ControllerFamily));
+        public JsonTypeInfo<global::reWASDCommon.Enums.ControllerFamily> ControllerFamily => _ControllerFamily ??= (JsonTypeInfo<global::reWASDCommon.Enums.ControllerFamily>)Options.GetTypeInfo(typeof(global::reWASDCommon.Enums.ControllerFamily));
     }
 }
 #nullable restore
