@@ -15,7 +15,6 @@ using System.Threading.Tasks;
 using BelsaZo;
 using JalraLia.NET.Base.Utils;
 using reWASDCommon.Infrastructure;
-using reWASDProtocol.Converters;
 using XBEliteWPF.Services;
 using XBEliteWPF.Utils.Extensions;
 using reWASDProtocol.Infrastructure.Enums;
