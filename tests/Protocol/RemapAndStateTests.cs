@@ -33,11 +33,20 @@ namespace Tests.Protocol
             Assert.Equal(Slot.Slot3, state.GetSlot());
             Assert.True(state.IsSlotManagerProfile());
             Assert.True(state.IsUdpPresent());
-            Assert.False(state.IsNintendoConsoleHoneypotPresent());
+            Assert.False(state.IsSpecialProfilePresent());
 
             // A slot byte past the known slots falls back to the first one.
             state.GuiContext = 0xFF00;
             Assert.Equal(Slot.Slot1, state.GetSlot());
+
+            // The lowest set bit of the apply-to-physical mask picks the controller.
+            Assert.False(state.GetApplyToPhysicalGamepadIdAndType(out _));
+            state.Id[2] = 0x1234;
+            state.Type[2] = 23;
+            state.GuiContextExtended = 0xFFFF0000 | 0x000C;
+            Assert.True(state.GetApplyToPhysicalGamepadIdAndType(out var gamepad));
+            Assert.Equal(0x1234ul, gamepad.Key);
+            Assert.Equal(23u, gamepad.Value);
         }
 
         [Fact]
