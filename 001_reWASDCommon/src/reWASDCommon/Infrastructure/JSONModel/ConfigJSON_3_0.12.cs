@@ -35,7 +35,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
             // Only an external Nintendo Switch Pro sets this flag. It is passed to the main-layer
             // stick checks and writes only; the shift layers always pass false.
             bool isVirtualKeyboardSkip =
-                bindingsCollections.IsExternal && bindingsCollections.VirtualGamepadType == Enums.VirtualGamepadType.NintendoSwitchPro;
+                bindingsCollections.IsExternal && bindingsCollections.VirtualGamepadType == reWASDProtocol.Infrastructure.Enums.VirtualGamepadType.NintendoSwitchPro;
 
             // Only adds the default element when no element has Id 1, so repeated calls never add
             // a second default device. The list.Count > 0 part adds nothing to !list.Exists,
@@ -45,19 +45,19 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 // Every type not matched below keeps The360, including Xbox360 itself. A new
                 // gamepad type therefore needs its own branch here, or it is saved as The360.
                 reWASDConfigJSON_3_0.GamepadType gamepadType = reWASDConfigJSON_3_0.GamepadType.The360;
-                if (bindingsCollections.VirtualGamepadType == Enums.VirtualGamepadType.SonyDualshock4)
+                if (bindingsCollections.VirtualGamepadType == reWASDProtocol.Infrastructure.Enums.VirtualGamepadType.SonyDualshock4)
                 {
                     gamepadType = reWASDConfigJSON_3_0.GamepadType.Ds4;
                 }
-                if (bindingsCollections.VirtualGamepadType == Enums.VirtualGamepadType.SonyDualshock3)
+                if (bindingsCollections.VirtualGamepadType == reWASDProtocol.Infrastructure.Enums.VirtualGamepadType.SonyDualshock3)
                 {
                     gamepadType = reWASDConfigJSON_3_0.GamepadType.Ds3;
                 }
-                if (bindingsCollections.VirtualGamepadType == Enums.VirtualGamepadType.XboxOneBT)
+                if (bindingsCollections.VirtualGamepadType == reWASDProtocol.Infrastructure.Enums.VirtualGamepadType.XboxOneBT)
                 {
                     gamepadType = reWASDConfigJSON_3_0.GamepadType.XboxOneBT;
                 }
-                if (bindingsCollections.VirtualGamepadType == Enums.VirtualGamepadType.NintendoSwitchPro)
+                if (bindingsCollections.VirtualGamepadType == reWASDProtocol.Infrastructure.Enums.VirtualGamepadType.NintendoSwitchPro)
                 {
                     gamepadType = reWASDConfigJSON_3_0.GamepadType.NintendoSwitchPro;
                 }
@@ -74,18 +74,18 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 // even when IsExternal is true.
                 if (bindingsCollections.IsExternal)
                 {
-                    if (bindingsCollections.VirtualGamepadType == Enums.VirtualGamepadType.SonyDualshock4 ||
-                        bindingsCollections.VirtualGamepadType == Enums.VirtualGamepadType.SonyDualshock3 ||
-                        bindingsCollections.VirtualGamepadType == Enums.VirtualGamepadType.XboxOneBT ||
-                        bindingsCollections.VirtualGamepadType == Enums.VirtualGamepadType.NintendoSwitchPro ||
-                        bindingsCollections.VirtualGamepadType == Enums.VirtualGamepadType.Xbox360)
+                    if (bindingsCollections.VirtualGamepadType == reWASDProtocol.Infrastructure.Enums.VirtualGamepadType.SonyDualshock4 ||
+                        bindingsCollections.VirtualGamepadType == reWASDProtocol.Infrastructure.Enums.VirtualGamepadType.SonyDualshock3 ||
+                        bindingsCollections.VirtualGamepadType == reWASDProtocol.Infrastructure.Enums.VirtualGamepadType.XboxOneBT ||
+                        bindingsCollections.VirtualGamepadType == reWASDProtocol.Infrastructure.Enums.VirtualGamepadType.NintendoSwitchPro ||
+                        bindingsCollections.VirtualGamepadType == reWASDProtocol.Infrastructure.Enums.VirtualGamepadType.Xbox360)
                     {
                         defaultDeviceElement.External = true;
                     }
                 }
                 // Udp is set only for a non-external DualShock 4. External and Udp are never both
                 // set by this method.
-                if (bindingsCollections.IsUdpPresent && !bindingsCollections.IsExternal && bindingsCollections.VirtualGamepadType == Enums.VirtualGamepadType.SonyDualshock4)
+                if (bindingsCollections.IsUdpPresent && !bindingsCollections.IsExternal && bindingsCollections.VirtualGamepadType == reWASDProtocol.Infrastructure.Enums.VirtualGamepadType.SonyDualshock4)
                 {
                     defaultDeviceElement.Udp = true;
                 }
