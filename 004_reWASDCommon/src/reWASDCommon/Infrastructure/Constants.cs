@@ -1,6 +1,7 @@
 /*
- * Holds settings shared by the helper and its host: trace tags, cross-process mutex and pipe
- * names, calibration keys, and the LED animation timings, default colours and modes. The timings
+ * Holds settings shared by the helper and its host: cross-process mutex and pipe names,
+ * calibration keys, and the LED animation timings, default colours and modes (the part of
+ * Constants in 001 holds the trace tags and the rest). The timings
  * live in private static fields, and callers reach them only through read-only properties, so
  * nothing outside the class can change them. Each default colour comes with a mode and a loop flag
  * for its case. The first five default colours also head PredefinedLEDColors. A static event,
@@ -11,27 +12,13 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows;
-using System.Windows.Media;
-using JalraLia.NET.Common.Interfaces;
+using JalraLia.NET.Base.ColorStuff;
 using reWASD3rdPartyHelper.Enums;
 
 namespace reWASDCommon.Infrastructure
 {
-    public static class Constants
+    public static partial class Constants
     {
-        /// <summary>
-        /// Each tag is joined at compile time, which only compiles because Tags.TraceWriteTag is
-        /// itself a const; the joined value is baked into every assembly that reads it.
-        /// </summary>
-        public const string TraceWriteTagComposite = Tags.TraceWriteTag + " - Composite";
-        public const string TraceWriteTagControllers = Tags.TraceWriteTag + " - Controllers";
-
-        public const string TraceWriteTagLEDService = Tags.TraceWriteTag + " - LEDService";
-        public const string TraceWriteTagApply = Tags.TraceWriteTag + " - Apply";
-        public const string TraceWriteFeatureFlags = Tags.TraceWriteTag + " - FeatureFlags";
-        public const string TraceWriteGoogleAnalytics = Tags.TraceWriteTag + " - Google Analytics";
-
         /// <summary>
         /// The UAC and LED helpers each get one mutex name and one pipe name; both ends must use
         /// the same strings, so renaming one here changes what every user of these constants opens.

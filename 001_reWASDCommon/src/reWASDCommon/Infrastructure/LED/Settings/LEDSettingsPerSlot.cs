@@ -33,7 +33,7 @@ public class LEDSettingsPerSlot : BaseSerializable, ILEDSettingsPerCollectionCon
     public LEDSettingsPerSlot(Slot slot, LEDSupportedDevice device = LEDSupportedDevice.DeviceIndependant, bool isMicrophone = false)
     {
         Slot = slot;
-        this.SetDefaultLEDSettingsPerCollections(deviceColorEnabled: true, device, isMicrophone);
+        this.SetDefaultLEDSettingsPerCollections(forceRecreate: true, device, isMicrophone);
         this.AttachOnSettingsChanged();
 
         if (isMicrophone)
