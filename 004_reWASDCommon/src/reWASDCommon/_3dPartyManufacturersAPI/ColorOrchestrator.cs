@@ -299,9 +299,9 @@ namespace reWASDCommon._3dPartyManufacturersAPI
 
         public async Task DoUserLedBlinking(CancellationToken ct, LEDDeviceInfo ledDeviceInfo, LEDBlinkMode blinkMode, int blinkMS)
         {
-            // In OneByOne mode the mask 1 << slots lights one of the four player lights in turn
-            // (0b0001, 0b0010, 0b0100, 0b1000, then back to the first). Any other mode lights all
-            // four at once with 0b1111.
+            // In Сonsistently (one-by-one) mode the mask 1 << slots lights one of the four player
+            // lights in turn (0b0001, 0b0010, 0b0100, 0b1000, then back to the first). Any other
+            // mode lights all four at once with 0b1111.
             byte slots = 0;
             while (true)
             {
@@ -315,8 +315,8 @@ namespace reWASDCommon._3dPartyManufacturersAPI
                 {
                     break;
                 }
-                await _deviceColorChanger.SetUserLed(ledDeviceInfo, (byte)(blinkMode == LEDBlinkMode.OneByOne ? 1 << slots : 0b00001111));
-                if (blinkMode == LEDBlinkMode.OneByOne)
+                await _deviceColorChanger.SetUserLed(ledDeviceInfo, (byte)(blinkMode == LEDBlinkMode.Сonsistently ? 1 << slots : 0b00001111));
+                if (blinkMode == LEDBlinkMode.Сonsistently)
                 {
                     slots++;
                     if (slots == 4)

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using XBEliteWPF.Infrastructure.LED;
+using reWASDCommon.Infrastructure.LED.Settings;
 
 namespace XBEliteWPF.Services.Interfaces
 {
