@@ -18,7 +18,10 @@ namespace XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands.RewasdComma
             int displayNameStrId,
             string drawingResourcename,
             RewasdUserServiceCommand rewasdUserServiceCommand,
-            int toolTipStrId = 0
+            int toolTipStrId = 0,
+            // The command table passes 2 here for the commands it lists last (third-person,
+            // steering, flight-sim and driving commands); nothing reads it.
+            int tableGroup = 0
             )
             : base(id, displayName, displayNameStrId, drawingResourcename,
                    toolTipStrId, PCKeyCategory.RewasdUserCommand, RewasdUserCommandType.SimpleServiceUserCommand)
