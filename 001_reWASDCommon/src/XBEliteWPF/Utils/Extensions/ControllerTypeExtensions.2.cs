@@ -56,6 +56,7 @@ namespace XBEliteWPF.Utils.Extensions
         public static bool IsGoogle(this ControllerTypeEnum ct) => ct == ControllerTypeEnum.GoogleStadia;
         public static bool IsLogitech(this ControllerTypeEnum ct) => ct == ControllerTypeEnum.Logitech;
         public static bool IsSteam(this ControllerTypeEnum ct) => ct == ControllerTypeEnum.Steam;
+        public static bool IsSteamDeck(this ControllerTypeEnum ct) => ct == ControllerTypeEnum.SteamDeck;
         public static bool IsGameCube(this ControllerTypeEnum ct) => ct == ControllerTypeEnum.GameCube || ct == ControllerTypeEnum.GameCubeMayFlash;
         /// <summary>
         /// Counts both the 2015 and the 2017 Shield.

@@ -343,6 +343,57 @@ namespace XBEliteWPF.Utils.XBUtilModel
             return GamepadButtonDescription.FindGamepadButtonDescriptionByGamepadButton(gamepadButton)?.FriendlyName ?? "";
         }
 
+        /// <summary>
+        /// The service numbers a gamepad's buttons in the Xbox layout; the paddles are its
+        /// buttons 13 to 16.
+        /// </summary>
+        private static readonly Dictionary<JALRALIA_GAMEPAD_BUTTON, GamepadButton> SERVICE_BUTTONS = new Dictionary<JALRALIA_GAMEPAD_BUTTON, GamepadButton>
+        {
+            { JALRALIA_GAMEPAD_BUTTON.A_BUTTON, GamepadButton.BUTTON_1 },
+            { JALRALIA_GAMEPAD_BUTTON.B_BUTTON, GamepadButton.BUTTON_2 },
+            { JALRALIA_GAMEPAD_BUTTON.X_BUTTON, GamepadButton.BUTTON_3 },
+            { JALRALIA_GAMEPAD_BUTTON.Y_BUTTON, GamepadButton.BUTTON_4 },
+            { JALRALIA_GAMEPAD_BUTTON.LEFT_BUMPER, GamepadButton.BUTTON_5 },
+            { JALRALIA_GAMEPAD_BUTTON.RIGHT_BUMPER, GamepadButton.BUTTON_6 },
+            { JALRALIA_GAMEPAD_BUTTON.VIEW_BUTTON, GamepadButton.BUTTON_7 },
+            { JALRALIA_GAMEPAD_BUTTON.MENU_BUTTON, GamepadButton.BUTTON_8 },
+            { JALRALIA_GAMEPAD_BUTTON.LEFT_THUMB, GamepadButton.BUTTON_9 },
+            { JALRALIA_GAMEPAD_BUTTON.RIGHT_THUMB, GamepadButton.BUTTON_10 },
+            { JALRALIA_GAMEPAD_BUTTON.BUTTON_XBOX, GamepadButton.BUTTON_11 },
+            { JALRALIA_GAMEPAD_BUTTON.BUTTON_SHARE, GamepadButton.BUTTON_12 },
+            { JALRALIA_GAMEPAD_BUTTON.JalraLiaGamepadButton13, GamepadButton.BTN_LEFT_UPPER_PADDLE },
+            { JALRALIA_GAMEPAD_BUTTON.JalraLiaGamepadButton14, GamepadButton.BTN_RIGHT_UPPER_PADDLE },
+            { JALRALIA_GAMEPAD_BUTTON.JalraLiaGamepadButton15, GamepadButton.BTN_LEFT_LOWER_PADDLE },
+            { JALRALIA_GAMEPAD_BUTTON.JalraLiaGamepadButton16, GamepadButton.BTN_RIGHT_LOWER_PADDLE },
+            { JALRALIA_GAMEPAD_BUTTON.LEFT_TRIGGER, GamepadButton.BTN_LEFT_TRIGGER },
+            { JALRALIA_GAMEPAD_BUTTON.RIGHT_TRIGGER, GamepadButton.BTN_RIGHT_TRIGGER },
+            { JALRALIA_GAMEPAD_BUTTON.DPAD_UP, GamepadButton.BTN_DPAD_UP },
+            { JALRALIA_GAMEPAD_BUTTON.DPAD_DOWN, GamepadButton.BTN_DPAD_DOWN },
+            { JALRALIA_GAMEPAD_BUTTON.DPAD_LEFT, GamepadButton.BTN_DPAD_LEFT },
+            { JALRALIA_GAMEPAD_BUTTON.DPAD_RIGHT, GamepadButton.BTN_DPAD_RIGHT }
+        };
+
+        /// <summary>
+        /// The button behind a service button number, or null for a number outside the layout.
+        /// The layout is the same for every controller type, physical or virtual, so the other
+        /// arguments leave the answer unchanged.
+        /// </summary>
+        public static GamepadButtonDescription GetGamepadButton(JALRALIA_GAMEPAD_BUTTON button, ControllerTypeEnum controllerType, bool isVirtualGamepad = false, bool returnElitePhysSlot = false, ulong controllerId = 0)
+        {
+            return SERVICE_BUTTONS.TryGetValue(button, out GamepadButton gamepadButton)
+                ? GamepadButtonDescription.FindGamepadButtonDescriptionByGamepadButton(gamepadButton)
+                : null;
+        }
+
+        /// <summary>
+        /// The name of the button behind a service button number, or "button N" (N counted from
+        /// 1) for a number outside the layout.
+        /// </summary>
+        public static string GetGamepadButtonDescription(JALRALIA_GAMEPAD_BUTTON button, ControllerTypeEnum controllerType)
+        {
+            return GetGamepadButton(button, controllerType)?.FriendlyName ?? $"button {(int)button + 1}";
+        }
+
         public static bool IsPaddle(GamepadButtonDescription gamepadButtonDescription)
         {
             return gamepadButtonDescription != null && gamepadButtonDescription.Button.IsAnyPaddle();
