@@ -1,8 +1,10 @@
 /*
  * Classifies engine controller types. Keyboard and mouse kinds are matched explicitly, and gamepad
- * means everything else.
+ * means everything else. ToControllerTypeEnum names the catalog's ControllerType for each kind.
  */
+using System;
 using reWASDCommon.Infrastructure.Enums;
+using reWASDProtocol.Infrastructure.Enums;
 
 namespace XBEliteWPF.Utils.Extensions
 {
@@ -38,6 +40,35 @@ namespace XBEliteWPF.Utils.Extensions
 		public static bool IsMouseTouchpad(this EngineControllerType ct)
 		{
 			return ct == EngineControllerType.MouseTouchpad;
+		}
+
+		/// <summary>
+		/// A value outside the enum throws; ControllerTypeConverter reads the kind from the
+		/// registry and falls back to the engine service code's own type when this throws.
+		/// </summary>
+		public static ControllerType ToControllerTypeEnum(this EngineControllerType ct)
+		{
+			switch (ct)
+			{
+				case EngineControllerType.Gamepad:
+					return ControllerType.EngineController;
+				case EngineControllerType.Touchpad:
+					return ControllerType.EngineController_Touchpad;
+				case EngineControllerType.ControlPad:
+					return ControllerType.EngineController_ControlPad;
+				case EngineControllerType.Keyboard:
+					return ControllerType.EngineController_Keyboard;
+				case EngineControllerType.Mouse:
+					return ControllerType.EngineController_Mouse;
+				case EngineControllerType.MouseTouchpad:
+					return ControllerType.EngineController_MouseTouchpad;
+				case EngineControllerType.HIDController:
+					return ControllerType.EngineHIDController;
+				case EngineControllerType.CombinedController:
+					return ControllerType.EngineCombinedController;
+				default:
+					throw new ArgumentOutOfRangeException(nameof(ct), ct, null);
+			}
 		}
 	}
 }

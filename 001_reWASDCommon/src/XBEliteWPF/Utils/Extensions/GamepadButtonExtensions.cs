@@ -36,6 +36,14 @@ namespace XBEliteWPF.Utils.Extensions
 			return gb.IsMouseDirection() || gb.IsMouseZone();
 		}
 
+		/// <summary>
+		/// The analog mouse inputs: the same directions and zones as IsMouseStick.
+		/// </summary>
+		public static bool IsAnyMouseAnalog(this GamepadButton gb)
+		{
+			return gb.IsMouseStick();
+		}
+
 		public static bool IsMouseScroll(this GamepadButton gb)
 		{
 			return gb == GamepadButton.BTN_MOUSE_SCROLL_UP || gb == GamepadButton.BTN_MOUSE_SCROLL_DOWN || gb == GamepadButton.BTN_MOUSE_SCROLL_LEFT || gb == GamepadButton.BTN_MOUSE_SCROLL_RIGHT;

@@ -1,5 +1,6 @@
 /*
- * Controller kinds, from Gamepad (0) to MouseTouchpad, stored in JSON by member name.
+ * Controller kinds, from Gamepad (0) to MouseTouchpad, then the HID and combined controllers
+ * that the engine service codes stand for; stored in JSON by member name.
  */
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -14,6 +15,8 @@ namespace reWASDCommon.Infrastructure.Enums
         ControlPad,
         Keyboard,
         Mouse,
-        MouseTouchpad
+        MouseTouchpad,
+        HIDController,
+        CombinedController
     }
 }

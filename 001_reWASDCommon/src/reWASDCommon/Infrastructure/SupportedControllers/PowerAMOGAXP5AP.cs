@@ -8,7 +8,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Localization = JalraLia.NET.Common.Localization;
 using reWASDCommon.Infrastructure.Enums;
 using reWASDCommon.Infrastructure.SupportedControllers.Base;
 using reWASDCommon.Infrastructure.SupportedControllers.Buttons;
@@ -16,6 +15,8 @@ using reWASDCommon.Infrastructure.SupportedControllers.Groups;
 
 namespace reWASDCommon.Infrastructure.SupportedControllers
 {
+    using Localization = JalraLia.NET.Common.Localization;
+
     /// <summary>
     /// Holds no fields and no state; each member returns a constant or a freshly built value, so
     /// any two instances behave the same.

@@ -8,7 +8,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Localization = JalraLia.NET.Common.Localization;
 using reWASDCommon.Infrastructure;
 using reWASDCommon.Infrastructure.Enums;
 using reWASDCommon.Infrastructure.SupportedControllers.Base;
@@ -17,6 +16,8 @@ using reWASDCommon.Infrastructure.SupportedControllers.Groups;
 
 namespace reWASDCommon.Infrastructure.SupportedControllers
 {
+    using Localization = JalraLia.NET.Common.Localization;
+
     /// <summary>
     /// Stateless: no fields, only overrides that return constants or newly built values.
     /// </summary>

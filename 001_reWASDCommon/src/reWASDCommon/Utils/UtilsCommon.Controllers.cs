@@ -1,0 +1,82 @@
+/*
+ * The vendor/product id checks ControllerTypeConverter uses to tell a model from the pad whose
+ * service code it reports (HORI vendor 0x0F0D, Razer 0x1532), and the service codes a profile can
+ * be applied to on the physical pad.
+ */
+using reWASDProtocol.Infrastructure.Enums;
+
+namespace reWASDCommon.Utils
+{
+    public static partial class UtilsCommon
+    {
+        /// <summary>
+        /// Fighting Commander OCTA in its PC mode, where it enumerates as an XInput pad.
+        /// </summary>
+        public static bool IsVidPidHoriFightingCommanderOctaSonySvgPC(ushort vendorId, ushort productId)
+        {
+            return vendorId == 0x0F0D && productId == 0x0164;
+        }
+
+        /// <summary>
+        /// Fighting Commander OCTA in its PS4 mode.
+        /// </summary>
+        public static bool IsVidPidHoriFightingCommanderOctaSonySvgPS4(ushort vendorId, ushort productId)
+        {
+            return vendorId == 0x0F0D && productId == 0x0162;
+        }
+
+        /// <summary>
+        /// Fighting Commander OCTA in its PS5 mode.
+        /// </summary>
+        public static bool IsVidPidHoriFightingCommanderOctaSonySvgPS5(ushort vendorId, ushort productId)
+        {
+            return vendorId == 0x0F0D && productId == 0x0163;
+        }
+
+        /// <summary>
+        /// Fighting Commander OCTA for Xbox Series X|S.
+        /// </summary>
+        public static bool IsVidPidHoriFightingCommanderOctaXboxSvg(ushort vendorId, ushort productId)
+        {
+            return vendorId == 0x0F0D && productId == 0x0150;
+        }
+
+        /// <summary>
+        /// HORI mini wired gamepad for PS4.
+        /// </summary>
+        public static bool IsVidPidHoriMiniDualshock4(ushort vendorId, ushort productId)
+        {
+            return vendorId == 0x0F0D && productId == 0x00EE;
+        }
+
+        public static bool IsVidPidRazerWolverine2(ushort vendorId, ushort productId)
+        {
+            return vendorId == 0x1532 && productId == 0x0A29;
+        }
+
+        /// <summary>
+        /// True for the Xbox 360, Xbox One/Series, DualShock 4 and DualSense codes of
+        /// reWASDServiceControllerType, the pads whose own report the service can remap; false for
+        /// the engine, HID and peripheral codes and for 0 (a type missing from the catalog).
+        /// </summary>
+        public static bool IsSupportedForPhysicalApply(uint physicalType)
+        {
+            switch (physicalType)
+            {
+                case (uint)reWASDServiceControllerType.Xbox360Gamepad:
+                case (uint)reWASDServiceControllerType.XboxOneGamepad:
+                case (uint)reWASDServiceControllerType.XboxOneSGamepad:
+                case (uint)reWASDServiceControllerType.Dualshock4Gamepad:
+                case (uint)reWASDServiceControllerType.Dualshock4ControllerPC:
+                case (uint)reWASDServiceControllerType.Dualshock4ControllerPS4:
+                case (uint)reWASDServiceControllerType.DualSenseGamepad:
+                case (uint)reWASDServiceControllerType.DualSenseController:
+                case (uint)reWASDServiceControllerType.DualSenseControllerPC:
+                case (uint)reWASDServiceControllerType.DualSenseControllerPS5:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+    }
+}
