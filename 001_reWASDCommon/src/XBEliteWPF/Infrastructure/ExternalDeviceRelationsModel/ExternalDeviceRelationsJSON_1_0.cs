@@ -674,7 +674,7 @@ namespace XBEliteWPF.Infrastructure.ExternalDeviceRelationsModel
         /// Writes the text with WriteLine, so the file ends with a line break after the JSON.
         /// Streams are closed before the permission change, so the file handle is released by then.
         /// </summary>
-        private async void SaveToFile(string fileName, string jsonString)
+        private async Task SaveToFile(string fileName, string jsonString)
         {
             StreamWriter streamWriter = null;
             FileStream file = null;
@@ -706,15 +706,19 @@ namespace XBEliteWPF.Infrastructure.ExternalDeviceRelationsModel
         }
 
         /// <summary>
-        /// Turns any exception thrown while SaveToFile runs into a false result, passing the
-        /// exception out for the caller to trace.
+        /// Turns any exception thrown while SaveToFile writes the file into a false result,
+        /// passing the exception out for the caller to trace. The file is written before
+        /// SaveToFile's first await, so a failed write has already faulted its task here; the
+        /// access change that follows goes on without being waited for.
         /// </summary>
         private bool SaveToFile(string fileName, string jsonString, out Exception exception)
         {
             exception = null;
             try
             {
-                SaveToFile(fileName, jsonString);
+                var saving = SaveToFile(fileName, jsonString);
+                if (saving.IsFaulted)
+                    saving.GetAwaiter().GetResult();
                 return true;
             }
             catch (Exception ex)
