@@ -261,8 +261,9 @@ namespace reWASDRelationsJSON_1_0
         {
             var MinMaxText = serializer.Deserialize<string>(reader);
             // A string of one or more characters is returned unchanged; for example, "COM3" comes
-            // back as "COM3".
-            if (MinMaxText.Length >= 1)
+            // back as "COM3". A null (a relation saved without a controller description) or empty
+            // string gives "".
+            if (MinMaxText?.Length >= 1)
             {
                 return MinMaxText;
             }
