@@ -1,8 +1,10 @@
 /*
- * Client end of the mapping service's named pipe (\\.\pipe\reWASDService). Connect waits until
- * the service's pipe accepts the connection; Transact writes one request and reads its reply into
- * the caller's buffer. Where the pipe carries messages (Windows) the reply is the next message,
- * otherwise it is read until responseSize bytes have come or the service closes the pipe.
+ * Client end of the mapping service's named pipe (\\.\pipe\reWASDService). Connect waits up to
+ * CONNECT_TIMEOUT for the service's pipe to accept the connection and fails with a
+ * TimeoutException when no service serves it; Transact writes one request and reads its reply
+ * into the caller's buffer. Where the pipe carries messages (Windows) the reply is the next
+ * message, otherwise the reply header is read first and then the rest of the Size it states, at
+ * most responseSize bytes in all (or until the service closes the pipe).
  */
 using System;
 using System.IO.Pipes;
@@ -12,7 +14,17 @@ namespace JalraLia.NET.Common.Utils
 {
     public class NativeNamedPipeClient
     {
-        private const string PIPE_NAME = "reWASDService";
+        /// <summary>
+        /// The pipe's name (JalraLiaReWASDService.REWASD_PIPE_NAME without its \\.\pipe\ prefix),
+        /// or the name the environment variable REWASD_SERVICE_PIPE gives; runs and tests that
+        /// serve the pipe under another name on this machine set it.
+        /// </summary>
+        public static string PipeName { get; set; } =
+            Environment.GetEnvironmentVariable("REWASD_SERVICE_PIPE") is { Length: > 0 } pipeName ? pipeName : "reWASDService";
+
+        private const int CONNECT_TIMEOUT = 5000;
+
+        private const int RESPONSE_HEADER_SIZE = 8;
 
         private NamedPipeClientStream _pipe;
         private bool _isMessageMode;
@@ -20,8 +32,16 @@ namespace JalraLia.NET.Common.Utils
         public async Task Connect()
         {
             Close();
-            var pipe = new NamedPipeClientStream(".", PIPE_NAME, PipeDirection.InOut, PipeOptions.Asynchronous);
-            await pipe.ConnectAsync().ConfigureAwait(false);
+            var pipe = new NamedPipeClientStream(".", PipeName, PipeDirection.InOut, PipeOptions.Asynchronous);
+            try
+            {
+                await pipe.ConnectAsync(CONNECT_TIMEOUT).ConfigureAwait(false);
+            }
+            catch
+            {
+                pipe.Dispose();
+                throw;
+            }
             _isMessageMode = false;
             if (OperatingSystem.IsWindows())
             {
@@ -53,6 +73,13 @@ namespace JalraLia.NET.Common.Utils
             int received = 0;
             while (received < responseSize)
             {
+                if (!_isMessageMode && received >= RESPONSE_HEADER_SIZE)
+                {
+                    // The header's Size is the whole reply.
+                    responseSize = Math.Min(responseSize, Math.Max(RESPONSE_HEADER_SIZE, (int)BitConverter.ToUInt32(response, 0)));
+                    if (received >= responseSize)
+                        break;
+                }
                 int read = await pipe.ReadAsync(response, received, responseSize - received).ConfigureAwait(false);
                 if (read == 0)
                     break;
