@@ -1,8 +1,8 @@
 /*
  * A service reply together with a flag saying whether the reply arrived and passed the checks of
- * the request that asked for it. A new wrapper is invalid until the caller marks it valid. The
- * reply is a field, since the service client passes parts of it by ref and calls ref extensions
- * on it.
+ * the request that asked for it. A new wrapper is invalid until the caller marks it valid.
+ * ServiceResponse is a field: callers pass parts of the reply struct by ref (the gamepad state,
+ * a controller entry) and call ref extension methods on its profile.
  */
 namespace reWASDCommon.Infrastructure
 {
