@@ -12,7 +12,6 @@ using reWASDCommon.Services;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Services.Interfaces;
 using XBEliteWPF.Utils;
-using XBEliteWPF.Utils.Decisions;
 using XBEliteWPF.Utils.XBUtilModel;
 using JalraLia.NET.Common.View.SecondaryWindows.DTMessageBox;
 

@@ -20,6 +20,8 @@ namespace XBEliteWPF.Services.Interfaces
         bool IsAdvancedMappingFeatureUnlocked { get; }
         bool IsTurboFeatureUnlocked { get; }
         bool IsToggleFeatureUnlocked { get; }
+        bool IsMobileControllerFeatureUnlocked { get; }
+        bool IsRadialMenuFeatureUnlocked { get; }
 
         bool NewVersionAvailable { get; set; }
         bool IsPaidUser { get; }

@@ -1,4 +1,3 @@
-using XBEliteWPF.DataModels.IPC;
 using XBEliteWPF.License;
 using XBEliteWPF.License.Licensing.ComStructures;
 using static XBEliteWPF.Services.Interfaces.LicenseServiceDelegates;
