@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using XBEliteWPF.Utils.Extensions;
-using XBEliteWPF.ViewModels.Base;
+using reWASDCommon.ViewModel.Base;
 
 namespace XBEliteWPF.DataModels.ControllerProfileInfo;
 

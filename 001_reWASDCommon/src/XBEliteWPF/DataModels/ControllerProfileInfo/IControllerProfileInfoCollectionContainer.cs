@@ -1,7 +1,7 @@
 using System;
 using reWASDCommon.Infrastructure.Enums;
 using System.Runtime.Serialization;
-using XBEliteWPF.ViewModels.Base;
+using reWASDCommon.ViewModel.Base;
 using XBEliteWPF.Utils.Extensions;
 using BelsaZo;
 using System.Collections.Generic;

@@ -8,7 +8,7 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Security.Principal;
 using System.Threading.Tasks;
-using XBEliteWPF.ViewModels.Base;
+using reWASDCommon.ViewModel.Base;
 
 #nullable disable
 namespace XBEliteWPF.DataModels.GamepadActiveProfiles;

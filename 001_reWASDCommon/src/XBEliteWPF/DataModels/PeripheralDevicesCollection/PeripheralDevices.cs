@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using XBEliteWPF.ViewModels.Base;
+using reWASDCommon.ViewModel.Base;
 
 namespace XBEliteWPF.DataModels.PeripheralDevicesCollection;
 
