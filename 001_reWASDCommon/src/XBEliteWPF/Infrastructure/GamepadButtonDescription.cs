@@ -663,11 +663,12 @@ namespace XBEliteWPF.Infrastructure
         {
             get
             {
-                // Lazy build with no synchronization; every caller after the first gets the same
-                // dictionary instance.
+                // Lazy build with no lock: the dictionary is filled first and published after, so
+                // a caller on another thread never sees it half filled; callers racing on the
+                // first read may each build one, and the last one kept.
                 if (_gamepadButtonDescriptionDictionary == null)
                 {
-                    _gamepadButtonDescriptionDictionary = new Dictionary<GamepadButton, GamepadButtonDescription>();
+                    var dictionary = new Dictionary<GamepadButton, GamepadButtonDescription>();
                     // The array reference is read only here. Entries replaced in the array later
                     // do not reach the cache until the field is reset to null.
                     GamepadButtonDescription[] gAMEPAD_BUTTON_DESCRIPTIONS = GAMEPAD_BUTTON_DESCRIPTIONS;
@@ -676,8 +677,9 @@ namespace XBEliteWPF.Infrastructure
                         // Indexer assignment lets later entries overwrite earlier ones with the
                         // same key instead of throwing. Only BTN_EMPTY repeats, at 23, 28, 29, 56
                         // to 60, 62, 63 and 64, so that key ends on the blank entry at 64.
-                        _gamepadButtonDescriptionDictionary[gamepadButtonDescription.Button] = gamepadButtonDescription;
+                        dictionary[gamepadButtonDescription.Button] = gamepadButtonDescription;
                     }
+                    _gamepadButtonDescriptionDictionary = dictionary;
                 }
                 return _gamepadButtonDescriptionDictionary;
             }
