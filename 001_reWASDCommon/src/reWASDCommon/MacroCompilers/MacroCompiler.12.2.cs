@@ -271,21 +271,21 @@ namespace reWASDCommon.MacroCompilers
                     }
                     break;
                 case GamepadButton.BTN_LEFT_UPPER_PADDLE:
-                    if (controllerType.IsXboxElite() || controllerType.IsFlydigi() || controllerType.IsNintendoSwitchJoyCon() || controllerType.IsGeneric12BDualTrigger())
+                    if (controllerType.IsAnyXboxElite() || controllerType.IsFlydigi() || controllerType.IsNintendoSwitchJoyCon() || controllerType.IsGeneric12BDualTrigger())
                     {
                         idx = controllerType.IsFlydigi() ? 12 : 12;
                         exists = true;
                     }
                     break;
                 case GamepadButton.BTN_RIGHT_UPPER_PADDLE:
-                    if (controllerType.IsXboxElite() || controllerType.IsFlydigi() || controllerType.IsNintendoSwitchJoyCon() || controllerType.IsGeneric12BDualTrigger())
+                    if (controllerType.IsAnyXboxElite() || controllerType.IsFlydigi() || controllerType.IsNintendoSwitchJoyCon() || controllerType.IsGeneric12BDualTrigger())
                     {
                         idx = controllerType.IsFlydigi() ? 13 : 13;
                         exists = true;
                     }
                     break;
                 case GamepadButton.BTN_LEFT_LOWER_PADDLE:
-                    if (controllerType.IsXboxElite() || controllerType.IsFlydigi() || controllerType.IsNintendoSwitchJoyCon()
+                    if (controllerType.IsAnyXboxElite() || controllerType.IsFlydigi() || controllerType.IsNintendoSwitchJoyCon()
                         || controllerType.IsSteam() || controllerType.IsNVidiaShield2015())
                     {
                         // The Shield 2015 puts the lower paddles on slots 12 and 13, the same
@@ -296,7 +296,7 @@ namespace reWASDCommon.MacroCompilers
                     }
                     break;
                 case GamepadButton.BTN_RIGHT_LOWER_PADDLE:
-                    if (controllerType.IsXboxElite() || controllerType.IsFlydigi() || controllerType.IsNintendoSwitchJoyCon()
+                    if (controllerType.IsAnyXboxElite() || controllerType.IsFlydigi() || controllerType.IsNintendoSwitchJoyCon()
                         || controllerType.IsSteam() || controllerType.IsNVidiaShield2015())
                     {
                         idx = controllerType.IsNVidiaShield2015() ? 13 :
