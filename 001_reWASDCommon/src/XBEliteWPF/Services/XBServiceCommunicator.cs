@@ -14,6 +14,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using XBEliteWPF.Infrastructure;
+using XBEliteWPF.Infrastructure.XBEliteService;
 using XBEliteWPF.Services.Interfaces;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
@@ -31,7 +32,7 @@ namespace XBEliteWPF.Services
     /// engine-controller input from queuing behind one another. Because the clients are static,
     /// every instance shares the same connections.
     /// </summary>
-    public class XBServiceCommunicator : IXBServiceCommunicator, IAdminOperationsDeciderContainer
+    public partial class XBServiceCommunicator : IXBServiceCommunicator, IAdminOperationsDeciderContainer
     {
         #region comminication fields
 
@@ -76,6 +77,7 @@ namespace XBEliteWPF.Services
         public XBServiceCommunicator(IAdminOperations ao, ILicensingService ls)
         {
             Tracer.TraceWrite("Constructor for XBServiceCommunicator");
+            Instance = this;
             this._licensingService = ls;
             AdminOperationsDecider = (AdminOperationsDecider)ao;
             var mainWindow = Application.Current as DSBaseApplication;
@@ -311,9 +313,10 @@ namespace XBEliteWPF.Services
                 request.OldProfileId = oldProfileId;
                 request.Flags = flags;
                 request.Profile = profile;
-                // The header size is a fixed value rather than computed from the struct. It is the
-                // same number GetProfile uses as its reply buffer size.
-                request.Header.Size = 405232u;
+                // The header size is the size table's request size (16 bytes and the profile),
+                // rather than computed from the struct. It is the same number GetProfile uses as its
+                // reply buffer size.
+                request.Header.Size = (uint)ServiceStructSizes.REWASD_ADD_PROFILE_REQUEST_SIZE;
                 request.Header.Command = (uint)REWASD_COMMANDS.REWASD_ADD_PROFILE_COMMAND;
                 // Serialization takes controllerTypes, so the profile bytes depend on the
                 // controller types passed in.
@@ -419,9 +422,9 @@ namespace XBEliteWPF.Services
                 if (bytes == null)
                     return rResponse;
 
-                // The reply buffer uses the same fixed size that AddProfile sends as its request
-                // size. The reply is filled through FillWithBytes rather than plain marshalling.
-                byte[] response = await SendPipeRequst(bytes, 405232u);
+                // The reply buffer uses the same size that AddProfile sends as its request size.
+                // The reply is filled through FillWithBytes rather than plain marshalling.
+                byte[] response = await SendPipeRequst(bytes, (uint)ServiceStructSizes.REWASD_GET_PROFILE_RESPONSE_SIZE);
 
                 if (response != null && response.Length > 0)
                 {
@@ -719,8 +722,9 @@ namespace XBEliteWPF.Services
                 if (bytes == null)
                     return rResponse;
 
-                // The reply buffer is a fixed 176 bytes and is parsed through FillWithBytes.
-                byte[] response = isPoller ? await PollerSendPipeRequst(bytes, 176) : await SendPipeRequst(bytes, 176);
+                // The reply buffer is the size table's 184 bytes (56 and the 128-byte state) and is
+                // parsed through FillWithBytes.
+                byte[] response = isPoller ? await PollerSendPipeRequst(bytes, ServiceStructSizes.REWASD_GET_CONTROLLER_STATE_RESPONSE_SIZE) : await SendPipeRequst(bytes, ServiceStructSizes.REWASD_GET_CONTROLLER_STATE_RESPONSE_SIZE);
 
                 if (response != null && response.Length > 0)
                 {
@@ -1062,8 +1066,9 @@ namespace XBEliteWPF.Services
                 if (bytes == null)
                     return rResponse;
 
-                // The reply buffer is a fixed 75752 bytes and is parsed through FillWithBytes.
-                byte[] response = isPoller ? await PollerSendPipeRequst(bytes, 75752) : await SendPipeRequst(bytes, 75752);
+                // The reply buffer is the size table's 75792 bytes and is parsed through
+                // FillWithBytes.
+                byte[] response = isPoller ? await PollerSendPipeRequst(bytes, ServiceStructSizes.REWASD_GET_PROFILE_STATE_RESPONSE_SIZE) : await SendPipeRequst(bytes, ServiceStructSizes.REWASD_GET_PROFILE_STATE_RESPONSE_SIZE);
 
                 if (response != null && response.Length > 0)
                 {
@@ -2398,9 +2403,9 @@ namespace XBEliteWPF.Services
             {
                 if (responseProfileList.ServiceResponse.Header.Status == 0 && responseProfileList.ServiceResponse.Header.Size > 0)
                 {
-                    // Each profile info entry is counted as 204 bytes. For example, a 612-byte
+                    // Each profile info entry is counted as 212 bytes. For example, a 636-byte
                     // payload holds three profiles.
-                    var itemSize = 204u;
+                    var itemSize = (uint)ServiceStructSizes.REWASD_CONTROLLER_PROFILE_INFO_SIZE;
                     var dataSize = responseProfileList.ServiceResponse.Header.Size - (uint)Marshal.SizeOf<REWASD_RESPONSE_HEADER>();
                     if (Convert.ToBoolean(dataSize % itemSize))
                     {
@@ -2600,7 +2605,7 @@ namespace XBEliteWPF.Services
             {
                 if (responseProfileList.ServiceResponse.Header.Status == 0 && responseProfileList.ServiceResponse.Header.Size > 0)
                 {
-                    var itemSize = 204u;
+                    var itemSize = (uint)ServiceStructSizes.REWASD_CONTROLLER_PROFILE_INFO_SIZE;
                     var dataSize = responseProfileList.ServiceResponse.Header.Size - (uint)Marshal.SizeOf<REWASD_RESPONSE_HEADER>();
                     if (Convert.ToBoolean(dataSize % itemSize))
                     {
@@ -2667,7 +2672,7 @@ namespace XBEliteWPF.Services
             {
                 if (responseProfileList.ServiceResponse.Header.Status == 0 && responseProfileList.ServiceResponse.Header.Size > 0)
                 {
-                    var itemSize = 204u;
+                    var itemSize = (uint)ServiceStructSizes.REWASD_CONTROLLER_PROFILE_INFO_SIZE;
                     var dataSize = responseProfileList.ServiceResponse.Header.Size - (uint)Marshal.SizeOf<REWASD_RESPONSE_HEADER>();
                     if (Convert.ToBoolean(dataSize % itemSize))
                     {
