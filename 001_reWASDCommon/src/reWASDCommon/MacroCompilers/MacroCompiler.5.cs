@@ -222,61 +222,6 @@ namespace reWASDCommon.MacroCompilers
         }
 
         /// <summary>
-        /// Returns false for a null name, a missing file or any exception. Otherwise it returns
-        /// true, including for names not ending in .rewasd, where nothing is read and the outputs
-        /// keep their defaults. It also returns true when the file was reverted to default.
-        /// </summary>
-        public static bool ParseConfigFile(string configFileName, ConfigData configData, out bool someButtonsMapped, out ParseConfigOutputResult parseConfigOutputResult, JsonInfo jsonInfo = null)
-        {
-            parseConfigOutputResult = new ParseConfigOutputResult();
-            someButtonsMapped = false;
-            var configJson = new ConfigJSON_3_0();
-            if (configFileName == null)
-            {
-                JalraLia.NET.Common.Utils.Tracer.TraceWrite("ParseConfigFile: config file name is empty", false);
-                return false;
-            }
-
-            try
-            {
-                // The three built-in names skip the file existence check and go on to the reader
-                // as they are.
-                if (configFileName != "LizardMode.rewasd" && configFileName != "SteamDeckLizardMode.rewasd" && configFileName != "Default.rewasd" && !File.Exists(configFileName))
-                {
-                    JalraLia.NET.Common.Utils.Tracer.TraceWrite("ParseConfigFile: config file name is not exist", false);
-                    return false;
-                }
-
-                if (configFileName.EndsWith(".rewasd"))
-                {
-                    // A file not starting with '{' is not read as JSON. It goes to
-                    // RevertCorruptedConfigToDefault with a new exception, and that revert still
-                    // ends in a true return.
-                    if (XBUtils.CheckProfileFirstChar(configFileName, '{'))
-                    {
-                        ParseConfigOutputResult readResult;
-                        someButtonsMapped = configJson.ReadBindingsFromFile(configFileName, configData, out readResult, jsonInfo, true);
-                        parseConfigOutputResult = readResult;
-                    }
-                    else
-                    {
-                        reWASDCommon.Utils.UtilsCommon.RevertCorruptedConfigToDefault(configFileName, ref parseConfigOutputResult, new Exception("Error. Config file is not valid"));
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                JalraLia.NET.Common.Utils.Tracer.TraceException(ex, "ParseConfigFile");
-                // The caught exception is kept in the result, so callers can tell a failure from
-                // an empty read.
-                parseConfigOutputResult.exception = ex;
-                return false;
-            }
-
-            return true;
-        }
-
-        /// <summary>
         /// Copies the macro entry at mainMacroCounter into slot macroCounter and replaces its four
         /// trigger buttons and masks with the given ones. Both indices must lie in 0 to 2047, or
         /// nothing changes. buttons and masks need at least four elements. On success

@@ -6,7 +6,7 @@ using XBEliteWPF.Utils.Extensions;
 
 namespace reWASDCommon.MacroCompilers
 {
-    public static class MacroCompiler
+    public static partial class MacroCompiler
     {
         /// <summary>
         /// Writes remapValue into the driver remap slot for the given button and returns true only
