@@ -117,52 +117,6 @@ namespace XBEliteWPF.Utils.XBUtilModel
         }
 
         /// <summary>
-        /// The struct's bytes as the service reads them. With a length the result has that many
-        /// bytes: a longer one ends in zeros, a shorter one is cut. Null gives null.
-        /// </summary>
-        public static byte[] ObjectToByteArray<T>(T obj, int length = -1)
-        {
-            if (obj == null)
-            {
-                return null;
-            }
-
-            int objSize = Marshal.SizeOf<T>();
-            byte[] bytes = new byte[length == -1 ? objSize : length];
-            IntPtr ptr = Marshal.AllocHGlobal(objSize);
-            try
-            {
-                Marshal.StructureToPtr(obj, ptr, false);
-                Marshal.Copy(ptr, bytes, 0, Math.Min(objSize, bytes.Length));
-            }
-            finally
-            {
-                Marshal.FreeHGlobal(ptr);
-            }
-
-            return bytes;
-        }
-
-        /// <summary>
-        /// The struct held in the bytes. Bytes shorter than the struct read as zeros past their
-        /// end, and bytes past the struct are ignored.
-        /// </summary>
-        public static T ByteArrayToStructure<T>(byte[] bytes)
-        {
-            byte[] buffer = new byte[Marshal.SizeOf<T>()];
-            Array.Copy(bytes, buffer, Math.Min(bytes.Length, buffer.Length));
-            GCHandle handle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-            try
-            {
-                return Marshal.PtrToStructure<T>(handle.AddrOfPinnedObject());
-            }
-            finally
-            {
-                handle.Free();
-            }
-        }
-
-        /// <summary>
         /// A random number from the system's cryptographic generator.
         /// </summary>
         public static uint RNGRandomUInt32()
@@ -341,6 +295,57 @@ namespace XBEliteWPF.Utils.XBUtilModel
         public static string GetGamepadButtonDescription(GamepadButton gamepadButton)
         {
             return GamepadButtonDescription.FindGamepadButtonDescriptionByGamepadButton(gamepadButton)?.FriendlyName ?? "";
+        }
+
+        /// <summary>
+        /// The service numbers a gamepad's buttons in the Xbox layout; the paddles are its
+        /// buttons 13 to 16.
+        /// </summary>
+        private static readonly Dictionary<JALRALIA_GAMEPAD_BUTTON, GamepadButton> SERVICE_BUTTONS = new Dictionary<JALRALIA_GAMEPAD_BUTTON, GamepadButton>
+        {
+            { JALRALIA_GAMEPAD_BUTTON.A_BUTTON, GamepadButton.BUTTON_1 },
+            { JALRALIA_GAMEPAD_BUTTON.B_BUTTON, GamepadButton.BUTTON_2 },
+            { JALRALIA_GAMEPAD_BUTTON.X_BUTTON, GamepadButton.BUTTON_3 },
+            { JALRALIA_GAMEPAD_BUTTON.Y_BUTTON, GamepadButton.BUTTON_4 },
+            { JALRALIA_GAMEPAD_BUTTON.LEFT_BUMPER, GamepadButton.BUTTON_5 },
+            { JALRALIA_GAMEPAD_BUTTON.RIGHT_BUMPER, GamepadButton.BUTTON_6 },
+            { JALRALIA_GAMEPAD_BUTTON.VIEW_BUTTON, GamepadButton.BUTTON_7 },
+            { JALRALIA_GAMEPAD_BUTTON.MENU_BUTTON, GamepadButton.BUTTON_8 },
+            { JALRALIA_GAMEPAD_BUTTON.LEFT_THUMB, GamepadButton.BUTTON_9 },
+            { JALRALIA_GAMEPAD_BUTTON.RIGHT_THUMB, GamepadButton.BUTTON_10 },
+            { JALRALIA_GAMEPAD_BUTTON.BUTTON_XBOX, GamepadButton.BUTTON_11 },
+            { JALRALIA_GAMEPAD_BUTTON.BUTTON_SHARE, GamepadButton.BUTTON_12 },
+            { JALRALIA_GAMEPAD_BUTTON.JalraLiaGamepadButton13, GamepadButton.BTN_LEFT_UPPER_PADDLE },
+            { JALRALIA_GAMEPAD_BUTTON.JalraLiaGamepadButton14, GamepadButton.BTN_RIGHT_UPPER_PADDLE },
+            { JALRALIA_GAMEPAD_BUTTON.JalraLiaGamepadButton15, GamepadButton.BTN_LEFT_LOWER_PADDLE },
+            { JALRALIA_GAMEPAD_BUTTON.JalraLiaGamepadButton16, GamepadButton.BTN_RIGHT_LOWER_PADDLE },
+            { JALRALIA_GAMEPAD_BUTTON.LEFT_TRIGGER, GamepadButton.BTN_LEFT_TRIGGER },
+            { JALRALIA_GAMEPAD_BUTTON.RIGHT_TRIGGER, GamepadButton.BTN_RIGHT_TRIGGER },
+            { JALRALIA_GAMEPAD_BUTTON.DPAD_UP, GamepadButton.BTN_DPAD_UP },
+            { JALRALIA_GAMEPAD_BUTTON.DPAD_DOWN, GamepadButton.BTN_DPAD_DOWN },
+            { JALRALIA_GAMEPAD_BUTTON.DPAD_LEFT, GamepadButton.BTN_DPAD_LEFT },
+            { JALRALIA_GAMEPAD_BUTTON.DPAD_RIGHT, GamepadButton.BTN_DPAD_RIGHT }
+        };
+
+        /// <summary>
+        /// The button behind a service button number, or null for a number outside the layout.
+        /// The layout is the same for every controller type, physical or virtual, so the other
+        /// arguments leave the answer unchanged.
+        /// </summary>
+        public static GamepadButtonDescription GetGamepadButton(JALRALIA_GAMEPAD_BUTTON button, ControllerTypeEnum controllerType, bool isVirtualGamepad = false, bool returnElitePhysSlot = false, ulong controllerId = 0)
+        {
+            return SERVICE_BUTTONS.TryGetValue(button, out GamepadButton gamepadButton)
+                ? GamepadButtonDescription.FindGamepadButtonDescriptionByGamepadButton(gamepadButton)
+                : null;
+        }
+
+        /// <summary>
+        /// The name of the button behind a service button number, or "button N" (N counted from
+        /// 1) for a number outside the layout.
+        /// </summary>
+        public static string GetGamepadButtonDescription(JALRALIA_GAMEPAD_BUTTON button, ControllerTypeEnum controllerType)
+        {
+            return GetGamepadButton(button, controllerType)?.FriendlyName ?? $"button {(int)button + 1}";
         }
 
         public static bool IsPaddle(GamepadButtonDescription gamepadButtonDescription)
