@@ -94,8 +94,6 @@ namespace XBEliteWPF.Utils.Extensions
         /// Only Ipega9023 and RazerRaijuMobile count as gamepads with a built-in keypad.
         /// </summary>
         public static bool IsGamepadWithBuiltInAnyKeypad(this ControllerTypeEnum ct) => ct.IsIpega() || ct.IsRaiju();
-        public static bool IsAzeronCyro(this ControllerTypeEnum ct) => ct == ControllerTypeEnum.AzeronCyro;
-        public static bool IsGamepadWithBuiltInMouse(this ControllerTypeEnum ct) => ct.IsAzeronCyro();
 
         public static bool IsPowerAMOGAXP5AP(this ControllerTypeEnum ct) => ct == ControllerTypeEnum.PowerAMOGAXP5AP;
         public static bool IsThrustmasterDA4(this ControllerTypeEnum ct) => ct == ControllerTypeEnum.ThrustmasterDA4;
