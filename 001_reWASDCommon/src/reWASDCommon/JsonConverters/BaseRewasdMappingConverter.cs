@@ -42,11 +42,12 @@ namespace reWASDCommon.JsonConverters
             {
                 var commandId = jsonObject["Id"].Value<int>();
 
-                // A missing Id, an Id of 0, or an Id with no matching command all give null.
+                // A missing Id, an Id of 0, or an Id with no matching command all give null. The
+                // table has empty slots, which the search passes over.
                 if (commandId != 0)
                 {
                     return BaseRewasdUserCommand.REWASD_USER_COMMAND_TABLE
-                        .FirstOrDefault(command => command.CommandId == commandId);
+                        .FirstOrDefault(command => command != null && command.CommandId == commandId);
                 }
             }
 
