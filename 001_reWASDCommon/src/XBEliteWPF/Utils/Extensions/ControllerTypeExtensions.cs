@@ -23,7 +23,7 @@ namespace XBEliteWPF.Utils.Extensions
     /// Stateless extension methods on ControllerType. Each answer depends only on the enum value,
     /// or on registry and converter lookups for the conversion and physical-type methods.
     /// </summary>
-    public static class ControllerTypeExtensions
+    public static partial class ControllerTypeExtensions
     {
         #region LOGIC
         /// <summary>
