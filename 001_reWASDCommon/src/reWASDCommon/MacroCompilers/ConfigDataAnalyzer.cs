@@ -10,7 +10,6 @@ using XBEliteWPF.Services.Interfaces;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 using XBEliteWPF.Infrastructure;
-using XBEliteWPF.Infrastructure.Enums;
 using XBEliteWPF.DataModels.ControllerProfileInfo;
 using reWASDCommon.Infrastructure.Enums;
 

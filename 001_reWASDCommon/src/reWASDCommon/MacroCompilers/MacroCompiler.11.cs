@@ -10,20 +10,11 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.LayerBehaviors;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.Mask;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
-using XBEliteWPF.Infrastructure.Main.Xb;
-using XBEliteWPF.Infrastructure.ReWasdService;
 using XBEliteWPF.Infrastructure.reWASDMapping;
-using XBEliteWPF.Keyboard2;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
-using XBEliteWPF.Keyboard2.Manager;
-using EliteMMWPF;
-using Manatee.Json.Serialization.Internal;
 using reWASDCommon.Infrastructure;
-using reWASDCommon.Infrastructure.ConfigEncryptor;
 using reWASDCommon.Infrastructure.Enums;
-using XBEliteWPF.Infrastructure.Controller;
-using XBEliteWPF.ViewModel.Gamepad;
 using Constants = reWASDCommon.Infrastructure.Constants;
 
 public static partial class MacroCompiler

@@ -7,10 +7,7 @@ using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.OverlayMenu;
 using XBEliteWPF.Utils.Extensions;
-using XBEliteWPF.Utils.ProfileUtilModel;
 using XBEliteWPF.Utils.XBUtilModel;
-using XBHotKeysWPF.Definitions;
-using XBHotKeysWPF.Infrastructure.ProfileModel;
 
 namespace reWASDCommon.MacroCompilers
 {

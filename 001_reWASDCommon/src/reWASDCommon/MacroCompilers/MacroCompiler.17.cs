@@ -14,11 +14,9 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.Mask;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingKeyBindingsModel;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
-using XBEliteWPF.Utils.Helpers.ControllerCaptureHelpers;
 using XBEliteWPF.Utils.XBUtilModel;
 using static BelsaZo.JALRALIA_GAMEPAD_STICK;
 

@@ -1,19 +1,10 @@
-using reWASDCommon.Data.BackupData;
-using reWASDCommon.Data.Mappings;
-using reWASDCommon.Data.MouseControl;
 using reWASDCommon.Enums;
 using System.Collections.Generic;
 using System.Linq;
 using Utils = JalraLia.NET.Common.Utils;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
-using XBEliteWPF.Infrastructure.Macro.KeyBindCompiler;
-using XBEliteWPF.Infrastructure.Macro.KeyBindCompiler.Data.ModeDefinitions;
-using XBEliteWPF.Infrastructure.Macro.KeyBindCompiler.KeyBindMacro;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindings_Collection;
-using XBEliteWPF.Infrastructure.Macro.KeyBindCompiler.Data;
-using XBEliteWPF.Infrastructure.ProfileBuilder;
 using XBEliteWPF.Utils.Extensions;
 using reWASDCommon.Infrastructure;
 

@@ -1,8 +1,6 @@
 using JalraLia.NET.Common.Utils;
-using reWASDCommon.Converters;
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure;
-using reWASDCommon.Servicing;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +11,6 @@ using System.Windows.Forms;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
-using XBEliteWPF.Services.DeviceService;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 

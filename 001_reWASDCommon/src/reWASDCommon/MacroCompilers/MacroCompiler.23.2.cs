@@ -10,18 +10,12 @@ using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 using BelsaZo;
 using reWASDCommon.Infrastructure.KeyBindingsModel;
-using reWASDCommon.Infrastructure.Presets;
-using reWASDCommon.Misc;
-using XBEliteWPF.Infrastructure.Firmware;
-using XBEliteWPF.Utils.Xb360Emulation;
 using Gamepad = reWASDCommon.Infrastructure.KeyBindingsModel.Gamepad;
 using Mouse = reWASDCommon.Infrastructure.KeyBindingsModel.Mouse;
 using TwoStageTrigger = reWASDCommon.Infrastructure.KeyBindingsModel.TwoStageTrigger;
 using reWASDCommon.Enums;
 using static reWASDCommon.MacroCompilers.MacroMixConstants;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
-using reWASDCommon.AppsSettings;
-using reWASDCommon.Infrastructure.Messages;
 using static reWASDCommon.MacroCompilers.RegPart0;
 using static reWASDCommon.MacroCompilers.RegPart1;
 

@@ -8,11 +8,7 @@ using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using reWASDCommon.Infrastructure.Enums;
-using reWASDCommon.Infrastructure.Utils;
 using reWASDCommon.Services;
-using XBEliteWPF.Infrastructure.Hid;
-using reWASDCommon.Models.Helpers;
-using reWASDCommon.Services.Interface;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
 using Newtonsoft.Json;
 

@@ -8,8 +8,6 @@ using JalraLia.NET.Common.View.SecondaryWindows.DTMessageBox;
 using XBEliteWPF.Infrastructure;
 using reWASDCommon.Infrastructure.JSONModel;
 using XBEliteWPF;
-using XBEliteWPF.Infrastructure.MacroCommands;
-using XBEliteWPF.Infrastructure.MacroCommands.MonitorCommands;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands;
 using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands.RewasdCommands;

@@ -5,20 +5,16 @@ using JalraLia.NET.Common.Utils;
 using BelsaZo;
 using reWASDCommon.Infrastructure;
 using reWASDCommon.Infrastructure.Enums;
-using XBEliteWPF.Commands;
-using XBEliteWPF.Commands.MacroCommandsData;
 using XBEliteWPF.DataModels;
 using XBEliteWPF.DataModels.ControllerProfileInfo;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.XB.RadialMenu;
 using XBEliteWPF.Services.Interfaces;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.Mask;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.VirtualDevices;
 
 namespace reWASDCommon.MacroCompilers
 {

@@ -11,8 +11,6 @@ using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 using reWASDCommon.Infrastructure.Enums;
-using XBEliteWPF.Services.Profiles;
-using XBEliteWPF.Infrastructure.CoreService;
 using JalraLia.NET.Common;
 using static reWASDCommon.MacroCompilers.MacroCompiler.MacroCompilerButtonBinding;
 

@@ -17,7 +17,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using XBEliteWPF.Infrastructure.ExternalDeviceRelations;
-using XBEliteWPF.Infrastructure.HID.Enums;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 using static BelsaZo.JalraLiaReWASDService;

@@ -16,7 +16,6 @@ using reWASDCommon.Infrastructure;
 using reWASDCommon.Infrastructure.Enums;
 using XBEliteWPF.DataModels.ControllerProfileInfo;
 using XBEliteWPF.Infrastructure;
-using XBEliteWPF.Infrastructure.Enums;
 using XBEliteWPF.Infrastructure.ExternalDeviceRelations;
 using XBEliteWPF.Infrastructure.ExternalDevices;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;

@@ -10,7 +10,6 @@ using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Utils.Extensions;
-using XBEliteWPF.Utils.MacroUtilModel;
 using XBEliteWPF.Utils.XBUtilModel;
 
 namespace reWASDCommon.MacroCompilers
