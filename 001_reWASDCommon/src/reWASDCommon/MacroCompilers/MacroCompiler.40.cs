@@ -1,9 +1,301 @@
 using System.ComponentModel;
+using XBEliteWPF.Pages_ProfileEditor.Modal_Choices;
+using XBEliteWPF.Pages_ProfileEditor.Tabs.Remap.Console.CustomKeys;
+using XBEliteWPF.Pages_ProfileEditor.Tabs.Remap.Console.CustomKeys.MacroComponents;
+using XBEliteWPF.Pages_ProfileEditor.Tabs.Remap.Console.CustomKeys.MacroComponents.Stick_Modes;
+using XBEliteWPF.Pages_ProfileEditor.Tabs.Remap.Console.IF_My_Profiles.Objects.RadialMenus;
 
 namespace reWASDCommon.MacroCompilers
 {
     public static partial class MacroCompiler
     {
+        /// <summary>
+        /// Slot numbers are implicit and sequential from Reserved = 0. Inserting or removing a
+        /// member shifts every later slot number the compiled code uses. New slots belong after
+        /// OverlayRadialMenuLastIndex and before LastIndex.
+        /// </summary>
+        public enum GlobalVar
+        {
+            Reserved,
+            CurrentLayer,
+            PrevLayer,
+            NextLayer,
+            ChangeLayerTriggered,
+            JumpToPrevLayer,
+            PhysSlot1,
+            PhysSlot2,
+            PhysSlot3,
+            PhysSlot4,
+            MuteVirtualGlobalButton,
+            VirtualLeftStickAbsoluteAxisX,
+            VirtualLeftStickAbsoluteAxisY,
+            VirtualRightStickAbsoluteAxisX,
+            VirtualRightStickAbsoluteAxisY,
+            VirtualLeftTriggerAbsoluteAxis,
+            VirtualRightTriggerAbsoluteAxis,
+
+            VirtualLeftStickRelativeAxisX,
+            VirtualLeftStickRelativeAxisY,
+            VirtualRightStickRelativeAxisX,
+            VirtualRightStickRelativeAxisY,
+            VirtualLeftTriggerRelativeAxis,
+            VirtualRightTriggerRelativeAxis,
+
+            VirtualLeftStickGyroRelativeAxisX,
+            VirtualLeftStickGyroRelativeAxisY,
+            VirtualRightStickGyroRelativeAxisX,
+            VirtualRightStickGyroRelativeAxisY,
+            VirtualLeftTriggerGyroRelativeAxis,
+            VirtualRightTriggerGyroRelativeAxis,
+
+            LockedVirtualLeftStickRelativeAxisX,
+            LockedVirtualLeftStickRelativeAxisY,
+            LockedVirtualRightStickRelativeAxisX,
+            LockedVirtualRightStickRelativeAxisY,
+            LockedVirtualLeftTriggerRelativeAxis,
+            LockedVirtualRightTriggerRelativeAxis,
+
+            GyroModeYZ,
+            GyroTiltDisabled,
+
+            SteamTrackPadsSwappedVirtualFingers,
+            PhysicalTrackPadsReleasedVirtualFingersInShift,
+
+            LeftStickFlickStick,
+            RightStickFlickStick,
+            AdditionalStickFlickStick,
+            Trackpad1FlickStick,
+            Trackpad2FlickStick,
+
+            ControllerWasInDisconnectedState,
+            JumpToLayerToggle,
+            OverlayRadialMenuExecuteActiveSector,
+
+            OverlayRadialMenuIsCloseOnApply,
+            /// <summary>
+            /// StartIndex is an alias, not a new slot. It shares value 47 with
+            /// OverlayRadialMenuIsCloseOnApply, so the overlay block begins on that flag rather
+            /// than after it.
+            /// </summary>
+            OverlayRadialMenuStartIndex = OverlayRadialMenuIsCloseOnApply, 
+            OverlayRadialMenuMainCircle = OverlayRadialMenuIsCloseOnApply + 0x1,
+            /// <summary>
+            /// Sub-circle slots run from 49 (sector 0) through 65, one per main-menu sector, 17 in
+            /// all. The last one is derived as Sector0SubCircle + 16, so a different sector count
+            /// means changing that offset.
+            /// </summary>
+            OverlayRadialMenuMainSector0SubCircle = OverlayRadialMenuIsCloseOnApply + 0x2,
+            OverlayRadialMenuMainSectorLastSubCircle = OverlayRadialMenuMainSector0SubCircle + 16,
+            /// <summary>
+            /// Another alias. OverlayRadialMenuLastIndex is 65, the last sub-circle, so the overlay
+            /// block spans 47 through 65, 19 slots.
+            /// </summary>
+            OverlayRadialMenuLastIndex = OverlayRadialMenuMainSectorLastSubCircle,
+
+            /// <summary>
+            /// After an explicit value the numbering continues from it. LastIndex is therefore 66
+            /// and equals the number of global slots, 0 through 65; the aliases add no slots.
+            /// </summary>
+            LastIndex
+        }
+
+        /// <summary>
+        /// Per-button slots are numbered implicitly from Counter = 0, so the same shifting rule
+        /// applies. LastIndex (156) is the slot count.
+        /// </summary>
+        public enum LocalVar
+        {
+            Counter,
+            PressTime,
+            ReleaseTime,
+            VirtualLeftTrigger,
+            VirtualRightTrigger,
+            VirtualLeftStick,
+            VirtualRightStick,
+            VirtualGyroTilt,
+            RefreshTime,
+            VirtualLeftStickUp,
+            VirtualLeftStickDown,
+            VirtualLeftStickLeft,
+            VirtualLeftStickRight,
+            VirtualRightStickUp,
+            VirtualRightStickDown,
+            VirtualRightStickLeft,
+            VirtualRightStickRight,
+            LoopRepeat,
+            Loop,
+            BreakSingle,
+            BreakLong,
+            BreakDouble,
+            BreakTriple,
+            BreakStart,
+            BreakRelease,
+            RunningPressMacro,
+            RunningReleaseMacro,
+            RunningStartMacro,
+            RunningRumble,
+            HoldRunningSingle,
+            HoldRunningLong,
+            HoldRunningDouble,
+            Temp,
+            Temp2,
+            Temp3,
+            Temp4,
+            TurboRunning,
+            DoublePressTrappedWithTripple,
+            ResetCounterAfterDouble,
+            ResetCounterAfterTriple,
+            RunningLeftStickX,
+            RunningLeftStickY,
+            RunningRightStickX,
+            RunningRightStickY,
+            /// <summary>
+            /// Here Y precedes X, the reverse of the RunningLeftStickX/Y pairs above. Offsets taken
+            /// from one pair do not carry over to the other.
+            /// </summary>
+            VirtualLeftStickAxisY,
+            VirtualLeftStickAxisX,
+            VirtualRightStickAxisY,
+            VirtualRightStickAxisX,
+            VirtualStickToggle,
+            TempPressTime,
+            MacroTravelDistanceFirst,
+            /// <summary>
+            /// Travel-distance and new-value slots alternate. Pair i uses MacroTravelDistanceFirst
+            /// + 2i and + 2i + 1, for i from 0 to 9. With First at 50, the last pair is 68 and 69.
+            /// Slots 52 to 67 have no names and are reached only by this arithmetic.
+            /// </summary>
+            MacroNewValueFirst = MacroTravelDistanceFirst + 1,
+            /// <summary>
+            /// Last is First + 18, not + 9, because the pairs interleave. Adding a pair means
+            /// moving both Last members by 2.
+            /// </summary>
+            MacroTravelDistanceLast = MacroTravelDistanceFirst + 18,
+            MacroNewValueLast = MacroTravelDistanceFirst + 19,
+
+            /// <summary>
+            /// Numbering resumes after MacroNewValueLast (69), so this slot is 70, right after the
+            /// 20-slot travel block.
+            /// </summary>
+            MacroMouseCurrentDelta,
+            MacroMouseLastDeltaTime,
+            MacroMouseDeflection,
+            MacroMouseRadius,
+            MacroMouseSensitivity,
+            MacroMouseAcceleration,
+            MacroMouseMouseCurve,
+            MacroMouseWheel,
+            MacroMouseReturnAddress,
+            MacroMouseDelta,
+            MacroMouseValue,
+
+            // Start of Left and Right Macro Sticks
+            MacroVirtualLeftStickDeflection,
+            MacroVirtualLeftStickRadius,
+            MacroVirtualLeftStickX,
+            MacroVirtualLeftStickY,
+            MacroVirtualLeftStickXPrevTravelDistance,
+            MacroVirtualLeftStickXPrevValue,
+            MacroVirtualLeftStickYPrevTravelDistance,
+            MacroVirtualLeftStickYPrevValue,
+            MacroVirtualLeftStickTemp,
+            MacroVirtualLeftStickValue,
+            MacroVirtualLeftStickReturnAddress,
+
+            /// <summary>
+            /// The right-stick block mirrors the left-stick block member for member, 11 slots each
+            /// (81–91 and 92–102). Each right-stick slot is its left counterpart plus 11, so both
+            /// blocks must change together.
+            /// </summary>
+            MacroVirtualRightStickDeflection,
+            MacroVirtualRightStickRadius,
+            MacroVirtualRightStickX,
+            MacroVirtualRightStickY,
+            MacroVirtualRightStickXPrevTravelDistance,
+            MacroVirtualRightStickXPrevValue,
+            MacroVirtualRightStickYPrevTravelDistance,
+            MacroVirtualRightStickYPrevValue,
+            MacroVirtualRightStickTemp,
+            MacroVirtualRightStickValue,
+            MacroVirtualRightStickReturnAddress,
+            // End of Macro Sticks
+
+            VirtualMotorPrevValue,
+            VirtualMotorCurValue,
+            
+            /// <summary>
+            /// Each relative axis gets five slots in the fixed order Local, Restore, Overflow,
+            /// Lack, Temp. Left stick X starts at 105, so its Temp is 109 and left stick Y's Local
+            /// is 110. The triggers end at 134.
+            /// </summary>
+            VirtualLeftStickRelativeAxisXLocal,
+            VirtualLeftStickRelativeAxisXRestore,
+            VirtualLeftStickRelativeAxisXOverflow,
+            VirtualLeftStickRelativeAxisXLack,
+            VirtualLeftStickRelativeAxisXTemp,
+            VirtualLeftStickRelativeAxisYLocal,
+            VirtualLeftStickRelativeAxisYRestore,
+            VirtualLeftStickRelativeAxisYOverflow,
+            VirtualLeftStickRelativeAxisYLack,
+            VirtualLeftStickRelativeAxisYTemp,
+
+            VirtualRightStickRelativeAxisXLocal,
+            VirtualRightStickRelativeAxisXRestore,
+            VirtualRightStickRelativeAxisXOverflow,
+            VirtualRightStickRelativeAxisXLack,
+            VirtualRightStickRelativeAxisXTemp,
+            VirtualRightStickRelativeAxisYLocal,
+            VirtualRightStickRelativeAxisYRestore,
+            VirtualRightStickRelativeAxisYOverflow,
+            VirtualRightStickRelativeAxisYLack,
+            VirtualRightStickRelativeAxisYTemp,
+
+            VirtualLeftTriggerRelativeAxisLocal,
+            VirtualLeftTriggerRelativeAxisRestore,
+            VirtualLeftTriggerRelativeAxisOverflow,
+            VirtualLeftTriggerRelativeAxisLack,
+            VirtualLeftTriggerRelativeAxisTemp,
+
+            VirtualRightTriggerRelativeAxisLocal,
+            VirtualRightTriggerRelativeAxisRestore,
+            VirtualRightTriggerRelativeAxisOverflow,
+            VirtualRightTriggerRelativeAxisLack,
+            VirtualRightTriggerRelativeAxisTemp,
+
+            /// <summary>
+            /// Locked locals (135–140) and absolute locals (141–146) follow the same order as the
+            /// matching GlobalVar groups: left X, left Y, right X, right Y, left trigger, right
+            /// trigger.
+            /// </summary>
+            LockedVirtualLeftStickRelativeAxisXLocal,
+            LockedVirtualLeftStickRelativeAxisYLocal,
+            LockedVirtualRightStickRelativeAxisXLocal,
+            LockedVirtualRightStickRelativeAxisYLocal,
+            LockedVirtualLeftTriggerRelativeAxisLocal,
+            LockedVirtualRightTriggerRelativeAxisLocal,
+
+            VirtualLeftStickAbsoluteAxisXLocal,
+            VirtualLeftStickAbsoluteAxisYLocal,
+            VirtualRightStickAbsoluteAxisXLocal,
+            VirtualRightStickAbsoluteAxisYLocal,
+            VirtualLeftTriggerAbsoluteAxisLocal,
+            VirtualRightTriggerAbsoluteAxisLocal,
+
+
+            MacroKeyboardDeflection,
+            MacroKeyboardRadius,
+            MacroKeyboardCurrentTimerCounter,
+            MacroKeyboardValue,
+            MacroKeyboardStickInverted,
+            MacroKeyboardZoneSize,
+            MacroKeyboardResultInMs,
+            MacroKeyboardInvertedResultInMs,
+            MacroKeyUpShouldBeExecuted,
+            /// <summary>
+            /// Equals 156, the number of per-button slots, 0 through 155.
+            /// </summary>
+            LastIndex
+        }
 
 
 
