@@ -1,7 +1,7 @@
 /*
- * The service-code-to-ControllerType conversions under the names the older callers use
- * (ControllerTypeExtensions.ConvertPhysicalTypeToEnum(ControllerType.Unknown, code)); both go
- * through ControllerTypeConverter, which refines the code and falls back to the catalog.
+ * The service-codes-to-ControllerTypes conversion under the name the older callers use
+ * (ControllerType.Unknown.ConvertPhysicalTypesToEnums(codes, ids)); it goes through
+ * ControllerTypeConverter, which refines each code and falls back to the catalog.
  */
 using reWASDCommon.Utils.Converters;
 using reWASDProtocol.Infrastructure.Enums;
@@ -10,14 +10,6 @@ namespace XBEliteWPF.Utils.Extensions
 {
     public static partial class ControllerTypeExtensions
     {
-        /// <summary>
-        /// The receiver is not read.
-        /// </summary>
-        public static ControllerType ConvertPhysicalTypeToEnum(this ControllerType ct, uint physicalType)
-        {
-            return ControllerTypeConverter.FromPhysicalType(physicalType);
-        }
-
         /// <summary>
         /// The receiver is not read; ids pair with the codes as in ControllerTypeConverter.FromPhysicalTypes.
         /// </summary>
