@@ -82,5 +82,6 @@ global using EnableRemapResponse = reWASDProtocol.Infrastructure.EnableRemapResp
 global using EnableRemapResponseDialog = reWASDProtocol.Infrastructure.EnableRemapResponseDialog;
 global using EnableRemapResponseButton = reWASDProtocol.Infrastructure.EnableRemapResponseButton;
 global using MappingsLayers = reWASDCommon.Infrastructure.Enums.LayerType;
+global using MappingsLayer = reWASDCommon.Infrastructure.Enums.LayerType;
 global using VirtualKeyboardRepeatRateEnum = reWASDCommon.Infrastructure.Enums.KeyboardRepeatType;
 global using PeripheralPhysicalType = reWASDProtocol.Infrastructure.Enums.PeripheralPhysicalType;

@@ -55,6 +55,13 @@ namespace reWASDCommon.Infrastructure.Enums
 		MacroActivatorVgButtonGroups = Base,
 		BaseCustom = 160, //!<base layer for the button with empty mappings and custom keys
 
+		// The names the compiler's virtual-button manager gives the same layers (its traces name
+		// them BaseCustom and JumpToLayerExecuted...).
+		OnlyThis = BaseCustom,
+		LayerActionExecuted = JumpToLayerExecuted,
+		LayerActionExecutedDoubleActivator = JumpToLayerExecutedDoubleActivator,
+		LayerActionExecutedTripleActivator = JumpToLayerExecutedTripleActivator,
+
 		SlotManager = 170, //!<layer that contain mappings to switch slots
 
 		SlotManagerStopMacroHotkey = 180, //!<layer that forces plugin to quck to base while we have active macro going
