@@ -1,6 +1,7 @@
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure.Enums;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using Xunit;
 
@@ -57,15 +58,20 @@ namespace Tests.Model
             var binding = main[GamepadButton.BUTTON_6];
             binding.SingleActivator.JumpToShift = 1;
             binding.SingleActivator.Description = "Shift";
+            binding.SingleActivator.MacroSequence.Add(new MacroPause(100));
 
             var clone = binding.Clone();
             clone.SingleActivator.JumpToShift = -1;
+            clone.SingleActivator.MacroSequence.Add(new MacroPause(200));
             clone.ActivatorXBBindingDictionary.FillEmpty(ActivatorType.Long);
 
             Assert.Equal(GamepadButton.BUTTON_6, clone.GamepadButton);
             Assert.Same(main, clone.HostCollection);
             Assert.Equal("Shift", clone.SingleActivator.Description);
             Assert.Equal(1, binding.SingleActivator.JumpToShift);
+            Assert.Single(binding.SingleActivator.MacroSequence);
+            Assert.Equal(2, clone.SingleActivator.MacroSequence.Count);
+            Assert.NotSame(binding.SingleActivator.MacroSequence[0], clone.SingleActivator.MacroSequence[0]);
             Assert.False(binding.ActivatorXBBindingDictionary.HasLong);
             Assert.Same(clone, clone.ActivatorXBBindingDictionary.HostXBBinding);
             Assert.Equal(GamepadButton.BUTTON_6, clone.LongActivator.GamepadButton);
