@@ -193,8 +193,9 @@ namespace XBEliteWPF.Infrastructure
             coreState.Buttons = new ulong[2];
             foreach (GamepadButtonDescription button in PressedButtons)
             {
+                // A physical controller's state: no tilt direction, hardware buttons only.
                 int buttonIndex =
-                    MacroCompiler.GetGamepadButtonIndex(button.Button, type, isCore: false, isWpf: true);
+                    MacroCompiler.GetGamepadButtonIndex(button.Button, type, false, true);
                 // An index of 5 sets bit 5, i.e. 0x20.
                 coreState.Buttons[0] |= ((ulong)1) << buttonIndex;
             }
