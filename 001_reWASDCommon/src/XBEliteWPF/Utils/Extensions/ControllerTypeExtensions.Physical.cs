@@ -1,13 +1,7 @@
 /*
-<<<<<<< HEAD
- * The service-codes-to-ControllerTypes conversion under the name the older callers use
- * (ControllerType.Unknown.ConvertPhysicalTypesToEnums(codes, ids)); it goes through
- * ControllerTypeConverter, which refines each code and falls back to the catalog.
-=======
  * The batch service-code-to-ControllerType conversion under the name the compiler calls
  * (ControllerTypeExtensions.ConvertPhysicalTypesToEnums(ControllerType.Unknown, codes, ids)); it
  * goes through ControllerTypeConverter, as ConvertPhysicalTypeToEnum does for one code.
->>>>>>> catalog
  */
 using reWASDCommon.Utils.Converters;
 using reWASDProtocol.Infrastructure.Enums;
