@@ -84,3 +84,9 @@ global using EnableRemapResponseButton = reWASDProtocol.Infrastructure.EnableRem
 global using MappingsLayers = reWASDCommon.Infrastructure.Enums.LayerType;
 global using VirtualKeyboardRepeatRateEnum = reWASDCommon.Infrastructure.Enums.KeyboardRepeatType;
 global using PeripheralPhysicalType = reWASDProtocol.Infrastructure.Enums.PeripheralPhysicalType;
+
+// The directional groups' namespace, which the compiler and the JSON 3.0 readers name as
+// XBBindingDirectionalGroups.X from files that import only XBEliteWPF.Infrastructure.KeyBindingsModel.
+global using XBBindingDirectionalGroups = XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
+// The macro steps' namespace, named the same way (MacroBinding.MacroSequence) by the config readers.
+global using MacroBinding = XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
