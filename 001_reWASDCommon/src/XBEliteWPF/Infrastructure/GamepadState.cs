@@ -194,7 +194,7 @@ namespace XBEliteWPF.Infrastructure
             foreach (GamepadButtonDescription button in PressedButtons)
             {
                 int buttonIndex =
-                    MacroCompiler.GetGamepadButtonIndex(button.Button, type, isCore: false, isWpf: true);
+                    MacroCompiler.GetGamepadButtonIndex(button.Button, type, false);
                 // An index of 5 sets bit 5, i.e. 0x20.
                 coreState.Buttons[0] |= ((ulong)1) << buttonIndex;
             }
