@@ -10,14 +10,8 @@ using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 using BelsaZo;
 using reWASDCommon.Infrastructure.KeyBindingsModel;
-using Gamepad = reWASDCommon.Infrastructure.KeyBindingsModel.Gamepad;
-using Mouse = reWASDCommon.Infrastructure.KeyBindingsModel.Mouse;
-using TwoStageTrigger = reWASDCommon.Infrastructure.KeyBindingsModel.TwoStageTrigger;
 using reWASDCommon.Enums;
-using static reWASDCommon.MacroCompilers.MacroMixConstants;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
-using static reWASDCommon.MacroCompilers.RegPart0;
-using static reWASDCommon.MacroCompilers.RegPart1;
 
 namespace reWASDCommon.MacroCompilers
 {

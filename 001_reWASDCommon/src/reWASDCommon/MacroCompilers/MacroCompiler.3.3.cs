@@ -12,6 +12,7 @@ using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands;
 using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands.RewasdCommands;
 using XBEliteWPF.Utils.XBUtilModel;
+using KeyBindingsModel = XBEliteWPF.Infrastructure.KeyBindingsModel;
 
 namespace reWASDCommon.MacroCompilers
 {

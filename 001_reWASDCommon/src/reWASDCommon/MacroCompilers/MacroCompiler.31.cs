@@ -7,7 +7,7 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Services.Interfaces;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
-using static reWASDCommon.Infrastructure.Enums;
+using reWASDCommon.Infrastructure.Enums;
 
 namespace reWASDCommon.MacroCompilers
 {

@@ -1,9 +1,4 @@
 using System.ComponentModel;
-using XBEliteWPF.Pages_ProfileEditor.Modal_Choices;
-using XBEliteWPF.Pages_ProfileEditor.Tabs.Remap.Console.CustomKeys;
-using XBEliteWPF.Pages_ProfileEditor.Tabs.Remap.Console.CustomKeys.MacroComponents;
-using XBEliteWPF.Pages_ProfileEditor.Tabs.Remap.Console.CustomKeys.MacroComponents.Stick_Modes;
-using XBEliteWPF.Pages_ProfileEditor.Tabs.Remap.Console.IF_My_Profiles.Objects.RadialMenus;
 
 namespace reWASDCommon.MacroCompilers
 {

@@ -9,7 +9,7 @@
  * NumMacroButtons.
  */
 using BelsaZo;
-using reWASDCommon.DataModels.ControllerProfileInfo;
+using XBEliteWPF.DataModels.ControllerProfileInfo;
 using reWASDCommon.Infrastructure.JSONModel;
 using reWASDCommon.Utils;
 using reWASDProtocol.Infrastructure.Enums;

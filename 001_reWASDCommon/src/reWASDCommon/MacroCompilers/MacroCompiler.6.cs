@@ -17,7 +17,7 @@ using JalraLia.NET.Base.Localization;
 using BelsaZo;
 using JalraLia.NET.Base.Utils;
 using Newtonsoft.Json;
-using reWASDCommon.DataModels.ControllerProfileInfo;
+using XBEliteWPF.DataModels.ControllerProfileInfo;
 using reWASDCommon.Infrastructure;
 using reWASDCommon.Infrastructure.Enums;
 using reWASDCommon.Infrastructure.JSONModel;

@@ -11,6 +11,7 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Utils.Extensions;
 using static reWASDCommon.MacroCompilers.MacroCompiler;
+using ControllerBindings = XBEliteWPF.Infrastructure.KeyBindingsModel.ControllerBindings;
 
 namespace reWASDCommon.MacroCompilers
 {

@@ -21,7 +21,7 @@ using reWASDProtocol.Infrastructure.Enums;
 using reWASDCommon.Utils.Converters;
 using System;
 using System.Text;
-using reWASDCommon.DataModels.ControllerProfileInfo;
+using XBEliteWPF.DataModels.ControllerProfileInfo;
 using reWASDProtocol.Infrastructure;
 using XBEliteWPF.Infrastructure;
 
