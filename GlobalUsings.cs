@@ -82,5 +82,12 @@ global using EnableRemapResponse = reWASDProtocol.Infrastructure.EnableRemapResp
 global using EnableRemapResponseDialog = reWASDProtocol.Infrastructure.EnableRemapResponseDialog;
 global using EnableRemapResponseButton = reWASDProtocol.Infrastructure.EnableRemapResponseButton;
 global using MappingsLayers = reWASDCommon.Infrastructure.Enums.LayerType;
+global using MappingsLayer = reWASDCommon.Infrastructure.Enums.LayerType;
 global using VirtualKeyboardRepeatRateEnum = reWASDCommon.Infrastructure.Enums.KeyboardRepeatType;
 global using PeripheralPhysicalType = reWASDProtocol.Infrastructure.Enums.PeripheralPhysicalType;
+
+// The directional groups' namespace, which the compiler and the JSON 3.0 readers name as
+// XBBindingDirectionalGroups.X from files that import only XBEliteWPF.Infrastructure.KeyBindingsModel.
+global using XBBindingDirectionalGroups = XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
+// The macro steps' namespace, named the same way (MacroBinding.MacroSequence) by the config readers.
+global using MacroBinding = XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
