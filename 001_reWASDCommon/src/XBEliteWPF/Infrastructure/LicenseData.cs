@@ -10,6 +10,8 @@ namespace XBEliteWPF.Infrastructure
         public bool IsTurboFeatureUnlocked;
         public bool IsToggleFeatureUnlocked;
         public bool IsSlotFeatureUnlocked;
+        public bool IsMobileControllerFeatureUnlocked;
+        public bool IsRadialMenuFeatureUnlocked;
 
         /// <summary>
         /// Parameter order differs from field order, so pass these by name to avoid swapping turbo
@@ -20,13 +22,17 @@ namespace XBEliteWPF.Infrastructure
             bool isTurboFeatureUnlocked = false,
             bool isToggleFeatureUnlocked = false,
             bool isAdvancedMappingFeatureUnlocked = false,
-            bool isSlotFeatureUnlocked = false)
+            bool isSlotFeatureUnlocked = false,
+            bool isMobileControllerFeatureUnlocked = false,
+            bool isRadialMenuFeatureUnlocked = false)
         {
             IsMacroFeatureUnlocked = isMacroFeatureUnlocked;
             IsTurboFeatureUnlocked = isTurboFeatureUnlocked;
             IsToggleFeatureUnlocked = isToggleFeatureUnlocked;
             IsAdvancedMappingFeatureUnlocked = isAdvancedMappingFeatureUnlocked;
             IsSlotFeatureUnlocked = isSlotFeatureUnlocked;
+            IsMobileControllerFeatureUnlocked = isMobileControllerFeatureUnlocked;
+            IsRadialMenuFeatureUnlocked = isRadialMenuFeatureUnlocked;
         }
     }
 }

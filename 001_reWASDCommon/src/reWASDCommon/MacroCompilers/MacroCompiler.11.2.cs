@@ -175,8 +175,8 @@ namespace reWASDCommon.MacroCompilers {
 							ref condition_01_concat, ref condition_01_concat,
 							ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError,
 							17, controllerIndexBitmask, 0, 0, 0, 0, 0, 0, 178, 0, 0,
-							singleMacroSlotId: 0, allowDuplication: true,
-							loggerString: loggerString.ToString())) {
+							0, true,
+							loggerString.ToString())) {
 							Tracer.TraceWrite("CompileEliteControllerSlotSwitch: TotalMacroSizeError!");
 							return false;
 						}
@@ -185,8 +185,8 @@ namespace reWASDCommon.MacroCompilers {
 							ref condition_01_concat, ref condition_02_result,
 							ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError,
 							19, controllerIndexBitmask, 0, 0, 0, 0, 0, 0, 178, 0, 0,
-							singleMacroSlotId: 0, allowDuplication: true,
-							loggerString: loggerString.ToString())) {
+							0, true,
+							loggerString.ToString())) {
 							Tracer.TraceWrite("CompileEliteControllerSlotSwitch: TotalMacroSizeError!");
 							return false;
 						}
@@ -195,8 +195,8 @@ namespace reWASDCommon.MacroCompilers {
 							ref condition_01_concat, ref condition_01_concat,
 							ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError,
 							20, controllerIndexBitmask, 0, 0, 0, 0, 0, 0, 178, 0, 0,
-							singleMacroSlotId: 0, allowDuplication: true,
-							loggerString: loggerString.ToString())) {
+							0, true,
+							loggerString.ToString())) {
 							Tracer.TraceWrite("CompileEliteControllerSlotSwitch: TotalMacroSizeError!");
 							return false;
 						}
@@ -289,8 +289,8 @@ namespace reWASDCommon.MacroCompilers {
 								ref globalStateVal, ref globalOutputList,
 								ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError,
 								0, 0, 0, 0, 0, 0, 0, 0, 178, 0, 0,
-								singleMacroSlotId: 0, allowDuplication: true,
-								loggerString: "skip")) {
+								0, true,
+								"skip")) {
 					Tracer.TraceWrite("CompileEliteControllerSlotSwitch: TotalMacroSizeError!");
 					return false;
 				}

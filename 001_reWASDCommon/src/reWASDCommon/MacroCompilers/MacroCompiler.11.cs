@@ -16,6 +16,7 @@ using XBEliteWPF.Utils.XBUtilModel;
 using reWASDCommon.Infrastructure;
 using reWASDCommon.Infrastructure.Enums;
 using Constants = reWASDCommon.Infrastructure.Constants;
+using KeyScanCodes = XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 
 public static partial class MacroCompiler
 {
@@ -78,7 +79,7 @@ public static partial class MacroCompiler
 
                 // This fills controllerTypes and DeviceSet, one entry per condition position, in
                 // the same order as maskItemConditionsList.
-                GetMaskItemConditionsControllerIndexList(ref controllerInfos, ref maskItemConditionsList, out var controllerTypes, out var DeviceSet, skipMasks: true, addMasksWithControllerFamilyDevice9ToTimelineList: false);
+                GetMaskItemConditionsControllerIndexList(ref controllerInfos, ref maskItemConditionsList, out var controllerTypes, out var DeviceSet, true, false);
                 if (!XBUtils.IsMaskItemConditionsValid(maskItemConditionsList, controllerTypes, DeviceSet))
                     continue;
 
@@ -185,26 +186,26 @@ public static partial class MacroCompiler
                             // The analog slot uses the raw layer number, modeIndex + 1. The
                             // digital slot goes through GetMappingsLayer.
                             virtualGlobalButton =
-                                new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], GetVirtualGlobalAnalogEnum(maskItemConditionCompiler.GamepadButton, maskItemConditionCompiler.IsTiltMode), (byte)(modeIndex + 1), isMask: true));
+                                new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], GetVirtualGlobalAnalogEnum(maskItemConditionCompiler.GamepadButton, maskItemConditionCompiler.IsTiltMode), (byte)(modeIndex + 1), true));
                         }
                         else
                         {
                             virtualGlobalButton =
-                                new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], new AssociatedControllerButtonCompiler(maskItemConditionCompiler.GamepadButton), GetMappingsLayer((byte)(modeIndex + 1)), isMask: true));
+                                new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], new AssociatedControllerButtonCompiler(maskItemConditionCompiler.GamepadButton), GetMappingsLayer((byte)(modeIndex + 1)), true));
                         }
 
                         // An analog condition reuses its mask button as the whitelist entry. A
                         // digital one gets a second, non-mask slot on layer 150.
-                        virtualWhiteList = isVirtualGlobalAnalog ? virtualGlobalButton : new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], new AssociatedControllerButtonCompiler(maskItemConditionCompiler.GamepadButton), (byte)150, isMask: false));
+                        virtualWhiteList = isVirtualGlobalAnalog ? virtualGlobalButton : new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], new AssociatedControllerButtonCompiler(maskItemConditionCompiler.GamepadButton), (byte)150, false));
 
                         modsForTraceW += $"Gamepad [{ControllerTypeExtensions.GetLetter(controllerTypes[tempOldMaskItem])} {deviceSetString}: {GetGamepadButtonDescriptionForTrace(maskItemConditionCompiler.GamepadButton, controllerTypes[tempOldMaskItem], maskItemConditionCompiler.IsTiltMode)}]";
                     }
                     else if (maskItemConditionCompiler.ControllerFamily.IsKeyboardOrMouse())
                     {
-                        virtualGlobalButton = new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], new AssociatedControllerButtonCompiler(maskItemConditionCompiler.KeyScanCode), GetMappingsLayer((byte)(modeIndex + 1)), isMask: true));
+                        virtualGlobalButton = new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], new AssociatedControllerButtonCompiler(maskItemConditionCompiler.KeyScanCode), GetMappingsLayer((byte)(modeIndex + 1)), true));
                         // Keyboard and mouse conditions always get separate mask and whitelist
                         // slots.
-                        virtualWhiteList = new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], new AssociatedControllerButtonCompiler(maskItemConditionCompiler.KeyScanCode), (byte)150, isMask: false));
+                        virtualWhiteList = new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], new AssociatedControllerButtonCompiler(maskItemConditionCompiler.KeyScanCode), (byte)150, false));
                         // This scan code is used only for the trace text. Mouse buttons use their
                         // service button number, keys use their table index, and both print as at
                         // least two hex digits.
@@ -235,7 +236,7 @@ public static partial class MacroCompiler
                     var jumpToLayerVirtualButton =
                         new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem],
                                                                                  new AssociatedControllerButtonCompiler(maskItemConditionCompiler.ControllerButton),
-                                                                                 (byte)Constants.GlobalActivatorsIndexEnum.JumpToLayer, isMask: true));
+                                                                                 (byte)Constants.GlobalActivatorsIndexEnum.JumpToLayer, true));
 
                     if (jumpToLayerVirtualButton.IsValid())
                     {
@@ -248,7 +249,7 @@ public static partial class MacroCompiler
                     var jumpToLayerDoubleActivatorVirtualButton =
                         new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem],
                                                                                  new AssociatedControllerButtonCompiler(maskItemConditionCompiler.ControllerButton),
-                                               (byte)Constants.GlobalActivatorsIndexEnum.JumpToLayerDoubleActivator, isMask: true));
+                                               (byte)Constants.GlobalActivatorsIndexEnum.JumpToLayerDoubleActivator, true));
 
                     if (jumpToLayerDoubleActivatorVirtualButton.IsValid())
                     {
@@ -261,7 +262,7 @@ public static partial class MacroCompiler
                     var jumpToLayerTripleActivatorVirtualButton =
                         new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem],
                             new AssociatedControllerButtonCompiler(maskItemConditionCompiler.ControllerButton),
-                                                                                            (byte)Constants.GlobalActivatorsIndexEnum.JumpToLayerTripleActivator, isMask: true));
+                                                                                            (byte)Constants.GlobalActivatorsIndexEnum.JumpToLayerTripleActivator, true));
 
                     if (jumpToLayerTripleActivatorVirtualButton.IsValid())
                     {
@@ -273,7 +274,7 @@ public static partial class MacroCompiler
 
                     var activatorSingleToggleVirtualButton =
                         new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], new AssociatedControllerButtonCompiler(maskItemConditionCompiler.ControllerButton),
-                                               (byte)Constants.GlobalActivatorsIndexEnum.SingleToggleActivator, isMask: true));
+                                               (byte)Constants.GlobalActivatorsIndexEnum.SingleToggleActivator, true));
 
                     if (activatorSingleToggleVirtualButton.IsValid())
                     {
@@ -284,7 +285,7 @@ public static partial class MacroCompiler
                     }
 
                     var mappingLockVirtualButton =
-                        new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], new AssociatedControllerButtonCompiler(maskItemConditionCompiler.ControllerButton), GetMappingsLockLayer((byte)(modeIndex + 1)), isMask: true));
+                        new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (UInt16)DeviceSet[tempOldMaskItem], new AssociatedControllerButtonCompiler(maskItemConditionCompiler.ControllerButton), GetMappingsLockLayer((byte)(modeIndex + 1)), true));
                     if (mappingLockVirtualButton.IsValid())
                     {
                         if (mappingLockVirtualButton.IsGlobalDigital)
@@ -372,9 +373,9 @@ public static partial class MacroCompiler
                     {
                         if (xbBinding.MacroCompilerButtonBinding.CompileActivators(configDataAnalyzer, ref controllerProfile,
                             ref maskItemConditionsList, ref controllerTypes,
-                            ref DeviceSet, skipStickEmulationAdjustments: false, isXboxOneOrElite: isXboxOne,
-                            isJoyconPair: isJoyconPair, ref isCheatsExist, licenseData: licenseData,
-                            mouseData: new MouseData()
+                            ref DeviceSet, false, isXboxOne,
+                            isJoyconPair, ref isCheatsExist, licenseData,
+                            new MouseData()
                             {
                                 MouseAcceleration = virtualMouseAcceleration,
                                 MouseDeflection = virtualMouseDeflection,
@@ -382,22 +383,22 @@ public static partial class MacroCompiler
                                 WheelDeflection = virtualWheelDeflection,
 
                             },
-                            keyboardData: new KeyboardData()
+                            new KeyboardData()
                             {
                                 VirtualKeyboardRepeatRate = virtualRate,
                                 VirtualKeyboardRepeatValueInMs = virtualRateValue,
                             },
-                            maxDeflections: maxDeflections,
-                            virtualDeviceSettings: virtualDeviceSettings,
-                            isLicenseTurboRequired: ref needRapidFireFeature,
-                            needMacroFeature: ref needMacroFeature,
-                            needAdvancedMappingFeature: ref needAdvancedMappingFeature,
-                            needRadialMenuFeature: ref needRadialMenuFeature,
-                            IsSimpleConfig: false,
-                            isLimitedConstraints: true, isTouchPadSimplePresent: temp,
-                            modeIndex: (byte)(modeIndex + 1),
-                            traceWriteTag: "",
-                            printMask: ""
+                            maxDeflections,
+                            virtualDeviceSettings,
+                            ref needRapidFireFeature,
+                            ref needMacroFeature,
+                            ref needAdvancedMappingFeature,
+                            ref needRadialMenuFeature,
+                            false,
+                            true, temp,
+                            (byte)(modeIndex + 1),
+                            "",
+                            ""
                             ) && xbBinding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull
                             && macroCounter < 2048)
                         {
@@ -407,11 +408,11 @@ public static partial class MacroCompiler
 
                     if (xbBinding.IsStartActivatorVirtualMappingPresentSkipJumpToLayer
                      && xbBinding.MacroCompilerButtonBinding.CompileStartActivator(configDataAnalyzer, ref controllerProfile,
-                            isEndMacroCycle: false,
+                            false,
                             ref maskItemConditionsList, ref controllerTypes, ref DeviceSet,
-                            skipStickEmulationAdjustments: false, isXboxOneOrElite: isXboxOne,
-                            isJoyconPair: isJoyconPair, ref isCheatsExist, licenseData: licenseData,
-                            mouseData: new MouseData()
+                            false, isXboxOne,
+                            isJoyconPair, ref isCheatsExist, licenseData,
+                            new MouseData()
                             {
                                 MouseAcceleration = virtualMouseAcceleration,
                                 MouseDeflection = virtualMouseDeflection,
@@ -419,22 +420,22 @@ public static partial class MacroCompiler
                                 WheelDeflection = virtualWheelDeflection,
 
                             },
-                            keyboardData: new KeyboardData()
+                            new KeyboardData()
                             {
                                 VirtualKeyboardRepeatRate = virtualRate,
                                 VirtualKeyboardRepeatValueInMs = virtualRateValue,
                             },
-                            maxDeflections: maxDeflections,
-                            virtualDeviceSettings: ref virtualDeviceSettings,
-                            isLicenseTurboRequired: ref needRapidFireFeature,
-                            needMacroFeature: ref needMacroFeature,
-                            needAdvancedMappingFeature: ref needAdvancedMappingFeature,
-                            needRadialMenuFeature: ref needRadialMenuFeature,
-                            IsSimpleConfig: false,
-                            isLimitedConstraints: true, isTouchPadSimplePresent: temp,
-                            modeIndex: (byte)(modeIndex + 1),
-                            traceWriteTag: "",
-                            printMask: ""
+                            maxDeflections,
+                            ref virtualDeviceSettings,
+                            ref needRapidFireFeature,
+                            ref needMacroFeature,
+                            ref needAdvancedMappingFeature,
+                            ref needRadialMenuFeature,
+                            false,
+                            true, temp,
+                            (byte)(modeIndex + 1),
+                            "",
+                            ""
                             ) && xbBinding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull
                               && macroCounter < 2048)
                     {
@@ -443,11 +444,11 @@ public static partial class MacroCompiler
 
                     if (xbBinding.IsReleaseActivatorVirtualMappingPresentSkipJumpToLayer
                      && xbBinding.MacroCompilerButtonBinding.CompileReleaseActivator(configDataAnalyzer, ref controllerProfile,
-                            isFromStartActivatorOrSingleActivatorWithCompilerRapidFire: false,
+                            false,
                             ref maskItemConditionsList, ref controllerTypes, ref DeviceSet,
-                            skipStickEmulationAdjustments: false, isXboxOneOrElite: isXboxOne,
-                            isJoyconPair: isJoyconPair, ref isCheatsExist, licenseData: licenseData,
-                            mouseData: new MouseData()
+                            false, isXboxOne,
+                            isJoyconPair, ref isCheatsExist, licenseData,
+                            new MouseData()
                             {
                                 MouseAcceleration = virtualMouseAcceleration,
                                 MouseDeflection = virtualMouseDeflection,
@@ -455,22 +456,22 @@ public static partial class MacroCompiler
                                 WheelDeflection = virtualWheelDeflection,
 
                             },
-                            keyboardData: new KeyboardData()
+                            new KeyboardData()
                             {
                                 VirtualKeyboardRepeatRate = virtualRate,
                                 VirtualKeyboardRepeatValueInMs = virtualRateValue
                             },
-                            maxDeflections: maxDeflections,
-                            virtualDeviceSettings: ref virtualDeviceSettings,
-                            isLicenseTurboRequired: ref needRapidFireFeature,
-                            needMacroFeature: ref needMacroFeature,
-                            needAdvancedMappingFeature: ref needAdvancedMappingFeature,
-                            needRadialMenuFeature: ref needRadialMenuFeature,
-                            IsSimpleConfig: false,
-                            isLimitedConstraints: true, isTouchPadSimplePresent: temp,
-                            modeIndex: (byte)(modeIndex + 1),
-                            traceWriteTag: "",
-                            printMask: ""
+                            maxDeflections,
+                            ref virtualDeviceSettings,
+                            ref needRapidFireFeature,
+                            ref needMacroFeature,
+                            ref needAdvancedMappingFeature,
+                            ref needRadialMenuFeature,
+                            false,
+                            true, temp,
+                            (byte)(modeIndex + 1),
+                            "",
+                            ""
                             ) && xbBinding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull
                               && macroCounter < 2048)
                     {
@@ -480,16 +481,16 @@ public static partial class MacroCompiler
 
                 if (xbBinding.SingleActivator.IsRumble && xbBinding.MacroCompilerButtonBinding.CompileZeroRumble(configDataAnalyzer, usedLayerCount, ref controllerProfile,
                     ref maskItemConditionsList, ref controllerTypes, ref DeviceSet,
-                    isXboxOneOrElite: isXboxOne, virtualDeviceSettings, isLicenseTurboRequired: ref needRapidFireFeature,
-                    needMacroFeature: ref needMacroFeature,
-                    needAdvancedMappingFeature: ref needAdvancedMappingFeature,
-                    needRadialMenuFeature: ref needRadialMenuFeature,
-                    licenseData: licenseData,
-                    isLicenseTurboUnlocked: licenseData.IsTurboFeatureUnlocked, isLicenseToggleUnlocked: licenseData.IsToggleFeatureUnlocked,
-                    isTouchPadSimplePresent: temp,
-                    modeIndex: (byte)(modeIndex + 1),
-                    traceWriteTag: "",
-                    printMask: ""
+                    isXboxOne, virtualDeviceSettings, ref needRapidFireFeature,
+                    ref needMacroFeature,
+                    ref needAdvancedMappingFeature,
+                    ref needRadialMenuFeature,
+                    licenseData,
+                    licenseData.IsTurboFeatureUnlocked, licenseData.IsToggleFeatureUnlocked,
+                    temp,
+                    (byte)(modeIndex + 1),
+                    "",
+                    ""
                     )
                  && xbBinding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull
                    && macroCounter < 2048)
@@ -506,16 +507,16 @@ public static partial class MacroCompiler
                 if (xbBinding.IsAnyActivatorJumpToLayerPresent
                     && xbBinding.MacroCompilerButtonBinding.CompileJumpToLayer(configDataAnalyzer,
                            usedLayerCount, ref controllerProfile, ref maskItemConditionsList,
-                           ref controllerTypes, ref DeviceSet, isXboxOneOrElite: isXboxOne,
-                           licenseData: licenseData, virtualDeviceSettings,
-                           isLicenseTurboRequired: ref needRapidFireFeature,
-                           needMacroFeature: ref needMacroFeature,
-                           needAdvancedMappingFeature: ref needAdvancedMappingFeature,
-                           needRadialMenuFeature: ref needRadialMenuFeature,
-                           IsSimpleConfig: true, isLimitedConstraints: false,
-                           isTouchPadSimplePresent: temp,
-                           modeIndex: (byte)(modeIndex + 1), traceWriteTag: "",
-                           printMask: "")
+                           ref controllerTypes, ref DeviceSet, isXboxOne,
+                           licenseData, virtualDeviceSettings,
+                           ref needRapidFireFeature,
+                           ref needMacroFeature,
+                           ref needAdvancedMappingFeature,
+                           ref needRadialMenuFeature,
+                           true, false,
+                           temp,
+                           (byte)(modeIndex + 1), "",
+                           "")
                     && xbBinding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull)
                 {
                     if (macroCounter >= 2048)
@@ -534,13 +535,13 @@ public static partial class MacroCompiler
                     if (!AddMacrosToList(ref controllerProfile, ref macroCounter, (modeIndex + 1), ref xbBinding,
                                 ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError,
                                 timelinesArray, timelinesArray2,
-                                maskPress: 202,
-                                maskHold: (byte)(Constants.ShortcutPressTimeInMs / 10),
-                                flag: localMacroFlag,
-                                featureFlags: 0,
-                                skipFirstPress: false,
-                                addToMaskFile: true,
-                                addMaskThatSkipJumpToLayer: false, addToWhiteListFile: false, false, printMask: "skip"))
+                                202,
+                                (byte)(Constants.ShortcutPressTimeInMs / 10),
+                                localMacroFlag,
+                                0,
+                                false,
+                                true,
+                                false, false, false, "skip"))
                     {
                         Tracer.TraceWrite("CompileComplexMasks: TotalMacroSizeError!");
                         return false;
@@ -555,9 +556,9 @@ public static partial class MacroCompiler
                     // real trace tags, and runs only if its probe succeeded.
                     if ((compiledActivatorWithoutJumpToLayer) && xbBinding.MacroCompilerButtonBinding.CompileActivators(configDataAnalyzer, ref controllerProfile,
                         ref maskItemConditionsList, ref controllerTypes,
-                        ref DeviceSet, skipStickEmulationAdjustments: false, isXboxOneOrElite: isXboxOne,
-                        isJoyconPair: isJoyconPair, ref isCheatsExist, licenseData: licenseData,
-                        mouseData: new MouseData()
+                        ref DeviceSet, false, isXboxOne,
+                        isJoyconPair, ref isCheatsExist, licenseData,
+                        new MouseData()
                         {
                             MouseAcceleration = virtualMouseAcceleration,
                             MouseDeflection = virtualMouseDeflection,
@@ -565,22 +566,22 @@ public static partial class MacroCompiler
                             WheelDeflection = virtualWheelDeflection,
 
                         },
-                        keyboardData: new KeyboardData()
+                        new KeyboardData()
                         {
                             VirtualKeyboardRepeatRate = virtualRate,
                             VirtualKeyboardRepeatValueInMs = virtualRateValue,
                         },
-                        maxDeflections: maxDeflections,
-                        virtualDeviceSettings: virtualDeviceSettings,
-                        isLicenseTurboRequired: ref needRapidFireFeature,
-                        needMacroFeature: ref needMacroFeature,
-                        needAdvancedMappingFeature: ref needAdvancedMappingFeature,
-                        needRadialMenuFeature: ref needRadialMenuFeature,
-                        IsSimpleConfig: false,
-                        isLimitedConstraints: true, isTouchPadSimplePresent: temp,
-                        modeIndex: (byte)(modeIndex + 1),
-                        traceWriteTag: traceWriteTag,
-                        printMask: modsForTrace + modsForTraceW
+                        maxDeflections,
+                        virtualDeviceSettings,
+                        ref needRapidFireFeature,
+                        ref needMacroFeature,
+                        ref needAdvancedMappingFeature,
+                        ref needRadialMenuFeature,
+                        false,
+                        true, temp,
+                        (byte)(modeIndex + 1),
+                        traceWriteTag,
+                        modsForTrace + modsForTraceW
                        ) && xbBinding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull)
                     {
                         if (macroCounter >= 2048)
@@ -620,14 +621,14 @@ public static partial class MacroCompiler
                         if (!AddMacrosToList(ref controllerProfile, ref macroCounter, (modeIndex + 1), ref xbBinding,
                                     ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError,
                                     timelinesArray, timelinesArray2,
-                                    maskPress: 202,
-                                    maskHold: (byte)(Constants.ShortcutPressTimeInMs / 10),
-                                    flag: localMacroFlag,
-                                    featureFlags: macroFeatureFlag,
-                                    skipFirstPress: false,
-                                    addToMaskFile: false, addMaskThatSkipJumpToLayer: false,
-                                    addToWhiteListFile: false, false,
-                                    printMask: modsForTraceW + "(Activator)"))
+                                    202,
+                                    (byte)(Constants.ShortcutPressTimeInMs / 10),
+                                    localMacroFlag,
+                                    macroFeatureFlag,
+                                    false,
+                                    false, false,
+                                    false, false,
+                                    modsForTraceW + "(Activator)"))
                         {
                             Tracer.TraceWrite("CompileComplexMasks: TotalMacroSizeError!");
                             return false;
@@ -635,11 +636,11 @@ public static partial class MacroCompiler
                     }
 
                     if ((compiledStartWithoutJumpToLayer) && xbBinding.MacroCompilerButtonBinding.CompileStartActivator(configDataAnalyzer, ref controllerProfile,
-                            isEndMacroCycle: false,
+                            false,
                             ref maskItemConditionsList, ref controllerTypes, ref DeviceSet,
-                            skipStickEmulationAdjustments: false, isXboxOneOrElite: isXboxOne,
-                            isJoyconPair: isJoyconPair, ref isCheatsExist, licenseData: licenseData,
-                            mouseData: new MouseData()
+                            false, isXboxOne,
+                            isJoyconPair, ref isCheatsExist, licenseData,
+                            new MouseData()
                             {
                                 MouseAcceleration = virtualMouseAcceleration,
                                 MouseDeflection = virtualMouseDeflection,
@@ -647,22 +648,22 @@ public static partial class MacroCompiler
                                 WheelDeflection = virtualWheelDeflection,
 
                             },
-                            keyboardData: new KeyboardData()
+                            new KeyboardData()
                             {
                                 VirtualKeyboardRepeatRate = virtualRate,
                                 VirtualKeyboardRepeatValueInMs = virtualRateValue,
                             },
-                            maxDeflections: maxDeflections,
-                            virtualDeviceSettings: ref virtualDeviceSettings,
-                            isLicenseTurboRequired: ref needRapidFireFeature,
-                            needMacroFeature: ref needMacroFeature,
-                            needAdvancedMappingFeature: ref needAdvancedMappingFeature,
-                            needRadialMenuFeature: ref needRadialMenuFeature,
-                            IsSimpleConfig: false,
-                            isLimitedConstraints: true, isTouchPadSimplePresent: temp,
-                            modeIndex: (byte)(modeIndex + 1),
-                            traceWriteTag: traceWriteTag,
-                            printMask: modsForTrace + modsForTraceW
+                            maxDeflections,
+                            ref virtualDeviceSettings,
+                            ref needRapidFireFeature,
+                            ref needMacroFeature,
+                            ref needAdvancedMappingFeature,
+                            ref needRadialMenuFeature,
+                            false,
+                            true, temp,
+                            (byte)(modeIndex + 1),
+                            traceWriteTag,
+                            modsForTrace + modsForTraceW
                             ) && xbBinding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull)
                     {
                         if (macroCounter >= 2048)
@@ -693,13 +694,13 @@ public static partial class MacroCompiler
                         if (!AddMacrosToList(ref controllerProfile, ref macroCounter, (modeIndex + 1), ref xbBinding,
                                     ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError,
                                     timelinesArray, timelinesArray2,
-                                    maskPress: 202,
-                                    maskHold: (byte)(Constants.ShortcutPressTimeInMs / 10),
-                                    flag: localMacroFlag,
-                                    featureFlags: macroFeatureFlag,
-                                    skipFirstPress: false,
-                                    addToMaskFile: false, addMaskThatSkipJumpToLayer: true,
-                                    addToWhiteListFile: false, false, printMask: modsForTraceW + "(Activator)"))
+                                    202,
+                                    (byte)(Constants.ShortcutPressTimeInMs / 10),
+                                    localMacroFlag,
+                                    macroFeatureFlag,
+                                    false,
+                                    false, true,
+                                    false, false, modsForTraceW + "(Activator)"))
                         {
                             Tracer.TraceWrite("CompileComplexMasks: TotalMacroSizeError!");
                             return false;
@@ -707,11 +708,11 @@ public static partial class MacroCompiler
                     }
 
                     if ((compiledEndWithoutJumpToLayer) && xbBinding.MacroCompilerButtonBinding.CompileReleaseActivator(configDataAnalyzer, ref controllerProfile,
-                            isFromStartActivatorOrSingleActivatorWithCompilerRapidFire: false,
+                            false,
                             ref maskItemConditionsList, ref controllerTypes, ref DeviceSet,
-                            skipStickEmulationAdjustments: false, isXboxOneOrElite: isXboxOne,
-                            isJoyconPair: isJoyconPair, ref isCheatsExist, licenseData: licenseData,
-                            mouseData: new MouseData()
+                            false, isXboxOne,
+                            isJoyconPair, ref isCheatsExist, licenseData,
+                            new MouseData()
                             {
                                 MouseAcceleration = virtualMouseAcceleration,
                                 MouseDeflection = virtualMouseDeflection,
@@ -719,22 +720,22 @@ public static partial class MacroCompiler
                                 WheelDeflection = virtualWheelDeflection,
 
                             },
-                            keyboardData: new KeyboardData()
+                            new KeyboardData()
                             {
                                 VirtualKeyboardRepeatRate = virtualRate,
                                 VirtualKeyboardRepeatValueInMs = virtualRateValue
                             },
-                            maxDeflections: maxDeflections,
-                            virtualDeviceSettings: ref virtualDeviceSettings,
-                            isLicenseTurboRequired: ref needRapidFireFeature,
-                            needMacroFeature: ref needMacroFeature,
-                            needAdvancedMappingFeature: ref needAdvancedMappingFeature,
-                            needRadialMenuFeature: ref needRadialMenuFeature,
-                            IsSimpleConfig: false,
-                            isLimitedConstraints: true, isTouchPadSimplePresent: temp,
-                            modeIndex: (byte)(modeIndex + 1),
-                            traceWriteTag: traceWriteTag,
-                            printMask: modsForTrace + modsForTraceW)
+                            maxDeflections,
+                            ref virtualDeviceSettings,
+                            ref needRapidFireFeature,
+                            ref needMacroFeature,
+                            ref needAdvancedMappingFeature,
+                            ref needRadialMenuFeature,
+                            false,
+                            true, temp,
+                            (byte)(modeIndex + 1),
+                            traceWriteTag,
+                            modsForTrace + modsForTraceW)
                           && xbBinding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull)
                     {
                         // The release activator is emitted as a custom macro. Its release bytes
@@ -757,11 +758,11 @@ public static partial class MacroCompiler
                                                timelinesArray[1], timelinesArray2[1],
                                                timelinesArray[2], timelinesArray2[2],
                                                timelinesArray[3], timelinesArray2[3],
-                                               maskPress: 202,
-                                               maskHold: (byte)(Constants.ShortcutPressTimeInMs / 10),
-                                               flag: localMacroFlag,
-                                               featureFlags: macroFeatureFlag,
-                                               skipFirstPress: false, printMask: modsForTraceW + "(Activator)"))
+                                               202,
+                                               (byte)(Constants.ShortcutPressTimeInMs / 10),
+                                               localMacroFlag,
+                                               macroFeatureFlag,
+                                               false, modsForTraceW + "(Activator)"))
                             {
                                 Tracer.TraceWrite("CompileComplexMasks: error! TotalMacroSizeError!");
                                 return false;
@@ -789,18 +790,18 @@ public static partial class MacroCompiler
                     && xbBinding.MacroCompilerButtonBinding.CompileZeroRumble(configDataAnalyzer,
                             usedLayerCount, ref controllerProfile,
                             ref maskItemConditionsList, ref controllerTypes, ref DeviceSet,
-                            isXboxOneOrElite: isXboxOne, virtualDeviceSettings,
-                            isLicenseTurboRequired: ref needRapidFireFeature,
-                            needMacroFeature: ref needMacroFeature,
-                            needAdvancedMappingFeature: ref needAdvancedMappingFeature,
-                            needRadialMenuFeature: ref needRadialMenuFeature,
-                            licenseData: licenseData,
-                            isLicenseTurboUnlocked: licenseData.IsTurboFeatureUnlocked,
-                            isLicenseToggleUnlocked: licenseData.IsToggleFeatureUnlocked,
-                            isTouchPadSimplePresent: temp,
-                            modeIndex: (byte)(modeIndex + 1),
-                            traceWriteTag: "",
-                            printMask: ""
+                            isXboxOne, virtualDeviceSettings,
+                            ref needRapidFireFeature,
+                            ref needMacroFeature,
+                            ref needAdvancedMappingFeature,
+                            ref needRadialMenuFeature,
+                            licenseData,
+                            licenseData.IsTurboFeatureUnlocked,
+                            licenseData.IsToggleFeatureUnlocked,
+                            temp,
+                            (byte)(modeIndex + 1),
+                            "",
+                            ""
                     )
                     && xbBinding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull)
                 {
@@ -813,13 +814,13 @@ public static partial class MacroCompiler
                     if (!AddMacrosToList(ref controllerProfile, ref macroCounter, (modeIndex + 1), ref xbBinding,
                                 ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError,
                                 timelinesArray, timelinesArray2,
-                                maskPress: 202,
-                                maskHold: (byte)(Constants.ShortcutPressTimeInMs / 10),
-                                flag: localMacroFlag,
-                                featureFlags: 0,
-                                skipFirstPress: true,
-                                addToMaskFile: false, addMaskThatSkipJumpToLayer: false,
-                                addToWhiteListFile: false, false, printMask: "skip"))
+                                202,
+                                (byte)(Constants.ShortcutPressTimeInMs / 10),
+                                localMacroFlag,
+                                0,
+                                true,
+                                false, false,
+                                false, false, "skip"))
                     {
                         Tracer.TraceWrite("CompileComplexMasks: TotalMacroSizeError!");
                         return false;

@@ -168,7 +168,7 @@ namespace reWASDCommon.MacroCompilers
 			if (array5.Length != 0)
 			{
 				byte[] optionSuffix = new byte[1];
-				if (!AddCustomMacrosToList(ref controllerProfile, ref macroCounter, 0u, ref array5, ref optionSuffix, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 202u, 0u, 0u, 0u, inverted: true, "skip"))
+				if (!AddCustomMacrosToList(ref controllerProfile, ref macroCounter, 0u, ref array5, ref optionSuffix, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 202u, 0u, 0u, 0u, true, "skip"))
 				{
 					Tracer.TraceWrite("CompileLayerManager: TotalMacroSizeError!", printAdditional: false);
 					return false;
@@ -218,9 +218,9 @@ namespace reWASDCommon.MacroCompilers
 
 		private static bool CompileRadialMenuSectorMappings(MacroCompiler.ConfigDataAnalyzer configDataAnalyzer, int mainMenuSectorIndex, int subMenuSectorIndex, int layerTotal, ref List<RadialMenuSectorInfo> radialMenuSectorInfoList, SectorItem sectorItem, ref REWASD_CONTROLLER_PROFILE controllerProfile, MainXBBindingCollection bindingCollection, ref uint currentVirtualGlobalButtonIndex, ref VirtualGlobalButtons virtualGlobalButtons, ref uint macroCounter, int modeIndex, ref bool needMacroFeature, ref bool needRapidFireFeature, ref bool needAdvancedMappingFeature, ref bool needRadialMenuFeature, ref uint totalMacroSizeError, ref List<byte[]> slotMacroList, ref uint currentMacroIndex, ref bool isCheatsExist, LicenseData licenseData, string traceWriteTag)
 		{
-			// Each main sector owns a run of 8 buttons starting at VirtualGlobalAnalogButton16.
-			// For example, main 2, sub 3 gives VirtualGlobalAnalogButton16 + 19.
-			VirtualGlobalAnalogButtonEnum virtualGlobalAnalogButtonEnum = VirtualGlobalAnalogButtonEnum.VirtualGlobalAnalogButton16 + mainMenuSectorIndex * 8;
+			// Each main sector owns a run of 8 buttons starting at RadialMenuSectorFirstIndex.
+			// For example, main 2, sub 3 gives RadialMenuSectorFirstIndex + 19.
+			VirtualGlobalAnalogButtonEnum virtualGlobalAnalogButtonEnum = VirtualGlobalAnalogButtonEnum.RadialMenuSectorFirstIndex + mainMenuSectorIndex * 8;
 			if (subMenuSectorIndex != -1)
 			{
 				virtualGlobalAnalogButtonEnum += subMenuSectorIndex;
@@ -250,7 +250,7 @@ namespace reWASDCommon.MacroCompilers
 				empty += empty2;
 			}
 			MaxDeflectionData maxDeflectionData = VirtualGamepadGenerateMaxDeflections(layerTotal, bindingCollection);
-			if (sectorItem.XBBinding.MacroCompilerButtonBinding.CompileActivators(configDataAnalyzer, ref controllerProfile, ref maskItemConditionList, ref list, ref fakeButtonList, extractKeyboardBindings: false, extractMouseBindings: false, extractSingleKeyboardBindings: false, ref isCheatsExist, licenseData, globalMouseData, globalKeyboardData, maxDeflectionData, bindingCollection.VirtualDeviceSettings, ref needMacroFeature, ref needRapidFireFeature, ref needAdvancedMappingFeature, ref needRadialMenuFeature, trace: false, verbose: false, report: false, stickMergeFunctionality: false, 0, traceWriteTag, empty) && sectorItem.XBBinding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull)
+			if (sectorItem.XBBinding.MacroCompilerButtonBinding.CompileActivators(configDataAnalyzer, ref controllerProfile, ref maskItemConditionList, ref list, ref fakeButtonList, false, false, false, ref isCheatsExist, licenseData, globalMouseData, globalKeyboardData, maxDeflectionData, bindingCollection.VirtualDeviceSettings, ref needMacroFeature, ref needRapidFireFeature, ref needAdvancedMappingFeature, ref needRadialMenuFeature, false, false, false, false, 0, traceWriteTag, empty) && sectorItem.XBBinding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull)
 			{
 				// This cap is checked before the macro is added, so macroCounter never passes 2048
 				// through this path.
@@ -268,7 +268,7 @@ namespace reWASDCommon.MacroCompilers
 					ushort[] disabled_VirtualGlobalAnalogButtonIndices = new ushort[4];
 					// A FeatureFlags value of 0 is replaced by 32.
 					uint num2 = ((sectorItem.XBBinding.FeatureFlags != 0) ? sectorItem.XBBinding.FeatureFlags : 32u);
-					if (!AddMacrosToList(ref controllerProfile, ref macroCounter, (uint)modeIndex, ref sectorItem.XBBinding, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, virtualGlobalAnalogButtonIndices, disabled_VirtualGlobalAnalogButtonIndices, 202u, 0u, 0u, num2, inverted: false, continuesTurboEnabled: false, forcedFeedback: false, tapDescription: false, false, empty2 + "(Activator)"))
+					if (!AddMacrosToList(ref controllerProfile, ref macroCounter, (uint)modeIndex, ref sectorItem.XBBinding, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, virtualGlobalAnalogButtonIndices, disabled_VirtualGlobalAnalogButtonIndices, 202u, 0u, 0u, num2, false, false, false, false, false, empty2 + "(Activator)"))
 					{
 						Tracer.TraceWrite("CompileRadialMenuSectorMappings: TotalMacroSizeError!", printAdditional: false);
 						return false;

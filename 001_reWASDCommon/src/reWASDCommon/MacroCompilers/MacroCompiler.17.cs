@@ -116,7 +116,7 @@ namespace reWASDCommon.MacroCompilers
                                 (srcGamepadButton.Button.IsAnyPaddle() && XBUtils.IsPaddleRemaped(srcGamepadButton.Button, destGamepadButton.Button)))
                                 )
                             {
-                                MacroCompiler.SetFeatureFlags(ref featureFlagsForAutoMap, (uint)MacroCompiler.FeatureFlags.NotAvailableOnMac);
+                                MacroCompiler.SetFeatureFlags(ref featureFlagsForAutoMap, (uint)XBEliteWPF.Services.Interfaces.MacroFeatureFlags.NotAvailableOnMac);
                             }
                         }
                         // These three rules must run in this order. The helper gives the starting
@@ -330,7 +330,7 @@ namespace reWASDCommon.MacroCompilers
                     // and 41 and 42 to invert them and move them to the right stick.
                     if (leftStickX != 35 || leftStickY != 36)
                     {
-                        MacroCompiler.SetFeatureFlags(ref featureFlagsVirtualStick, (uint)MacroCompiler.FeatureFlags.NotAvailableOnMac);
+                        MacroCompiler.SetFeatureFlags(ref featureFlagsVirtualStick, (uint)XBEliteWPF.Services.Interfaces.MacroFeatureFlags.NotAvailableOnMac);
                     }
                     // The hardware remap is cleared before the macro is built, because the macro
                     // now drives the virtual stick. Leaving the remap would apply the move twice.
@@ -629,7 +629,7 @@ namespace reWASDCommon.MacroCompilers
                     // place, and 39 and 40 invert them and move them to the left stick.
                     if (rightStickX != 37 || rightStickY != 38)
                     {
-                        MacroCompiler.SetFeatureFlags(ref featureFlagsVirtualStick, (uint)MacroCompiler.FeatureFlags.NotAvailableOnMac);
+                        MacroCompiler.SetFeatureFlags(ref featureFlagsVirtualStick, (uint)XBEliteWPF.Services.Interfaces.MacroFeatureFlags.NotAvailableOnMac);
                     }
                     remap[(int)controllerIndex, modeIndex].Gamepad.RightStickX = 0;
                     remap[(int)controllerIndex, modeIndex].Gamepad.RightStickY = 0;

@@ -23,7 +23,7 @@ namespace reWASDCommon.MacroCompilers
 		{
 			// A None source type cannot be compiled, so the method returns null and no virtual
 			// buttons are reserved.
-			if (sourceGlobalAnalogButtonType == VirtualGlobalAnalogButtonEnum.None)
+			if (sourceGlobalAnalogButtonType == VirtualGlobalAnalogButtonEnum.Invalid)
 			{
 				Tracer.TraceWrite("CompileVirtualGlobalAnalogButtonToBase: invalid GlobalButtonType. ", false);
 				return null;

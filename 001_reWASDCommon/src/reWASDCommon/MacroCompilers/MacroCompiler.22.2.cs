@@ -13,6 +13,7 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
+using MappingsLayer = reWASDCommon.Infrastructure.Enums.LayerType;
 
 namespace reWASDCommon.MacroCompilers {
     public static partial class MacroCompiler {
@@ -40,7 +41,7 @@ namespace reWASDCommon.MacroCompilers {
                     ref currentVirtualGlobalButtonIndex,
                     controllerIndexBitmask,
                     baseVirtualGlobalDigitalButton.ControllerButton,
-                    (byte)MappingsLayer.OnlyThis,
+                    (byte)MappingsLayer.BaseCustom,
                     out VirtualGlobalDigitalButton virtualGlobalDigitalButtonModeSpecial
                 )) {
                 Tracer.TraceWrite("CompileVirtualGlobalDigitalButtonManager: InitSpecialVirtualGlobalButton failed. BaseCustom", false);
@@ -51,7 +52,7 @@ namespace reWASDCommon.MacroCompilers {
                     ref currentVirtualGlobalButtonIndex,
                     controllerIndexBitmask,
                     baseVirtualGlobalDigitalButton.ControllerButton,
-                    (byte)MappingsLayer.LayerActionExecuted,
+                    (byte)MappingsLayer.JumpToLayerExecuted,
                     out VirtualGlobalDigitalButton virtualGlobalDigitalButtonJumpToLayerExecuted
                 )) {
                 Tracer.TraceWrite("CompileVirtualGlobalDigitalButtonManager: InitSpecialVirtualGlobalButton failed. JumpToLayerExecuted", false);
@@ -62,7 +63,7 @@ namespace reWASDCommon.MacroCompilers {
                     ref currentVirtualGlobalButtonIndex,
                     controllerIndexBitmask,
                     baseVirtualGlobalDigitalButton.ControllerButton,
-                    (byte)MappingsLayer.LayerActionExecutedDoubleActivator,
+                    (byte)MappingsLayer.JumpToLayerExecutedDoubleActivator,
                     out VirtualGlobalDigitalButton virtualGlobalDigitalButtonJumpToLayerExecutedDoubleActivator
                 )) {
                 Tracer.TraceWrite("CompileVirtualGlobalDigitalButtonManager: InitSpecialVirtualGlobalButton failed. JumpToLayerExecutedDoubleActivator", false);
@@ -73,7 +74,7 @@ namespace reWASDCommon.MacroCompilers {
                     ref currentVirtualGlobalButtonIndex,
                     controllerIndexBitmask,
                     baseVirtualGlobalDigitalButton.ControllerButton,
-                    (byte)MappingsLayer.LayerActionExecutedTripleActivator,
+                    (byte)MappingsLayer.JumpToLayerExecutedTripleActivator,
                     out VirtualGlobalDigitalButton virtualGlobalDigitalButtonJumpToLayerExecutedTripleActivator
                 )) {
                 Tracer.TraceWrite("CompileVirtualGlobalDigitalButtonManager: InitSpecialVirtualGlobalButton failed. JumpToLayerExecutedTripleActivator", false);

@@ -37,7 +37,7 @@ namespace reWASDCommon.MacroCompilers
         /// command, so callers cannot tell the two apart. Index 1 selects Trigger1 and any other
         /// nonzero index Trigger2.
         /// </summary>
-        private static byte GetVarGlobalVirtualStickAbsoluteAxisByCommand(REWASD_MACRO_COMMAND command, int triggerIndex)
+        private static byte GetVarGlobalVirtualStickAbsoluteAxisByCommand(REWASD_MACRO_COMMAND command, int triggerIndex = 0)
         {
             if (IsTriggerCommand(command) && triggerIndex == 0)
             {
@@ -62,7 +62,7 @@ namespace reWASDCommon.MacroCompilers
         }
 
 
-        private static byte GetVarLocalVirtualStickAbsoluteAxisByCommand(REWASD_MACRO_COMMAND command, int triggerIndex)
+        private static byte GetVarLocalVirtualStickAbsoluteAxisByCommand(REWASD_MACRO_COMMAND command, int triggerIndex = 0)
         {
             if (IsTriggerCommand(command) && triggerIndex == 0)
             {
@@ -229,7 +229,7 @@ namespace reWASDCommon.MacroCompilers
         /// Same trigger-index rule as the absolute lookups. Index 1 maps to Trigger1, the slot
         /// GetVarGlobalVirtualStickRelativeAxis gives the left trigger.
         /// </summary>
-        public static byte GetVarGlobalVirtualStickRelativeAxisByCommand(REWASD_MACRO_COMMAND command, int triggerIndex)
+        public static byte GetVarGlobalVirtualStickRelativeAxisByCommand(REWASD_MACRO_COMMAND command, int triggerIndex = 0)
         {
             if (IsTriggerCommand(command) && triggerIndex == 0)
             {
@@ -258,7 +258,7 @@ namespace reWASDCommon.MacroCompilers
                     return 0;
             }
         }
-        private static byte GetVarGlobalVirtualStickGyroRelativeAxisByCommand(REWASD_MACRO_COMMAND command, int triggerIndex)
+        private static byte GetVarGlobalVirtualStickGyroRelativeAxisByCommand(REWASD_MACRO_COMMAND command, int triggerIndex = 0)
         {
             if (IsTriggerCommand(command) && triggerIndex == 0)
             {
@@ -295,7 +295,7 @@ namespace reWASDCommon.MacroCompilers
         /// both in step. Trigger index 1 selects the left trigger and any other nonzero index the
         /// right.
         /// </summary>
-        public static byte GetVarLocalVirtualStickRelativeAxisByCommand(REWASD_MACRO_COMMAND command, int triggerIndex)
+        public static byte GetVarLocalVirtualStickRelativeAxisByCommand(REWASD_MACRO_COMMAND command, int triggerIndex = 0)
         {
             if (IsTriggerCommand(command) && triggerIndex == 0)
             {

@@ -85,7 +85,7 @@ namespace reWASDCommon.MacroCompilers
                 buttons[2], masks[2],
                 buttons[3], masks[3],
                 (ushort)0, 0, 0, (uint)0,
-                skipCounterIncrement: true, writeMode: "skip"))
+                true, "skip"))
             {
                 Tracer.TraceWrite($"CompileSlotBroadcast: TotalMacroSizeError!");
                 return false;
@@ -277,7 +277,7 @@ namespace reWASDCommon.MacroCompilers
                     (ushort)0, 0,
                     (ushort)0, 0,
                     (ushort)0xB2, 0, 0, (uint)0,
-                    skipCounterIncrement: true, writeMode: "skip"))
+                    true, "skip"))
                 {
                     Tracer.TraceWrite($"ProcessOnLayerChange: TotalMacroSizeError!");
                     return false;

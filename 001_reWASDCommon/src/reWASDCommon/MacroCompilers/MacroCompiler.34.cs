@@ -12,6 +12,7 @@ using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands;
 using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands.RewasdCommands;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
+using reWASDCommon.Enums;
 
 namespace reWASDCommon.MacroCompilers
 {
@@ -1310,7 +1311,7 @@ namespace reWASDCommon.MacroCompilers
                                 // The plus directions of pitch, roll and yaw use the
                                 // RIGHT_THUMBSTICK_RIGHT enum; all other gyro keys use
                                 // RIGHT_THUMBSTICK_UP.
-                                VirtualGlobalAnalogButtonEnum virtualGlobalAnalogButtonEnum = mappedKeyScanCodeV2 == KeyScanCodeV2.VirtualGyroPitchPlus || mappedKeyScanCodeV2 == KeyScanCodeV2.VirtualGyroRollPlus || mappedKeyScanCodeV2 == KeyScanCodeV2.VirtualGyroYawPlus ? VirtualGlobalAnalogButtonEnum.BTN_RIGHT_THUMBSTICK_RIGHT : VirtualGlobalAnalogButtonEnum.BTN_RIGHT_THUMBSTICK_UP;
+                                VirtualGlobalAnalogButtonEnum virtualGlobalAnalogButtonEnum = mappedKeyScanCodeV2 == KeyScanCodeV2.VirtualGyroPitchPlus || mappedKeyScanCodeV2 == KeyScanCodeV2.VirtualGyroRollPlus || mappedKeyScanCodeV2 == KeyScanCodeV2.VirtualGyroYawPlus ? VirtualGlobalAnalogButtonEnum.RightStickRight : VirtualGlobalAnalogButtonEnum.RightStickUp;
                                 if (controllerAnalogTriggersPresent && (_activator.GamepadButton == GamepadButton.BTN_LEFT_TRIGGER || _activator.GamepadButton == GamepadButton.BTN_RIGHT_TRIGGER))
                                 {
                                     // Same curve setup as the mouse analog trigger path above.

@@ -94,9 +94,9 @@ namespace reWASDCommon.MacroCompilers
                 bytes.Add(CompileVirtualGamepadStickRelativeDirection(
                     virtualButton,
                     stickPlungerValue,
-                    quickMode: true,
+                    true,
                     false,
-                    compileKeyScanCodeForMouseZones: _activator.ControllerButton.IsGamepad && _activator.ControllerButton.GamepadButton.IsMouseZone()));
+                    _activator.ControllerButton.IsGamepad && _activator.ControllerButton.GamepadButton.IsMouseZone()));
 
                 if (collectCompensationDataExist)
                 {
@@ -345,13 +345,13 @@ namespace reWASDCommon.MacroCompilers
                                                                         ref maskItemConditions,
                                                                         ref controllerTypeList,
                                                                         ref controllerBitmaskList,
-                                                                        mouseButton: mappedKeyMouse,
-                                                                        deflection: xs,
-                                                                        sensitivity: mouseSensitivity,
-                                                                        acc: mappedKeyMouse >= 0x46 ? (byte)0 : mouseAcceleration, // Don't use virtual mouse acceleration for scrolling
-                                                                        curve: (byte)curve,
-                                                                        mouseType: (byte)(mappedKeyMouse >= 0x46 ? 1 : 0),
-                                                                        calculateMouseDeltaOffset: CalculateMouseDeltaOffset);
+                                                                        mappedKeyMouse,
+                                                                        xs,
+                                                                        mouseSensitivity,
+                                                                        mappedKeyMouse >= 0x46 ? (byte)0 : mouseAcceleration, // Don't use virtual mouse acceleration for scrolling
+                                                                        (byte)curve,
+                                                                        (byte)(mappedKeyMouse >= 0x46 ? 1 : 0),
+                                                                        CalculateMouseDeltaOffset);
 
                 return macroBytes;
             }

@@ -139,8 +139,8 @@ public static partial class MacroCompiler
                     ref virtualDeviceSettings,
                     ref _binding.FeatureFlags, ref needMacroFeature, ref needRapidFireFeature,
                     ref needAdvancedMappingFeature, ref needRadialMenuFeature, additionalStickNativeMode,
-                    breakOnShiftChange, modeIndex, isInstantEffectsEnabled: true, 
-                    isMask: isMask, isMaskItem: isMaskItem);
+                    breakOnShiftChange, modeIndex, true, 
+                    isMask, isMaskItem);
 
             // Null activator outputs are skipped rather than added as empty entries.
             if (_binding.SingleActivator.MacroCompilerActivatorBinding.ActivatorCompiledPressMacroBytes != null)

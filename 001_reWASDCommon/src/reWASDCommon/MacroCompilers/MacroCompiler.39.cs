@@ -335,9 +335,9 @@ namespace reWASDCommon.MacroCompilers
                             breakOnShiftChange,
                             modeIndex,
                             false,
-                            isMask: isMask,
-                            isMaskItem: isMaskItem,
-                            isSingleCompiledForJumpTriple: isSingleCompiledForJumpTriple);
+                            isMask,
+                            isMaskItem,
+                            isSingleCompiledForJumpTriple);
 
                         // Read before the next CompileActivator call on this activator, which
                         // compiles it again with turbo allowed.
@@ -374,9 +374,9 @@ namespace reWASDCommon.MacroCompilers
                         breakOnShiftChange,
                         modeIndex,
                         false,
-                        isMask: isMask,
-                        isMaskItem: isMaskItem,
-                        isSingleCompiledForJumpTriple: isSingleCompiledForJumpTriple);
+                        isMask,
+                        isMaskItem,
+                        isSingleCompiledForJumpTriple);
 
                     // Raised to 3 or 4 when a double or triple follows.
                     counterBaseIndex = 2;
@@ -411,9 +411,9 @@ namespace reWASDCommon.MacroCompilers
                         breakOnShiftChange,
                         modeIndex,
                         false,
-                        isMask: false,
-                        isMaskItem: false,
-                        isSingleCompiledForJumpTriple: false);
+                        false,
+                        false,
+                        false);
                 }
 
                 if (isVirtualMappingPresentDouble && _binding.DoubleActivator is not null)
@@ -450,11 +450,11 @@ namespace reWASDCommon.MacroCompilers
                             ref needRadialMenuFeature,
                             additionalStickNativeMode,
                             breakOnShiftChange,
-                            modeIndex: modeIndex,
+                            modeIndex,
                             false,
-                            isMask: isMask,
-                            isMaskItem: isMaskItem,
-                            isSingleCompiledForJumpTriple: false);
+                            isMask,
+                            isMaskItem,
+                            false);
 
                         // Must be read before the second compile of the double below.
                         pressDoubleHoldFirstBytes = _binding.DoubleActivator.MacroCompilerActivatorBinding.ActivatorCompiledPressMacroBytes;
@@ -489,11 +489,11 @@ namespace reWASDCommon.MacroCompilers
                         ref needRadialMenuFeature,
                         additionalStickNativeMode,
                         breakOnShiftChange,
-                        modeIndex: modeIndex,
+                        modeIndex,
                         false,
-                        isMask: isMask,
-                        isMaskItem: isMaskItem,
-                        isSingleCompiledForJumpTriple: false);
+                        isMask,
+                        isMaskItem,
+                        false);
 
                     counterBaseIndex = 3;
                 }
@@ -524,11 +524,11 @@ namespace reWASDCommon.MacroCompilers
                         ref needRadialMenuFeature,
                         additionalStickNativeMode,
                         breakOnShiftChange,
-                        modeIndex: modeIndex,
+                        modeIndex,
                         false,
-                        isMask: isMask,
-                        isMaskItem: isMaskItem,
-                        isSingleCompiledForJumpTriple: false);
+                        isMask,
+                        isMaskItem,
+                        false);
 
                     counterBaseIndex = 4;
                 }
@@ -560,11 +560,11 @@ namespace reWASDCommon.MacroCompilers
                         ref needRadialMenuFeature,
                         additionalStickNativeMode,
                         breakOnShiftChange, 
-                        modeIndex: modeIndex,
+                        modeIndex,
                         false,
-                        isMask: false,
-                        isMaskItem: false,
-                        isSingleCompiledForJumpTriple: false);
+                        false,
+                        false,
+                        false);
                 }
 
                 if (isVirtualMappingPresentRelease)
@@ -593,11 +593,11 @@ namespace reWASDCommon.MacroCompilers
                         ref needRadialMenuFeature,                        
                         additionalStickNativeMode,
                         breakOnShiftChange, 
-                        modeIndex: modeIndex,
+                        modeIndex,
                         false,
-                        isMask: onlyJumpToLayer ? isMask : false,
-                        isMaskItem: onlyJumpToLayer ? isMaskItem : false,
-                        isSingleCompiledForJumpTriple: false);
+                        onlyJumpToLayer ? isMask : false,
+                        onlyJumpToLayer ? isMaskItem : false,
+                        false);
                 }
 
                 if (isVirtualMappingPresentRelease)
@@ -2172,7 +2172,7 @@ namespace reWASDCommon.MacroCompilers
 
                                 if (_binding.SingleActivator.MacroSequence?.IsHoldUntilRelease == true || isTurboSingle || _binding.SingleActivator.IsOneKeyVirtualMappingPresent)
                                 {
-                                    AnalyzeTriggerRelease(configDataAnalyzer, ref compiledReleaseBytes, _binding.SingleActivator, isXboxControllerVirtualType, isOneKeyAndTurbo: true);
+                                    AnalyzeTriggerRelease(configDataAnalyzer, ref compiledReleaseBytes, _binding.SingleActivator, isXboxControllerVirtualType, true);
                                 }
 
                                 compiledReleaseBytes.Add(CommandRet);
@@ -2565,7 +2565,7 @@ namespace reWASDCommon.MacroCompilers
                             || (_binding.SingleActivator.MacroCompilerActivatorBinding.IsActivatorCompiledOneKeyMappingBytesNotNull
                             && _binding.SingleActivator.IsOneKeyVirtualMappingPresent))
                         {
-                            AnalyzeTriggerRelease(configDataAnalyzer, ref compiledReleaseBytes, _binding.SingleActivator, isXboxControllerVirtualType, isOneKeyAndTurbo: true); //RWAD-18457,RWAD-19380,RWAD-19319
+                            AnalyzeTriggerRelease(configDataAnalyzer, ref compiledReleaseBytes, _binding.SingleActivator, isXboxControllerVirtualType, true); //RWAD-18457,RWAD-19380,RWAD-19319
                         }
 
                         // When IsOnlyTripleActivatorExistInFirst4Activators holds, the triple's

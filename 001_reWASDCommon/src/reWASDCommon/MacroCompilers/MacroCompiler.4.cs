@@ -84,7 +84,7 @@ namespace reWASDCommon.MacroCompilers
         /// otherwise, which stays within InitDeflection's ten-point cap. Vertical points are never
         /// read, and the input struct is not modified.
         /// </summary>
-        public static List<JALRALIA_GAMEPAD_STICK_DEFLECTION_POINT> PrepareDeflectionPointsForCompiler(ref JALRALIA_GAMEPAD_STICK_DEFLECTION deflectionPoints, bool applyDeadzone, ushort deadZone)
+        public static List<JALRALIA_GAMEPAD_STICK_DEFLECTION_POINT> PrepareDeflectionPointsForCompiler(ref JALRALIA_GAMEPAD_STICK_DEFLECTION deflectionPoints, bool applyDeadzone, ushort deadZone = 0)
         {
             var list = new List<JALRALIA_GAMEPAD_STICK_DEFLECTION_POINT> { };
             // The dead-zone rescale happens only if it was asked for, the dead zone is non-zero,
@@ -159,7 +159,7 @@ namespace reWASDCommon.MacroCompilers
         /// </summary>
         private static string GetGamepadButtonDescriptionForTrace(VirtualGlobalAnalogButtonEnum analogButton)
         {
-            if (analogButton == VirtualGlobalAnalogButtonEnum.None) return "";
+            if (analogButton == VirtualGlobalAnalogButtonEnum.Invalid) return "";
             return analogButton.TryGetDescription();
         }
 

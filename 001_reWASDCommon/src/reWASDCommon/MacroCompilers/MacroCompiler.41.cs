@@ -1439,7 +1439,7 @@ namespace reWASDCommon.MacroCompilers
 
                                     if (gamepadXBBindingCollection != null && currentControllerType.IsGamepad())
                                     {
-                                        if (!string.IsNullOrEmpty(logTag) && gamepadXBBindingCollection.VirtualKeyboardRepeatRate != KeyboardRepeatType.None)
+                                        if (!string.IsNullOrEmpty(logTag) && gamepadXBBindingCollection.VirtualKeyboardRepeatRate != KeyboardRepeatType.Native)
                                         {
                                             Tracer.TraceWriteTag(logTag, $"Virtual keyboard repeat rate: {gamepadXBBindingCollection.VirtualKeyboardRepeatRate.GetDescription()}");
                                         }
@@ -1811,7 +1811,7 @@ namespace reWASDCommon.MacroCompilers
 
                                     if (peripheralXBBindingCollection != null)
                                     {
-                                        if (!string.IsNullOrEmpty(logTag) && peripheralXBBindingCollection.VirtualKeyboardRepeatRate != KeyboardRepeatType.None)
+                                        if (!string.IsNullOrEmpty(logTag) && peripheralXBBindingCollection.VirtualKeyboardRepeatRate != KeyboardRepeatType.Native)
                                         {
                                             Tracer.TraceWriteTag(logTag, $"Virtual keyboard repeat rate: {peripheralXBBindingCollection.VirtualKeyboardRepeatRate.GetDescription()}");
                                         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using JalraLia.NET.Common.Utils;
 using BelsaZo;
 using reWASDCommon.Enums;
+using reWASDCommon.Infrastructure.Enums;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 using XBEliteWPF.Utils.Extensions;
@@ -52,7 +53,7 @@ namespace reWASDCommon.MacroCompilers
             // 100, and the controller type supports it.
             if (analogGroup.IsTrackballFriction && analogGroup.TrackballFriction <= 100 && controllerType.IsTrackballFrictionAvailiable())
             {
-                releaseMacroStructData = MacroCompilerVirtualMouse.TrackPadSpringVirtualMouseReleaseTrackball(analogGroup,
+                releaseMacroStructData = MacroCompilerVirtualMouse.TrackPadSpringVirtualMouseReleaseTrackball(controllerType, analogGroup,
                 isTrackPadLeftGroup ? REWASD_MACRO_COMMAND.TrackPad1ToSpring : REWASD_MACRO_COMMAND.TrackPad2ToSpring, controllerBit, convertToRelativeLeft, convertToRelativeUp);
             }
 
@@ -85,7 +86,7 @@ namespace reWASDCommon.MacroCompilers
                     Tracer.TraceWriteTag(traceWriteTag, "                                                 " + mappingValueText, append: false);
                 }
 
-                var virtualMouseButtonSingle = virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, controllerBit, (isTrackPadLeftGroup ? VirtualGlobalAnalogButtonEnum.VirtualTrackPad1Mouse : VirtualGlobalAnalogButtonEnum.VirtualTrackPad2Mouse), (byte)modeIndex);
+                var virtualMouseButtonSingle = virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, controllerBit, (isTrackPadLeftGroup ? VirtualGlobalAnalogButtonEnum.TrackPad1 : VirtualGlobalAnalogButtonEnum.TrackPad2), (byte)modeIndex);
                 // If no valid virtual button can be obtained, the macro is skipped silently and
                 // the call still succeeds.
                 if (virtualMouseButtonSingle != null && virtualMouseButtonSingle.IsValid())
@@ -118,7 +119,7 @@ namespace reWASDCommon.MacroCompilers
         private static bool CompileSteamTrackPadToVirtualTouchpad(byte controllerIndex, ControllerTypeEnum controllerType, ref REWASD_CONTROLLER_PROFILE controllerProfile,
             BaseDirectionalAnalogGroup analogGroup, ref uint currentVirtualGlobalButtonIndex, ref VirtualGlobalButtons virtualGlobalButtons,
             int modeIndex, ref uint macroCounter, ref uint totalMacroSizeError, ref List<byte[]> slotMacroList, ref uint currentMacroIndex, ref bool compileToVirtualTouchpad,
-            string traceWriteTag)
+            Performance performance, string traceWriteTag)
         {
             var controllerBit = (ushort)(1 << controllerIndex);
             // Same guard as the virtual mouse path: one one-finger virtual touchpad macro per mode
@@ -128,11 +129,11 @@ namespace reWASDCommon.MacroCompilers
                 return true;
             }
             var isTrackPadLeftGroup = analogGroup.IsTrackPad1Group;
-            var singleMacroStructData = SteamTrackPadToVirtualOneFingerPress(
-                isTrackPadLeftGroup ? REWASD_MACRO_COMMAND.TrackPad1ToSpring : REWASD_MACRO_COMMAND.TrackPad2ToSpring, controllerBit);
+            var singleMacroStructData = SteamTrackPadToVirtualOneFingerPress(controllerType,
+                isTrackPadLeftGroup ? REWASD_MACRO_COMMAND.TrackPad1ToSpring : REWASD_MACRO_COMMAND.TrackPad2ToSpring, controllerBit, performance);
             // The release macro is built for the mode as well, unlike the press macro, which is
             // built for the controller only.
-            var releaseMacroStructData = SteamTrackPadToVirtualOneFingerRelease(
+            var releaseMacroStructData = SteamTrackPadToVirtualOneFingerRelease(controllerType,
                 isTrackPadLeftGroup ? REWASD_MACRO_COMMAND.TrackPad1ToSpring : REWASD_MACRO_COMMAND.TrackPad2ToSpring, controllerBit, modeIndex);
            
             if (singleMacroStructData != null)
@@ -161,7 +162,7 @@ namespace reWASDCommon.MacroCompilers
 
                 // Each trackpad has its own virtual button kind, so the left and right pads get
                 // separate one-finger buttons.
-                var virtualMouseButtonSingle = virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, controllerBit, (isTrackPadLeftGroup ? VirtualGlobalAnalogButtonEnum.SteamTrackPad1VirtualTouchpad : VirtualGlobalAnalogButtonEnum.SteamTrackPad2VirtualTouchpad), (byte)modeIndex);
+                var virtualMouseButtonSingle = virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, controllerBit, (isTrackPadLeftGroup ? VirtualGlobalAnalogButtonEnum.TrackPad1OneVirtualFinger : VirtualGlobalAnalogButtonEnum.TrackPad2OneVirtualFinger), (byte)modeIndex);
                 if (virtualMouseButtonSingle != null && virtualMouseButtonSingle.IsValid())
                 {
                     var trueVirtualMouseButtonIndexSingle = (ushort)(virtualMouseButtonSingle.VirtualGlobalButtonIndex + 1);
@@ -188,12 +189,12 @@ namespace reWASDCommon.MacroCompilers
         /// </summary>
         private static bool CompileSteamTrackPadsToVirtualTouchpad(byte controllerIndex, ControllerTypeEnum controllerType, ref REWASD_CONTROLLER_PROFILE controllerProfile,
             ref uint currentVirtualGlobalButtonIndex, ref VirtualGlobalButtons virtualGlobalButtons,
-            int modeIndex, ref uint macroCounter, ref uint totalMacroSizeError, ref List<byte[]> slotMacroList, ref uint currentMacroIndex, string traceWriteTag)
+            int modeIndex, ref uint macroCounter, ref uint totalMacroSizeError, ref List<byte[]> slotMacroList, ref uint currentMacroIndex, Performance performance, string traceWriteTag)
         {
             var controllerBit = (ushort)(1 << controllerIndex);
 
-            var singleMacroStructData = SteamTrackPadToVirtualTwoFingersPress(controllerBit);
-            var releaseMacroStructData = SteamTrackPadToVirtualTwoFingersRelease(controllerBit, modeIndex);
+            var singleMacroStructData = SteamTrackPadToVirtualTwoFingersPress(controllerType, controllerBit, performance);
+            var releaseMacroStructData = SteamTrackPadToVirtualTwoFingersRelease(controllerType, controllerBit, modeIndex);
 
             if (singleMacroStructData != null)
             {

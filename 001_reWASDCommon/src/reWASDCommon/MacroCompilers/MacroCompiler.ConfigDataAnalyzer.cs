@@ -12,6 +12,7 @@ using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Utils.Extensions;
 using static reWASDCommon.MacroCompilers.MacroCompiler;
 using ControllerBindings = XBEliteWPF.Infrastructure.KeyBindingsModel.ControllerBindings;
+using KeyScanCodes = XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 
 namespace reWASDCommon.MacroCompilers
 {

@@ -9,6 +9,7 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
+using reWASDCommon.Enums;
 
 namespace reWASDCommon.MacroCompilers
 {

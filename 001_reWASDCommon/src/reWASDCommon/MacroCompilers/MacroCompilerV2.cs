@@ -585,7 +585,7 @@ namespace reWASDCommon.MacroCompilers {
                                         // element 0 of each map is filled.
                                         VirtualGlobalAnalogButton? virtualGlobalAnalogButton = !IsVirtualGlobalAnalogEnumValidLocal ? null : virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, XBCONTROLLER_INDEX_FLAG, GetVirtualGlobalAnalogEnum(xbBinding_TryGet.GamepadButton, isGyroTiltMode), (byte)(shiftIndex + 1), true);
                                         ushort[] targetMap = { (ushort)(IsVirtualGlobalAnalogEnumValidLocal ? (ushort)(virtualGlobalAnalogButton!.VirtualGlobalButtonIndex + 1) :
-                                            (ushort)(GetGamepadButtonIndex(xbBinding_TryGet.GamepadButton, controllerType, isGyroTiltMode, makeIndexForEmptyButton: false, makeIndexForRumbleIntensity: false) + 1)),
+                                            (ushort)(GetGamepadButtonIndex(xbBinding_TryGet.GamepadButton, controllerType, isGyroTiltMode, false, false) + 1)),
                                             0, 0, 0 };
                                         ushort[] sourceMap = { (ushort)(IsVirtualGlobalAnalogEnumValidLocal ? (ushort)0 : XBCONTROLLER_INDEX_FLAG), 0, 0, 0 };
 
@@ -596,7 +596,7 @@ namespace reWASDCommon.MacroCompilers {
                                             ref xbBinding_TryGet, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError,
                                             targetMap, sourceMap,
                                             (byte)REWASD_MACRO_COMMAND.m_rumble, 0, customFlag, macroFeatureFlag,
-                                            onlyPress: false, doNotCompileRelease: false, releasePartOfToggleTask: false, releasePartOfTurboTask: false, isStickNeedRelease: false, sb_modifiers: sourceBindingDescription)) {
+                                            false, false, false, false, false, sourceBindingDescription)) {
                                             Tracer.TraceWrite("CompileGamepadShift: TotalMacroSizeError!", false);
                                             return false;
                                         }
@@ -726,10 +726,10 @@ namespace reWASDCommon.MacroCompilers {
                                             // use them. Changing a command for one without the
                                             // other would make press and release address different
                                             // variables.
-                                            byte varGlobalVirtualStickRelativeAxisIndexHigh = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, addition: 0);
-                                            byte varLocalVirtualStickRelativeAxisIndexHigh = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, addition: 0);
-                                            byte varGlobalVirtualStickRelativeAxisIndexRight = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, addition: 0);
-                                            byte varLocalVirtualStickRelativeAxisIndexRight = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, addition: 0);
+                                            byte varGlobalVirtualStickRelativeAxisIndexHigh = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, 0);
+                                            byte varLocalVirtualStickRelativeAxisIndexHigh = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, 0);
+                                            byte varGlobalVirtualStickRelativeAxisIndexRight = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, 0);
+                                            byte varLocalVirtualStickRelativeAxisIndexRight = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, 0);
 
                                             // Rotation is read from the main-layer group, not from
                                             // the shift group. Press and release both write
@@ -740,7 +740,7 @@ namespace reWASDCommon.MacroCompilers {
                                                 ref stickDeflectionPoints,
                                                 rightSwap, downSwap,
                                                 (byte)REWASD_MACRO_COMMAND.m_set_left_stick, (byte)(shiftIndex + 1),
-                                                virtualControllerIndex: 0, rapidFireActivatorControllerIndex: 0, isStickNeedRelease: false, additionalRotationAngle: bindingCollection.LeftStickDirectionalGroup.Rotation, isBoundAs360TriggerFlag: false, isSN30: false, unconditionalVirtualGamepadStickOutputDeflection: false);
+                                                0, 0, false, bindingCollection.LeftStickDirectionalGroup.Rotation, false, false, false);
 
                                             byte[]? macroBytesRelease = VirtualStickRelease(configDataAnalyzer, controllerCommandLeft, controllerCommandRight, varGlobalVirtualStickRelativeAxisIndexHigh, varLocalVirtualStickRelativeAxisIndexHigh, varGlobalVirtualStickRelativeAxisIndexRight, varLocalVirtualStickRelativeAxisIndexRight, (byte)REWASD_MACRO_COMMAND.m_set_left_stick);
 
@@ -828,10 +828,10 @@ namespace reWASDCommon.MacroCompilers {
                                                 downSwap = true;
                                             }
 
-                                            byte varGlobalVirtualStickRelativeAxisIndexHigh = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, addition: 0);
-                                            byte varLocalVirtualStickRelativeAxisIndexHigh = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, addition: 0);
-                                            byte varGlobalVirtualStickRelativeAxisIndexRight = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, addition: 0);
-                                            byte varLocalVirtualStickRelativeAxisIndexRight = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, addition: 0);
+                                            byte varGlobalVirtualStickRelativeAxisIndexHigh = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, 0);
+                                            byte varLocalVirtualStickRelativeAxisIndexHigh = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, 0);
+                                            byte varGlobalVirtualStickRelativeAxisIndexRight = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, 0);
+                                            byte varLocalVirtualStickRelativeAxisIndexRight = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, 0);
 
                                             // For the right stick, isApex2NativeMode is forwarded
                                             // as isSN30. The left stick always passes false.
@@ -841,7 +841,7 @@ namespace reWASDCommon.MacroCompilers {
                                                 ref stickDeflectionPoints,
                                                 rightSwap, downSwap,
                                                 (byte)REWASD_MACRO_COMMAND.m_set_right_stick, (byte)(shiftIndex + 1),
-                                                virtualControllerIndex: 0, rapidFireActivatorControllerIndex: 0, isStickNeedRelease: false, additionalRotationAngle: bindingCollection.RightStickDirectionalGroup.Rotation, isBoundAs360TriggerFlag: false, isSN30: isApex2NativeMode, unconditionalVirtualGamepadStickOutputDeflection: false);
+                                                0, 0, false, bindingCollection.RightStickDirectionalGroup.Rotation, false, isApex2NativeMode, false);
 
                                             byte[]? macroBytesRelease = VirtualStickRelease(configDataAnalyzer, controllerCommandLeft, controllerCommandRight, varGlobalVirtualStickRelativeAxisIndexHigh, varLocalVirtualStickRelativeAxisIndexHigh, varGlobalVirtualStickRelativeAxisIndexRight, varLocalVirtualStickRelativeAxisIndexRight, (byte)REWASD_MACRO_COMMAND.m_set_right_stick);
 
@@ -875,7 +875,7 @@ namespace reWASDCommon.MacroCompilers {
                                                     0, 0,
                                                     macroFeatureFlag,
                                                     false,
-                                                    sb_modifiers: sourceBindingDescription)) {
+                                                    sourceBindingDescription)) {
                                                 Tracer.TraceWrite("CompileGamepadShift: TotalMacroSizeError!", false);
                                                 return false;
                                             }
@@ -921,10 +921,10 @@ namespace reWASDCommon.MacroCompilers {
                                                 downSwap = true;
                                             }
 
-                                            byte varGlobalVirtualStickRelativeAxisIndexHigh = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, addition: 0);
-                                            byte varLocalVirtualStickRelativeAxisIndexHigh = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, addition: 0);
-                                            byte varGlobalVirtualStickRelativeAxisIndexRight = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, addition: 0);
-                                            byte varLocalVirtualStickRelativeAxisIndexRight = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, addition: 0);
+                                            byte varGlobalVirtualStickRelativeAxisIndexHigh = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, 0);
+                                            byte varLocalVirtualStickRelativeAxisIndexHigh = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, 0);
+                                            byte varGlobalVirtualStickRelativeAxisIndexRight = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, 0);
+                                            byte varLocalVirtualStickRelativeAxisIndexRight = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, 0);
 
                                             var macroBytesPress = VirtualStickPress(configDataAnalyzer, controllerType, XBCONTROLLER_INDEX_FLAG,
                                                 REWASD_MACRO_COMMAND.m_get_trigger, controllerCommandLeft, controllerCommandRight,
@@ -932,7 +932,7 @@ namespace reWASDCommon.MacroCompilers {
                                                 ref stickDeflectionPoints,
                                                 rightSwap, downSwap,
                                                 (byte)REWASD_MACRO_COMMAND.m_set_right_stick, (byte)(shiftIndex + 1),
-                                                virtualControllerIndex: 0, rapidFireActivatorControllerIndex: 0, isStickNeedRelease: false, additionalRotationAngle: bindingCollection.AdditionalStickDirectionalGroup.Rotation, isBoundAs360TriggerFlag: true, isSN30: false, unconditionalVirtualGamepadStickOutputDeflection: false);
+                                                0, 0, false, bindingCollection.AdditionalStickDirectionalGroup.Rotation, true, false, false);
 
                                             byte[]? macroBytesRelease = VirtualStickRelease(configDataAnalyzer, controllerCommandLeft, controllerCommandRight, varGlobalVirtualStickRelativeAxisIndexHigh, varLocalVirtualStickRelativeAxisIndexHigh, varGlobalVirtualStickRelativeAxisIndexRight, varLocalVirtualStickRelativeAxisIndexRight, (byte)REWASD_MACRO_COMMAND.m_set_right_stick);
 
@@ -1010,10 +1010,10 @@ namespace reWASDCommon.MacroCompilers {
                                                 downSwap = true;
                                             }
 
-                                            byte varGlobalVirtualStickRelativeAxisIndexHigh = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, addition: 0);
-                                            byte varLocalVirtualStickRelativeAxisIndexHigh = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, addition: 0);
-                                            byte varGlobalVirtualStickRelativeAxisIndexRight = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, addition: 0);
-                                            byte varLocalVirtualStickRelativeAxisIndexRight = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, addition: 0);
+                                            byte varGlobalVirtualStickRelativeAxisIndexHigh = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, 0);
+                                            byte varLocalVirtualStickRelativeAxisIndexHigh = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandLeft, 0);
+                                            byte varGlobalVirtualStickRelativeAxisIndexRight = GetVarGlobalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, 0);
+                                            byte varLocalVirtualStickRelativeAxisIndexRight = GetVarLocalVirtualStickRelativeAxisByCommand((REWASD_MACRO_COMMAND)controllerCommandRight, 0);
 
                                             // Press and release are built by the gyro-specific
                                             // helpers and receive isGyroTiltMode, so tilt mode and
@@ -1063,7 +1063,7 @@ namespace reWASDCommon.MacroCompilers {
                                                     0, 0,
                                                     macroFeatureFlag,
                                                     false,
-                                                    sb_modifiers: sourceBindingDescription)) {
+                                                    sourceBindingDescription)) {
                                                 Tracer.TraceWrite("CompileGamepadShift: TotalMacroSizeError!", false);
                                                 return false;
                                             }
@@ -1230,7 +1230,7 @@ namespace reWASDCommon.MacroCompilers {
 
                                                     VirtualGlobalAnalogButton? virtualGlobalAnalogButton = !isVirtualGlobalAnalogEnumValidLocal ? null : virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, XBCONTROLLER_INDEX_FLAG, GetVirtualGlobalAnalogEnum(xbBinding_TryGet.GamepadButton, isGyroTiltMode), (byte)(shiftIndex + 1), true);
                                                     ushort[] targetMap = { (ushort)(isVirtualGlobalAnalogEnumValidLocal ? (ushort)(virtualGlobalAnalogButton!.VirtualGlobalButtonIndex + 1) :
-                                                        (ushort)(GetGamepadButtonIndex(xbBinding_TryGet.GamepadButton, controllerType, isGyroTiltMode, makeIndexForEmptyButton: false, makeIndexForRumbleIntensity: false) + 1)),
+                                                        (ushort)(GetGamepadButtonIndex(xbBinding_TryGet.GamepadButton, controllerType, isGyroTiltMode, false, false) + 1)),
                                                         0, 0, 0 };
                                                     ushort[] sourceMap = { (ushort)(isVirtualGlobalAnalogEnumValidLocal ? (ushort)0 : XBCONTROLLER_INDEX_FLAG), 0, 0, 0 };
 
@@ -1241,7 +1241,7 @@ namespace reWASDCommon.MacroCompilers {
                                                         ref xbBinding_TryGet, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError,
                                                         targetMap, sourceMap,
                                                         (byte)REWASD_MACRO_COMMAND.m_rumble, 0, customFlag, macroFeatureFlag,
-                                                        onlyPress: false, doNotCompileRelease: false, releasePartOfToggleTask: false, releasePartOfTurboTask: false, isStickNeedRelease: false, sb_modifiers: sourceBindingDescription)) {
+                                                        false, false, false, false, false, sourceBindingDescription)) {
                                                         Tracer.TraceWrite("CompileGamepadShift: TotalMacroSizeError!", false);
                                                         return false;
                                                     }
@@ -1297,7 +1297,7 @@ namespace reWASDCommon.MacroCompilers {
                                         bool isVirtualGlobalAnalogEnumValidLocal = IsVirtualGlobalAnalogEnumValid(xbBinding_TryGet.GamepadButton, isGyroTiltMode);
                                         VirtualGlobalAnalogButton? virtualGlobalAnalogButton = !isVirtualGlobalAnalogEnumValidLocal ? null : virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, XBCONTROLLER_INDEX_FLAG, GetVirtualGlobalAnalogEnum(xbBinding_TryGet.GamepadButton, isGyroTiltMode), (byte)(shiftIndex + 1), true);
                                         ushort[] targetMap = { (ushort)(isVirtualGlobalAnalogEnumValidLocal ? (ushort)(virtualGlobalAnalogButton!.VirtualGlobalButtonIndex + 1) :
-                                            (ushort)(GetGamepadButtonIndex(xbBinding_TryGet.GamepadButton, controllerType, isGyroTiltMode, makeIndexForEmptyButton: false, makeIndexForRumbleIntensity: false) + 1)),
+                                            (ushort)(GetGamepadButtonIndex(xbBinding_TryGet.GamepadButton, controllerType, isGyroTiltMode, false, false) + 1)),
                                             0, 0, 0 };
                                         uint macroFeatureFlag = xbBinding_TryGet.FeatureFlags != default
                                             ? (uint)xbBinding_TryGet.FeatureFlags

@@ -413,7 +413,7 @@ namespace reWASDCommon.MacroCompilers
                             // high state byte written below is always 0 for them; only a global
                             // index can fill it.
                             state = (byte)MacroCompiler.GetGamepadButtonIndex(maskItemCondition.GamepadButton, controllerTypeList[maskItemIndex],
-                                        maskItemCondition.IsTiltMode, isToggle: false, isPaddle: false);
+                                        maskItemCondition.IsTiltMode, false, false);
                         }
                     }
                     else if (maskItemCondition.ControllerFamily.IsKeyboardOrMouse() && KeyScanCodeV2.IsPeripheralValid(maskItemCondition.KeyScanCode))

@@ -316,9 +316,9 @@ namespace reWASDCommon.MacroCompilers
 			{
 				return GetGamepadButtonDescriptionForTrace(GetVirtualGlobalAnalogEnum(button, isTiltMode));
 			}
-			if (IsGamepadButtonIndexValid(button, controllerType, isTiltMode, artificial: false))
+			if (IsGamepadButtonIndexValid(button, controllerType, isTiltMode, false))
 			{
-				return GetGamepadButtonDescriptionForTrace((BelsaZo.JALRALIA_GAMEPAD_BUTTON)GetGamepadButtonIndex(button, controllerType, isTiltMode, artificial: false, isClone: false), controllerType);
+				return GetGamepadButtonDescriptionForTrace((BelsaZo.JALRALIA_GAMEPAD_BUTTON)GetGamepadButtonIndex(button, controllerType, isTiltMode, false, false), controllerType);
 			}
 			return "";
 		}
