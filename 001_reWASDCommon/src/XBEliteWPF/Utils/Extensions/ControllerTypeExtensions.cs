@@ -23,7 +23,7 @@ namespace XBEliteWPF.Utils.Extensions
     /// Stateless extension methods on ControllerType. Each answer depends only on the enum value,
     /// or on registry and converter lookups for the conversion and physical-type methods.
     /// </summary>
-    public static class ControllerTypeExtensions
+    public static partial class ControllerTypeExtensions
     {
         #region LOGIC
         /// <summary>
@@ -1096,6 +1096,17 @@ namespace XBEliteWPF.Utils.Extensions
         {
             ControllersHelper.SupportedControllers.TryGetValue(ct, out var ctrlInfo);
             return ctrlInfo == null ? 0 : ctrlInfo.ServiceControllerType;
+        }
+
+        /// <summary>
+        /// The reverse of ConvertEnumToPhysicalType: the type the service code stands for, as the
+        /// shared converter reads it with no controller id (so the stored per-controller choice of a
+        /// console gamepad is not consulted). The receiver is not read; callers write
+        /// ControllerType.Unknown.ConvertPhysicalTypeToEnum(code).
+        /// </summary>
+        public static ControllerType ConvertPhysicalTypeToEnum(this ControllerType ct, uint physicalType)
+        {
+            return ControllerTypeConverter.FromPhysicalType(physicalType);
         }
 
         /// <summary>
