@@ -20,7 +20,6 @@ using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 using static BelsaZo.JALRALIA_GAMEPAD_STICK;
 using ControllerProfileInfo = XBEliteWPF.DataModels.ControllerProfileInfo;
-using XBBindingDirectionalGroups = XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
 
 namespace reWASDCommon.MacroCompilers
 {

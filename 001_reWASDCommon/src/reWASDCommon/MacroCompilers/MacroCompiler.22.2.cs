@@ -13,7 +13,6 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
-using MappingsLayer = reWASDCommon.Infrastructure.Enums.LayerType;
 
 namespace reWASDCommon.MacroCompilers {
     public static partial class MacroCompiler {
@@ -41,7 +40,7 @@ namespace reWASDCommon.MacroCompilers {
                     ref currentVirtualGlobalButtonIndex,
                     controllerIndexBitmask,
                     baseVirtualGlobalDigitalButton.ControllerButton,
-                    (byte)MappingsLayer.BaseCustom,
+                    (byte)MappingsLayer.OnlyThis,
                     out VirtualGlobalDigitalButton virtualGlobalDigitalButtonModeSpecial
                 )) {
                 Tracer.TraceWrite("CompileVirtualGlobalDigitalButtonManager: InitSpecialVirtualGlobalButton failed. BaseCustom", false);
@@ -52,7 +51,7 @@ namespace reWASDCommon.MacroCompilers {
                     ref currentVirtualGlobalButtonIndex,
                     controllerIndexBitmask,
                     baseVirtualGlobalDigitalButton.ControllerButton,
-                    (byte)MappingsLayer.JumpToLayerExecuted,
+                    (byte)MappingsLayer.LayerActionExecuted,
                     out VirtualGlobalDigitalButton virtualGlobalDigitalButtonJumpToLayerExecuted
                 )) {
                 Tracer.TraceWrite("CompileVirtualGlobalDigitalButtonManager: InitSpecialVirtualGlobalButton failed. JumpToLayerExecuted", false);
@@ -63,7 +62,7 @@ namespace reWASDCommon.MacroCompilers {
                     ref currentVirtualGlobalButtonIndex,
                     controllerIndexBitmask,
                     baseVirtualGlobalDigitalButton.ControllerButton,
-                    (byte)MappingsLayer.JumpToLayerExecutedDoubleActivator,
+                    (byte)MappingsLayer.LayerActionExecutedDoubleActivator,
                     out VirtualGlobalDigitalButton virtualGlobalDigitalButtonJumpToLayerExecutedDoubleActivator
                 )) {
                 Tracer.TraceWrite("CompileVirtualGlobalDigitalButtonManager: InitSpecialVirtualGlobalButton failed. JumpToLayerExecutedDoubleActivator", false);
@@ -74,7 +73,7 @@ namespace reWASDCommon.MacroCompilers {
                     ref currentVirtualGlobalButtonIndex,
                     controllerIndexBitmask,
                     baseVirtualGlobalDigitalButton.ControllerButton,
-                    (byte)MappingsLayer.JumpToLayerExecutedTripleActivator,
+                    (byte)MappingsLayer.LayerActionExecutedTripleActivator,
                     out VirtualGlobalDigitalButton virtualGlobalDigitalButtonJumpToLayerExecutedTripleActivator
                 )) {
                 Tracer.TraceWrite("CompileVirtualGlobalDigitalButtonManager: InitSpecialVirtualGlobalButton failed. JumpToLayerExecutedTripleActivator", false);
