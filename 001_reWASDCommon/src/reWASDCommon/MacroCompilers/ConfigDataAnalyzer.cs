@@ -195,7 +195,7 @@ namespace reWASDCommon.MacroCompilers
                                             gamepadSubConfigPreset++;
 
                                             // check if built-in keyboard for WL
-                                            if (controllerType.IsGamepadWithBuiltInAnyKeypad() && fullControllersList != null && fullControllersList.Exists((x) => x.Type == (uint)ControllerTypeEnum.ConsumerDisabled && x.ContainerId == containerId))
+                                            if (controllerType.IsGamepadWithBuiltInAnyKeypad() && fullControllersList != null && fullControllersList.Exists((x) => x.Type == unchecked((uint)ControllerTypeEnum.ConsumerDisabled) && x.ContainerId == containerId))
                                             {
                                                 // A built-in keypad is matched by a ConsumerDisabled
                                                 // entry with the same ContainerId and takes the
@@ -208,7 +208,7 @@ namespace reWASDCommon.MacroCompilers
 
                                                 // This uses the same predicate as the Exists check
                                                 // above, so a match is present.
-                                                REWASD_CONTROLLER_INFO keyboardControllerInfo = fullControllersList.Find((x) => x.Type == (uint)ControllerTypeEnum.ConsumerDisabled && x.ContainerId == containerId);
+                                                REWASD_CONTROLLER_INFO keyboardControllerInfo = fullControllersList.Find((x) => x.Type == unchecked((uint)ControllerTypeEnum.ConsumerDisabled) && x.ContainerId == containerId);
                                                 ControllerProfileInfoCollection keyboardControllerInfoCollection = new ControllerProfileInfoCollection()
                                                 {
                                                     ControllerFamily = ControllerFamily.Keyboard,
@@ -235,7 +235,7 @@ namespace reWASDCommon.MacroCompilers
                                             }
 
                                             // check if built-in mouse for WL
-                                            if (controllerType.IsGamepadWithBuiltInMouse() && fullControllersList != null && fullControllersList.Exists((x) => x.Type == (uint)ControllerTypeEnum.MouseDisabled && x.ContainerId == containerId))
+                                            if (controllerType.IsGamepadWithBuiltInMouse() && fullControllersList != null && fullControllersList.Exists((x) => x.Type == unchecked((uint)ControllerTypeEnum.MouseDisabled) && x.ContainerId == containerId))
                                             {
                                                 // A built-in mouse is handled the same way through a
                                                 // MouseDisabled entry. A gamepad with both a keypad
@@ -243,7 +243,7 @@ namespace reWASDCommon.MacroCompilers
                                                 // 0, 1 and 2, and the next collection starts at 3.
                                                 controllerIndex++;
 
-                                                REWASD_CONTROLLER_INFO mouseControllerInfo = fullControllersList.Find((x) => x.Type == (uint)ControllerTypeEnum.MouseDisabled && x.ContainerId == containerId);
+                                                REWASD_CONTROLLER_INFO mouseControllerInfo = fullControllersList.Find((x) => x.Type == unchecked((uint)ControllerTypeEnum.MouseDisabled) && x.ContainerId == containerId);
                                                 ControllerProfileInfoCollection mouseControllerInfoCollection = new ControllerProfileInfoCollection()
                                                 {
                                                     ControllerFamily = ControllerFamily.Mouse,
