@@ -1,6 +1,7 @@
-// Stand-in for Prism (Prism.Unity's PrismApplication and Prism.Ioc's container registry), which no
-// registry here serves. It holds only what the program calls: an Application that lets the subclass
-// register its services and then creates and shows the shell window.
+// Stand-in for Prism (Prism.Unity's PrismApplication and Prism.Ioc's container), which no registry
+// here serves. It holds only what the program calls: an Application that lets the subclass register
+// its services in a small container (ContainerRegistry.cs), which builds and hands them out through
+// Container, and then creates and shows the shell window.
 using System.Windows;
 using Prism.Ioc;
 
@@ -8,6 +9,10 @@ namespace Prism.Unity
 {
     public abstract class PrismApplication : Application
     {
+        private readonly ContainerRegistry _container = new ContainerRegistry();
+
+        public IContainerProvider Container => _container;
+
         protected abstract Window CreateShell();
 
         protected abstract void RegisterTypes(IContainerRegistry containerRegistry);
@@ -15,7 +20,7 @@ namespace Prism.Unity
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
-            RegisterTypes(new ContainerRegistry());
+            RegisterTypes(_container);
             Window shell = CreateShell();
             if (shell != null)
             {
