@@ -9,7 +9,6 @@ using reWASDEngine.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ControllerBindings;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.Mask;
@@ -222,8 +221,8 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel
                     IsDelayBeforeOpening = false,
                     DelayBeforeOpening = 500,
                     DelayControls = 300,
-                    HorizontalAlignment = System.Windows.HorizontalAlignment.Center,
-                    VerticalAlignment = System.Windows.VerticalAlignment.Center,
+                    HorizontalAlignment = HorizontalAlignment.Center,
+                    VerticalAlignment = VerticalAlignment.Center,
                     HorizontalOffset = 50,
                     VerticalOffset = 50,
                     IsAnimationAllowed = true

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Media;
+using JalraLia.NET.Base.ColorStuff;
 using reWASDCommon.Infrastructure.Enums;
 
 // ReSharper disable once CheckNamespace

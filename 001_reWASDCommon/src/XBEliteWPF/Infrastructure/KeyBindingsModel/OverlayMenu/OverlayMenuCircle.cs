@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
+using reWASDCommon.Infrastructure.Enums;
 
 namespace XBEliteWPF.Infrastructure.KeyBindingsModel.OverlayMenu
 {
