@@ -299,11 +299,11 @@ public static partial class MacroCompiler
                 modsForTraceW += "  ";
 
                 VirtualKeyboardRepeatRateEnum virtualRate = default(VirtualKeyboardRepeatRateEnum);
-                int virtualRateValue = 0;
-                int virtualMouseSensitivity = 0;
-                int virtualMouseDeflection = 0;
-                int virtualMouseAcceleration = 0;
-                int virtualWheelDeflection = 0;
+                ushort virtualRateValue = 0;
+                ushort virtualMouseSensitivity = 0;
+                ushort virtualMouseDeflection = 0;
+                ushort virtualMouseAcceleration = 0;
+                ushort virtualWheelDeflection = 0;
 
                 if (maskItemConditionsList.Count > 0)
                 {
@@ -390,12 +390,12 @@ public static partial class MacroCompiler
                             },
                             maxDeflections,
                             virtualDeviceSettings,
-                            ref needRapidFireFeature,
                             ref needMacroFeature,
+                            ref needRapidFireFeature,
                             ref needAdvancedMappingFeature,
                             ref needRadialMenuFeature,
                             false,
-                            true, temp,
+                            true, false, temp,
                             (byte)(modeIndex + 1),
                             "",
                             ""
@@ -427,12 +427,12 @@ public static partial class MacroCompiler
                             },
                             maxDeflections,
                             ref virtualDeviceSettings,
-                            ref needRapidFireFeature,
                             ref needMacroFeature,
+                            ref needRapidFireFeature,
                             ref needAdvancedMappingFeature,
                             ref needRadialMenuFeature,
                             false,
-                            true, temp,
+                            true, false, temp,
                             (byte)(modeIndex + 1),
                             "",
                             ""
@@ -463,12 +463,12 @@ public static partial class MacroCompiler
                             },
                             maxDeflections,
                             ref virtualDeviceSettings,
-                            ref needRapidFireFeature,
                             ref needMacroFeature,
+                            ref needRapidFireFeature,
                             ref needAdvancedMappingFeature,
                             ref needRadialMenuFeature,
                             false,
-                            true, temp,
+                            true, false, temp,
                             (byte)(modeIndex + 1),
                             "",
                             ""
@@ -481,8 +481,8 @@ public static partial class MacroCompiler
 
                 if (xbBinding.SingleActivator.IsRumble && xbBinding.MacroCompilerButtonBinding.CompileZeroRumble(configDataAnalyzer, usedLayerCount, ref controllerProfile,
                     ref maskItemConditionsList, ref controllerTypes, ref DeviceSet,
-                    isXboxOne, virtualDeviceSettings, ref needRapidFireFeature,
-                    ref needMacroFeature,
+                    isXboxOne, virtualDeviceSettings, ref needMacroFeature,
+                    ref needRapidFireFeature,
                     ref needAdvancedMappingFeature,
                     ref needRadialMenuFeature,
                     licenseData,
@@ -509,8 +509,8 @@ public static partial class MacroCompiler
                            usedLayerCount, ref controllerProfile, ref maskItemConditionsList,
                            ref controllerTypes, ref DeviceSet, isXboxOne,
                            licenseData, virtualDeviceSettings,
-                           ref needRapidFireFeature,
                            ref needMacroFeature,
+                           ref needRapidFireFeature,
                            ref needAdvancedMappingFeature,
                            ref needRadialMenuFeature,
                            true, false,
@@ -573,12 +573,12 @@ public static partial class MacroCompiler
                         },
                         maxDeflections,
                         virtualDeviceSettings,
-                        ref needRapidFireFeature,
                         ref needMacroFeature,
+                        ref needRapidFireFeature,
                         ref needAdvancedMappingFeature,
                         ref needRadialMenuFeature,
                         false,
-                        true, temp,
+                        true, false, temp,
                         (byte)(modeIndex + 1),
                         traceWriteTag,
                         modsForTrace + modsForTraceW
@@ -655,12 +655,12 @@ public static partial class MacroCompiler
                             },
                             maxDeflections,
                             ref virtualDeviceSettings,
-                            ref needRapidFireFeature,
                             ref needMacroFeature,
+                            ref needRapidFireFeature,
                             ref needAdvancedMappingFeature,
                             ref needRadialMenuFeature,
                             false,
-                            true, temp,
+                            true, false, temp,
                             (byte)(modeIndex + 1),
                             traceWriteTag,
                             modsForTrace + modsForTraceW
@@ -727,12 +727,12 @@ public static partial class MacroCompiler
                             },
                             maxDeflections,
                             ref virtualDeviceSettings,
-                            ref needRapidFireFeature,
                             ref needMacroFeature,
+                            ref needRapidFireFeature,
                             ref needAdvancedMappingFeature,
                             ref needRadialMenuFeature,
                             false,
-                            true, temp,
+                            true, false, temp,
                             (byte)(modeIndex + 1),
                             traceWriteTag,
                             modsForTrace + modsForTraceW)
@@ -791,8 +791,8 @@ public static partial class MacroCompiler
                             usedLayerCount, ref controllerProfile,
                             ref maskItemConditionsList, ref controllerTypes, ref DeviceSet,
                             isXboxOne, virtualDeviceSettings,
-                            ref needRapidFireFeature,
                             ref needMacroFeature,
+                            ref needRapidFireFeature,
                             ref needAdvancedMappingFeature,
                             ref needRadialMenuFeature,
                             licenseData,
