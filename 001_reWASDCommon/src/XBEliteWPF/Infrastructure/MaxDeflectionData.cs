@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace XBEliteWPF.Infrastructure
 {
     /// <summary>
@@ -33,6 +36,30 @@ namespace XBEliteWPF.Infrastructure
             VirtualRightStickMaxDeflectionShift2 = maxDeflection;
             VirtualRightStickMaxDeflectionShift3 = maxDeflection;
             VirtualRightStickMaxDeflectionShift4 = maxDeflection;
+        }
+
+        /// <summary>
+        /// The profile compiler's per-layer form: one entry per layer (index = layer) for each
+        /// virtual stick and for the virtual gyro. Filled by InitMaxDeflectionData(layerTotal, ...).
+        /// </summary>
+        public List<ushort> VirtualLeftStickMaxDeflection;
+        public List<ushort> VirtualRightStickMaxDeflection;
+        public List<ushort> VirtualGyroMaxDeflection;
+        public List<ushort> VirtualGyroInitialDeflection;
+        public List<ushort> VirtualGyroMultiplierX;
+
+        /// <summary>
+        /// Gives every one of the layerTotal layers the same limits; the gyro defaults are those of
+        /// a new VirtualGyroSettings (max 50, initial 1, multiplier 300).
+        /// </summary>
+        public void InitMaxDeflectionData(int layerTotal, ushort stickMaxDeflection = 32768, ushort gyroMaxDeflection = 50,
+            ushort gyroInitialDeflection = 1, ushort gyroMultiplierX = 300)
+        {
+            VirtualLeftStickMaxDeflection = Enumerable.Repeat(stickMaxDeflection, layerTotal).ToList();
+            VirtualRightStickMaxDeflection = Enumerable.Repeat(stickMaxDeflection, layerTotal).ToList();
+            VirtualGyroMaxDeflection = Enumerable.Repeat(gyroMaxDeflection, layerTotal).ToList();
+            VirtualGyroInitialDeflection = Enumerable.Repeat(gyroInitialDeflection, layerTotal).ToList();
+            VirtualGyroMultiplierX = Enumerable.Repeat(gyroMultiplierX, layerTotal).ToList();
         }
     }
 }

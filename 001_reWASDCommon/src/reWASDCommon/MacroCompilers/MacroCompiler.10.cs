@@ -737,11 +737,11 @@ namespace reWASDCommon.MacroCompilers
                 // and the shift button, using the deflection points built above.
                 byte[] pressBytes = CompileDirectionToVirtualDirectionPressBytes(configDataAnalyzer,
                     controllerMask, isGyroDirectional,
-                    curMainButton.SingleActivator.MappedKeyBytes, curShiftButton.GamepadButton, ref deflectionPoints,
+                    (ushort) curMainButton.SingleActivator.MappedKeyBytes, curShiftButton.GamepadButton, ref deflectionPoints,
                     xbEliteNativeMode, (byte) (shiftIndex + 1));
                 byte[] releaseBytes = CompileDirectionToVirtualDirectionReleaseBytes(configDataAnalyzer,
                     isGyroDirectional,
-                    curMainButton.SingleActivator.MappedKeyBytes, curShiftButton.GamepadButton);
+                    (ushort) curMainButton.SingleActivator.MappedKeyBytes, curShiftButton.GamepadButton);
 
                 // Both sequences must exist; if either is null, nothing is added and the method
                 // still succeeds.

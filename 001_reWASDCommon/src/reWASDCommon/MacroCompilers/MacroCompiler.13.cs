@@ -168,7 +168,7 @@ namespace reWASDCommon.MacroCompilers
 			if (array5.Length != 0)
 			{
 				byte[] optionSuffix = new byte[1];
-				if (!AddCustomMacrosToList(ref controllerProfile, ref macroCounter, 0u, ref array5, ref optionSuffix, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 202u, 0u, 0u, 0u, true, "skip"))
+				if (!AddCustomMacrosToList(ref controllerProfile, ref macroCounter, 0, ref array5, ref optionSuffix, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 202u, 0u, 0u, 0u, true, "skip"))
 				{
 					Tracer.TraceWrite("CompileLayerManager: TotalMacroSizeError!", printAdditional: false);
 					return false;

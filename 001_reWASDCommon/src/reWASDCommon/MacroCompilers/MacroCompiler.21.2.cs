@@ -1,7 +1,6 @@
 using reWASDCommon.Enums;
 using System.Collections.Generic;
 using System.Linq;
-using Utils = JalraLia.NET.Common.Utils;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
@@ -126,7 +125,7 @@ namespace reWASDCommon.MacroCompilers
         {
             if (!controllerButton.IsSet)
             {
-                Utils.Tracer.TraceWrite("CompileSpecialModeVirtualGlobalDigitalButton: invalid ControllerButton. ", false);
+                Tracer.TraceWrite("CompileSpecialModeVirtualGlobalDigitalButton: invalid ControllerButton. ", false);
                 return null;
             }
 
@@ -136,7 +135,7 @@ namespace reWASDCommon.MacroCompilers
 
             if (digitalButton1 == null || !digitalButton1.IsValid())
             {
-                Utils.Tracer.TraceWrite("CompileSpecialModeVirtualGlobalDigitalButton: GetVirtualGlobalButton failed. " + MacroCompiler.GetGamepadButtonDescriptionForTrace(controllerButton.GamepadButton, controllerType, false), false);
+                Tracer.TraceWrite("CompileSpecialModeVirtualGlobalDigitalButton: GetVirtualGlobalButton failed. " + MacroCompiler.GetGamepadButtonDescriptionForTrace(controllerButton.GamepadButton, controllerType, false), false);
                 return null;
             }
             
@@ -152,7 +151,7 @@ namespace reWASDCommon.MacroCompilers
                 VirtualGlobalDigitalButton digitalButton2 = virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, controllerIndexBitmask, controllerButton, (byte)modeIndex, true);
                 if (digitalButton2 == null || !digitalButton2.IsValid())
                 {
-                    Utils.Tracer.TraceWrite("CompileSpecialModeVirtualGlobalAnalogButton: GetVirtualGlobalAnalogButton failed. " + MacroCompiler.GetGamepadButtonDescriptionForTrace(controllerButton.GamepadButton, controllerType, false), false);
+                    Tracer.TraceWrite("CompileSpecialModeVirtualGlobalAnalogButton: GetVirtualGlobalAnalogButton failed. " + MacroCompiler.GetGamepadButtonDescriptionForTrace(controllerButton.GamepadButton, controllerType, false), false);
                     return null;
                 }
 
@@ -191,7 +190,7 @@ namespace reWASDCommon.MacroCompilers
         {
             if (virtualGlobalDigitalButton == null || !virtualGlobalDigitalButton.IsValid())
             {
-                Utils.Tracer.TraceWrite("IsVirtualGlobalDigitalButtonValid: error", false);
+                Tracer.TraceWrite("IsVirtualGlobalDigitalButtonValid: error", false);
                 return false;
             }
             return true;

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Forms;
 using JalraLia.NET.Common.Utils;
 using BelsaZo;
+using GamepadButtonEnum = reWASDCommon.Infrastructure.Enums.GamepadButton;
 using reWASDCommon.Enums;
 using XBEliteWPF;
 using XBEliteWPF.DataModels.ControllerProfileInfo;

@@ -2994,7 +2994,7 @@ namespace reWASDCommon.MacroCompilers
 
                         switch (keyboardData.VirtualKeyboardRepeatRate)
                         {
-                            case KeyboardRepeatType.SystemDefault:
+                            case KeyboardRepeatType.Native:
                                 tempVarClearingCommands = new byte[] { 214, 24, 0, 36, 0, 32, 22, 32 };
                                 break;
                             case KeyboardRepeatType.Fast:

@@ -180,7 +180,7 @@ namespace reWASDCommon.MacroCompilers
             public bool CompileMouseAnalog(ushort controllerIndexBitmask, bool isTiltMode, ref List<JALRALIA_GAMEPAD_STICK_DEFLECTION_POINT> deflectionPoints, bool additionalStickNativeMode, Performance performance,
                 byte mouseSensitivity = 0x04, byte wheelDeflection = 0x0D, REWASD_CURVE_TYPE curve = REWASD_CURVE_TYPE.XBEliteCurveParabolic, byte modeIndex = 0, Int16 rotation = 0)
             {
-                if (_activator.MacroSequence.Count != 0 || !_activator.MappedKeyBytes.IsMappedKeyByteMouseAnalog())
+                if (_activator.MacroSequence.Count != 0 || !KeyScanCodeV2.IsMappedKeyByteMouseAnalog(_activator.MappedKeyBytes))
                 {
 
                     return false;
@@ -237,7 +237,7 @@ namespace reWASDCommon.MacroCompilers
             byte[] CompileMouseAnalogBytes(ushort controllerIndexBitmask, bool isTiltMode, ref List<JALRALIA_GAMEPAD_STICK_DEFLECTION_POINT> deflectionPoints, bool additionalStickNativeMode, Performance performance,
                 byte mouseSensitivity = 0x04, byte wheelDeflection = 0x0D, REWASD_CURVE_TYPE curve = REWASD_CURVE_TYPE.XBEliteCurveParabolic, byte modeIndex = 0, Int16 rotation = 0)
             {
-                if (_activator.MacroSequence.Count != 0 || !_activator.MappedKeyBytes.IsMappedKeyByteMouseAnalog())
+                if (_activator.MacroSequence.Count != 0 || !KeyScanCodeV2.IsMappedKeyByteMouseAnalog(_activator.MappedKeyBytes))
                 {
                     return null;
                 }
@@ -283,7 +283,7 @@ namespace reWASDCommon.MacroCompilers
             byte[] CompileMouseDigitalBytes(ref List<MaskItemConditionCompiler> maskItemConditions, ref List<ControllerTypeEnum> controllerTypeList, ref List<int> controllerBitmaskList,
                 byte mouseSensitivity = 0x04, byte mouseDeflection = 0x08, byte mouseAcceleration = 0x08, byte wheelDeflection = 0x0D, REWASD_CURVE_TYPE curve = REWASD_CURVE_TYPE.XBEliteCurveParabolic)
             {
-                if (_activator.MacroSequence.Count != 0 || !_activator.MappedKeyBytes.IsMappedKeyByteMouseAnalog())
+                if (_activator.MacroSequence.Count != 0 || !KeyScanCodeV2.IsMappedKeyByteMouseAnalog(_activator.MappedKeyBytes))
                 {
                     return null;
                 }
@@ -300,7 +300,7 @@ namespace reWASDCommon.MacroCompilers
 
                 // Applied after the clamping above, so a wheel mapping always compiles with
                 // sensitivity 4 whatever was passed in.
-                if (_activator.MappedKeyBytes.IsMappedKeyByteMouseWheel())
+                if (KeyScanCodeV2.IsMappedKeyByteMouseWheel(_activator.MappedKeyBytes))
                 {
                     mouseSensitivity = 4;
                 }
@@ -337,7 +337,7 @@ namespace reWASDCommon.MacroCompilers
 
                 // The wheel test here uses IsMappedKeyByteMouseWheel, while acc and mouseType
                 // below use the 0x46 threshold on the rebased code.
-                var xs = _activator.MappedKeyBytes.IsMappedKeyByteMouseWheel() ?
+                var xs = KeyScanCodeV2.IsMappedKeyByteMouseWheel(_activator.MappedKeyBytes) ?
                            (byte)(wheelDeflection * 8) :
                            (byte)(mouseDeflection * 8);
 

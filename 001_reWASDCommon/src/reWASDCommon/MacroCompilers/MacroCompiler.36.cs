@@ -198,7 +198,7 @@ namespace reWASDCommon.MacroCompilers
                 // The jump-to-layer reset is used only when all four conditions hold. The
                 // activator's precompiled bytes are inserted as they are, and their length counts
                 // toward the skip.
-                if (onlyJumpToLayer && activator.IsJumpToShiftPresent && activator.GetCurrentShiftType() == ShiftType.PressAndHold && activator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                if (onlyJumpToLayer && activator.IsJumpToShiftPresent && activator.GetCurrentShiftType() == XBEliteWPF.Infrastructure.KeyBindingsModel.XB.ActivatorShiftType.Hold && activator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                 {
                     bytesJumpToLayerResetBinding = activator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes;
                     bytesJumpToLayerResetBindingLength = bytesJumpToLayerResetBinding.Length;
@@ -533,7 +533,7 @@ namespace reWASDCommon.MacroCompilers
                 byte[] bytesJumpToLayerResetBinding = null;
                 int bytesJumpToLayerResetBindingLength = 0;
 
-                if (onlyJumpToLayer && activator.IsJumpToShiftPresent && activator.GetCurrentShiftType() == ShiftType.PressAndHold && activator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
+                if (onlyJumpToLayer && activator.IsJumpToShiftPresent && activator.GetCurrentShiftType() == XBEliteWPF.Infrastructure.KeyBindingsModel.XB.ActivatorShiftType.Hold && activator.MacroCompilerActivatorBinding.IsActivatorCompiledResetHoldJumpToLayerMappingBytesNotNull)
                 {
                     bytesJumpToLayerResetBinding = activator.MacroCompilerActivatorBinding.ActivatorCompiledResetHoldJumpToLayerMappingBytes;
                     bytesJumpToLayerResetBindingLength = bytesJumpToLayerResetBinding.Length;

@@ -101,7 +101,7 @@ public static partial class MacroCompiler
 
             if (gamepadStickDict != null)
             {
-                if (gamepadStickDict.Any(x => !IsVirtualGlobalAnalogEnumValid(x.GamepadButtonDescription.Button)))
+                if (gamepadStickDict.Any(x => !IsVirtualGlobalAnalogEnumValid(x.GamepadButtonDescription.Button, false)))
                 {
                     return null;
                 }

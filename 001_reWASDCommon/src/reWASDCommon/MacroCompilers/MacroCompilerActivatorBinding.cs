@@ -56,8 +56,8 @@ namespace reWASDCommon.MacroCompilers
                     _activatorCompiledResetHoldJumpToLayerMappingBytes = null;
                 }
 
-                var netByteData = CompileDirectionToVirtualDirectionPressBytes(configDataAnalyzer, controllerIndexBitmask, isTiltMode, _activator.MappedKeyBytes, _activator.GamepadButton, ref deflectionPoints, additionalStickNativeMode, modeIndex);
-                var netByteData2 = CompileDirectionToVirtualDirectionReleaseBytes(configDataAnalyzer, isTiltMode, _activator.MappedKeyBytes, _activator.GamepadButton);
+                var netByteData = CompileDirectionToVirtualDirectionPressBytes(configDataAnalyzer, controllerIndexBitmask, isTiltMode, (ushort)_activator.MappedKeyBytes, _activator.GamepadButton, ref deflectionPoints, additionalStickNativeMode, modeIndex);
+                var netByteData2 = CompileDirectionToVirtualDirectionReleaseBytes(configDataAnalyzer, isTiltMode, (ushort)_activator.MappedKeyBytes, _activator.GamepadButton);
 
                 // The release bytes are added only together with non-null press bytes. If the
                 // press compile yields null, both outputs become empty arrays rather than null,

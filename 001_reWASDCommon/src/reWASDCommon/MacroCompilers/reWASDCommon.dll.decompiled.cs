@@ -340,7 +340,7 @@ namespace reWASDCommon.MacroCompilers
 			// The two Except calls compare ids as sets, and the length check compares counts. So
 			// {5,5,7} matches {5,7,7}. A stored relation that contains a zero id never matches,
 			// because zeros are removed from the compared ids.
-			return externalDeviceRelationsCollection.FirstOrDefault((ExternalDeviceRelation item) => item.GameName == gameName && item.ConfigName == configName && item.ControllerIds != null && item.ControllerIds.Length == compareIdsArray.Length && !item.ControllerIds.Except(compareIdsArray).Any() && !compareIdsArray.Except(item.ControllerIds).Any());
+			return externalDeviceRelationsCollection.FirstOrDefault((ExternalDeviceRelation item) => item.GameName == gameName && item.ConfigName == configName && item.ControllerIds != null && item.ControllerIds.Count == compareIdsArray.Length && !item.ControllerIds.Except(compareIdsArray).Any() && !compareIdsArray.Except(item.ControllerIds).Any());
 		}
 
 	}

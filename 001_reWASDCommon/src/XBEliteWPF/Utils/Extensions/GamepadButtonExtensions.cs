@@ -1025,6 +1025,37 @@ namespace XBEliteWPF.Utils.Extensions
 		}
 
 		/// <summary>
+		/// The pressure-sensitive buttons of a DualShock 3 whose zones are above: cross, circle,
+		/// square, triangle (BUTTON_1 to BUTTON_4), L1 and R1 (BUTTON_5, BUTTON_6) and the d-pad.
+		/// </summary>
+		public static bool IsDS3AnalogButton(this GamepadButton gb)
+		{
+			return gb == GamepadButton.BUTTON_1 || gb == GamepadButton.BUTTON_2 || gb == GamepadButton.BUTTON_3 ||
+				gb == GamepadButton.BUTTON_4 || gb == GamepadButton.BUTTON_5 || gb == GamepadButton.BUTTON_6 ||
+				gb == GamepadButton.BTN_DPAD_UP || gb == GamepadButton.BTN_DPAD_DOWN ||
+				gb == GamepadButton.BTN_DPAD_LEFT || gb == GamepadButton.BTN_DPAD_RIGHT;
+		}
+
+		/// <summary>
+		/// The BTN_TILT directions (244 to 247), not the BTN_GYRO_TILT ones.
+		/// </summary>
+		public static bool IsTiltDirection(this GamepadButton gb)
+		{
+			return gb == GamepadButton.BTN_TILT_UP || gb == GamepadButton.BTN_TILT_DOWN ||
+				gb == GamepadButton.BTN_TILT_LEFT || gb == GamepadButton.BTN_TILT_RIGHT;
+		}
+
+		/// <summary>
+		/// The low, medium and high pressure zones of either physical trackpad.
+		/// </summary>
+		public static bool IsAnyPhysicalTrackPadPressureZone(this GamepadButton gb)
+		{
+			return gb == GamepadButton.BTN_TRACKPAD_1_PRESSURE_LOW || gb == GamepadButton.BTN_TRACKPAD_1_PRESSURE_MED ||
+				gb == GamepadButton.BTN_TRACKPAD_1_PRESSURE_HIGH || gb == GamepadButton.BTN_TRACKPAD_2_PRESSURE_LOW ||
+				gb == GamepadButton.BTN_TRACKPAD_2_PRESSURE_MED || gb == GamepadButton.BTN_TRACKPAD_2_PRESSURE_HIGH;
+		}
+
+		/// <summary>
 		/// IsAnyZone also covers stick, gyro and mouse zones; this covers only the zones of buttons
 		/// that have a pressure level.
 		/// </summary>

@@ -175,17 +175,17 @@ namespace XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes
         /// Gamepad codes start at 256. Position 268 has no shortcut, so the D-pad entries begin at
         /// 269 instead of directly after GamepadButton12 at 267.
         /// </summary>
-        private static KeyScanCodeV2 GamepadButton1 => SCAN_CODE_TABLE[256];
+        public static KeyScanCodeV2 GamepadButton1 => SCAN_CODE_TABLE[256];
 
-        private static KeyScanCodeV2 GamepadButton2 => SCAN_CODE_TABLE[257];
+        public static KeyScanCodeV2 GamepadButton2 => SCAN_CODE_TABLE[257];
 
-        private static KeyScanCodeV2 GamepadButton3 => SCAN_CODE_TABLE[258];
+        public static KeyScanCodeV2 GamepadButton3 => SCAN_CODE_TABLE[258];
 
-        private static KeyScanCodeV2 GamepadButton4 => SCAN_CODE_TABLE[259];
+        public static KeyScanCodeV2 GamepadButton4 => SCAN_CODE_TABLE[259];
 
-        private static KeyScanCodeV2 GamepadButton5 => SCAN_CODE_TABLE[260];
+        public static KeyScanCodeV2 GamepadButton5 => SCAN_CODE_TABLE[260];
 
-        private static KeyScanCodeV2 GamepadButton6 => SCAN_CODE_TABLE[261];
+        public static KeyScanCodeV2 GamepadButton6 => SCAN_CODE_TABLE[261];
 
         private static KeyScanCodeV2 GamepadButton7 => SCAN_CODE_TABLE[262];
 

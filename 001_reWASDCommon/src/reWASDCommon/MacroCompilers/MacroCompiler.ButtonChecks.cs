@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using XBEliteWPF.Infrastructure;
+using XBEliteWPF.Infrastructure.KeyBindingsModel;
+using reWASDCommon.Infrastructure.Enums;
+using XBEliteWPF.Utils.Extensions;
+
+namespace reWASDCommon.MacroCompilers
+{
+    public static partial class MacroCompiler
+    {
+        /// <summary>
+        /// A button the compiler can place: either a virtual global analog input (stick, trigger,
+        /// gyro or trackpad zones and directions) or a physical button with an index on this
+        /// controller type. Tried in that order, as the trace description is.
+        /// </summary>
+        public static bool IsGamepadButtonValid(GamepadButton button, ControllerTypeEnum controllerType, bool isTiltMode)
+        {
+            return IsVirtualGlobalAnalogEnumValid(button, isTiltMode) || IsGamepadButtonIndexValid(button, controllerType, isTiltMode, false);
+        }
+
+        /// <summary>
+        /// One bit per controller position (position i gives 1 &lt;&lt; i) for each Xbox One or
+        /// Xbox Elite pad in the list, the pads whose trigger motors can rumble.
+        /// </summary>
+        private static ushort GetAllXboxEliteOrOneGamepadsBitmask(ControllerTypeEnum[] controllerTypes)
+        {
+            ushort bitmask = 0;
+            for (var i = 0; i < controllerTypes.Length && i < 16; i++)
+            {
+                if (controllerTypes[i].IsXboxEliteOrOne())
+                {
+                    bitmask |= (ushort)(1 << i);
+                }
+            }
+            return bitmask;
+        }
+
+        /// <summary>
+        /// Per-layer limits of the virtual gamepad: for each of the layerTotal layers the maximum
+        /// deflection of both virtual sticks and the virtual gyro's maximum, initial deflection and
+        /// multiplier, read from that layer's virtual device settings. Layers past the config's
+        /// own keep the defaults.
+        /// </summary>
+        private static MaxDeflectionData VirtualGamepadGenerateMaxDeflections(int layerTotal, MainXBBindingCollection bindingCollection)
+        {
+            var maxDeflectionData = new MaxDeflectionData();
+            maxDeflectionData.InitMaxDeflectionData(layerTotal);
+
+            var configData = bindingCollection?.SubConfigData?.ConfigData;
+            if (configData == null)
+            {
+                return maxDeflectionData;
+            }
+
+            for (var layer = 0; layer < layerTotal && layer < configData.LayersCount; layer++)
+            {
+                VirtualDeviceSettings settings = configData.GetShiftVirtualSticks(layer);
+                maxDeflectionData.VirtualLeftStickMaxDeflection[layer] = (ushort)settings.VirtualLeftStick.MaxDeflection;
+                maxDeflectionData.VirtualRightStickMaxDeflection[layer] = (ushort)settings.VirtualRightStick.MaxDeflection;
+                maxDeflectionData.VirtualGyroMaxDeflection[layer] = (ushort)settings.VirtualGyro.MaxDeflection;
+                maxDeflectionData.VirtualGyroInitialDeflection[layer] = (ushort)settings.VirtualGyro.InitialDeflection;
+                maxDeflectionData.VirtualGyroMultiplierX[layer] = (ushort)settings.VirtualGyro.MultiplierX;
+            }
+
+            return maxDeflectionData;
+        }
+    }
+}
