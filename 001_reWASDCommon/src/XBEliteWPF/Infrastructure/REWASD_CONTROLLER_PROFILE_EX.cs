@@ -247,7 +247,7 @@ namespace XBEliteWPF.Infrastructure
 
         public bool IsExternalBluetoothPresent()
         {
-            return Profiles.Any(x => x.IsExternalBluetoothPresent());
+            return Profiles.Any(x => x.IsExternalDeviceWithBluetoothPresent());
         }
 
         public bool IsUdpPresent()
@@ -257,12 +257,12 @@ namespace XBEliteWPF.Infrastructure
 
         public bool IsExternalGIMXPresent()
         {
-            return Profiles.Any(x => x.IsExternalGIMXPresent());
+            return Profiles.Any(x => x.IsExternalDeviceWithSerialPortPresent());
         }
 
         public bool IsExternalGIMXEqual(string externalDeviceId)
         {
-            return Profiles.Any(x => x.IsExternalGIMXEqual(externalDeviceId));
+            return Profiles.Any(x => x.IsExternalDeviceWithSerialPortPresent() && x.IsExternalDeviceEqual(externalDeviceId));
         }
 
         public bool IsExternalDevicePresent(ExternalDeviceType externalDeviceType)

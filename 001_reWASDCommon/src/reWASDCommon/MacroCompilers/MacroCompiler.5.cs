@@ -287,7 +287,7 @@ namespace reWASDCommon.MacroCompilers
         {
             // Keeps sets with external Bluetooth but no external serial-port device. A null
             // collection returns null rather than an empty list.
-            return collection?.Where((REWASD_CONTROLLER_PROFILE_EX x) => x.IsExternalBluetoothPresent() && !x.IsExternalDeviceWithSerialPortPresent()).ToList<REWASD_CONTROLLER_PROFILE_EX>();
+            return collection?.Where((REWASD_CONTROLLER_PROFILE_EX x) => x.IsExternalBluetoothPresent() && !x.IsExternalGIMXPresent()).ToList<REWASD_CONTROLLER_PROFILE_EX>();
         }
 
         public static List<REWASD_CONTROLLER_PROFILE_EX> GetServiceProfileExWithExternalBluetooth(IEnumerable<REWASD_CONTROLLER_PROFILE_EX> collection)
@@ -297,7 +297,7 @@ namespace reWASDCommon.MacroCompilers
 
         public static List<REWASD_CONTROLLER_PROFILE_EX> GetServiceProfileExWithExternalSerialPort(IEnumerable<REWASD_CONTROLLER_PROFILE_EX> collection)
         {
-            return collection?.Where((REWASD_CONTROLLER_PROFILE_EX x) => x.IsExternalDeviceWithSerialPortPresent()).ToList<REWASD_CONTROLLER_PROFILE_EX>();
+            return collection?.Where((REWASD_CONTROLLER_PROFILE_EX x) => x.IsExternalGIMXPresent()).ToList<REWASD_CONTROLLER_PROFILE_EX>();
         }
 
         public static List<REWASD_CONTROLLER_PROFILE_EX> GetServiceProfileExWithExternalDevice(IEnumerable<REWASD_CONTROLLER_PROFILE_EX> collection, ExternalDeviceType externalDeviceType)
