@@ -67,7 +67,7 @@ global using ConsoleType = reWASDCommon.Infrastructure.Enums.ConsoleType;
 global using ControllerBindingFrameAdditionalModes = reWASDCommon.Infrastructure.Enums.ControllerBindingFrameAdditionalModes;
 global using ControllerButtonTag = reWASDCommon.Infrastructure.Enums.ControllerButtonTag;
 global using ControllerManufacturer = reWASDCommon.Infrastructure.Enums.ControllerManufacturer;
-global using LEDSupportedDeviceHelper = reWASDCommon.Infrastructure.Enums.LEDSupportedDeviceHelper;
+global using LEDSupportedDeviceHelper = reWASDCommon.Enums.LEDSupportedDeviceHelper;
 
 // The controller kind, written once as reWASDProtocol.Infrastructure.Enums.ControllerType; the
 // older files name it ControllerTypeEnum. The protocol enums the older files import from

@@ -43,9 +43,9 @@ namespace reWASDEngine.Services.OverlayAPI
             set => this.SetValue(ShiftBrushProperty, value);
         }
 
-        public Brush ShiftModificator
+        public XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificator ShiftModificator
         {
-            get => (Brush)this.GetValue(ShiftModificatorProperty);
+            get => (XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificator)this.GetValue(ShiftModificatorProperty);
             set => this.SetValue(ShiftModificatorProperty, value);
         }
 

@@ -21,9 +21,12 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
-using XBEliteWPF.Infrastructure.Wrappers;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
+using ActivatorType = reWASDCommon.Enums.ActivatorType;
+using HorizontalAlignment = System.Windows.HorizontalAlignment;
+using VerticalAlignment = System.Windows.VerticalAlignment;
+using XBUtilsUI = XBEliteWPF.Utils.XBUtilModel.XBUtils;
 
 namespace reWASDCommonUI.Controls
 {
@@ -293,8 +296,8 @@ namespace reWASDCommonUI.Controls
                         }
                     }
                     // The ID checks run in sequence, and each match overwrites the one before it.
-                    // A Marco-type step therefore always ends up as "LongMacro", and any step
-                    // still without an ID falls back to its annotation type's name.
+                    // A Long-type (long macro) step therefore always ends up as "LongMacro", and
+                    // any step still without an ID falls back to its annotation type's name.
                     if (annotation is MacroKeyAnnotation macroKeyAnnotation && macroKeyAnnotation._key.Description != null)
                     {
                         automatePropertyAnnotation = macroKeyAnnotation._key.Description;
@@ -307,7 +310,7 @@ namespace reWASDCommonUI.Controls
                     {
                         automatePropertyAnnotation = macroGamepadStick.Key.Description;
                     }
-                    if (annotation.MacroAnnotationType == MacroAnnotationType.Marco)
+                    if (annotation.MacroAnnotationType == MacroAnnotationType.Long)
                     {
                         automatePropertyAnnotation = "LongMacro";
                     }

@@ -39,7 +39,7 @@ namespace XBEliteWPF.Infrastructure.LED
             base.OnAfterLoaded();
 
             // Если кол-во разных девайсов не совпадает - добавляем недостающие по умолчанию
-            var userItems = reWASDCommon.Infrastructure.Enums.LEDSupportedDeviceHelper.GetUserAvailableItems();
+            var userItems = reWASDCommon.Enums.LEDSupportedDeviceHelper.GetUserAvailableItems();
             // Only counts are compared, so entries for devices no longer available do not stop
             // missing ones being added unless the total already reaches the required count.
             if (LEDSettingsGlobalDictionary.Count() < userItems.Count)
