@@ -29,7 +29,7 @@ namespace Tests.Misc
             {
                 Assert.Equal(new[] { false, false, true }, tracers.Select(t => t.IsBootLogging));
                 string name = Assert.Single(made).Substring(logRoot.Length + 1);
-                Match match = Regex.Match(name, @"^6\.2\.1\.6168\.(\d\d\.\d\d\.\d{4}_\d\d-\d\d-\d\d)$");
+                Match match = Regex.Match(name, @"^7\.2\.0\.9014\.(\d\d\.\d\d\.\d{4}_\d\d-\d\d-\d\d)$");
                 Assert.True(match.Success, name);
                 DateTime stamp = DateTime.ParseExact(match.Groups[1].Value, "dd.MM.yyyy_HH-mm-ss", CultureInfo.InvariantCulture);
                 Assert.InRange(stamp, start, end);
