@@ -30,8 +30,9 @@ namespace JalraLia.NET.Common
         }
 
         /// <summary>
-        /// The services the program's classes take in their constructors, one instance each: the
-        /// admin helper's client, the licensing service and the licence channel to the service.
+        /// The services the program's classes take in their constructors or are handed, one
+        /// instance each: the admin helper's client, the licensing service, the licence channel to
+        /// the service, the mapping-service client and the profile-file service.
         /// </summary>
         protected override void RegisterTypes(IContainerRegistry containerRegistry)
         {
@@ -39,6 +40,7 @@ namespace JalraLia.NET.Common
             containerRegistry.RegisterSingleton<ILicensingService, LicensingService>();
             containerRegistry.RegisterSingleton<ILicensingCommunicator, LicensingCommunicator>();
             RegisterServiceClient(containerRegistry);
+            RegisterConfigFileService(containerRegistry);
         }
 
         /// <summary>
@@ -65,5 +67,10 @@ namespace JalraLia.NET.Common
         partial void RegisterServiceClient(IContainerRegistry containerRegistry);
 
         partial void StartServiceClient();
+
+        /// <summary>
+        /// Registers ConfigFileService (MainApplication.ConfigFiles.cs), once that is built.
+        /// </summary>
+        partial void RegisterConfigFileService(IContainerRegistry containerRegistry);
     }
 }
