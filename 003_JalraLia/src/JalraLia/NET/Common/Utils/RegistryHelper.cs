@@ -25,18 +25,12 @@ namespace JalraLia.NET.Common.Utils
             return Read(path, name, defaultValue, throwException, Convert.ToInt32);
         }
 
-        public static long GetValue(string path, string name, long defaultValue, bool throwException = false)
-        {
-            return Read(path, name, defaultValue, throwException, Convert.ToInt64);
-        }
-
         /// <summary>
-        /// A non-zero number reads as true; a text value may also say "True" or "False".
+        /// A non-zero number reads as true.
         /// </summary>
         public static bool GetBool(string path, string name, bool defaultValue)
         {
-            return Read(path, name, defaultValue, false, value =>
-                value is string text && bool.TryParse(text, out bool flag) ? flag : Convert.ToInt64(value) != 0);
+            return Read(path, name, defaultValue, false, value => Convert.ToInt64(value) != 0);
         }
 
         public static string GetString(string path, string name, string defaultValue, bool throwException = false)
