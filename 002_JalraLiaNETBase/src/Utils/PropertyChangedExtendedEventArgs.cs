@@ -1,6 +1,7 @@
 /*
- * Property-change arguments that also carry the value before and after the change, untyped and
- * typed.
+ * The arguments the extended property-change handlers (PropertyChangedExtendedEventHandler, plain
+ * and generic) take. Nothing in the program raises that event yet, so they carry only the
+ * property name.
  */
 using System.ComponentModel;
 
@@ -8,26 +9,14 @@ namespace JalraLia.NET.Base.Utils;
 
 public class PropertyChangedExtendedEventArgs : PropertyChangedEventArgs
 {
-    public PropertyChangedExtendedEventArgs(string propertyName, object oldValue, object newValue) : base(propertyName)
+    public PropertyChangedExtendedEventArgs(string propertyName) : base(propertyName)
     {
-        OldValue = oldValue;
-        NewValue = newValue;
     }
-
-    public object OldValue { get; }
-
-    public object NewValue { get; }
 }
 
 public class PropertyChangedExtendedEventArgs<T> : PropertyChangedExtendedEventArgs
 {
-    public PropertyChangedExtendedEventArgs(string propertyName, T oldValue, T newValue) : base(propertyName, oldValue, newValue)
+    public PropertyChangedExtendedEventArgs(string propertyName) : base(propertyName)
     {
-        OldValue = oldValue;
-        NewValue = newValue;
     }
-
-    public new T OldValue { get; }
-
-    public new T NewValue { get; }
 }
