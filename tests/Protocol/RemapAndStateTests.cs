@@ -21,6 +21,10 @@ namespace Tests.Protocol
 
             Assert.Equal(new byte[] { 0x00, 0x20, 0x00, 0x80 }, remap.ServiceRemap.Gamepad.UnmappedButtons);
             Assert.Equal(5, remap.GetGamepadButton(2));
+
+            // The compiler copies a layer's remap through its 128-byte block (the gamepad view).
+            var copy = remap.ServiceRemap.DeepClone(reWASDProtocol.Infrastructure.Enums.ControllerType.Xbox360);
+            Assert.Equal(new byte[] { 0x00, 0x20, 0x00, 0x80 }, copy.Gamepad.UnmappedButtons);
         }
 
         [Fact]

@@ -54,32 +54,20 @@ namespace Tests.Protocol
             Assert.True(checkedCount > 50, $"only {checkedCount} structs checked");
         }
 
-        [Theory]
-        [InlineData("Type")]
-        [InlineData("VirtualType")]
-        [InlineData("Id")]
-        [InlineData("HiddenControllersMask")]
-        [InlineData("NumMacroButtons")]
-        [InlineData("PowerDownTimeout")]
-        [InlineData("Reserved")]
-        [InlineData("Global")]
-        [InlineData("ProfileVariables")]
-        [InlineData("Buttons")]
-        [InlineData("Macros")]
-        [InlineData("Remap")]
-        public void ProfileFieldsSitWhereTheSizeTableSays(string field)
+        [Fact]
+        public void ProfileFieldsSitWhereTheSizeTableSays()
         {
             // RewasdControllerProfileSizes looks the names up in ServiceStructSizes by reflection.
-            int offset = RewasdControllerProfileSizes.GetServiceStructMemberOffset("REWASD_CONTROLLER_PROFILE", field);
-            int size = RewasdControllerProfileSizes.GetServiceStructMemberSize("REWASD_CONTROLLER_PROFILE", field);
-
-            Assert.Equal(offset, (int)Marshal.OffsetOf<REWASD_CONTROLLER_PROFILE>(field));
-            if (field != "Remap")
+            var offsets = typeof(REWASD_CONTROLLER_PROFILE).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                .Select(f => (int)Marshal.OffsetOf<REWASD_CONTROLLER_PROFILE>(f.Name)).ToList();
+            foreach (var field in new[] { "Type", "VirtualType", "Id", "HiddenControllersMask", "NumMacroButtons", "PowerDownTimeout", "Reserved", "Global", "ProfileVariables", "Buttons", "Macros", "Remap" })
             {
-                var next = typeof(REWASD_CONTROLLER_PROFILE).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-                    .Select(f => (int)Marshal.OffsetOf<REWASD_CONTROLLER_PROFILE>(f.Name))
-                    .Where(o => o > offset).Min();
-                Assert.Equal(size, next - offset);
+                int offset = RewasdControllerProfileSizes.GetServiceStructMemberOffset("REWASD_CONTROLLER_PROFILE", field);
+                int size = RewasdControllerProfileSizes.GetServiceStructMemberSize("REWASD_CONTROLLER_PROFILE", field);
+
+                Assert.Equal(offset, (int)Marshal.OffsetOf<REWASD_CONTROLLER_PROFILE>(field));
+                if (field != "Remap")
+                    Assert.Equal(size, offsets.Where(o => o > offset).Min() - offset);
             }
         }
     }

@@ -2,14 +2,15 @@
  * The driver's per-controller remap record, a 128-byte union (JALRALIA_KERNEL_REMAP_SIZE) read as
  * a gamepad, keyboard, mouse or consumer remap depending on the controller. The four views are
  * kept here as separate fields, Gamepad first: JALRALIA_HID_REMAP_Extensions.GetBytes writes the
- * view that fits the controller type into a 128-byte block and FillWithBytes (or the byte[]
- * constructor) reads one block into all four views.
+ * view that fits the controller type into a 128-byte block and FillWithBytes (which the byte[]
+ * constructor calls) reads one block into all four views.
  *
  * Sizes follow ServiceStructSizes (Gamepad 128, Keyboard 32, Mouse 2, Consumer 32). The order of
  * the gamepad fields is this project's own choice (see README); their widths are the ones the
  * code assigns, and the four stick deltas are one byte each so that the record fills 128 bytes.
  */
 using System.Runtime.InteropServices;
+using XBEliteWPF.Utils.Extensions;
 
 namespace BelsaZo
 {
@@ -109,12 +110,9 @@ namespace BelsaZo
         public JALRALIA_KERNEL_REMAP_Consumer Consumer;
 
         /// <summary>Reads one 128-byte remap block into all four views.</summary>
-        public JALRALIA_KERNEL_REMAP(byte[] bytes)
+        public JALRALIA_KERNEL_REMAP(byte[] bytes) : this()
         {
-            Gamepad = FromBytes<JALRALIA_KERNEL_REMAP_Gamepad>(bytes);
-            Keyboard = FromBytes<JALRALIA_KERNEL_REMAP_Keyboard>(bytes);
-            Mouse = FromBytes<JALRALIA_KERNEL_REMAP_Mouse>(bytes);
-            Consumer = FromBytes<JALRALIA_KERNEL_REMAP_Consumer>(bytes);
+            this.FillWithBytes(bytes);
         }
 
         public static JALRALIA_KERNEL_REMAP CreateBlankInstance()
@@ -127,20 +125,5 @@ namespace BelsaZo
             };
         }
 
-        // The start of the block, zero-filled up to the view's size when the block is shorter.
-        private static T FromBytes<T>(byte[] bytes)
-        {
-            byte[] buffer = new byte[Marshal.SizeOf<T>()];
-            System.Array.Copy(bytes, buffer, System.Math.Min(bytes.Length, buffer.Length));
-            GCHandle handle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-            try
-            {
-                return Marshal.PtrToStructure<T>(handle.AddrOfPinnedObject());
-            }
-            finally
-            {
-                handle.Free();
-            }
-        }
     }
 }
