@@ -25,22 +25,12 @@ namespace reWASDCommon.Infrastructure.Enums
 
 		MappingLayerStartIndex = 70,
 		MappingLayerEndIndex = MappingLayerStartIndex + 19, //20 layers
-		MappingLayer0 = MappingLayerStartIndex,
-		MappingLayer1 = MappingLayerStartIndex + 1,
-		MappingLayer2 = MappingLayerStartIndex + 2,
-		MappingLayer3 = MappingLayerStartIndex + 3,
-		MappingLayer4 = MappingLayerStartIndex + 4,
 		/// <summary>
 		/// Mapping layers span 70 to 89 and lock layers 90 to 109, so JumpToLayerExecuted at 110
 		/// comes right after them.
 		/// </summary>
 		MappingLockLayerStartIndex = 90,
 		MappingLockLayerEndIndex = MappingLockLayerStartIndex + 19, //20 layers
-		MappingLockLayer0 = MappingLockLayerStartIndex,
-		MappingLockLayer1 = MappingLockLayerStartIndex + 1,
-		MappingLockLayer2 = MappingLockLayerStartIndex + 2,
-		MappingLockLayer3 = MappingLockLayerStartIndex + 3,
-		MappingLockLayer4 = MappingLockLayerStartIndex + 4,
 
 		JumpToLayerExecuted = 110, //layer entered by single click activator
 		JumpToLayerExecutedDoubleActivator = 111,
