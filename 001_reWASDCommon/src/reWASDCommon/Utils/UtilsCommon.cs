@@ -104,10 +104,7 @@ namespace reWASDCommon.Utils
         /// </summary>
         public static bool TryRunEngine()
         {
-            if (IsEngineRunning())
-                return true;
-
-            return StartEngine();
+            return IsEngineRunning() || StartEngine();
         }
 
         /// <summary>
@@ -139,11 +136,9 @@ namespace reWASDCommon.Utils
 
         private static bool IsEngineRunning()
         {
-            return Mutex.TryOpenExisting(Constants.sEngineMutexName, out var mutex) && DisposeAndTrue(mutex);
-        }
+            if (!Mutex.TryOpenExisting(Constants.sEngineMutexName, out var mutex))
+                return false;
 
-        private static bool DisposeAndTrue(Mutex mutex)
-        {
             mutex.Dispose();
             return true;
         }
