@@ -1,5 +1,4 @@
-using System.ComponentModel;
-using System.Reflection;
+using JalraLia.NET.Common.Utils.ExtensionMethods;
 
 namespace XBEliteWPF.Infrastructure.ReWASDProfileDataStructureModel
 {
@@ -14,9 +13,7 @@ namespace XBEliteWPF.Infrastructure.ReWASDProfileDataStructureModel
         /// </summary>
         public static string GetDescription(AdaptiveTriggerPreset preset)
         {
-            var field = typeof(AdaptiveTriggerPreset).GetField(preset.ToString());
-            var attribute = field?.GetCustomAttribute<DescriptionAttribute>();
-            return attribute?.Description ?? preset.ToString();
+            return preset.TryGetDescription();
         }
 
         /// <summary>
