@@ -47,6 +47,8 @@ namespace Tests.Adapters
                 var json = JObject.Parse(File.ReadAllText(file));
                 Assert.Equal(2, ((JArray)json["externalAdapters"]).Count);
                 Assert.Equal(new long[] { 1, 1, 2 }, json["relations"].Select(r => (long)r["externalAdapterId"]));
+                // The target console is kept by its MAC address as text.
+                Assert.Equal("A4:CF:12:00:00:02", (string)json["relations"][0]["externalTarget"]["address"]);
 
                 var read = new RelationsFile();
                 Assert.True(read.Deserialize(file));
@@ -59,6 +61,7 @@ namespace Tests.Adapters
                 Assert.Equal(new ulong[] { 123, 456 }, loaded[0].ControllerIds);
                 Assert.Equal((500000u, true, "desk"), (loaded[1].ExternalDevice.BaudRate, loaded[1].ExternalDevice.HardwareDongleLedPresent, loaded[1].ExternalDevice.Alias));
                 Assert.Equal((ControllerType.SonyDualSenseUSB, "living room"), (loaded[0].AuthGamepad.ControllerType, loaded[0].ExternalClient.Alias));
+                Assert.Equal(0xA4CF12000002ul, loaded[0].ExternalClient.MacAddress);
                 Assert.True(loaded[2].ExternalClient.Dummy);
 
                 File.WriteAllText(file, "not a relations file");
