@@ -268,7 +268,7 @@ namespace reWASDCommon.MacroCompilers
 					ushort[] disabled_VirtualGlobalAnalogButtonIndices = new ushort[4];
 					// A FeatureFlags value of 0 is replaced by 32.
 					uint num2 = ((sectorItem.XBBinding.FeatureFlags != 0) ? sectorItem.XBBinding.FeatureFlags : 32u);
-					if (!AddMacrosToList(ref controllerProfile, ref macroCounter, (uint)modeIndex, ref sectorItem.XBBinding, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, virtualGlobalAnalogButtonIndices, disabled_VirtualGlobalAnalogButtonIndices, 202u, 0u, 0u, num2, false, false, false, false, false, empty2 + "(Activator)"))
+					if (!AddMacrosToList(ref controllerProfile, ref macroCounter, modeIndex, ref sectorItem.XBBinding, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, virtualGlobalAnalogButtonIndices, disabled_VirtualGlobalAnalogButtonIndices, 202u, 0u, 0u, num2, false, false, false, false, false, empty2 + "(Activator)"))
 					{
 						Tracer.TraceWrite("CompileRadialMenuSectorMappings: TotalMacroSizeError!", printAdditional: false);
 						return false;
