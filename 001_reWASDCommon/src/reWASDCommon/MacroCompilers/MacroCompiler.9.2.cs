@@ -338,7 +338,7 @@ namespace reWASDCommon.MacroCompilers
         {
             MaxDeflectionData maxDeflectionData = new MaxDeflectionData();
 
-            maxDeflectionData.InitMaxDeflectionData(32768);
+            maxDeflectionData.InitMaxDeflectionData((ushort)32768);
 
             if (currentShift == 0)
             {
