@@ -2,7 +2,8 @@
  * Stand-in for the mapping service's command handling (the service and its driver are a host not
  * in this project). Each request (REWASD_REQUEST_HEADER: size, command 0-26 of
  * JalraLiaReWASDService) is answered from StandInState with the product's protocol structs; a
- * reply is exactly as long as its REWASD_RESPONSE_HEADER.Size says. A command it cannot carry out
+ * reply is exactly as long as its REWASD_RESPONSE_HEADER.Size says; structs go to and from bytes
+ * through the product's own XBUtils and REWASD_CONTROLLER_STATE_Extensions. A command it cannot carry out
  * is answered with a header alone and a Win32 error status: an unknown profile, controller or
  * device ERROR_FILE_NOT_FOUND, a full profile table ERROR_BUSY, a command the client never sends
  * ERROR_INVALID_FUNCTION. The licence command is always refused (ERROR_ACCESS_DENIED): the
@@ -14,6 +15,8 @@ using System.Runtime.InteropServices;
 using BelsaZo;
 using reWASDCommon.Infrastructure.Enums;
 using XBEliteWPF.Infrastructure.XBEliteService;
+using XBEliteWPF.Utils.Extensions;
+using XBEliteWPF.Utils.XBUtilModel;
 using static BelsaZo.JalraLiaReWASDService;
 
 namespace ServiceStandIn
@@ -237,33 +240,19 @@ namespace ServiceStandIn
             if (controller == null)
                 return Error(Win32Error.ERROR_FILE_NOT_FOUND);
             byte[] reply = Reply(REWASD_GET_CONTROLLER_STATE_RESPONSE.CreateBlankInstance(), ServiceStructSizes.REWASD_GET_CONTROLLER_STATE_RESPONSE_SIZE);
-            byte[] state = StateBytes(controller.State, controller.Info.Type);
+            byte[] state = controller.State.GetBytes(controller.Info.Type);
             Buffer.BlockCopy(state, 0, reply, ServiceStructSizes.REWASD_GET_CONTROLLER_STATE_RESPONSE_without_union_SIZE, state.Length);
             return reply;
         }
 
+        /// <summary>The state block is read into every view; GET_CONTROLLER_STATE hands back the one the type names.</summary>
         private byte[] SetControllerState(byte[] request)
         {
             var head = Read<REWASD_SET_CONTROLLER_STATE_REQUEST>(request.Take(ServiceStructSizes.REWASD_SET_CONTROLLER_STATE_REQUEST_without_union_SIZE).ToArray());
             var controller = _state.FindController(head.Id, head.Type);
             if (controller == null)
                 return Error(Win32Error.ERROR_FILE_NOT_FOUND);
-            byte[] state = request.Skip(ServiceStructSizes.REWASD_SET_CONTROLLER_STATE_REQUEST_without_union_SIZE).ToArray();
-            switch (View(head.Type))
-            {
-                case StateView.Keyboard:
-                    controller.State.Keyboard = Read<REWASD_CONTROLLER_STATE_Keyboard>(state);
-                    break;
-                case StateView.Mouse:
-                    controller.State.Mouse = Read<REWASD_CONTROLLER_STATE_Mouse>(state);
-                    break;
-                case StateView.Consumer:
-                    controller.State.Consumer = Read<REWASD_CONTROLLER_STATE_Consumer>(state);
-                    break;
-                default:
-                    controller.State.Gamepad = Read<REWASD_CONTROLLER_STATE_Gamepad>(state);
-                    break;
-            }
+            controller.State.FillWithBytes(request.Skip(ServiceStructSizes.REWASD_SET_CONTROLLER_STATE_REQUEST_without_union_SIZE).ToArray());
             return Success();
         }
 
@@ -312,41 +301,6 @@ namespace ServiceStandIn
             if (_state.FindController(id, REWASD_CONTROLLER_TYPE_ENGINE_GAMEPAD) == null)
                 _state.Controllers.Add(StandInState.NewController(id, REWASD_CONTROLLER_TYPE_ENGINE_GAMEPAD, REWASD_CONTROLLER_CONNECTION_TYPE_VIRTUAL));
             return Reply(REWASD_ADD_ENGINE_CONTROLLER_RESPONSE.CreateBlankInstance(), ServiceStructSizes.REWASD_ADD_ENGINE_CONTROLLER_RESPONSE_SIZE);
-        }
-
-        private enum StateView { Gamepad, Keyboard, Mouse, Consumer }
-
-        /// <summary>Which view of the 128-byte state union a controller type reads.</summary>
-        private static StateView View(uint type)
-        {
-            switch (type)
-            {
-                case REWASD_CONTROLLER_TYPE_KEYBOARD:
-                case REWASD_CONTROLLER_TYPE_ENGINE_KEYBOARD:
-                    return StateView.Keyboard;
-                case REWASD_CONTROLLER_TYPE_MOUSE:
-                case REWASD_CONTROLLER_TYPE_ENGINE_MOUSE:
-                    return StateView.Mouse;
-                case REWASD_CONTROLLER_TYPE_CONSUMER:
-                case REWASD_CONTROLLER_TYPE_SYSTEM:
-                    return StateView.Consumer;
-                default:
-                    return StateView.Gamepad;
-            }
-        }
-
-        private static byte[] StateBytes(REWASD_CONTROLLER_STATE state, uint type)
-        {
-            byte[] view;
-            switch (View(type))
-            {
-                case StateView.Keyboard: view = Bytes(state.Keyboard); break;
-                case StateView.Mouse: view = Bytes(state.Mouse); break;
-                case StateView.Consumer: view = Bytes(state.Consumer); break;
-                default: view = Bytes(state.Gamepad); break;
-            }
-            Array.Resize(ref view, ServiceStructSizes.REWASD_CONTROLLER_STATE_SIZE);
-            return view;
         }
 
         #endregion
@@ -407,44 +361,16 @@ namespace ServiceStandIn
         /// <summary>The response struct's first size bytes, its header stating that size and success.</summary>
         private static byte[] Reply<T>(T response, int size)
         {
-            byte[] reply = Bytes(response);
-            Array.Resize(ref reply, size);
+            byte[] reply = response.ObjectToByteArray(size);
             BitConverter.GetBytes((uint)size).CopyTo(reply, 0);
             BitConverter.GetBytes((uint)Win32Error.ERROR_SUCCESS).CopyTo(reply, 4);
             return reply;
         }
 
-        private static byte[] Bytes<T>(T value)
-        {
-            int size = Marshal.SizeOf<T>();
-            var bytes = new byte[size];
-            IntPtr ptr = Marshal.AllocHGlobal(size);
-            try
-            {
-                Marshal.StructureToPtr(value, ptr, false);
-                Marshal.Copy(ptr, bytes, 0, size);
-            }
-            finally
-            {
-                Marshal.FreeHGlobal(ptr);
-            }
-            return bytes;
-        }
-
         /// <summary>The struct at offset; bytes the request lacks read as zeros.</summary>
         private static T Read<T>(byte[] bytes, int offset = 0)
         {
-            var buffer = new byte[Marshal.SizeOf<T>()];
-            Array.Copy(bytes, offset, buffer, 0, Math.Max(0, Math.Min(buffer.Length, bytes.Length - offset)));
-            GCHandle handle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-            try
-            {
-                return Marshal.PtrToStructure<T>(handle.AddrOfPinnedObject());
-            }
-            finally
-            {
-                handle.Free();
-            }
+            return bytes.Skip(offset).ToArray().ByteArrayToStructure<T>();
         }
 
         #endregion

@@ -23,17 +23,10 @@ namespace Tests.Service
     /// </summary>
     public sealed class ServiceStandInProcess : IDisposable
     {
-        public const ulong GamepadId = 0x5E040B13;
-        public const uint GamepadType = 1;
-        public const ulong KeyboardId = 0x00AA;
         public const ulong PairedPadAddress = 0x001A7DDA7113;
         public const ulong NewPadAddress = 0x001A7DDA7114;
 
         private const string Devices = @"{
-  ""Controllers"": [
-    { ""Id"": 1577323283, ""Type"": 1, ""ConnectionType"": 1, ""VendorId"": 1118, ""ProductId"": 2835, ""Buttons"": [ 1, 0 ], ""LeftTrigger"": 40000 },
-    { ""Id"": 170, ""Type"": 2147483648, ""ConnectionType"": 1 }
-  ],
   ""Radios"": [ { ""Flags"": 1 } ],
   ""BluetoothDevices"": [
     { ""Address"": 113780617491, ""ClassOfDevice"": 1288, ""Paired"": true, ""Name"": ""Paired pad"" },
