@@ -16,8 +16,8 @@ namespace Tests.Misc
     {
         // The profile-apply statistics: one Measurement Protocol event per feature the profile uses,
         // the jump-to-shift counts and the longest macro of each kind, all labelled with the
-        // controller family. The events are read as the HTTP client sends them (no collector
-        // listens here, so the posts themselves fail and are only traced).
+        // controller family. The events are read as the HTTP client starts them, and stopped there,
+        // so nothing is contacted (the sender traces the failed posts).
         [Fact]
         public void ProfileAppliedSendsOneEventPerUsedFeatureCountAndMacroLength()
         {
@@ -55,7 +55,8 @@ namespace Tests.Misc
             }
         }
 
-        // Collects the form posts the HTTP client starts whose label is the given family.
+        // Collects the form posts to a collector whose label is the given family, and fails every
+        // such post before it connects.
         private sealed class CollectorPosts : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>, IDisposable
         {
             private readonly string _label;
@@ -94,6 +95,9 @@ namespace Tests.Misc
                     .ToDictionary(pair => pair[0], pair => WebUtility.UrlDecode(pair[1]));
                 if (fields.TryGetValue("el", out string label) && label == _label)
                     _events.Enqueue(fields);
+                // The post goes no further: the send fails before any connection, as with no
+                // collector, and the sender only traces it.
+                throw new HttpRequestException("no collector in the tests");
             }
 
             public void OnCompleted() { }
