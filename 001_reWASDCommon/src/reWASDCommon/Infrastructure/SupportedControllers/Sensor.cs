@@ -32,7 +32,7 @@ namespace reWASDCommon.Infrastructure.SupportedControllers
 		public override bool IsBackVisible => false;
 
 		/// <summary>
-		/// Labels are plain English strings passed with isVirtual: false, while the other controllers
+		/// Labels are plain English strings, not virtual buttons (isVirtual: false), while the other controllers
 		/// fetch their labels through DTLocalization. The third argument, which holds a second icon
 		/// name in the trigger entries of RazerWolverine2, is null here, and each entry gets its
 		/// own RealButton. Union removes only identical pairs, so ToDictionary throws if Gyro
