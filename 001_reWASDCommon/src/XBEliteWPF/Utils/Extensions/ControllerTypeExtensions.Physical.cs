@@ -1,7 +1,8 @@
 /*
- * The batch service-code-to-ControllerType conversion under the name the compiler calls
- * (ControllerTypeExtensions.ConvertPhysicalTypesToEnums(ControllerType.Unknown, codes, ids)); it
- * goes through ControllerTypeConverter, as ConvertPhysicalTypeToEnum does for one code.
+ * The service-code-to-ControllerType conversions under the names the service client, the compiler
+ * and the profile code call (ControllerType.Unknown.ConvertPhysicalTypeToEnum(code),
+ * ControllerTypeExtensions.ConvertPhysicalTypesToEnums(ControllerType.Unknown, codes, ids)), the
+ * reverse of ConvertEnumToPhysicalType; both go through ControllerTypeConverter.
  */
 using reWASDCommon.Utils.Converters;
 using reWASDProtocol.Infrastructure.Enums;
@@ -10,6 +11,16 @@ namespace XBEliteWPF.Utils.Extensions
 {
     public static partial class ControllerTypeExtensions
     {
+        /// <summary>
+        /// The type the service code stands for, as the converter reads it with no controller id
+        /// (so the stored per-controller choice of a console gamepad is not consulted). The
+        /// receiver is not read.
+        /// </summary>
+        public static ControllerType ConvertPhysicalTypeToEnum(this ControllerType ct, uint physicalType)
+        {
+            return ControllerTypeConverter.FromPhysicalType(physicalType);
+        }
+
         /// <summary>
         /// The receiver is not read; ids pair with the codes as in ControllerTypeConverter.FromPhysicalTypes.
         /// </summary>

@@ -1099,17 +1099,6 @@ namespace XBEliteWPF.Utils.Extensions
         }
 
         /// <summary>
-        /// The reverse of ConvertEnumToPhysicalType: the type the service code stands for, as the
-        /// shared converter reads it with no controller id (so the stored per-controller choice of a
-        /// console gamepad is not consulted). The receiver is not read; callers write
-        /// ControllerType.Unknown.ConvertPhysicalTypeToEnum(code).
-        /// </summary>
-        public static ControllerType ConvertPhysicalTypeToEnum(this ControllerType ct, uint physicalType)
-        {
-            return ControllerTypeConverter.FromPhysicalType(physicalType);
-        }
-
-        /// <summary>
         /// Passes straight to the shared converter. The nullable result lets a type have no LED
         /// identifier at all.
         /// </summary>
