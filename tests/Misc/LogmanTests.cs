@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using JalraLia.NET.Common;
 using XBEliteWPF.Infrastructure.XBEliteService;
 using Xunit;
 
@@ -11,13 +12,13 @@ namespace Tests.Misc
     public class LogmanTests
     {
         // Turning driver/service tracing on makes one run folder "<version>.dd.MM.yyyy_HH-mm-ss"
-        // under the common documents' reWASD\Logs and points the sessions there. logman.exe is not
+        // under the common documents' <PRODUCT_NAME>\Logs and points the sessions there. logman.exe is not
         // on this machine, so the session starts fail after the folder is made (followed, not run:
         // the sessions themselves, the stop prompt and the boot restart).
         [Fact]
         public void StartingServiceTracingMakesOneTimestampedRunFolder()
         {
-            string logRoot = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "reWASD", "Logs");
+            string logRoot = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), MainApplication.PRODUCT_NAME, "Logs");
             string[] before = Directory.Exists(logRoot) ? Directory.GetDirectories(logRoot) : new string[0];
             DateTime start = DateTime.Now.AddSeconds(-1);
 
