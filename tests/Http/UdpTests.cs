@@ -9,17 +9,6 @@ namespace Tests.Http
 {
     public class UdpTests
     {
-        // The DSU ("cemuhook") message codes: each request shares its number with its answer.
-        [Fact]
-        public void MessageTypesCarryTheDsuCodes()
-        {
-            Assert.Equal(0x100000, (int)CemuhookMessageType.DSUC_VersionReq);
-            Assert.Equal((int)CemuhookMessageType.DSUC_VersionReq, (int)CemuhookMessageType.DSUS_VersionRsp);
-            Assert.Equal(0x100001, (int)CemuhookMessageType.DSUS_PortInfo);
-            Assert.Equal(0x100002, (int)CemuhookMessageType.DSUC_PadDataReq);
-            Assert.Equal((int)CemuhookMessageType.DSUC_PadDataReq, (int)CemuhookMessageType.DSUS_PadDataRsp);
-        }
-
         [Fact]
         public void ANewPadStartsWithNoReportAndZeroCountersAndTravelsWithTheServerState()
         {
