@@ -26,15 +26,9 @@ namespace LedDevices
     {
         private readonly List<LedWrite> _writes = new List<LedWrite>();
 
-        internal LedDevice(string kind, ulong id)
+        internal LedDevice()
         {
-            Kind = kind;
-            Id = id;
         }
-
-        public string Kind { get; }
-
-        public ulong Id { get; }
 
         public void SetColor(byte a, byte r, byte g, byte b) => Add(new LedWrite(LedWriteKind.Color, a, r, g, b, 0, LedSdk.NowMs));
 
@@ -73,7 +67,7 @@ namespace LedDevices
             lock (Opened)
             {
                 if (!Opened.TryGetValue((kind, id), out var device))
-                    Opened[(kind, id)] = device = new LedDevice(kind, id);
+                    Opened[(kind, id)] = device = new LedDevice();
                 return device;
             }
         }
