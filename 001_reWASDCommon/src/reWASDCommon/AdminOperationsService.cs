@@ -1,3 +1,4 @@
+using JalraLia.NET.Common.Threading;
 using JalraLia.NET.Common.Utils;
 using JalraLia.NET.Common.WCF;
 using Microsoft.Win32;

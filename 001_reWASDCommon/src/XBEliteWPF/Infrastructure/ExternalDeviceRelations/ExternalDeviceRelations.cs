@@ -267,7 +267,7 @@ namespace XBEliteWPF.Infrastructure.ExternalDeviceRelations
             ExternalDevice.Alias = "";
 
             ExternalClient.MacAddress = 0;
-            ExternalClient.ConsoleType = reWASDCommon.Infrastructure.Enums.ConsoleType.Unknown;
+            ExternalClient.ConsoleType = reWASDCommon.Enums.ConsoleType.Unknown;
             ExternalClient.Alias = "";
 
             AuthGamepad.ID = "";
