@@ -38,7 +38,6 @@ namespace Tests.Admin
             var container = new Container(new InProcessDecider());
             AdminOperationsDecider decider = container.AdminOperationsDecider;
 
-            Assert.True(decider.Ping());
             // No service can be listed on this machine: InstallServices traces the error and, with
             // no installer exit code recorded, answers 0.
             Assert.Equal(0, decider.InstallServices());

@@ -35,25 +35,6 @@ namespace XBEliteWPF.Utils
         /// </summary>
         protected override bool IsExecuteInternally => Environment.IsPrivilegedProcess;
 
-        /// <summary>
-        /// In this process the service itself answers; otherwise the helper's pipe does. (The
-        /// DecideAndExecute methods can't carry Ping: it is declared on the base contract, which
-        /// their method lookup on IAdminOperations does not search.)
-        /// </summary>
-        public override bool Ping()
-        {
-            if (!IsExecuteInternally) return base.Ping();
-            CreateOperationsService();
-            return operationsService.Ping();
-        }
-
-        public override Task<bool> PingAsyncZ()
-        {
-            if (!IsExecuteInternally) return base.PingAsyncZ();
-            CreateOperationsService();
-            return operationsService.PingAsyncZ();
-        }
-
         public int InstallServices() => DecideAndExecuteIntServiceOperation();
 
         public int InstallDriver() => DecideAndExecuteIntServiceOperation();
