@@ -627,46 +627,6 @@ namespace XBEliteWPF.Utils.XBUtilModel
             return Application.Current?.TryFindResource(resourceName) as ImageSource;
         }
 
-        /// <summary>
-        /// The colour of a layer, the same as its default LED colour; null means the main layer.
-        /// </summary>
-        public static Brush GetBrushForShiftModificatorNum(ShiftModificatorNum? shiftModificatorNum)
-        {
-            Color color;
-            switch (shiftModificatorNum)
-            {
-                case ShiftModificatorNum.Shift1:
-                    color = Color.FromRgb(Constants.LedRedShift1, Constants.LedGreenShift1, Constants.LedBlueShift1);
-                    break;
-                case ShiftModificatorNum.Shift2:
-                    color = Color.FromRgb(Constants.LedRedShift2, Constants.LedGreenShift2, Constants.LedBlueShift2);
-                    break;
-                case ShiftModificatorNum.Shift3:
-                    color = Color.FromRgb(Constants.LedRedShift3, Constants.LedGreenShift3, Constants.LedBlueShift3);
-                    break;
-                case ShiftModificatorNum.Shift4:
-                    color = Color.FromRgb(Constants.LedRedShift4, Constants.LedGreenShift4, Constants.LedBlueShift4);
-                    break;
-                default:
-                    color = Color.FromRgb(Constants.LedRedMain, Constants.LedGreenMain, Constants.LedBlueMain);
-                    break;
-            }
-
-            SolidColorBrush brush = new SolidColorBrush(color);
-            brush.Freeze();
-            return brush;
-        }
-
-        /// <summary>
-        /// A round mark in the layer's colour.
-        /// </summary>
-        public static Drawing GetDrawingShiftModificatorNum(ShiftModificatorNum? shiftModificatorNum)
-        {
-            GeometryDrawing drawing = new GeometryDrawing(GetBrushForShiftModificatorNum(shiftModificatorNum), null, new EllipseGeometry(new Point(8, 8), 8, 8));
-            drawing.Freeze();
-            return drawing;
-        }
-
         #endregion
     }
 }
