@@ -4,7 +4,6 @@ using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure.Enums;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.Mask;
-using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 using Xunit;
 
@@ -35,7 +34,8 @@ namespace Tests.Model
             Assert.Equal(2, first.RelevantItemsCount);
             Assert.True(first.IsGamepadButtonPresent(GamepadButton.BUTTON_1));
             Assert.False(first.IsGamepadButtonPresent(GamepadButton.BUTTON_2));
-            Assert.True(first.IsZoneOrDirectionsPresent() == GamepadButton.BTN_DPAD_UP.IsAnyZoneOrDirections());
+            // A D-pad press is a plain button, not a stick direction or zone.
+            Assert.False(first.IsZoneOrDirectionsPresent());
             Assert.False(first.IsKeyboardPresent());
             Assert.True(first.MaskItemBitMaskWrapper.Equals(second.MaskItemBitMaskWrapper));
             Assert.False(first.MaskItemBitMaskWrapper.Equals(second.MaskItemBitMaskWrapper, true));
@@ -44,6 +44,9 @@ namespace Tests.Model
             Fill(second, 1, GamepadButton.BUTTON_1, 2);
             second.RecalculateBitMask();
             Assert.False(first.MaskItemBitMaskWrapper.Equals(second.MaskItemBitMaskWrapper));
+
+            Fill(second, 3, GamepadButton.BTN_LEFT_THUMBSTICK_UP);
+            Assert.True(second.IsZoneOrDirectionsPresent());
         }
 
         [Fact]
