@@ -1,3 +1,4 @@
+using XBEliteWPF.Infrastructure;
 using System.Collections.Generic;
 using System.Linq;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
@@ -7,7 +8,7 @@ using reWASDCommon.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Utils.XBUtilModel;
 
-namespace XBEliteWPF.Infrastructure.JSONModel
+namespace reWASDCommon.Infrastructure.JSONModel
 {
     public partial class ConfigJSON_3_0
     {
@@ -617,8 +618,8 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                     if (bindings.IsLeftStickSwapped || bindings.IsRightStickSwapped)
                     {
-                        KeyBindingsModel.XBBindingDirectionalGroups.LeftStickDirectionalGroup main_lg = sh.LeftStickDirectionalGroup;
-                        KeyBindingsModel.XBBindingDirectionalGroups.RightStickDirectionalGroup main_rg = sh.RightStickDirectionalGroup;
+                        XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups.LeftStickDirectionalGroup main_lg = sh.LeftStickDirectionalGroup;
+                        XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups.RightStickDirectionalGroup main_rg = sh.RightStickDirectionalGroup;
 
                         // The left stick's original targets are captured before the left group is
                         // overwritten. The right group needs them to finish a two-way swap.

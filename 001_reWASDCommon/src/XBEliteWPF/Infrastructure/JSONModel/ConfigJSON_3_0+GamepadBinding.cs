@@ -1,21 +1,18 @@
 using System.Collections.Generic;
 using XBEliteWPF.Infrastructure;
-using XBEliteWPF.Infrastructure.JSONModel;
 using XBEliteWPF.Utils.XBUtilModel;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
-using XBEliteWPF.Utils.KeyBindingUtils;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using reWASDCommon.Enums;
 using System;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
-using XBEliteWPF.Infrastructure.reWASDMapping.XBCommands;
 using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands;
 
-namespace XBEliteWPF.Infrastructure.JSONModel
+namespace reWASDCommon.Infrastructure.JSONModel
 {
     public partial class ConfigJSON_3_0
     {
@@ -414,7 +411,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                     rewasdSubMacro.Gamepad.Value = 25;
                                 }
 
-                                string strDescr = b.GetGamepadButtonDescription();
+                                string strDescr = XBUtils.GetGamepadButtonDescription(b);
                                 if (!string.IsNullOrEmpty(strDescr))
                                 {
                                     rewasdSubMacro.Gamepad.Description = strDescr;
@@ -521,7 +518,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                             uint duration = s.Duration / 10;
                             rewasdSubMacro.Gamepad.Value = (uint)duration;
 
-                            string strDescr = finger.GetGamepadButtonDescription();
+                            string strDescr = XBUtils.GetGamepadButtonDescription(finger);
                             if (strDescr != "")
                             {
                                 rewasdSubMacro.Gamepad.Description = strDescr;
@@ -545,7 +542,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                             uint duration = s.Duration / 10;
                             rewasdSubMacro.Gamepad.Value = (uint)duration;
 
-                            string strDescr = finger.GetGamepadButtonDescription();
+                            string strDescr = XBUtils.GetGamepadButtonDescription(finger);
                             if (strDescr != "")
                             {
                                 rewasdSubMacro.Gamepad.Description = strDescr;
@@ -591,7 +588,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                 rewasdSubMacro.Gamepad.Absolute = false;
                             }
 
-                            string strDescr = stickButton.GetGamepadButtonDescription();
+                            string strDescr = XBUtils.GetGamepadButtonDescription(stickButton);
                             if (strDescr != "")
                             {
                                 rewasdSubMacro.Gamepad.Description = strDescr;
@@ -649,7 +646,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                         rewasdSubMacro.Gamepad.Id = s.GamepadIndex + 1;
                         rewasdSubMacro.Gamepad.ButtonId = (int)s.GamepadButtonDescription.Button;
 
-                        string strDescr = s.GamepadButtonDescription.Button.GetGamepadButtonDescription();
+                        string strDescr = XBUtils.GetGamepadButtonDescription(s.GamepadButtonDescription.Button);
                         if (strDescr != "")
                         {
                             rewasdSubMacro.Gamepad.Description = strDescr;
@@ -724,7 +721,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                             rewasdSubMacro.Gamepad.Value = 25;
                                         }
 
-                                        string strDescr = b.GetGamepadButtonDescription();
+                                        string strDescr = XBUtils.GetGamepadButtonDescription(b);
                                         if (!string.IsNullOrEmpty(strDescr))
                                         {
                                             rewasdSubMacro.Gamepad.Description = strDescr;

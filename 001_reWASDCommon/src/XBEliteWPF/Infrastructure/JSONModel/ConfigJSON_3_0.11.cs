@@ -1,31 +1,21 @@
+using XBEliteWPF.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using XBEliteWPF.Features.Mapping;
-using XBEliteWPF.Features.Processes;
-using XBEliteWPF.Features.Tray;
-using XBEliteWPF.Features.ViewData;
-using XBEliteWPF.Infrastructure.JSONModel.BackupJSON;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
-using XBEliteWPF.Infrastructure.Keyboard.Services;
-using XBEliteWPF.Infrastructure.reWASDKeyMap;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands;
-using XBEliteWPF.Infrastructure.reWASDServiceProfile;
-using XBEliteWPF.Properties;
-using XBEliteWPF.Resources.Languages.Keys;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
-using XBEliteWPF.Utils.PowerShell;
 using XBEliteWPF.Utils.XBUtilModel;
 using reWASDCommon;
 using RewasdJson = reWASDConfigJSON_3_0;
 
-namespace XBEliteWPF.Infrastructure.JSONModel
+namespace reWASDCommon.Infrastructure.JSONModel
 {
 	public partial class ConfigJSON_3_0
 	{

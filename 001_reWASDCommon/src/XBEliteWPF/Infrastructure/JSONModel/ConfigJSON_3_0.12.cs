@@ -1,18 +1,19 @@
+using XBEliteWPF.Infrastructure;
 using System.Collections.Generic;
 using System.ServiceProcess;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using Manatee.Json;
-using Manatee.Json.Pointer;
 using Manatee.Json.Schema;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Forms;
 using JalraLia.NET.Common.Utils;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
+using XBBindingDirectionalGroups = XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
 using reWASDConfigJSON_3_0;
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure.KeyBindingsModel;
 
-namespace XBEliteWPF.Infrastructure.JSONModel
+namespace reWASDCommon.Infrastructure.JSONModel
 {
     public partial class ConfigJSON_3_0
     {
@@ -25,9 +26,9 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                 return;
 
             // though we're handling triggers, we're working with buttons here
-            WriteGamepadMappedButton(deviceIndex, binding, isShift, shiftNum, writeForSimpleMode: false, writeForActivationGroupsButtonId: 0, writeButtonActions: true, writeButtonSpecialActions: true, writeButtonMouseSocd : true);
+            WriteGamepadMappedButton(deviceIndex, binding, isShift, shiftNum);
             // Activators are written after the button entry for the same binding.
-            WriteGamepadMappedButtonActivators(deviceIndex, binding, isShift, shiftNum, writeForSimpleMode: false, writeForActivationGroupsButtonId: 0);
+            WriteGamepadMappedButtonActivators(deviceIndex, binding, isShift, shiftNum);
         }
 
         /// <summary>
@@ -762,7 +763,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                     {
                         WriteBaseTouchpadSettings(id: 1, device: ref device, touchpadGroup: eachShiftBinding.Touchpad1DirectionalGroup,
                             isShift: true, mainTouchpadGroup: bindings.Touchpad1DirectionalGroup,
-                            shiftModificatorNum: eachShiftBinding.ShiftModificatorNum);
+                            shiftModificatorNum: (ShiftModificatorNum)(eachShiftBinding.ShiftModificatorNum - 1));
                     }
 
                     if (IsTouchpadSettingsNonDefault(touchpadGroup: eachShiftBinding.Touchpad2DirectionalGroup,
@@ -770,7 +771,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                     {
                         WriteBaseTouchpadSettings(id: 2, device: ref device, touchpadGroup: eachShiftBinding.Touchpad2DirectionalGroup,
                             isShift: true, mainTouchpadGroup: bindings.Touchpad2DirectionalGroup,
-                            shiftModificatorNum: eachShiftBinding.ShiftModificatorNum);
+                            shiftModificatorNum: (ShiftModificatorNum)(eachShiftBinding.ShiftModificatorNum - 1));
                     }
                 }
             }

@@ -1,3 +1,4 @@
+using XBEliteWPF.Infrastructure;
 using JalraLia.NET.Common.Utils;
 using Manatee.Json;
 using Newtonsoft.Json;
@@ -13,13 +14,12 @@ using XBEliteWPF.Utils.XBUtilModel;
 using reWASDConfigJSON_3_0;
 
 
-namespace XBEliteWPF.Infrastructure.JSONModel
+namespace reWASDCommon.Infrastructure.JSONModel
 {
     public partial class ConfigJSON_3_0
     {
 
 
-        private ObservableDictionary<uint, MaskItemCondition> _maskItemConditionDictionary;
 
 
         #region write config
@@ -62,7 +62,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             }
 
             //keyboard
-            if (bindings.VirtualKeyboardRepeatRate != VirtualKeyboardRepeatRate.HIGH &&
+            if (bindings.VirtualKeyboardRepeatRate != KeyboardRepeatType.Native &&
                 !WriteKeyboardSettings(jsonDeviceHardware, bindings))
             {
                 // Reached only when the repeat rate is not HIGH and the write failed. With HIGH,
@@ -212,7 +212,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
             foreach (XBBinding xbBinding in bindings)
             {
-                if (xbBinding.GamepadButton != GamepadButton.NONE)
+                if (xbBinding.GamepadButton != GamepadButton.BTN_EMPTY)
                 {
                     // A mask is added only for buttons with a mapping, a zero rumble or an
                     // activator description. Buttons with none of these use no mask number.
@@ -246,7 +246,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                 {
                     foreach (XBBinding xbBinding in shiftXBBindingCollection)
                     {
-                        if (xbBinding.GamepadButton != GamepadButton.NONE)
+                        if (xbBinding.GamepadButton != GamepadButton.BTN_EMPTY)
                         {
                             if (IsMappingExist(xbBinding, true) || IsZeroRumbleExist(xbBinding) || xbBinding.IsAnyActivatorDescriptionPresent)
                             {
@@ -450,11 +450,11 @@ namespace XBEliteWPF.Infrastructure.JSONModel
         /// </summary>
         private void WriteMasksBinding(ConfigData bindingsCollections, ShiftModificatorDictionary shiftModificators)
         {
-            WriteMasksBindingInternal(bindingsCollections.MainMaskBindingCollection, shiftModificators, false);
-            WriteMasksBindingInternal(bindingsCollections.Shift1MaskBindingCollection, shiftModificators, true, ShiftModificatorNum.Shift1);
-            WriteMasksBindingInternal(bindingsCollections.Shift2MaskBindingCollection, shiftModificators, true, ShiftModificatorNum.Shift2);
-            WriteMasksBindingInternal(bindingsCollections.Shift3MaskBindingCollection, shiftModificators, true, ShiftModificatorNum.Shift3);
-            WriteMasksBindingInternal(bindingsCollections.Shift4MaskBindingCollection, shiftModificators, true, ShiftModificatorNum.Shift4);
+            WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(0), shiftModificators, false);
+            WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(1), shiftModificators, true, ShiftModificatorNum.Shift1);
+            WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(2), shiftModificators, true, ShiftModificatorNum.Shift2);
+            WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(3), shiftModificators, true, ShiftModificatorNum.Shift3);
+            WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(4), shiftModificators, true, ShiftModificatorNum.Shift4);
         }
 
         /// <summary>
@@ -469,23 +469,23 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                 return false;
             }
 
-            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.MainMaskBindingCollection, ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
+            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(0), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
             {
                 return false;
             }
-            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.Shift1MaskBindingCollection, ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
+            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(1), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
             {
                 return false;
             }
-            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.Shift2MaskBindingCollection, ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
+            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(2), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
             {
                 return false;
             }
-            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.Shift3MaskBindingCollection, ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
+            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(3), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
             {
                 return false;
             }
-            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.Shift4MaskBindingCollection, ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
+            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(4), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
             {
                 return false;
             }

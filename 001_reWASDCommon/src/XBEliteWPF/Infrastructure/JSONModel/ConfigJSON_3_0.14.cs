@@ -1,3 +1,4 @@
+using XBEliteWPF.Infrastructure;
 using System;
 using System.Collections.Generic;
 using reWASDCommon.Enums;
@@ -13,7 +14,7 @@ using Action = reWASDConfigJSON_3_0.Action;
 using Activator = reWASDConfigJSON_3_0.Activator;
 using ActivatorType = reWASDCommon.Enums.ActivatorType;
 
-namespace XBEliteWPF.Infrastructure.JSONModel
+namespace reWASDCommon.Infrastructure.JSONModel
 {
     public partial class ConfigJSON_3_0
     {

@@ -1,3 +1,4 @@
+using XBEliteWPF.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
@@ -8,23 +9,17 @@ using JalraLia.NET.Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using reWASDCommon.Enums;
-using XBEliteWPF.Communication.Messages;
-using XBEliteWPF.Communication.RZSDK;
-using XBEliteWPF.Controllers;
-using XBEliteWPF.Infrastructure.JSONModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.KeyBindingsUtils;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.ControllerBindings;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
+using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
-using XBEliteWPF.StateManager;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
-using XBEliteWPF.Utils.GamepadUtils;
-using XBEliteWPF.Utils.LUAScriptUtil;
 using XBEliteWPF.Utils.XBUtilModel;
-using XBEliteWPF.ViewModels;
 
-namespace XBEliteWPF.Infrastructure.JSONModel
+namespace reWASDCommon.Infrastructure.JSONModel
 {
     /// <summary>
     /// Config model

@@ -1,3 +1,4 @@
+using XBEliteWPF.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +14,7 @@ using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
-namespace XBEliteWPF.Infrastructure.JSONModel
+namespace reWASDCommon.Infrastructure.JSONModel
 {
     public partial class ConfigJSON_3_0
     {
@@ -94,7 +95,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                 // Keyboard and mouse settings are copied onto every hardware entry created here,
                 // and only when they differ from undefined or default.
-                if ((bindings.VirtualKeyboardRepeatRate != XBEliteWPF.Infrastructure.KeyBindingsModel.VirtualKeyboardRepeatRate.Undefined) && !WriteKeyboardSettings(peripheralHardware, bindings))
+                if ((bindings.VirtualKeyboardRepeatRate != KeyboardRepeatType.Native) && !WriteKeyboardSettings(peripheralHardware, bindings))
                 {
                     JalraLia.NET.Common.Utils.Tracer.TraceWrite("reWASDconfigWrapperJSON_3.0_write: writing keyboard settings failed");
                     return false;
@@ -118,7 +119,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                     return false;
                 }
 
-                if ((bindings.VirtualKeyboardRepeatRate != XBEliteWPF.Infrastructure.KeyBindingsModel.VirtualKeyboardRepeatRate.Undefined) && !WriteKeyboardSettings(multimediaHardware, bindings))
+                if ((bindings.VirtualKeyboardRepeatRate != KeyboardRepeatType.Native) && !WriteKeyboardSettings(multimediaHardware, bindings))
                 {
                     JalraLia.NET.Common.Utils.Tracer.TraceWrite("reWASDconfigWrapperJSON_3.0_write: writing keyboard settings failed");
                     return false;
@@ -144,7 +145,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                     return false;
                 }
 
-                if ((bindings.VirtualKeyboardRepeatRate != XBEliteWPF.Infrastructure.KeyBindingsModel.VirtualKeyboardRepeatRate.Undefined) && !WriteKeyboardSettings(mouseHardware, bindings))
+                if ((bindings.VirtualKeyboardRepeatRate != KeyboardRepeatType.Native) && !WriteKeyboardSettings(mouseHardware, bindings))
                 {
                     JalraLia.NET.Common.Utils.Tracer.TraceWrite("reWASDconfigWrapperJSON_3.0_write: writing keyboard settings failed");
                     return false;

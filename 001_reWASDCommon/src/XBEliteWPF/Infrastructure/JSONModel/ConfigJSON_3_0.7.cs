@@ -1,3 +1,4 @@
+using XBEliteWPF.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
@@ -8,22 +9,18 @@ using JalraLia.NET.Common.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using reWASDCommon.Enums;
-using XBEliteWPF.Infrastructure.Extensions;
-using XBEliteWPF.Infrastructure.GamepadLayouts;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.Mask;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.MaskCondition;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 using XBEliteWPF.Utils.Extensions;
-using XBEliteWPF.Infrastructure.JSONModel;
 using reWASDConfigJSON_3_0;
 using ActivatorType = reWASDCommon.Enums.ActivatorType;
 
-namespace XBEliteWPF.Infrastructure.JSONModel {
+namespace reWASDCommon.Infrastructure.JSONModel {
     public partial class ConfigJSON_3_0 {
 
         private bool ReadBaseMasksBindingCollection(MaskItemCollection maskItemCollection, ShiftModificatorDictionary shiftModificators, ref RewasdJson rewasdJson, ref List<Mask> maskList, ref List<Mapping> mappingList) {
@@ -204,7 +201,8 @@ namespace XBEliteWPF.Infrastructure.JSONModel {
 
 
                             // Run the mumbling part of the function
-                            ReadSingleActivatorContent(ref rewasdJson, MaskMapping, maskItem.XBBinding.SingleActivator.MacroSequence, ref multiBindingMapping, ref rumbleIsValid, ref isToggle, ref bindingDescription);
+                            reWASDConfigJSON_3_0.JumpToLayer maskJumpToLayer = null;
+                            ReadSingleActivatorContent(ref rewasdJson, MaskMapping, maskItem.XBBinding.SingleActivator.MacroSequence, ref multiBindingMapping, ref maskJumpToLayer, ref rumbleIsValid, ref isToggle, ref bindingDescription);
                             maskItem.XBBinding.SingleActivator.MacroSequence?.FixMacroSequenceKeys();
                             if (multiBindingMapping is not null || ((maskItem.XBBinding.SingleActivator.MacroSequence is not null) && (maskItem.XBBinding.SingleActivator.MacroSequence.IsMacroSequenceValid() == true))) {
 
@@ -284,7 +282,8 @@ namespace XBEliteWPF.Infrastructure.JSONModel {
                                         // MacroSequence can be passed in as the read target.
                                         maskItem.XBBinding.ActivatorXBBindingDictionary.FillEmpty(activator);
                                     }
-                                    ReadOtherActivatorsContent(ref rewasdJson, activator, MaskActivatorMapping, maskItem.XBBinding.ActivatorXBBindingDictionary[activator].MacroSequence, ref multiBindingMapping, ref rumbleIsValid, ref isToggle, ref bindingDescription);
+                                    reWASDConfigJSON_3_0.JumpToLayer maskJumpToLayer = null;
+                                    ReadOtherActivatorsContent(ref rewasdJson, activator, MaskActivatorMapping, maskItem.XBBinding.ActivatorXBBindingDictionary[activator].MacroSequence, ref multiBindingMapping, ref maskJumpToLayer, ref rumbleIsValid, ref isToggle, ref bindingDescription);
                                     maskItem.XBBinding.ActivatorXBBindingDictionary[activator].MacroSequence?.FixMacroSequenceKeys();
                                     if (multiBindingMapping is not null || ((maskItem.XBBinding.ActivatorXBBindingDictionary[activator].MacroSequence is not null) && (maskItem.XBBinding.ActivatorXBBindingDictionary[activator].MacroSequence.IsMacroSequenceValid() == true))) {
                                         // Set macro sequence
@@ -350,7 +349,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel {
             // Mappings without a shift id belong to the main layer; the shift layers below use
             // ShiftId values 1 to 4.
             var mappingListMainMask = mappingList.FindAll(x => x.Condition.ShiftId == null); // Main layer
-            if (ReadBaseMasksBindingCollection(bindingsCollections.MainMaskBindingCollection, shiftModificators, ref rewasdJson, ref maskList, ref mappingListMainMask)) {
+            if (ReadBaseMasksBindingCollection(bindingsCollections.GetShiftMaskBindingCollection(0), shiftModificators, ref rewasdJson, ref maskList, ref mappingListMainMask)) {
                 retVal = true;
             }
 
@@ -363,7 +362,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel {
                             // The full mask list is passed for every layer; only the per-layer
                             // mapping list differs, so a mask gets an item only in layers that
                             // have a mapping for it.
-                            if (ReadBaseMasksBindingCollection(bindingsCollections.GetShiftMaskBindingCollection((ShiftModificatorNum)shiftId), shiftModificators, ref rewasdJson, ref maskList, ref mappingListZeroLayer)) {
+                            if (ReadBaseMasksBindingCollection(bindingsCollections.GetShiftMaskBindingCollection(shiftId + 1), shiftModificators, ref rewasdJson, ref maskList, ref mappingListZeroLayer)) {
                                 retVal = true;
                             }
                         }
@@ -468,7 +467,8 @@ namespace XBEliteWPF.Infrastructure.JSONModel {
             MacroSequence macroSequence = null;
             var toggle = false;
             var turbo = false;
-            ReadSingleActivator(ref rewasdJson, mapping, GamepadButton.BTN_EMPTY, ref macroSequence, ref multiBindingMapping, ref turbo, ref toggle, ref mappingDescription);
+            JumpToLayer jumpToLayer = null;
+            ReadSingleActivator(ref rewasdJson, mapping, GamepadButton.BTN_EMPTY, ref macroSequence, ref multiBindingMapping, ref jumpToLayer, ref turbo, ref toggle, ref mappingDescription);
             macroSequence?.FixMacroSequenceKeys(); // Fix archive possible problems (from 2.0.0.4553)
             // Keys with no binding slot in the collection are skipped, including their
             // description.

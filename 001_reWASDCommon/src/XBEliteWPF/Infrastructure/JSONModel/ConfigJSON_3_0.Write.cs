@@ -1,36 +1,17 @@
+using XBEliteWPF.Infrastructure;
 using System.Xml.Linq;
 using reWASDCommon.Enums;
 using reWASDConfigJSON_3_0;
-using XBEliteWPF.Controllers;
-using XBEliteWPF.Devices.GamepadDevices;
-using XBEliteWPF.Infrastructure.Alias;
-using XBEliteWPF.Infrastructure.AppProfile;
-using XBEliteWPF.Infrastructure.AppProfile.Group;
-using XBEliteWPF.Infrastructure.AppProfile.Macro;
-using XBEliteWPF.Infrastructure.AppProfile.Mouse;
-using XBEliteWPF.Infrastructure.keyBindingActions;
-using XBEliteWPF.Infrastructure.keyBindingActions.Activators;
-using XBEliteWPF.Infrastructure.keyBindingActions.Notes;
-using XBEliteWPF.Infrastructure.keyBindingActions.ReWASD;
-using XBEliteWPF.Infrastructure.keyBindingActions.Special;
-using XBEliteWPF.Infrastructure.keyBindingActions.Tasks;
-using XBEliteWPF.Infrastructure.keyBindingActions.XInput;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ControllerBindings;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
-using XBEliteWPF.Infrastructure.License;
-using XBEliteWPF.Infrastructure.reWASDMapping.GamepadButtons;
-using XBEliteWPF.Infrastructure.reWASDMapping.ReverseMapping;
-using XBEliteWPF.Infrastructure.reWASDMapping.Slots;
-using XBEliteWPF.Infrastructure.Sensitivity.Deflection;
-using XBEliteWPF.Infrastructure.Settings;
-using XBEliteWPF.Properties;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
+using reWASDMapping = XBEliteWPF.Infrastructure.reWASDMapping;
 
-namespace XBEliteWPF.Infrastructure.JSONModel
+namespace reWASDCommon.Infrastructure.JSONModel
 {
     public partial class ConfigJSON_3_0
     {
@@ -100,13 +81,13 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             var isShiftCollection = bindings.IsShiftCollection;
             var shiftModificator = ShiftModificatorNum.Shift1;
             if (isShiftCollection)
-                shiftModificator = ((ShiftXBBindingCollection)bindings).ShiftModificatorNum;
+                shiftModificator = (ShiftModificatorNum)(((ShiftXBBindingCollection)bindings).ShiftModificatorNum - 1);
 
             foreach (var bind in bindings.ControllerBindings)
             {
                 // Bindings marked inherited in a shift collection are skipped, so only the layer's
                 // own bindings are written.
-                if (isShiftCollection && bind.IsInheritedBinding)
+                if (isShiftCollection && bind.XBBinding.IsInheritedBinding)
                     continue;
                 
                 if (!IsPeripheralHWMappingExist(bind) || !reWASDMapping.KeyScanCodes.KeyScanCodeV2.IsValid(bind.XBBinding.KeyScanCode))
@@ -302,7 +283,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             // zones or scroll deltas need writing.
             if (IsWriteMouseStickSettings(bindings.MouseDirectionalGroup) || bindings.MouseDirectionalGroup.SpringMode && bindings.MouseDirectionalGroup.IsZoneChangesPresent() || isScrollDelta)
             {
-                var commonDevice = GetPeripheralHardware(ref json, groupIndex, deviceIndex, "mouse");
+                var commonDevice = GetPeripheralHardware(ref json, groupIndex, deviceIndex, "mouse", null);
                 if (commonDevice != null)
                 {
                     if (!isShift)
@@ -315,7 +296,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                             // second time into the same device entry.
                             if (!IsMouseSettingsDefaults((MainXBBindingCollection)bindings) && commonDevice.Mouse == null)
                                 WriteMouseSettings(commonDevice, (MainXBBindingCollection)bindings);
-                            if (((MainXBBindingCollection)bindings).VirtualKeyboardRepeatRate != VirtualKeyboardRepeatRate.Off)
+                            if (((MainXBBindingCollection)bindings).VirtualKeyboardRepeatRate != KeyboardRepeatType.Native)
                                 WriteKeyboardSettings(commonDevice, (MainXBBindingCollection)bindings);
                         }
                         // deviceDefault
@@ -396,12 +377,12 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             var isShiftCollection = bindings.IsShiftCollection;
             var shiftModificator = ShiftModificatorNum.Shift1;
             if (isShiftCollection)
-                shiftModificator = ((ShiftXBBindingCollection) bindings).ShiftModificatorNum;
+                shiftModificator = (ShiftModificatorNum)(((ShiftXBBindingCollection) bindings).ShiftModificatorNum - 1);
 
             // binding
             foreach (var bind in bindings.ControllerBindings)
             {
-                if (isShiftCollection && bind.IsInheritedBinding)
+                if (isShiftCollection && bind.XBBinding.IsInheritedBinding)
                     continue;
 
                 // A binding is written if it has a mapping or at least one activator description.
@@ -418,7 +399,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                     // The calculated index must fit in a byte before it is passed on.
                     if (deviceIndex2 >= 0 && deviceIndex2 <= 255)
                     {
-                        WritePeripheralMappedButton(controllerFamily, (byte)deviceIndex2, bind, isShiftCollection, shiftModificator, false, 0u, siteComment: true, activatorComment: true);
+                        WritePeripheralMappedButton(controllerFamily, (byte)deviceIndex2, bind, isShiftCollection, shiftModificator, false, 0u);
                         // The mapped button is written before its activators.
                         WritePeripheralMappedButtonActivators(controllerFamily, (byte)deviceIndex2, bind, isShiftCollection, shiftModificator);
                     }
@@ -437,9 +418,8 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                     
                     if (IsMappingExist(xbBinding, false) || xbBinding.IsAnyActivatorDescriptionPresent)
                     { 
-                        // Mouse stick and scroll bindings go through the gamepad writer, with
-                        // null-value mappings kept.
-                        WriteGamepadMappedButton((byte)deviceIndex2, xbBinding, isShiftCollection, shiftModificator, false, 0u, siteComment: true, activatorComment: true, writeNullValueMappings: true);
+                        // Mouse stick and scroll bindings go through the gamepad writer.
+                        WriteGamepadMappedButton((byte)deviceIndex2, xbBinding, isShiftCollection, shiftModificator, false, 0u);
                         //unmap
                         if (xbBinding.GamepadButton.IsMouseScroll() && xbBinding.IsUnmapped)
                             WriteGamepadButtonHardware((byte)deviceIndex2, xbBinding, isShiftCollection, shiftModificator);

@@ -1,11 +1,11 @@
-namespace XBEliteWPF.Infrastructure.JSONModel
+namespace reWASDCommon.Infrastructure.JSONModel
 {
     using JalraLia.NET.Common.Utils;
+    using XBEliteWPF.Infrastructure;
     using Manatee.Json.Schema;
     using reWASDCommon.Enums;
     using reWASDCommon.Infrastructure.KeyBindingsModel;
     using System;
-    using System.Windows.Input;
     using XBEliteWPF.Infrastructure.KeyBindingsModel;
     using XBEliteWPF.Infrastructure.KeyBindingsModel.ControllerBindings;
     using XBEliteWPF.Infrastructure.KeyBindingsModel.Mask;
@@ -17,11 +17,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
     public partial class ConfigJSON_3_0
     {
         private reWASDConfigJSON_3_0.RewasdJson _reWASDconfigJson;
-        private JsonSchema _jsonSchema;
-        private bool _jsonSchemaInit;
         
-        private ObservableDictionary<UInt32, MaskItemCondition> _maskItemConditionDictionary;
-        private ObservableDictionary<UInt32, MaskItemConditionCollection> _maskItemConditionCollectionDictionary;
 
         /// <summary>
         /// The dictionaries are created before JsonCreate runs, so they exist even if it throws.
@@ -239,14 +235,14 @@ namespace XBEliteWPF.Infrastructure.JSONModel
         #region MODE, MACRO SEQUENCE TYPE
 
         /// <summary>
-        /// Normal, Long, Double and Triple activators, and any turbo binding, always give Onetime
+        /// Single (the old name Normal), Long, Double and Triple activators, and any turbo binding, always give Onetime
         /// before the other rules are checked. Start and Release ignore toggle. A Onetime sequence
         /// with repeatCount above 1 becomes Repeat. For example, Start with toggle set, Onetime and
         /// repeatCount 3 gives Repeat. HoldUntilRelease without toggle falls through to Onetime.
         /// </summary>
         private reWASDConfigJSON_3_0.Mode ConvertMacroSequenceTypeActivator(ActivatorType activatorType, MacroSequenceType macroSequenceType, Boolean isTurbo, Boolean isToggle, int repeatCount = 1)
         {
-            if ((activatorType == ActivatorType.Normal || activatorType == ActivatorType.Long || activatorType == ActivatorType.Double || activatorType == ActivatorType.Triple)
+            if ((activatorType == ActivatorType.Single || activatorType == ActivatorType.Long || activatorType == ActivatorType.Double || activatorType == ActivatorType.Triple)
                 || isTurbo)
             {
                 return reWASDConfigJSON_3_0.Mode.Onetime;
@@ -278,16 +274,16 @@ namespace XBEliteWPF.Infrastructure.JSONModel
         }
 
         /// <summary>
-        /// Returns false when an activator other than Normal, Long, Double or Triple asks for
+        /// Returns false when an activator other than Single (the old Normal), Long, Double or Triple asks for
         /// HoldUntilRelease or turbo. In that case mode stays Onetime. Without turbo or toggle, the
-        /// sequence type decides the mode. Turbo takes priority over toggle, so Normal with
+        /// sequence type decides the mode. Turbo takes priority over toggle, so Single with
         /// HoldUntilRelease, turbo and toggle gives Turbo.
         /// </summary>
         private Boolean ConvertMacroSequenceType(ActivatorType activatorType, MacroSequenceType macroSequenceType, out reWASDConfigJSON_3_0.Mode mode, Boolean isTurbo, Boolean isToggle, int repeatCount = 1)
         {
             mode = reWASDConfigJSON_3_0.Mode.Onetime;
 
-            if (activatorType != ActivatorType.Normal && activatorType != ActivatorType.Long && activatorType != ActivatorType.Double && activatorType != ActivatorType.Triple
+            if (activatorType != ActivatorType.Single && activatorType != ActivatorType.Long && activatorType != ActivatorType.Double && activatorType != ActivatorType.Triple
                 && (macroSequenceType == MacroSequenceType.HoldUntilRelease || isTurbo))
             {
                 return false;

@@ -1,4 +1,5 @@
 using BelsaZo;
+using XBEliteWPF.Infrastructure;
 using reWASDCommon.Enums;
 using System;
 using System.Collections;
@@ -18,12 +19,12 @@ using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.Wrappers;
 using XBEliteWPF.Utils.XBUtilModel;
 
-namespace XBEliteWPF.Infrastructure.XML
+namespace reWASDCommon.Infrastructure.XML
 {
     /// <summary>
     /// Class wraps loaded rewa file.
     /// </summary>
-    public class reWASDconfigWrapper_2_0
+    public partial class reWASDconfigWrapper_2_0
     {
         /// <summary>
         /// Generated model of the loaded file. The constructor fills it with the default mouse
@@ -1304,7 +1305,7 @@ namespace XBEliteWPF.Infrastructure.XML
             bool shiftPresent = bindings.IsShiftCollection;
             ShiftModificatorNum shiftModificatorNum = ShiftModificatorNum.Shift1;
             if ( shiftPresent )
-                shiftModificatorNum = ( (ShiftXBBindingCollection)bindings ).ShiftModificatorNum;
+                shiftModificatorNum = (ShiftModificatorNum)(( (ShiftXBBindingCollection)bindings ).ShiftModificatorNum - 1);
 
             // Both sticks start on the global mouse sensitivity. A valid per-stick value further
             // down turns this off.
@@ -1706,7 +1707,7 @@ namespace XBEliteWPF.Infrastructure.XML
         }
 
         //this function reads reWASD config file and override all bw properties
-        public bool ReadBindingsFromFile( string fileName, MainXBBindingCollection bindings, ShiftModificatorDictionary shiftModificators )
+        private bool ReadBindings( reWASDConfigXML_2_0.rewasd newReWASDConfigXML_2_0, MainXBBindingCollection bindings, ShiftModificatorDictionary shiftModificators )
         {
             bool configLoaded = false;
 
@@ -1728,7 +1729,6 @@ namespace XBEliteWPF.Infrastructure.XML
                 return false;
 
             ushort[] zoneThresholds = GeneratorUtils.CreateInitializedArray<ushort>( 18 ); // Default thresholds
-            reWASDConfigXML_2_0.rewasd newReWASDConfigXML_2_0 = reWASDConfigXML_2_0.rewasd.LoadFromFile( fileName );
 
             //caute stick sensitivity if it's not default
             bindings.LeftStickDirectionalGroup.XSensitivity = 13573;

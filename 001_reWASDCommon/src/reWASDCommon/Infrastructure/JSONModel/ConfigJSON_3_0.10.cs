@@ -4,6 +4,7 @@ using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 using XBEliteWPF.Utils.XBUtilModel;
@@ -20,13 +21,13 @@ namespace reWASDCommon.Infrastructure.JSONModel {
         /// and triggers alike. The masks and mappings are searched by deviceIndex, so one list may
         /// hold entries for several devices.
         /// </summary>
-        private bool ReadBaseGamepadBindingCollection(byte deviceIndex, BaseXBBindingCollection bindings, ConfigJSON_3_0.ShiftModificatorDictionary shiftModificators, ref reWASDConfigJSON_3_0.RewasdJson rewasdJson, ref System.Collections.Generic.List<reWASDConfigJSON_3_0.Mask> maskList, ref System.Collections.Generic.List<reWASDConfigJSON_3_0.Mapping> mappingList, reWASDConfigJSON_3_0.ShiftShift currShift = null) {
+        private bool ReadBaseGamepadBindingCollection(byte deviceIndex, BaseXBBindingCollection bindings, ShiftModificatorDictionary shiftModificators, ref reWASDConfigJSON_3_0.RewasdJson rewasdJson, ref System.Collections.Generic.List<reWASDConfigJSON_3_0.Mask> maskList, ref System.Collections.Generic.List<reWASDConfigJSON_3_0.Mapping> mappingList, reWASDConfigJSON_3_0.ShiftShift currShift = null) {
             bool convertPauseUnitsToMs = IsConvertPauseUnitsToMs(ref rewasdJson);
             bool isTouchPadMappingsPresent = false;
             bool isShiftCollection = bindings.IsShiftCollection;
             reWASDCommon.Enums.ShiftModificatorNum id = reWASDCommon.Enums.ShiftModificatorNum.Shift1;
             if (isShiftCollection) {
-                id = ((ShiftXBBindingCollection)bindings).ShiftModificatorNum;
+                id = (ShiftModificatorNum)(((ShiftXBBindingCollection)bindings).ShiftModificatorNum - 1);
                 if (shiftModificators[id].IsGamepad && currShift == null) {
                     // A shift layer whose modifier is a gamepad button needs the matching
                     // ShiftShift entry to resolve that button. Without currShift the whole layer
@@ -89,16 +90,18 @@ namespace reWASDCommon.Infrastructure.JSONModel {
                         string description = "";
                         XBEliteWPF.Infrastructure.reWASDMapping.BaseRewasdMapping baseRewasdMapping = null;
                         if (mappingList != null && mappingList.Count > 0) {
-                            // A hardware remap is a mapping with no condition at all. Conditioned
-                            // mappings belong to masks and are picked up below through the mask
-                            // id.
-                            remapMapping = mappingList.Find((reWASDConfigJSON_3_0.Mapping x) => x.Condition == null && x.Source?.DeviceId == deviceIndex && x.Source?.ButtonId == (long)button);
+                            // A hardware remap is a mapping conditioned on the device's button
+                            // itself (Condition.Hardware, device ids counted from 1), the form
+                            // ReadButtonHardwareRemap reads. Mappings conditioned on a mask are
+                            // picked up below through the mask id.
+                            remapMapping = mappingList.Find((reWASDConfigJSON_3_0.Mapping x) => x.Condition?.Hardware?.DeviceId == deviceIndex + 1 && x.Condition.Hardware.ButtonId == (long)button);
                         }
                         if (maskList.Count > 0) {
                             // A mask qualifies only if its set holds exactly one element on this
-                            // device and button. Masks combining several buttons are handled by
+                            // device (ids counted from 1, as the mask writer stores them) and
+                            // button. Masks combining several buttons are handled by
                             // other readers, not here.
-                            mask = maskList.Find((reWASDConfigJSON_3_0.Mask x) => x.MaskMask?.Set?.Count == 1 && x.MaskMask.Set[0].DeviceId == deviceIndex && x.MaskMask.Set[0].ButtonId == (long)button).MaskMask;
+                            mask = maskList.Find((reWASDConfigJSON_3_0.Mask x) => x.MaskMask?.Set?.Count == 1 && x.MaskMask.Set[0].DeviceId == deviceIndex + 1 && x.MaskMask.Set[0].ButtonId == (long)button).MaskMask;
                             if (mask != null) {
                                 if (mappingList != null && mappingList.Count > 0) {
                                     // maskMappings holds every activator (single, double, long and

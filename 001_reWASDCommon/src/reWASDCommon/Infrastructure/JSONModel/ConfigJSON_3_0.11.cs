@@ -3,16 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using JalraLia.NET.Common;
 using zColor = JalraLia.NET.Base.ColorStuff.zColor;
-using XBEliteWPF.Common;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingItems;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingKeys;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingMouse;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingTypes;
-using XBEliteWPF.Infrastructure.KeysBindingsModel;
-using XBEliteWPF.Localization;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Wrappers;
 using reWASDCommon.Enums;
@@ -488,11 +482,11 @@ namespace reWASDCommon.Infrastructure.JSONModel
 
             // A colour mode of 0 means "not set" for each layer. If no layer is set, nothing is
             // written and the call still returns true.
-            bool haveModifyInCollection = bindingsCollections.MainLEDSettings.LEDColorMode != 0 || bindingsCollections.Shift1LEDSettings.LEDColorMode != 0 ||
-                bindingsCollections.Shift2LEDSettings.LEDColorMode != 0 || bindingsCollections.Shift3LEDSettings.LEDColorMode != 0 || bindingsCollections.Shift4LEDSettings.LEDColorMode != 0;
+            bool haveModifyInCollection = bindingsCollections.AdditionalData[0].LEDSettings.LEDColorMode != 0 || bindingsCollections.AdditionalData[1].LEDSettings.LEDColorMode != 0 ||
+                bindingsCollections.AdditionalData[2].LEDSettings.LEDColorMode != 0 || bindingsCollections.AdditionalData[3].LEDSettings.LEDColorMode != 0 || bindingsCollections.AdditionalData[4].LEDSettings.LEDColorMode != 0;
 
-            bool haveModifyInShifts = bindingsCollections.Shift1LEDSettings.LEDColorMode != 0 || bindingsCollections.Shift2LEDSettings.LEDColorMode != 0 ||
-                bindingsCollections.Shift3LEDSettings.LEDColorMode != 0 || bindingsCollections.Shift4LEDSettings.LEDColorMode != 0;
+            bool haveModifyInShifts = bindingsCollections.AdditionalData[1].LEDSettings.LEDColorMode != 0 || bindingsCollections.AdditionalData[2].LEDSettings.LEDColorMode != 0 ||
+                bindingsCollections.AdditionalData[3].LEDSettings.LEDColorMode != 0 || bindingsCollections.AdditionalData[4].LEDSettings.LEDColorMode != 0;
 
             if (!haveModifyInCollection)
             {
@@ -507,22 +501,22 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 return false;
             }
 
-            if (bindingsCollections.MainLEDSettings.LEDColorMode != 0)
+            if (bindingsCollections.AdditionalData[0].LEDSettings.LEDColorMode != 0)
             {
                 reWASDConfigJSON_3_0.LedDefaultClass ledDefaultClass = JsonGetConfigLedDefaultClass(ref ledClass, true);
                 if (null != ledDefaultClass)
                 {
-                    ledDefaultClass.Mode = LedConvertColorMode(bindingsCollections.MainLEDSettings.LEDColorMode);
+                    ledDefaultClass.Mode = LedConvertColorMode(bindingsCollections.AdditionalData[0].LEDSettings.LEDColorMode);
                     // Loop is only ever set to true here, never to false. A false value leaves
                     // whatever the node already held.
-                    if (bindingsCollections.MainLEDSettings.IsLoop)
+                    if (bindingsCollections.AdditionalData[0].LEDSettings.IsLoop)
                     {
                         ledDefaultClass.Loop = true;
                     }
 
                     // A colour is written only when it differs from that layer's default. When it
                     // is written, it replaces any earlier colour list with a single RGB entry.
-                    if (bindingsCollections.MainLEDSettings.LEDColor.R != Constants.LEDColorMainCollection.R || bindingsCollections.MainLEDSettings.LEDColor.G != Constants.LEDColorMainCollection.G || bindingsCollections.MainLEDSettings.LEDColor.B != Constants.LEDColorMainCollection.B)
+                    if (bindingsCollections.AdditionalData[0].LEDSettings.LEDColor.R != Constants.LEDColorMainCollection.R || bindingsCollections.AdditionalData[0].LEDSettings.LEDColor.G != Constants.LEDColorMainCollection.G || bindingsCollections.AdditionalData[0].LEDSettings.LEDColor.B != Constants.LEDColorMainCollection.B)
                     {
                         if (ledDefaultClass.Colors == null)
                         {
@@ -530,7 +524,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                         }
                         ledDefaultClass.Colors.Clear();
                         List<long> mainItemLed = new List<long>();
-                        LedFillRGB(ref mainItemLed, bindingsCollections.MainLEDSettings.LEDColor);
+                        LedFillRGB(ref mainItemLed, bindingsCollections.AdditionalData[0].LEDSettings.LEDColor);
                         ledDefaultClass.Colors.Add(mainItemLed);
                     }
                 }
@@ -553,15 +547,15 @@ namespace reWASDCommon.Infrastructure.JSONModel
             ledShiftElements.Clear();
 
 
-            if (bindingsCollections.Shift1LEDSettings.LEDColorMode != 0)
+            if (bindingsCollections.AdditionalData[1].LEDSettings.LEDColorMode != 0)
             {
-                reWASDConfigJSON_3_0.LedShiftElement ledShift1Element = new reWASDConfigJSON_3_0.LedShiftElement() { ShiftId = 1, Mode = LedConvertColorMode(bindingsCollections.Shift1LEDSettings.LEDColorMode) };
-                if (bindingsCollections.Shift1LEDSettings.IsLoop)
+                reWASDConfigJSON_3_0.LedShiftElement ledShift1Element = new reWASDConfigJSON_3_0.LedShiftElement() { ShiftId = 1, Mode = LedConvertColorMode(bindingsCollections.AdditionalData[1].LEDSettings.LEDColorMode) };
+                if (bindingsCollections.AdditionalData[1].LEDSettings.IsLoop)
                 {
                     ledShift1Element.Loop = true;
                 }
 
-                if (bindingsCollections.Shift1LEDSettings.LEDColor.R != Constants.LEDColorShift1Collection.R || bindingsCollections.Shift1LEDSettings.LEDColor.G != Constants.LEDColorShift1Collection.G || bindingsCollections.Shift1LEDSettings.LEDColor.B != Constants.LEDColorShift1Collection.B)
+                if (bindingsCollections.AdditionalData[1].LEDSettings.LEDColor.R != Constants.LEDColorShift1Collection.R || bindingsCollections.AdditionalData[1].LEDSettings.LEDColor.G != Constants.LEDColorShift1Collection.G || bindingsCollections.AdditionalData[1].LEDSettings.LEDColor.B != Constants.LEDColorShift1Collection.B)
                 {
                     if (ledShift1Element.Colors == null)
                     {
@@ -569,22 +563,22 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                     ledShift1Element.Colors.Clear();
                     List<long> shift1Led = new List<long>();
-                    LedFillRGB(ref shift1Led, bindingsCollections.Shift1LEDSettings.LEDColor);
+                    LedFillRGB(ref shift1Led, bindingsCollections.AdditionalData[1].LEDSettings.LEDColor);
                     ledShift1Element.Colors.Add(shift1Led);
                 }
 
                 ledShiftElements.Add(ledShift1Element);
             }
 
-            if (bindingsCollections.Shift2LEDSettings.LEDColorMode != 0)
+            if (bindingsCollections.AdditionalData[2].LEDSettings.LEDColorMode != 0)
             {
-                reWASDConfigJSON_3_0.LedShiftElement ledShift2Element = new reWASDConfigJSON_3_0.LedShiftElement() { ShiftId = 2, Mode = LedConvertColorMode(bindingsCollections.Shift2LEDSettings.LEDColorMode) };
-                if (bindingsCollections.Shift2LEDSettings.IsLoop)
+                reWASDConfigJSON_3_0.LedShiftElement ledShift2Element = new reWASDConfigJSON_3_0.LedShiftElement() { ShiftId = 2, Mode = LedConvertColorMode(bindingsCollections.AdditionalData[2].LEDSettings.LEDColorMode) };
+                if (bindingsCollections.AdditionalData[2].LEDSettings.IsLoop)
                 {
                     ledShift2Element.Loop = true;
                 }
 
-                if (bindingsCollections.Shift2LEDSettings.LEDColor.R != Constants.LEDColorShift2Collection.R || bindingsCollections.Shift2LEDSettings.LEDColor.G != Constants.LEDColorShift2Collection.G || bindingsCollections.Shift2LEDSettings.LEDColor.B != Constants.LEDColorShift2Collection.B)
+                if (bindingsCollections.AdditionalData[2].LEDSettings.LEDColor.R != Constants.LEDColorShift2Collection.R || bindingsCollections.AdditionalData[2].LEDSettings.LEDColor.G != Constants.LEDColorShift2Collection.G || bindingsCollections.AdditionalData[2].LEDSettings.LEDColor.B != Constants.LEDColorShift2Collection.B)
                 {
                     if (ledShift2Element.Colors == null)
                     {
@@ -592,22 +586,22 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                     ledShift2Element.Colors.Clear();
                     List<long> shift2Led = new List<long>();
-                    LedFillRGB(ref shift2Led, bindingsCollections.Shift2LEDSettings.LEDColor);
+                    LedFillRGB(ref shift2Led, bindingsCollections.AdditionalData[2].LEDSettings.LEDColor);
                     ledShift2Element.Colors.Add(shift2Led);
                 }
 
                 ledShiftElements.Add(ledShift2Element);
             }
 
-            if (bindingsCollections.Shift3LEDSettings.LEDColorMode != 0)
+            if (bindingsCollections.AdditionalData[3].LEDSettings.LEDColorMode != 0)
             {
-                reWASDConfigJSON_3_0.LedShiftElement ledShift3Element = new reWASDConfigJSON_3_0.LedShiftElement() { ShiftId = 3, Mode = LedConvertColorMode(bindingsCollections.Shift3LEDSettings.LEDColorMode) };
-                if (bindingsCollections.Shift3LEDSettings.IsLoop)
+                reWASDConfigJSON_3_0.LedShiftElement ledShift3Element = new reWASDConfigJSON_3_0.LedShiftElement() { ShiftId = 3, Mode = LedConvertColorMode(bindingsCollections.AdditionalData[3].LEDSettings.LEDColorMode) };
+                if (bindingsCollections.AdditionalData[3].LEDSettings.IsLoop)
                 {
                     ledShift3Element.Loop = true;
                 }
 
-                if (bindingsCollections.Shift3LEDSettings.LEDColor.R != Constants.LEDColorShift3Collection.R || bindingsCollections.Shift3LEDSettings.LEDColor.G != Constants.LEDColorShift3Collection.G || bindingsCollections.Shift3LEDSettings.LEDColor.B != Constants.LEDColorShift3Collection.B)
+                if (bindingsCollections.AdditionalData[3].LEDSettings.LEDColor.R != Constants.LEDColorShift3Collection.R || bindingsCollections.AdditionalData[3].LEDSettings.LEDColor.G != Constants.LEDColorShift3Collection.G || bindingsCollections.AdditionalData[3].LEDSettings.LEDColor.B != Constants.LEDColorShift3Collection.B)
                 {
                     if (ledShift3Element.Colors == null)
                     {
@@ -615,22 +609,22 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                     ledShift3Element.Colors.Clear();
                     List<long> shift3Led = new List<long>();
-                    LedFillRGB(ref shift3Led, bindingsCollections.Shift3LEDSettings.LEDColor);
+                    LedFillRGB(ref shift3Led, bindingsCollections.AdditionalData[3].LEDSettings.LEDColor);
                     ledShift3Element.Colors.Add(shift3Led);
                 }
 
                 ledShiftElements.Add(ledShift3Element);
             }
 
-            if (bindingsCollections.Shift4LEDSettings.LEDColorMode != 0)
+            if (bindingsCollections.AdditionalData[4].LEDSettings.LEDColorMode != 0)
             {
-                reWASDConfigJSON_3_0.LedShiftElement ledShift4Element = new reWASDConfigJSON_3_0.LedShiftElement() { ShiftId = 4, Mode = LedConvertColorMode(bindingsCollections.Shift4LEDSettings.LEDColorMode) };
-                if (bindingsCollections.Shift4LEDSettings.IsLoop)
+                reWASDConfigJSON_3_0.LedShiftElement ledShift4Element = new reWASDConfigJSON_3_0.LedShiftElement() { ShiftId = 4, Mode = LedConvertColorMode(bindingsCollections.AdditionalData[4].LEDSettings.LEDColorMode) };
+                if (bindingsCollections.AdditionalData[4].LEDSettings.IsLoop)
                 {
                     ledShift4Element.Loop = true;
                 }
 
-                if (bindingsCollections.Shift4LEDSettings.LEDColor.R != Constants.LEDColorShift4Collection.R || bindingsCollections.Shift4LEDSettings.LEDColor.G != Constants.LEDColorShift4Collection.G || bindingsCollections.Shift4LEDSettings.LEDColor.B != Constants.LEDColorShift4Collection.B)
+                if (bindingsCollections.AdditionalData[4].LEDSettings.LEDColor.R != Constants.LEDColorShift4Collection.R || bindingsCollections.AdditionalData[4].LEDSettings.LEDColor.G != Constants.LEDColorShift4Collection.G || bindingsCollections.AdditionalData[4].LEDSettings.LEDColor.B != Constants.LEDColorShift4Collection.B)
                 {
                     if (ledShift4Element.Colors == null)
                     {
@@ -638,7 +632,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                     ledShift4Element.Colors.Clear();
                     List<long> shift4Led = new List<long>();
-                    LedFillRGB(ref shift4Led, bindingsCollections.Shift4LEDSettings.LEDColor);
+                    LedFillRGB(ref shift4Led, bindingsCollections.AdditionalData[4].LEDSettings.LEDColor);
                     ledShift4Element.Colors.Add(shift4Led);
                 }
 

@@ -4,7 +4,6 @@ using JalraLia.NET.Common.Utils;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 
-using reWASDConfigJSON_4_0 = reWASD_Json_Models.Config.Json_V4_0;
 
 namespace reWASDCommon.Infrastructure.JSONModel
 {
@@ -104,39 +103,39 @@ namespace reWASDCommon.Infrastructure.JSONModel
 
                 // Shift layers always pass false to the non-default check, so the keyboard skip
                 // rule never affects them.
-                if (bindingsCollections.Shift1VirtualSticks?.VirtualLeftStick != null && bindingsCollections.Shift1VirtualSticks.VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.GetShiftVirtualSticks(1)?.VirtualLeftStick != null && bindingsCollections.GetShiftVirtualSticks(1).VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift1, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
                     if (jsonVirtualStickLeft != null)
                     {
-                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickLeft, bindingsCollections.Shift1VirtualSticks.VirtualLeftStick, false);
+                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickLeft, bindingsCollections.GetShiftVirtualSticks(1).VirtualLeftStick, false);
                     }
                 }
 
-                if (bindingsCollections.Shift2VirtualSticks?.VirtualLeftStick != null && bindingsCollections.Shift2VirtualSticks.VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.GetShiftVirtualSticks(2)?.VirtualLeftStick != null && bindingsCollections.GetShiftVirtualSticks(2).VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift2, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
                     if (jsonVirtualStickLeft != null)
                     {
-                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickLeft, bindingsCollections.Shift2VirtualSticks.VirtualLeftStick, false);
+                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickLeft, bindingsCollections.GetShiftVirtualSticks(2).VirtualLeftStick, false);
                     }
                 }
 
-                if (bindingsCollections.Shift3VirtualSticks?.VirtualLeftStick != null && bindingsCollections.Shift3VirtualSticks.VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.GetShiftVirtualSticks(3)?.VirtualLeftStick != null && bindingsCollections.GetShiftVirtualSticks(3).VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift3, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
                     if (jsonVirtualStickLeft != null)
                     {
-                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickLeft, bindingsCollections.Shift3VirtualSticks.VirtualLeftStick, false);
+                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickLeft, bindingsCollections.GetShiftVirtualSticks(3).VirtualLeftStick, false);
                     }
                 }
 
-                if (bindingsCollections.Shift4VirtualSticks?.VirtualLeftStick != null && bindingsCollections.Shift4VirtualSticks.VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.GetShiftVirtualSticks(4)?.VirtualLeftStick != null && bindingsCollections.GetShiftVirtualSticks(4).VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift4, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
                     if (jsonVirtualStickLeft != null)
                     {
-                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickLeft, bindingsCollections.Shift4VirtualSticks.VirtualLeftStick, false);
+                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickLeft, bindingsCollections.GetShiftVirtualSticks(4).VirtualLeftStick, false);
                     }
                 }
 
@@ -151,39 +150,39 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                 }
 
-                if (bindingsCollections.Shift1VirtualSticks?.VirtualRightStick != null && bindingsCollections.Shift1VirtualSticks.VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.GetShiftVirtualSticks(1)?.VirtualRightStick != null && bindingsCollections.GetShiftVirtualSticks(1).VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift1, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
                     if (jsonVirtualStickRight != null)
                     {
-                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickRight, bindingsCollections.Shift1VirtualSticks.VirtualRightStick, false);
+                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickRight, bindingsCollections.GetShiftVirtualSticks(1).VirtualRightStick, false);
                     }
                 }
 
-                if (bindingsCollections.Shift2VirtualSticks?.VirtualRightStick != null && bindingsCollections.Shift2VirtualSticks.VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.GetShiftVirtualSticks(2)?.VirtualRightStick != null && bindingsCollections.GetShiftVirtualSticks(2).VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift2, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
                     if (jsonVirtualStickRight != null)
                     {
-                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickRight, bindingsCollections.Shift2VirtualSticks.VirtualRightStick, false);
+                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickRight, bindingsCollections.GetShiftVirtualSticks(2).VirtualRightStick, false);
                     }
                 }
 
-                if (bindingsCollections.Shift3VirtualSticks?.VirtualRightStick != null && bindingsCollections.Shift3VirtualSticks.VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.GetShiftVirtualSticks(3)?.VirtualRightStick != null && bindingsCollections.GetShiftVirtualSticks(3).VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift3, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
                     if (jsonVirtualStickRight != null)
                     {
-                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickRight, bindingsCollections.Shift3VirtualSticks.VirtualRightStick, false);
+                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickRight, bindingsCollections.GetShiftVirtualSticks(3).VirtualRightStick, false);
                     }
                 }
 
-                if (bindingsCollections.Shift4VirtualSticks?.VirtualRightStick != null && bindingsCollections.Shift4VirtualSticks.VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.GetShiftVirtualSticks(4)?.VirtualRightStick != null && bindingsCollections.GetShiftVirtualSticks(4).VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift4, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
                     if (jsonVirtualStickRight != null)
                     {
-                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickRight, bindingsCollections.Shift4VirtualSticks.VirtualRightStick, false);
+                        WriteVirtualDeviceSticksSettings(ref jsonVirtualStickRight, bindingsCollections.GetShiftVirtualSticks(4).VirtualRightStick, false);
                     }
                 }
 
@@ -336,7 +335,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
         /// Stops at the first failure and returns false; changes made before the failure stay in
         /// json. totalDevices only ever grows.
         /// </summary>
-        private bool WriteMaskDevicesInternal(XBEliteWPF.Infrastructure.KeyBindingsModel.ConfigData bindingsCollections, XBEliteWPF.Infrastructure.KeyBindingsModel.Mask.MaskItemCollection maskItemCollection, byte groupIndexStart, byte deviceIndexStart, Enums.ControllerFamily controllerFamily, ref byte totalDevices)
+        private bool WriteMaskDevicesInternal(XBEliteWPF.Infrastructure.KeyBindingsModel.ConfigData bindingsCollections, XBEliteWPF.Infrastructure.KeyBindingsModel.Mask.MaskItemCollection maskItemCollection, byte groupIndexStart, byte deviceIndexStart, ControllerFamily controllerFamily, ref byte totalDevices)
         {
             reWASDConfigJSON_3_0.RewasdJson json = JsonGet(true);
             if (json == null)
@@ -347,7 +346,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
 
             switch (controllerFamily)
             {
-                case Enums.ControllerFamily.Gamepad:
+                case ControllerFamily.Gamepad:
                     {
                         // Removes duplicate gamepad device indexes within this one call, so
                         // several conditions on the same gamepad write it once. Each shift layer
@@ -378,7 +377,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                         // settings are skipped.
                                         if (bindingsCollections.IsSubConfigGamepadExist(controllerFamilyIndex))
                                         {
-                                            ConfigData.SubConfigGamepadInstance sub = bindingsCollections.FindSubConfigGamepad(controllerFamilyIndex, false);
+                                            SubConfigData sub = bindingsCollections.FindSubConfigGamepad(controllerFamilyIndex, false);
                                             MainXBBindingCollection bindings = sub?.MainXBBindingCollection;
 
                                             if (bindings != null)
@@ -419,12 +418,12 @@ namespace reWASDCommon.Infrastructure.JSONModel
                         }
                     }
                     break;
-                case Enums.ControllerFamily.Keyboard:
-                case Enums.ControllerFamily.Mouse:
+                case ControllerFamily.Keyboard:
+                case ControllerFamily.Mouse:
                     {
                         // This string is the group type for the peripheral group. The hardware
                         // entries below pass their own type string.
-                        string json_peripheral_group_device_type = controllerFamily == Enums.ControllerFamily.Keyboard ? "keyboard" : "mouse";
+                        string json_peripheral_group_device_type = controllerFamily == ControllerFamily.Keyboard ? "keyboard" : "mouse";
 
                         // Unlike the gamepad case, conditions are not deduplicated here. Every
                         // matching condition looks up its group and devices again.
@@ -435,7 +434,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                 if (condition.ControllerFamily == controllerFamily)
                                 {
                                     byte controllerFamilyIndex = condition.ControllerFamilyIndex;
-                                    reWASDConfigJSON_3_0.Group group = JsonGetGroup(ref json, (byte)(groupIndexStart + condition.ControllerFamilyIndex), json_peripheral_group_device_type, true);
+                                    reWASDConfigJSON_3_0.HardwareGroup group = JsonGetGroup(ref json, (byte)(groupIndexStart + condition.ControllerFamilyIndex), json_peripheral_group_device_type, true);
                                     if (group == null)
                                     {
                                         Tracer.TraceWrite("reWASDconfigWrapperJSON_3.0_write: json peripheral group is NULL (error, skip saving config file)");
@@ -443,19 +442,19 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                     }
 
                                     MainXBBindingCollection bindings = null;
-                                    if (controllerFamily == Enums.ControllerFamily.Keyboard)
+                                    if (controllerFamily == ControllerFamily.Keyboard)
                                     {
                                         if (bindingsCollections.IsSubConfigKeyboardExist(controllerFamilyIndex))
                                         {
-                                            ConfigData.SubConfigKeyboardInstance sub = bindingsCollections.FindSubConfigKeyboard(controllerFamilyIndex, false);
+                                            SubConfigData sub = bindingsCollections.FindSubConfigKeyboard(controllerFamilyIndex, false);
                                             bindings = sub?.MainXBBindingCollection;
                                         }
                                     }
-                                    if (controllerFamily == Enums.ControllerFamily.Mouse)
+                                    if (controllerFamily == ControllerFamily.Mouse)
                                     {
                                         if (bindingsCollections.IsSubConfigMouseExist(controllerFamilyIndex))
                                         {
-                                            ConfigData.SubConfigMouseInstance sub = bindingsCollections.FindSubConfigMouse(controllerFamilyIndex, false);
+                                            SubConfigData sub = bindingsCollections.FindSubConfigMouse(controllerFamilyIndex, false);
                                             bindings = sub?.MainXBBindingCollection;
                                         }
                                     }
@@ -604,29 +603,29 @@ namespace reWASDCommon.Infrastructure.JSONModel
         /// sharing one totalDevices. The first failure stops the sequence, and layers already
         /// written remain in the JSON.
         /// </summary>
-        private bool WriteMaskDevices(XBEliteWPF.Infrastructure.KeyBindingsModel.ConfigData bindingsCollections, byte groupIndexStart, byte deviceIndexStart, Enums.ControllerFamily controllerFamily, ref byte totalDevices)
+        private bool WriteMaskDevices(XBEliteWPF.Infrastructure.KeyBindingsModel.ConfigData bindingsCollections, byte groupIndexStart, byte deviceIndexStart, ControllerFamily controllerFamily, ref byte totalDevices)
         {
-            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.MainMaskBindingCollection, groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
+            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(0), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
             {
                 return false;
             }
 
-            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.Shift1MaskBindingCollection, groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
+            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(1), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
             {
                 return false;
             }
 
-            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.Shift2MaskBindingCollection, groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
+            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(2), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
             {
                 return false;
             }
 
-            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.Shift3MaskBindingCollection, groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
+            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(3), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
             {
                 return false;
             }
 
-            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.Shift4MaskBindingCollection, groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
+            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(4), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
             {
                 return false;
             }

@@ -3,7 +3,6 @@ using System.CodeDom.Compiler;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.CompilerServices;
 using XBEliteWPF.Utils;
-using XBEliteWPF.Utils.Delegates;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 using reWASDCommon;

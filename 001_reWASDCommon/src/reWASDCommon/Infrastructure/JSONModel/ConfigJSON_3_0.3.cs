@@ -18,16 +18,14 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ControllerBindings;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.Mask;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.Macro;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.Pressure;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.Trigger;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.reWASDMapping;
-using XBEliteWPF.Infrastructure.XBDevicesUtils.Virtual;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
+using KeyScanCodes = XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 // ReSharper disable FunctionNeverReturns
 // ReSharper disable SwitchStatementMissingSomeEnumCasesNoDefault
 namespace reWASDCommon.Infrastructure.JSONModel

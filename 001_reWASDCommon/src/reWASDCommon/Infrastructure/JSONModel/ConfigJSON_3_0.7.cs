@@ -3,27 +3,22 @@ using System.Collections.Generic;
 using JalraLia.NET.Common;
 using zColor = JalraLia.NET.Base.ColorStuff.zColor;
 using JalraLia.NET.Common.Utils;
-using reWASDCommon.Classes;
 using reWASDCommon.Enums;
 using reWASDCommon.Interfaces;
 using reWASDCommon.Utils;
-using reWASDCommon.Utils.MessageReporting;
-using reWASDCommon.Utils.RegistryUtils;
 using reWASDConfigJSON_3_0;
 using ActivatorType = reWASDCommon.Enums.ActivatorType;
 using reWASDEngine;
-using reWASDVersionConversion;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using Condition = reWASDConfigJSON_3_0.Condition;
-using FunctionalButton = reWASDCommon.Enums.FunctionalButton;
 
 namespace reWASDCommon.Infrastructure.JSONModel
 {
-    public class ConfigJSON_3_0
+    public partial class ConfigJSON_3_0
     {
         /// <summary>
         /// Turns a non-single activator (long, double, triple, start, release and so on) into a
@@ -578,28 +573,28 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 var jsonVirtualSticksForShift1 = virtualGamepad.Shifts.Find(delegate(GamepadShift x) { return x.ShiftId == 1 && x.Sticks?.Count > 0; })?.Sticks;
                 if (jsonVirtualSticksForShift1 != null)
                 {
-                    ReadVirtualDeviceSticksSettingsInternal(jsonVirtualSticksForShift1, bindingsCollections.Shift1VirtualSticks);
+                    ReadVirtualDeviceSticksSettingsInternal(jsonVirtualSticksForShift1, bindingsCollections.GetShiftVirtualSticks(1));
                 }
                 
                 //Shift 2
                 var jsonVirtualSticksForShift2 = virtualGamepad.Shifts.Find(delegate (GamepadShift x) { return x.ShiftId == 2 && x.Sticks?.Count > 0; })?.Sticks;
                 if (jsonVirtualSticksForShift2 != null)
                 {
-                    ReadVirtualDeviceSticksSettingsInternal(jsonVirtualSticksForShift2, bindingsCollections.Shift2VirtualSticks);
+                    ReadVirtualDeviceSticksSettingsInternal(jsonVirtualSticksForShift2, bindingsCollections.GetShiftVirtualSticks(2));
                 }
                 
                 //Shift 3
                 var jsonVirtualSticksForShift3 = virtualGamepad.Shifts.Find(delegate (GamepadShift x) { return x.ShiftId == 3 && x.Sticks?.Count > 0; })?.Sticks;
                 if (jsonVirtualSticksForShift3 != null)
                 {
-                    ReadVirtualDeviceSticksSettingsInternal(jsonVirtualSticksForShift3, bindingsCollections.Shift3VirtualSticks);
+                    ReadVirtualDeviceSticksSettingsInternal(jsonVirtualSticksForShift3, bindingsCollections.GetShiftVirtualSticks(3));
                 }
 
                 //Shift 4
                 var jsonVirtualSticksForShift4 = virtualGamepad.Shifts.Find(delegate (GamepadShift x) { return x.ShiftId == 4 && x.Sticks?.Count > 0; })?.Sticks;
                 if (jsonVirtualSticksForShift4 != null)
                 {
-                    ReadVirtualDeviceSticksSettingsInternal(jsonVirtualSticksForShift4, bindingsCollections.Shift4VirtualSticks);
+                    ReadVirtualDeviceSticksSettingsInternal(jsonVirtualSticksForShift4, bindingsCollections.GetShiftVirtualSticks(4));
                 }
             }
         }
@@ -668,8 +663,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
             var ledDefault = JsonGetConfigLedDefaultClass(ref jsonLedConfig);
             if (ledDefault != null)
             {
-                bindingsCollections.MainLEDSettings.LEDColorMode = LedConvertMode(ledDefault.Mode);
-                bindingsCollections.MainLEDSettings.IsLoop = ledDefault.Loop != null && ledDefault.Loop.GetValueOrDefault();
+                bindingsCollections.AdditionalData[0].LEDSettings.LEDColorMode = LedConvertMode(ledDefault.Mode);
+                bindingsCollections.AdditionalData[0].LEDSettings.IsLoop = ledDefault.Loop != null && ledDefault.Loop.GetValueOrDefault();
                 if (ledDefault.Colors?.Count > 0)
                 {
                     if (ledDefault.Colors[0]?.Count == 3)
@@ -678,7 +673,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                         var colorG = ledDefault.Colors[0][1];
                         var colorB = ledDefault.Colors[0][2];
                         System.Windows.Media.Color curColor = System.Windows.Media.Color.FromRgb((Byte)colorR, (Byte)colorG, (Byte)colorB);
-                        bindingsCollections.MainLEDSettings.LEDColor = new zColor(curColor);
+                        bindingsCollections.AdditionalData[0].LEDSettings.LEDColor = new zColor(curColor);
                     }
                 }
             }
@@ -696,16 +691,16 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 switch (shiftNumber)
                 {
                     case 1:
-                        ReadLEDSettingsInternal(bindingsCollections.Shift1LEDSettings, currShiftLed);
+                        ReadLEDSettingsInternal(bindingsCollections.AdditionalData[1].LEDSettings, currShiftLed);
                         break;
                     case 2:
-                        ReadLEDSettingsInternal(bindingsCollections.Shift2LEDSettings, currShiftLed);
+                        ReadLEDSettingsInternal(bindingsCollections.AdditionalData[2].LEDSettings, currShiftLed);
                         break;
                     case 3:
-                        ReadLEDSettingsInternal(bindingsCollections.Shift3LEDSettings, currShiftLed);
+                        ReadLEDSettingsInternal(bindingsCollections.AdditionalData[3].LEDSettings, currShiftLed);
                         break;
                     case 4:
-                        ReadLEDSettingsInternal(bindingsCollections.Shift4LEDSettings, currShiftLed);
+                        ReadLEDSettingsInternal(bindingsCollections.AdditionalData[4].LEDSettings, currShiftLed);
                         break;
                 }
             }

@@ -5,15 +5,12 @@ using System.Linq;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.AxisXB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MouseWheelXB;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
-using XBEliteWPF.Infrastructure.TurboMacroBinding;
-using XBEliteWPF.Infrastructure.XBEliteMessage;
-using XBEliteWPF.Structures;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 
@@ -124,11 +121,11 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 {
                     for (int shiftId = 0; shiftId < 4; shiftId++)
                     {
-                        // Find returns the default element when no shift has this id, so
-                        // ShiftShift is read from that default. Shift slots 0 to 3 are the only
-                        // ones checked; a listed shift with any other id is never turned into a
-                        // modifier.
-                        var itemShift = jsonShiftList.Find(x => x.Id == shiftId).ShiftShift;
+                        // Shift slot n is the shift written with id n + 1 (as the writer numbers
+                        // them). Find returns the default element when no shift has this id, so
+                        // ShiftShift is then null. Shift slots 0 to 3 are the only ones checked; a
+                        // listed shift with any other id is never turned into a modifier.
+                        var itemShift = jsonShiftList.Find(x => x.ShiftShift?.Id == shiftId + 1).ShiftShift;
                         if (itemShift != null)
                         {
                             if (!string.IsNullOrEmpty(itemShift.Description))
@@ -152,12 +149,12 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                 {
                                     if (itemDevice.Name.ToString() == "gamepad")
                                     {
-                                        // The JSON stores the gamepad button under its
-                                        // GamepadButton_5 name. If no description matches,
-                                        // Array.Find returns the default value and that value's
-                                        // Button is checked.
+                                        // The JSON stores the gamepad button as its
+                                        // GamepadButton value (the writer's GetButtonId). If no
+                                        // description matches, Array.Find returns null and reading
+                                        // its Button throws.
                                         GamepadButtonDescription gamepadButton =
-                                            Array.Find<GamepadButtonDescription>(GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS, gamepadButtonDescription => gamepadButtonDescription.GamepadButton_5 == itemSet.ButtonId.ToString());
+                                            Array.Find<GamepadButtonDescription>(GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS, gamepadButtonDescription => (long)gamepadButtonDescription.Button == itemSet.ButtonId);
                                         if (gamepadButton.Button.IsShiftModifierable())
                                         {
                                             shiftModificatorDictionary[(ShiftModificatorNum)shiftId].GamepadButton = gamepadButton.Button;
@@ -208,9 +205,9 @@ namespace reWASDCommon.Infrastructure.JSONModel
                         }
                     }
                 }
-                // The built-in LizardMode profile comes from embedded resources and has no file on
-                // disk to back up.
-                if (fileName != "LizardMode.rewasd")
+                // The built-in profiles come from embedded resources and have no file on disk to
+                // back up.
+                if (!BuiltInProfiles.Contains(fileName))
                 {
                     // A copy of the profile is kept as .bak before any shift modifier is changed.
                     // An existing backup is replaced. A failed copy is only traced, and loading
@@ -591,7 +588,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 if (jsonException != null)
                     return "";
             }
-            reWASDConfigJSON_3_0.RewasdJsonConfig rewasdJsonConfig = ConfigJSON_3_0.JsonGetConfig(ref rewasdJson, false);
+            reWASDConfigJSON_3_0.RewasdJsonConfig rewasdJsonConfig = JsonGetConfig(ref rewasdJson, false);
             if (!string.IsNullOrEmpty(rewasdJsonConfig?.AppName))
                 appName = rewasdJsonConfig.AppName;
             return appName;
@@ -637,18 +634,19 @@ namespace reWASDCommon.Infrastructure.JSONModel
             string configString = "";
             try
             {
-                // This name is matched exactly, not as a path, so only that bare name loads the
-                // embedded profile; any path pointing to a file with that name is read from disk.
-                if (fileName == "LizardMode.rewasd")
+                // The built-in names are matched exactly, not as paths, so only those bare names
+                // load the embedded profiles; any path pointing to a file with such a name is read
+                // from disk.
+                if (BuiltInProfiles.Contains(fileName))
                 {
-                    var resName = Assembly.GetExecutingAssembly().GetManifestResourceStream($"reWASDCommon.Profiles.LizardMode.rewasd");
+                    var resName = Assembly.GetExecutingAssembly().GetManifestResourceStream($"reWASDCommon.Profiles.{fileName}");
                     // A missing resource leaves configString empty, and that empty string is still
                     // passed to FromJson.
                     if (resName != null)
                     {
                         sr = new StreamReader(resName);
                         configString = sr.ReadToEnd(); //read json file
-                        Tracer.TraceWrite("ReadBindingsFromFile: LoadFromFile: LizardMode config loaded from resources");
+                        Tracer.TraceWrite($"ReadBindingsFromFile: LoadFromFile: {fileName} config loaded from resources");
                         sr.Close();//for resource we don't need close system file
                     }
                 }

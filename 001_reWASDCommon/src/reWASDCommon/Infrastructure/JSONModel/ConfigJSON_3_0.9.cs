@@ -1,28 +1,21 @@
-using JalraLia.NET.Common.ReWASD;
 using BelsaZo;
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure.KeyBindingsModel;
-using reWASDCommon.Infrastructure.Logger;
-using reWASDCommon.Models.ReWASDMapper.Model;
 using reWASDConfigJSON_3_0;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Linq;
-using XBEliteWPF.Containers;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
-using XBEliteWPF.Infrastructure.MaskModel;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.ReWASDProfileDataStructureModel;
-using XBEliteWPF.Locale;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.Wrappers;
 using XBEliteWPF.Utils.XBUtilModel;
-using XBEliteWPF.ViewModels;
-using XboxControllerHook;
 using ActivatorType = reWASDCommon.Enums.ActivatorType;
+using MacroBinding = XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 
 namespace reWASDCommon.Infrastructure.JSONModel
 {
@@ -69,10 +62,10 @@ namespace reWASDCommon.Infrastructure.JSONModel
 						findedMapping = mappings.Find((reWASDConfigJSON_3_0.Mapping x) => x.Condition?.Mask?.Activator?.Type == reWASDConfigJSON_3_0.ActivatorType.Triple);
 						break;
 				}
-				// Click is skipped even if the switch ever matched it, because the main press is
+				// Single (the old name Click) is skipped even if the switch ever matched it, because the main press is
 				// read elsewhere. A list with no mapping for an activator leaves that activator
 				// untouched.
-				if (findedMapping == null || activator == ActivatorType.Click)
+				if (findedMapping == null || activator == ActivatorType.Single)
 				{
 					continue;
 				}
@@ -101,8 +94,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
 						}
 						// When turbo or toggle is set, the macro is forced to run once with no gap
 						// (1 repeat, interval 0), whatever the profile stored.
-						bindings[button].ActivatorXBBindingDictionary[activator].MacroSequence.RepeatCount = 1u;
-						bindings[button].ActivatorXBBindingDictionary[activator].MacroSequence.RepeatInterval = 0u;
+						bindings[button].ActivatorXBBindingDictionary[activator].MacroSequence.RepeatCount = 1;
+						bindings[button].ActivatorXBBindingDictionary[activator].MacroSequence.RepeatInterval = 0;
 					}
 				}
 				if (!string.IsNullOrEmpty(description))

@@ -1,19 +1,13 @@
 using JalraLia.NET.Common.Utils;
 using reWASDCommon.Enums;
-using reWASDCommon.Global;
 using reWASDCommon.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.Action;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.Mask;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
-using XBEliteWPF.Infrastructure.reWASDMapping.Mapping;
-using XBEliteWPF.Infrastructure.ServiceModel;
 using XBEliteWPF.Utils;
-using XBEliteWPF.Utils.FirmwareUpdate;
-using XBEliteWPF.Utils.JsonModel;
 using XBEliteWPF.Utils.XBUtilModel;
 
 namespace reWASDCommon.Infrastructure.JSONModel

@@ -5,6 +5,7 @@ using reWASDCommon.Enums;
 using JalraLia.NET.Common.Utils;
 using reWASDConfigJSON_3_0;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Utils.XBUtilModel;
 using static XBEliteWPF.Utils.XBUtilModel.XBUtils;
 

@@ -3,12 +3,12 @@ using System.Linq;
 using reWASDCommon.Enums;
 using reWASDConfigXML_2_1;
 using XBEliteWPF.Infrastructure;
-using XBEliteWPF.Infrastructure.AxisMapping;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 using XBEliteWPF;
+using MacroBinding = XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 
 namespace reWASDCommon.Infrastructure.XML
 {

@@ -19,7 +19,7 @@ namespace reWASDCommon.Infrastructure.XML
     /// Converts one older-format XML profile into MainXBBindingCollection. Only
     /// ReadBindingsFromFile is public, and all the work happens there.
     /// </summary>
-    public class reWASDconfigWrapper_1_0
+    public partial class reWASDconfigWrapper_1_0
     {
         reWASD _reWASDconfig;
 
@@ -1032,7 +1032,7 @@ namespace reWASDCommon.Infrastructure.XML
         /// Returns true once any button has a key in the Main layer or a hardware remap.
         /// Shift-layer keys do not affect the result.
         /// </summary>
-        public bool ReadBindingsFromFile(string fileName, MainXBBindingCollection bindings)
+        private bool ReadBindings(reWASD reWASDConfig, MainXBBindingCollection bindings)
         {
             bool profileHasButtonMappings = false;
             // Holds 18 slots. Slots 0–11 are the four zone groups at the offsets in
@@ -1041,7 +1041,6 @@ namespace reWASDCommon.Infrastructure.XML
 
             // Only the loaded file is read here. The defaults set by the constructor are not
             // applied to it.
-            reWASD reWASDConfig = reWASD.LoadFromFile(fileName);
 
             bindings.LeftStickDirectionalGroup.XSensitivity = 13573;
             bindings.LeftStickDirectionalGroup.YSensitivity = 13573;

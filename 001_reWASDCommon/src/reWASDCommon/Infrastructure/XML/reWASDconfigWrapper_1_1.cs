@@ -21,7 +21,7 @@ using XBEliteWPF.Utils.XBUtilModel;
 
 namespace reWASDCommon.Infrastructure.XML
 {
-    public class reWASDconfigWrapper_1_1
+    public partial class reWASDconfigWrapper_1_1
     {
         class ShiftModificatorDictionary : Dictionary<ShiftModificatorNum, ShiftModificator>
         {
@@ -816,7 +816,7 @@ namespace reWASDCommon.Infrastructure.XML
             return dataExists;
         }
 
-        public bool ReadBindingsFromFile(string fileName, MainXBBindingCollection bindings)
+        private bool ReadBindings(reWASDConfigXML_1_1.rewasd reWASDconfig, MainXBBindingCollection bindings)
         {
             bool dataExists = false;
 
@@ -825,7 +825,6 @@ namespace reWASDCommon.Infrastructure.XML
 
             ushort[] TRIGGERTHRESHOLD = GeneratorUtils.CreateInitializedArray<ushort>(18);
 
-            reWASDConfigXML_1_1.rewasd reWASDconfig = reWASDConfigXML_1_1.rewasd.LoadFromFile(fileName);
 
             bindings.LeftStickDirectionalGroup.XSensitivity = 13573;
             bindings.LeftStickDirectionalGroup.YSensitivity = 13573;

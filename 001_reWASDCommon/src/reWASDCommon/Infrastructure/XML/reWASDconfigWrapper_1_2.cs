@@ -18,7 +18,6 @@ using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.Wrappers;
 using XBEliteWPF.Utils.XBUtilModel;
-using XBEliteWPF.Utils.XBUtilModel.BindingGroups;
 
 namespace reWASDCommon.Infrastructure.XML
 {
@@ -27,7 +26,7 @@ namespace reWASDCommon.Infrastructure.XML
     /// slots: 0-5 are stick X low/med/high (left, then right), 6-11 are trigger low/med/high (left,
     /// then right), and 12-17 are stick Y, mirroring 0-5.
     /// </summary>
-    public class reWASDconfigWrapper_1_2
+    public partial class reWASDconfigWrapper_1_2
     {
         private reWASDConfigXML_1_2.rewasd _reWASDconfig;
 
@@ -796,7 +795,7 @@ namespace reWASDCommon.Infrastructure.XML
                     // profile as modified.
                     if (direction.mapping.disable_copying && direction.mapping.key.Count == 0)
                     {
-                        keyBytes[0] = (byte)KeyScanCodeV2.ScanCode170.ScanCodeIndex;
+                        keyBytes[0] = (byte)170;
                     }
                     else
                     {
@@ -817,7 +816,7 @@ namespace reWASDCommon.Infrastructure.XML
                 {
                     if (zone.mapping.disable_copying && zone.mapping.key.Count == 0)
                     {
-                        keyBytes[0] = (byte)KeyScanCodeV2.ScanCode170.ScanCodeIndex;
+                        keyBytes[0] = (byte)170;
                     }
                     else
                     {
@@ -839,7 +838,7 @@ namespace reWASDCommon.Infrastructure.XML
                 {
                     if (zone.mapping.disable_copying && zone.mapping.key.Count == 0)
                     {
-                        keyBytes[0] = (byte)KeyScanCodeV2.ScanCode170.ScanCodeIndex;
+                        keyBytes[0] = (byte)170;
                     }
                     else
                     {
@@ -901,7 +900,7 @@ namespace reWASDCommon.Infrastructure.XML
 
             if (bindings.IsShiftCollection)
             {
-                ShiftModificatorNum curShiftModificatorNum = ((ShiftXBBindingCollection)bindings).ShiftModificatorNum;
+                ShiftModificatorNum curShiftModificatorNum = (ShiftModificatorNum)(((ShiftXBBindingCollection)bindings).ShiftModificatorNum - 1);
             }
 
             bindings.LeftStickDirectionalGroup.IsUseGlobalMouseSensitivity = true;
@@ -940,7 +939,7 @@ namespace reWASDCommon.Infrastructure.XML
                 // Stick buttons (BUTTON_9, BUTTON_10), stick zones and stick directions are read
                 // from the stick node rather than the flat button list. This branch relies on the
                 // enum order from BTN_LEFT_THUMBSTICK to BTN_RIGHT_THUMBSTICK_RIGHT.
-                if ((curButtonDescription.Button >= GamepadButton.BTN_LEFT_THUMBSTICK && curButtonDescription.Button <= GamepadButton.BTN_RIGHT_THUMBSTICK_RIGHT)
+                if ((curButtonDescription.Button >= GamepadButton.BTN_LEFT_THUMBSTICK_LOW && curButtonDescription.Button <= GamepadButton.BTN_RIGHT_THUMBSTICK_RIGHT)
                     || curButtonDescription.Button == GamepadButton.BUTTON_9 || curButtonDescription.Button == GamepadButton.BUTTON_10)
                 {
                     if (curButtonDescription.Button == GamepadButton.BUTTON_9)
@@ -950,7 +949,7 @@ namespace reWASDCommon.Infrastructure.XML
                         {
                             if (leftStickNode.button.mapping.disable_copying && leftStickNode.button.mapping.key.Count == 0)
                             {
-                                mappedKeys[0] = (byte)KeyScanCodeV2.ScanCode170.ScanCodeIndex;
+                                mappedKeys[0] = (byte)170;
                             }
                             else
                             {
@@ -971,7 +970,7 @@ namespace reWASDCommon.Infrastructure.XML
                         {
                             if (rightStickNode.button.mapping.disable_copying && rightStickNode.button.mapping.key.Count == 0)
                             {
-                                mappedKeys[0] = (byte)KeyScanCodeV2.ScanCode170.ScanCodeIndex;
+                                mappedKeys[0] = (byte)170;
                             }
                             else
                             {
@@ -1074,7 +1073,7 @@ namespace reWASDCommon.Infrastructure.XML
                             {
                                 if (leftTrigger.button.mapping.disable_copying && leftTrigger.button.mapping.key.Count == 0)
                                 {
-                                    mappedKeys[0] = (byte)KeyScanCodeV2.ScanCode170.ScanCodeIndex;
+                                    mappedKeys[0] = (byte)170;
                                 }
                                 else
                                 {
@@ -1101,7 +1100,7 @@ namespace reWASDCommon.Infrastructure.XML
                             {
                                 if (rightTrigger.button.mapping.disable_copying && rightTrigger.button.mapping.key.Count == 0)
                                 {
-                                    mappedKeys[0] = (byte)KeyScanCodeV2.ScanCode170.ScanCodeIndex;
+                                    mappedKeys[0] = (byte)170;
                                 }
                                 else
                                 {
@@ -1150,7 +1149,7 @@ namespace reWASDCommon.Infrastructure.XML
 
                     if (currButton.mapping.disable_copying && currButton.mapping.key.Count == 0)
                     {
-                        mappedKeys[0] = (byte)KeyScanCodeV2.ScanCode170.ScanCodeIndex;
+                        mappedKeys[0] = (byte)170;
                     }
                     else
                     {
@@ -1163,7 +1162,7 @@ namespace reWASDCommon.Infrastructure.XML
                     ReadButtonRumble(currButton, ref isRumble, ref rumbleDuration, ref rumbleLeftMotorSpeed, ref rumbleRightMotorSpeed, ref rumbleLeftTriggerSpeed, ref rumbleRightTriggerSpeed);
                 }
 
-                if ((mappedKeys[0] != (int)KeyScanCodeNumbers.NoMap && mappedKeys[0] != (byte)KeyScanCodeV2.ScanCode170.ScanCodeIndex /* 85 disable_copying/inherit */) || IsHardwareRemap(curButtonDescription, remappedToButtonDescription))
+                if ((mappedKeys[0] != (int)KeyScanCodeNumbers.NoMap && mappedKeys[0] != (byte)170 /* 85 disable_copying/inherit */) || IsHardwareRemap(curButtonDescription, remappedToButtonDescription))
                 {
                     binaryChanged = true;
                 }
@@ -1236,10 +1235,10 @@ namespace reWASDCommon.Infrastructure.XML
 
                     // The file stores duration in tens of units. For example, 25 becomes 250.
                     bindings[button].SingleActivator.RumbleDuration = (ushort)(rumbleDuration * 10);
-                    bindings[button].SingleActivator.RumbleLeftMotorSpeed = rumbleLeftMotorSpeed;
-                    bindings[button].SingleActivator.RumbleRightMotorSpeed = rumbleRightMotorSpeed;
-                    bindings[button].SingleActivator.RumbleLeftTriggerSpeed = rumbleLeftTriggerSpeed;
-                    bindings[button].SingleActivator.RumbleRightTriggerSpeed = rumbleRightTriggerSpeed;
+                    bindings[button].SingleActivator.RumbleLeftMotorSpeed = (byte)rumbleLeftMotorSpeed;
+                    bindings[button].SingleActivator.RumbleRightMotorSpeed = (byte)rumbleRightMotorSpeed;
+                    bindings[button].SingleActivator.RumbleLeftTriggerSpeed = (byte)rumbleLeftTriggerSpeed;
+                    bindings[button].SingleActivator.RumbleRightTriggerSpeed = (byte)rumbleRightTriggerSpeed;
                 }
             }
 
@@ -1334,7 +1333,7 @@ namespace reWASDCommon.Infrastructure.XML
 
 
 
-        public bool ReadBindingsFromFile(string fileName, MainXBBindingCollection bindings)
+        private bool ReadBindings(rewasd reWASDconfig, MainXBBindingCollection bindings)
         {
             bool xmlChanged = false;
 
@@ -1342,7 +1341,6 @@ namespace reWASDCommon.Infrastructure.XML
             
             ushort[] thresholds = GeneratorUtils.CreateInitializedArray<ushort>(18);
             
-            rewasd reWASDconfig = rewasd.LoadFromFile(fileName);
 
             // 13573 is the default stick sensitivity. File values apply only within 1..32768, and
             // only values other than 13573 mark the profile as changed.

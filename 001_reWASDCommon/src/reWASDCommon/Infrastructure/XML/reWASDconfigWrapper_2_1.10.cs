@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using JalraLia.NET.Common.Utils;
 using static BelsaZo.GeneratorUtils;
-using static XBEliteWPF.Infrastructure.KeyBindingsModel.XBConstants;
 
 namespace reWASDCommon.Infrastructure.XML
 {

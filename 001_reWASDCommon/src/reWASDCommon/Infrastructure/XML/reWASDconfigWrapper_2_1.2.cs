@@ -12,26 +12,18 @@ using Manatee.Json;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
-using XBEliteWPF.Infrastructure.reWASDUser;
 using reWASDCommon.Enums;
-using XBEliteWPF.Infrastructure.reWASDOnlineServices;
-using XBEliteWPF.Infrastructure.reWASDOnlineServices.reWASDOnlineServiceResponse;
-using XBEliteWPF.Commands;
-using XBEliteWPF.Window.AssemblyXB;
 using System.Net.Http;
 using System.ComponentModel.DataAnnotations;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
-using static reWASDCommon.reWASDWindowsServiceLink.reWASDServiceCommands;
-using static XBEliteWPF.Infrastructure.KeyBindingsModel.KeyBindingComboXB;
 using System.ServiceProcess;
-using XBEliteWPF.Infrastructure.LogService;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.AlwaysOnXB;
 
 using static XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes.KeyScanCodeV2;
 
 using reWASDConfigXML_2_1;
+using KeyScanCodes = XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 
 namespace reWASDCommon.Infrastructure.XML
 {
@@ -652,7 +644,7 @@ namespace reWASDCommon.Infrastructure.XML
 					}
 				}
 
-				if (currReWASDActivator != null && curActivator != ActivatorType.Invalid)
+				if (currReWASDActivator != null)
 				{
 					ReadOtherActivators(curActivator, currReWASDActivator, button, ref currMacroSequence, ref activatorFirstKeyByte, ref isTurbo, ref isToggle, ref mappingDescription);
 

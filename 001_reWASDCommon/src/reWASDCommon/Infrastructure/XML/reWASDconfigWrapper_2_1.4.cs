@@ -3,6 +3,7 @@ using reWASDCommon.Enums;
 using System;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
@@ -24,7 +25,7 @@ namespace reWASDCommon.Infrastructure.XML
                 // The cast is valid only because IsShiftCollection is checked first. Non-shift
                 // collections keep Shift1 only as a placeholder, and it is read only when
                 // isShiftCollection is true.
-                shiftModificatorNum = ((ShiftXBBindingCollection)bindings).ShiftModificatorNum;
+                shiftModificatorNum = (ShiftModificatorNum)(((ShiftXBBindingCollection)bindings).ShiftModificatorNum - 1);
             }
             // Both sticks start on the global mouse sensitivity. The stick passes below clear this
             // flag only when the profile gives its own value.

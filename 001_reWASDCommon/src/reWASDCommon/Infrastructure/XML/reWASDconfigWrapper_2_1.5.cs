@@ -9,6 +9,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
 
@@ -17,13 +18,13 @@ namespace reWASDCommon.Infrastructure.XML
     public partial class reWASDconfigWrapper_2_1
     {
         /// <summary>
-        /// Reads a version 2.1 profile from fileName into bindings and returns true when any loaded
+        /// Reads a loaded version 2.1 profile into bindings and returns true when any loaded
         /// setting differs from the defaults this method assumes. Values that are missing, zero or
         /// out of range are ignored and the default stays in place. A text value that is not a
         /// number, or is larger than a ushort can hold, makes Convert.ToUInt16 throw, and the
         /// bindings are then left partly filled.
         /// </summary>
-        public bool ReadBindingsFromFile(string fileName, MainXBBindingCollection bindings)
+        private bool ReadBindings(rewasd data, MainXBBindingCollection bindings)
         {
             bool isModified = false;
             ShiftModificatorDictionary shiftModificators = CreateDefaultShiftModificatorsCollection();
@@ -33,7 +34,6 @@ namespace reWASDCommon.Infrastructure.XML
             ushort[] thresholds = GeneratorUtils.CreateInitializedArray<ushort>(18);
 
             // Every read below goes through data.common, data.config and data.shifts.
-            rewasd data = rewasd.LoadFromFile(fileName);
 
             // Sticks sensitivity
             bindings.LeftStickDirectionalGroup.XSensitivity = 13573;

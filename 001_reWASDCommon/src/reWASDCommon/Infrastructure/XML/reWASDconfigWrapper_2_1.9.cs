@@ -9,8 +9,6 @@ using System.Collections.Generic;
 
 using System.Windows;
 using XBEliteWPF.Infrastructure;
-using XBEliteWPF.Infrastructure.AdvancedAPI;
-using XBEliteWPF.Infrastructure.GamepadModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Utils.XBUtilModel;
@@ -42,7 +40,7 @@ namespace reWASDCommon.Infrastructure.XML
 
             ShiftModificatorNum shiftNum = ShiftModificatorNum.Shift1;
             if (isShiftCollection)
-                shiftNum = ((ShiftXBBindingCollection)bindings).ShiftModificatorNum;
+                shiftNum = (ShiftModificatorNum)(((ShiftXBBindingCollection)bindings).ShiftModificatorNum - 1);
 
 
             if (bindings.LeftStickDirectionalGroup.Sensitivity != null)

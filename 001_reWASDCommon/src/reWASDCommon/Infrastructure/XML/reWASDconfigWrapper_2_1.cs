@@ -4,6 +4,7 @@ using reWASDConfigXML_2_1;
 using System;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.ShiftModificators;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Utils.XBUtilModel;
 
@@ -113,14 +114,14 @@ namespace reWASDCommon.Infrastructure.XML
         }
 
         /// <summary>
-        /// The released, long, double and triple activators, and turbo, always give onetime. Toggle
+        /// The single (the old name Released), long, double and triple activators, and turbo, always give onetime. Toggle
         /// is ignored for Start and Release activators. Repeat is chosen only for a plain Onetime
         /// sequence with a repeatCount above 1. For example, Single with Onetime and repeatCount 3
         /// gives repeat.
         /// </summary>
         private activatorBaseModes ConvertMacroSequenceTypeActivator(ActivatorType activatorType, MacroSequenceType macroSequenceType, bool isTurbo, bool isToggle, int repeatCount = 1)
         {
-            if (activatorType == ActivatorType.Released || activatorType == ActivatorType.Long || activatorType == ActivatorType.Double || activatorType == ActivatorType.Triple || isTurbo)
+            if (activatorType == ActivatorType.Single || activatorType == ActivatorType.Long || activatorType == ActivatorType.Double || activatorType == ActivatorType.Triple || isTurbo)
             {
                 return activatorBaseModes.onetime;
             }
@@ -150,10 +151,10 @@ namespace reWASDCommon.Infrastructure.XML
 
         private string ConvertMacroSequenceType(ActivatorType activatorType, MacroSequenceType macroSequenceType, bool isTurbo, bool isToggle, int repeatCount = 1)
         {
-            // Outside the released, long, double and triple activators, a hold-until-release or
+            // Outside the single, long, double and triple activators, a hold-until-release or
             // turbo sequence has no mode string and gives an empty string. Turbo gets its own
             // string only for those four activators.
-            if (activatorType != ActivatorType.Released && activatorType != ActivatorType.Long && activatorType != ActivatorType.Double && activatorType != ActivatorType.Triple && (macroSequenceType == MacroSequenceType.HoldUntilRelease || isTurbo))
+            if (activatorType != ActivatorType.Single && activatorType != ActivatorType.Long && activatorType != ActivatorType.Double && activatorType != ActivatorType.Triple && (macroSequenceType == MacroSequenceType.HoldUntilRelease || isTurbo))
             {
                 return "";
             }

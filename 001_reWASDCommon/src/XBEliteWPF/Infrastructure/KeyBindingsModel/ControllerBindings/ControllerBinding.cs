@@ -35,5 +35,18 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.ControllerBindings
         {
             xbBinding.KeyScanCode = keyScanCode;
         }
+
+        /// <summary>
+        /// Called once a key's mappings are read: a binding that maps nothing, describes nothing
+        /// and sends the key unchanged (as a lookup on a collection that creates on demand leaves
+        /// one) is taken out of its collection.
+        /// </summary>
+        public void Validate()
+        {
+            if (!XBBinding.IsAnyActivatorVirtualMappingPresent && !XBBinding.IsAnyActivatorDescriptionPresent && !XBBinding.IsRemapedOrUnmapped)
+            {
+                HostCollection?.Remove(this);
+            }
+        }
     }
 }

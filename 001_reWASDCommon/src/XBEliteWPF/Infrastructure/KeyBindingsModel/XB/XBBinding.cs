@@ -129,6 +129,12 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XB
         public bool IsRemapedOrUnmapped => IsRemaped || IsUnmapped;
 
         /// <summary>
+        /// For a mouse wheel binding: how many lines one wheel step scrolls, 1 to 10; 2, the
+        /// default, is left out of the profile file.
+        /// </summary>
+        public int MouseScrollDelta { get; set; } = 2;
+
+        /// <summary>
         /// Same hardware result: both unmapped, or both sending the same control.
         /// </summary>
         public bool EqualsByHardwareMappings(XBBinding other)
