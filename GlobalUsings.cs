@@ -67,7 +67,7 @@ global using ConsoleType = reWASDCommon.Infrastructure.Enums.ConsoleType;
 global using ControllerBindingFrameAdditionalModes = reWASDCommon.Infrastructure.Enums.ControllerBindingFrameAdditionalModes;
 global using ControllerButtonTag = reWASDCommon.Infrastructure.Enums.ControllerButtonTag;
 global using ControllerManufacturer = reWASDCommon.Infrastructure.Enums.ControllerManufacturer;
-global using LEDSupportedDeviceHelper = reWASDCommon.Infrastructure.Enums.LEDSupportedDeviceHelper;
+global using LEDSupportedDeviceHelper = reWASDCommon.Enums.LEDSupportedDeviceHelper;
 
 // The controller kind, written once as reWASDProtocol.Infrastructure.Enums.ControllerType; the
 // older files name it ControllerTypeEnum. The protocol enums the older files import from
@@ -82,5 +82,12 @@ global using EnableRemapResponse = reWASDProtocol.Infrastructure.EnableRemapResp
 global using EnableRemapResponseDialog = reWASDProtocol.Infrastructure.EnableRemapResponseDialog;
 global using EnableRemapResponseButton = reWASDProtocol.Infrastructure.EnableRemapResponseButton;
 global using MappingsLayers = reWASDCommon.Infrastructure.Enums.LayerType;
+global using MappingsLayer = reWASDCommon.Infrastructure.Enums.LayerType;
 global using VirtualKeyboardRepeatRateEnum = reWASDCommon.Infrastructure.Enums.KeyboardRepeatType;
 global using PeripheralPhysicalType = reWASDProtocol.Infrastructure.Enums.PeripheralPhysicalType;
+
+// The directional groups' namespace, which the compiler and the JSON 3.0 readers name as
+// XBBindingDirectionalGroups.X from files that import only XBEliteWPF.Infrastructure.KeyBindingsModel.
+global using XBBindingDirectionalGroups = XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
+// The macro steps' namespace, named the same way (MacroBinding.MacroSequence) by the config readers.
+global using MacroBinding = XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;

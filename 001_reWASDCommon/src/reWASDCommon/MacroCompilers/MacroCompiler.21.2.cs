@@ -1,19 +1,9 @@
-using reWASDCommon.Data.BackupData;
-using reWASDCommon.Data.Mappings;
-using reWASDCommon.Data.MouseControl;
 using reWASDCommon.Enums;
 using System.Collections.Generic;
 using System.Linq;
-using Utils = JalraLia.NET.Common.Utils;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
-using XBEliteWPF.Infrastructure.Macro.KeyBindCompiler;
-using XBEliteWPF.Infrastructure.Macro.KeyBindCompiler.Data.ModeDefinitions;
-using XBEliteWPF.Infrastructure.Macro.KeyBindCompiler.KeyBindMacro;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindings_Collection;
-using XBEliteWPF.Infrastructure.Macro.KeyBindCompiler.Data;
-using XBEliteWPF.Infrastructure.ProfileBuilder;
 using XBEliteWPF.Utils.Extensions;
 using reWASDCommon.Infrastructure;
 
@@ -135,7 +125,7 @@ namespace reWASDCommon.MacroCompilers
         {
             if (!controllerButton.IsSet)
             {
-                Utils.Tracer.TraceWrite("CompileSpecialModeVirtualGlobalDigitalButton: invalid ControllerButton. ", false);
+                Tracer.TraceWrite("CompileSpecialModeVirtualGlobalDigitalButton: invalid ControllerButton. ", false);
                 return null;
             }
 
@@ -145,7 +135,7 @@ namespace reWASDCommon.MacroCompilers
 
             if (digitalButton1 == null || !digitalButton1.IsValid())
             {
-                Utils.Tracer.TraceWrite("CompileSpecialModeVirtualGlobalDigitalButton: GetVirtualGlobalButton failed. " + MacroCompiler.GetGamepadButtonDescriptionForTrace(controllerButton.GamepadButton, controllerType, false), false);
+                Tracer.TraceWrite("CompileSpecialModeVirtualGlobalDigitalButton: GetVirtualGlobalButton failed. " + MacroCompiler.GetGamepadButtonDescriptionForTrace(controllerButton.GamepadButton, controllerType, false), false);
                 return null;
             }
             
@@ -161,7 +151,7 @@ namespace reWASDCommon.MacroCompilers
                 VirtualGlobalDigitalButton digitalButton2 = virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, controllerIndexBitmask, controllerButton, (byte)modeIndex, true);
                 if (digitalButton2 == null || !digitalButton2.IsValid())
                 {
-                    Utils.Tracer.TraceWrite("CompileSpecialModeVirtualGlobalAnalogButton: GetVirtualGlobalAnalogButton failed. " + MacroCompiler.GetGamepadButtonDescriptionForTrace(controllerButton.GamepadButton, controllerType, false), false);
+                    Tracer.TraceWrite("CompileSpecialModeVirtualGlobalAnalogButton: GetVirtualGlobalAnalogButton failed. " + MacroCompiler.GetGamepadButtonDescriptionForTrace(controllerButton.GamepadButton, controllerType, false), false);
                     return null;
                 }
 
@@ -200,7 +190,7 @@ namespace reWASDCommon.MacroCompilers
         {
             if (virtualGlobalDigitalButton == null || !virtualGlobalDigitalButton.IsValid())
             {
-                Utils.Tracer.TraceWrite("IsVirtualGlobalDigitalButtonValid: error", false);
+                Tracer.TraceWrite("IsVirtualGlobalDigitalButtonValid: error", false);
                 return false;
             }
             return true;

@@ -8,12 +8,11 @@ using JalraLia.NET.Common.View.SecondaryWindows.DTMessageBox;
 using XBEliteWPF.Infrastructure;
 using reWASDCommon.Infrastructure.JSONModel;
 using XBEliteWPF;
-using XBEliteWPF.Infrastructure.MacroCommands;
-using XBEliteWPF.Infrastructure.MacroCommands.MonitorCommands;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands;
 using XBEliteWPF.Infrastructure.reWASDMapping.RewasduserCommands.RewasdCommands;
 using XBEliteWPF.Utils.XBUtilModel;
+using KeyBindingsModel = XBEliteWPF.Infrastructure.KeyBindingsModel;
 
 namespace reWASDCommon.MacroCompilers
 {
@@ -86,7 +85,7 @@ namespace reWASDCommon.MacroCompilers
                 buttons[2], masks[2],
                 buttons[3], masks[3],
                 (ushort)0, 0, 0, (uint)0,
-                skipCounterIncrement: true, writeMode: "skip"))
+                true, "skip"))
             {
                 Tracer.TraceWrite($"CompileSlotBroadcast: TotalMacroSizeError!");
                 return false;
@@ -278,7 +277,7 @@ namespace reWASDCommon.MacroCompilers
                     (ushort)0, 0,
                     (ushort)0, 0,
                     (ushort)0xB2, 0, 0, (uint)0,
-                    skipCounterIncrement: true, writeMode: "skip"))
+                    true, "skip"))
                 {
                     Tracer.TraceWrite($"ProcessOnLayerChange: TotalMacroSizeError!");
                     return false;

@@ -16,7 +16,6 @@ using reWASDCommon.Infrastructure;
 using reWASDCommon.Infrastructure.Enums;
 using XBEliteWPF.DataModels.ControllerProfileInfo;
 using XBEliteWPF.Infrastructure;
-using XBEliteWPF.Infrastructure.Enums;
 using XBEliteWPF.Infrastructure.ExternalDeviceRelations;
 using XBEliteWPF.Infrastructure.ExternalDevices;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
@@ -1440,7 +1439,7 @@ namespace reWASDCommon.MacroCompilers
 
                                     if (gamepadXBBindingCollection != null && currentControllerType.IsGamepad())
                                     {
-                                        if (!string.IsNullOrEmpty(logTag) && gamepadXBBindingCollection.VirtualKeyboardRepeatRate != KeyboardRepeatType.None)
+                                        if (!string.IsNullOrEmpty(logTag) && gamepadXBBindingCollection.VirtualKeyboardRepeatRate != KeyboardRepeatType.Native)
                                         {
                                             Tracer.TraceWriteTag(logTag, $"Virtual keyboard repeat rate: {gamepadXBBindingCollection.VirtualKeyboardRepeatRate.GetDescription()}");
                                         }
@@ -1812,7 +1811,7 @@ namespace reWASDCommon.MacroCompilers
 
                                     if (peripheralXBBindingCollection != null)
                                     {
-                                        if (!string.IsNullOrEmpty(logTag) && peripheralXBBindingCollection.VirtualKeyboardRepeatRate != KeyboardRepeatType.None)
+                                        if (!string.IsNullOrEmpty(logTag) && peripheralXBBindingCollection.VirtualKeyboardRepeatRate != KeyboardRepeatType.Native)
                                         {
                                             Tracer.TraceWriteTag(logTag, $"Virtual keyboard repeat rate: {peripheralXBBindingCollection.VirtualKeyboardRepeatRate.GetDescription()}");
                                         }

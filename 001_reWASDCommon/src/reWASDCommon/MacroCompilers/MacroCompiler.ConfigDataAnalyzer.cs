@@ -11,6 +11,8 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Utils.Extensions;
 using static reWASDCommon.MacroCompilers.MacroCompiler;
+using ControllerBindings = XBEliteWPF.Infrastructure.KeyBindingsModel.ControllerBindings;
+using KeyScanCodes = XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 
 namespace reWASDCommon.MacroCompilers
 {

@@ -18,15 +18,10 @@ using reWASDCommon.Infrastructure;
 using XBEliteWPF.Services;
 using XBEliteWPF.Utils.Extensions;
 using reWASDProtocol.Infrastructure.Enums;
-using reWASDConsts;
-using reWASDCommon.Infrastructure.Utils;
-using MacroCompilerV3;
-using reWASDCommon.RuntimeData;
 using reWASDCommon.Utils.Converters;
 using System;
 using System.Text;
-using MacroIdentifier;
-using reWASDCommon.DataModels.ControllerProfileInfo;
+using XBEliteWPF.DataModels.ControllerProfileInfo;
 using reWASDProtocol.Infrastructure;
 using XBEliteWPF.Infrastructure;
 

@@ -2,42 +2,16 @@ using System.Collections.Generic;
 using System.Linq;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
-using XBEliteWPF.Infrastructure.KeyConverters.Circle;
-using XBEliteWPF.Infrastructure.KeyConverters.Circle.MouseCircles;
-using XBEliteWPF.Infrastructure.KeyConverters.Circle.MouseCircles.KeyboardMouseCircles;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
-using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes.LayerAuto;
-using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes.Mouse.Movement.Class;
-using XBEliteWPFPlugin.Infrastructure.reWASDMapping.KeyScanCodes;
 using JalraLia.NET.Common;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 using reWASDCommon.Infrastructure.Enums;
-using XBEliteWPF.MainWindow.Keyboard.Circle.WASD.Model;
-using XBEliteWPF.Service;
-using XBEliteWPF.Service.Enums;
-using XBEliteWPF.Service.Gamepad.ProgressivePause.Infrastructure;
-using XBEliteWPF.Model.ServiceModel.FanExtenderUtility.ColoringFunctions;
-using XBEliteWPFPlugin.Infrastructure.reWASDMapping.KeyScanCodes.Mouse.Movement;
-using XBEliteWPF.DAL.LimitedVariablesDAL.Infrastructure.StickCirclesCoefsInnerOuter;
-using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes.MouseWheel.Movement;
-using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes.Mouse.Movement.Class.StickCirclesCommonClasses;
-using XInputDevice;
 using Manatee.Json;
 using XBEliteWPF.Utils;
 using BelsaZo;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding.GyroStickRing.Rudder.OneAxis;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding.GyroStickRing.Rudder;
-using static XBEliteWPF.Infrastructure.reWASDMapping.ControllerUi.JoynUiData;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding.Mapping.Hold.PassThroughBlocking;
-using XBEliteWPFPlugin.Infrastructure.reWASDMapping.KeyScanCodes.Mouse.Movement.Class.Accumulator;
 using System.Numerics;
-using reWASDCommon.Protocol;
-using XBEliteWPF.DAL.XAIscDAL.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding.LayerHold.JumpToLayerHold;
-using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding.LayerHold.Shift;
-using XBEliteWPF.Infrastructure.FileFolderPath;
 
 namespace reWASDCommon.MacroCompilers
 {
@@ -82,8 +56,8 @@ namespace reWASDCommon.MacroCompilers
                     _activatorCompiledResetHoldJumpToLayerMappingBytes = null;
                 }
 
-                var netByteData = CompileDirectionToVirtualDirectionPressBytes(configDataAnalyzer, controllerIndexBitmask, isTiltMode, _activator.MappedKeyBytes, _activator.GamepadButton, ref deflectionPoints, additionalStickNativeMode, modeIndex);
-                var netByteData2 = CompileDirectionToVirtualDirectionReleaseBytes(configDataAnalyzer, isTiltMode, _activator.MappedKeyBytes, _activator.GamepadButton);
+                var netByteData = CompileDirectionToVirtualDirectionPressBytes(configDataAnalyzer, controllerIndexBitmask, isTiltMode, (ushort)_activator.MappedKeyBytes, _activator.GamepadButton, ref deflectionPoints, additionalStickNativeMode, modeIndex);
+                var netByteData2 = CompileDirectionToVirtualDirectionReleaseBytes(configDataAnalyzer, isTiltMode, (ushort)_activator.MappedKeyBytes, _activator.GamepadButton);
 
                 // The release bytes are added only together with non-null press bytes. If the
                 // press compile yields null, both outputs become empty arrays rather than null,
