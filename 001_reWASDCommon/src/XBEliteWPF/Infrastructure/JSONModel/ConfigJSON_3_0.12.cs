@@ -8,7 +8,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Windows.Forms;
 using JalraLia.NET.Common.Utils;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
-using XBBindingDirectionalGroups = XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups;
 using reWASDConfigJSON_3_0;
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure.KeyBindingsModel;

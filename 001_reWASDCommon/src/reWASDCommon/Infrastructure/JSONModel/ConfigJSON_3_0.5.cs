@@ -3,7 +3,6 @@ using System.Windows;
 using reWASDCommon.Enums;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
-using MacroBinding = XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 
 namespace reWASDCommon.Infrastructure.JSONModel

@@ -15,7 +15,6 @@ using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.Wrappers;
 using XBEliteWPF.Utils.XBUtilModel;
 using ActivatorType = reWASDCommon.Enums.ActivatorType;
-using MacroBinding = XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 
 namespace reWASDCommon.Infrastructure.JSONModel
 {

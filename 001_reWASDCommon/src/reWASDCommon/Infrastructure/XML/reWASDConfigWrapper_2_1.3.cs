@@ -8,7 +8,6 @@ using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.reWASDMapping;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 using XBEliteWPF;
-using MacroBinding = XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 
 namespace reWASDCommon.Infrastructure.XML
 {
