@@ -3,7 +3,6 @@ using System.Linq;
 using reWASDCommon.Enums;
 using reWASDConfigXML_2_1;
 using XBEliteWPF.Infrastructure;
-using XBEliteWPF.Infrastructure.AxisMapping;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.reWASDMapping;
