@@ -2,6 +2,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using reWASDCommon.Enums;
 using System.ComponentModel.DataAnnotations;
+using BelsaZo;
+using XBEliteWPF.Utils.Wrappers;
 
 namespace XBEliteWPF.Infrastructure
 {
@@ -23,6 +25,7 @@ namespace XBEliteWPF.Infrastructure
         private uint _multiplierX;
         private uint _multiplierY;
         private ushort _nintendoSwitchProStickFlashDeadzone;
+        private bool _isSquared;
         private ShiftModificatorNum? _shiftModificatorNum;
 
         public VirtualSticks MainVirtualStickSettings;
@@ -165,6 +168,23 @@ namespace XBEliteWPF.Infrastructure
         }
 
         /// <summary>
+        /// Whether the virtual stick's round range is drawn out towards a square; the compiler then
+        /// writes the changed points of SquareSettings into the profile's squareness table.
+        /// </summary>
+        [JsonProperty("IsSquared")]
+        public bool IsSquared
+        {
+            get => _isSquared;
+            set => SetProperty(ref _isSquared, value);
+        }
+
+        /// <summary>
+        /// The four squareness points (travel distance to new value) of the stick; kept only in
+        /// memory, four straight-line points after Clear.
+        /// </summary>
+        public JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE SquareSettings { get; set; }
+
+        /// <summary>
         /// Read-only, but it is still written to JSON. The text depends on the current UI language,
         /// so a loaded value is never read back.
         /// </summary>
@@ -207,6 +227,8 @@ namespace XBEliteWPF.Infrastructure
             MultiplierX = 1;
             MultiplierY = 1;
             NintendoSwitchProStickFlashDeadzone = 150;
+            IsSquared = false;
+            SquareSettings = new JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(JALRALIA_GAMEPAD_STICK_DEFLECTION.CreateBlankInstance());
         }
 
         /// <summary>

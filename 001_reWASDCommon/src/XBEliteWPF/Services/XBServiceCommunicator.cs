@@ -1633,7 +1633,7 @@ namespace XBEliteWPF.Services
         /// </summary>
         public async Task<Slot?> GetActivePhysicalSlot(ulong id, uint type, ControllerTypeEnum controllerType)
         {
-            if (!controllerType.IsXboxElite())
+            if (!controllerType.IsAnyXboxElite())
                 return null;
             var activeButtons = await GetControllerPressedButtons(id, type, controllerType, true);
 
@@ -2687,7 +2687,7 @@ namespace XBEliteWPF.Services
                             if (i < responseProfileList.ServiceResponse.Info.Length)
                             {
                                 var responseProfile = await GetProfile(responseProfileList.ServiceResponse.Info[i].ProfileId);
-                                if (responseProfile.IsResponseValid && responseProfile.ServiceResponse.Profile.IsNintendoConsoleHoneypotPresent())
+                                if (responseProfile.IsResponseValid && responseProfile.ServiceResponse.Profile.IsSpecialProfilePresent())
                                 {
                                     var profileEx = REWASD_CONTROLLER_PROFILE_EX.CreateBlankInstance(0u);
                                     profileEx.Enabled[0] = responseProfile.ServiceResponse.Enabled;

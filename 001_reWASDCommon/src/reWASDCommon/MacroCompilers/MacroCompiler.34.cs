@@ -1301,7 +1301,7 @@ namespace reWASDCommon.MacroCompilers
                                 }
                             }
                         }
-                        else if (KeyScanCodeV2.IsMappedKeyByteVirtualGyro(_activator.MappedKeyBytes))
+                        else if (KeyScanCodeV2.IsMappedVirtualGamepadGyro(_activator.MappedKeyBytes))
                         {
                             //Virtual gyro
                             byte virtualGyroCommand = FindVirtualGyroCommandByKeyScanCode(mappedKeyScanCodeV2);

@@ -561,9 +561,9 @@ namespace reWASDCommon.MacroCompilers
                                 // An auth controller whose type appears in
                                 // GamepadXboxWithoutExclusiveAccess is rejected unless an entry
                                 // for the same id passes the AnyButNot test.
-                                if (simpleDeviceInfoList != null && simpleDeviceInfoList.Exists(x => x.Item1 == authId && x.Item2 != null && EnumExtensions.REWASD_CONTROLLER.GamepadXboxWithoutExclusiveAccess.Contains(x.Item2.Type)))
+                                if (simpleDeviceInfoList != null && simpleDeviceInfoList.Exists(x => x.Item1 == authId && EnumExtensions.REWASD_CONTROLLER.GamepadXboxWithoutExclusiveAccess.Contains(x.Item2.Type)))
                                 {
-                                    if (!simpleDeviceInfoList.Exists(x => x.Item1 == authId && x.Item2 != null && !EnumExtensions.REWASD_CONTROLLER.GamepadXboxWithoutExclusiveAccess.AnyButNot(x.Item2.Type)))
+                                    if (!simpleDeviceInfoList.Exists(x => x.Item1 == authId && !EnumExtensions.REWASD_CONTROLLER.GamepadXboxWithoutExclusiveAccess.AnyButNot(x.Item2.Type)))
                                     {
                                         Tracer.TraceWrite($"{nameof(CompileConfigToControllerProfileSlot)}: Error! Xbox GamepadAuth without ExclusiveAccess flag");
 
@@ -2366,7 +2366,7 @@ namespace reWASDCommon.MacroCompilers
                         #region MaskBindingCollection
                         foreach (var maskBindingCollection in configData.AdditionalData.Where(x => x.MaskBindingCollection != null))
                         {
-                            var currentMaxMaskBindingCollectionRows = maskBindingCollection.MaskBindingCollection.Max(x => x.Name);
+                            var currentMaxMaskBindingCollectionRows = maskBindingCollection.MaskBindingCollection.Select(x => x.MaskConditions.RelevantItemsCount).DefaultIfEmpty(0).Max();
 
                             if (maxMaskBindingCollectionRows < currentMaxMaskBindingCollectionRows)
                             {

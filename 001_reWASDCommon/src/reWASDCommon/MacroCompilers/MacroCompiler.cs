@@ -163,7 +163,7 @@ namespace reWASDCommon.MacroCompilers
                             // keys on Id and Type. If two list entries share an Id, Find returns
                             // the first one in list order.
                             var device = simpleDeviceInfoList.Find(x => x.Item1 == controllerProfileInfo.Id);
-                            if (device != null && device.Item2 != null && device.Item2.Type != 0)
+                            if (device != null && device.Item2.Type != 0)
                             {
                                 // The profile-level controller type is derived from the device's
                                 // physical type together with its Id, rather than copied as is.
@@ -232,7 +232,7 @@ namespace reWASDCommon.MacroCompilers
             // after this call is not considered until the next run.
             var controllers = await
                 XBServiceCommunicator.Instance
-                    .GetControllersList(false, false, false);
+                    .GetControllersList(false, false);
 
             // Physical mice are all non-virtual controllers of mouse type. Their list order
             // decides both which device matches first and which one is used as the fallback.

@@ -3,7 +3,12 @@
  * service code it reports (HORI vendor 0x0F0D, Razer 0x1532), and the service codes a profile can
  * be applied to on the physical pad.
  */
+using System.Collections.Generic;
+using System.Linq;
+using BelsaZo;
 using reWASDProtocol.Infrastructure.Enums;
+using XBEliteWPF.Utils.Extensions;
+using XBEliteWPF.Utils.MacroData;
 
 namespace reWASDCommon.Utils
 {
@@ -78,5 +83,31 @@ namespace reWASDCommon.Utils
                     return false;
             }
         }
-    }
+    
+        /// <summary>
+        /// The entries of the service's full controller list the user does not pick on their own:
+        /// the keypad and mouse a gamepad brings along (same ContainerId as a gamepad entry of the
+        /// list). The controller arrays take them in after their gamepad, while a stored
+        /// external-device relation names only the controllers the user chose.
+        /// </summary>
+        public static List<REWASD_CONTROLLER_INFO> GetHiddenControllers(List<REWASD_CONTROLLER_INFO> fullControllersList)
+        {
+            return fullControllersList.Where(x =>
+                    x.GetAdditionalControllerType() is AdditionalControllerType.GamepadInternalKeyboard or AdditionalControllerType.GamepadInternalMouse &&
+                    fullControllersList.Any(gamepad => !gamepad.IsPeripheral() && gamepad.ContainerId == x.ContainerId))
+                .ToList();
+        }
+
+        /// <summary>
+        /// The controller ids without those of hidden controllers (same id and type as an entry of
+        /// hiddenControllers), in their order.
+        /// </summary>
+        public static ulong[] FilterControllersIdsWithHiddenControllers(ulong[] controllerIds, ControllerType[] controllerTypes, List<REWASD_CONTROLLER_INFO> hiddenControllers)
+        {
+            return controllerIds.Where((id, i) => !hiddenControllers.Any(hidden =>
+                    hidden.Id == id && i < controllerTypes.Length &&
+                    ControllerTypeExtensions.ConvertPhysicalTypeToEnum(ControllerType.Unknown, hidden.Type) == controllerTypes[i]))
+                .ToArray();
+        }
+}
 }

@@ -22,6 +22,11 @@ public class ControllerProfileInfo : BaseSerializable
 
     public ulong Id { get; set; }
 
+    /// <summary>
+    /// The service's controller code of the device, as its device list gives it.
+    /// </summary>
+    public uint ServiceType { get; set; }
+
     public ushort VendorId { get; set; }
 
     public ushort ProductId { get; set; }

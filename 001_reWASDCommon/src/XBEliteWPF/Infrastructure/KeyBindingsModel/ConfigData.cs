@@ -473,7 +473,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel
         {
             return FindSubConfigKeyboard(index,false) != null && FindSubConfigKeyboard(index, false).MainXBBindingCollection != null;
         }
-        public bool IsSubConfigMouseExist(int index)
+        public bool IsSubConfigMouseExist(int index = 0)
         {
             return FindSubConfigMouse(index,false) != null && FindSubConfigMouse(index, false).MainXBBindingCollection != null;
         }
@@ -488,7 +488,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel
             return FindControllerCollection(ControllerFamily.Keyboard, index, createOnDemand);
         }
 
-        public SubConfigData FindSubConfigMouse(int index, bool createOnDemand = false)
+        public SubConfigData FindSubConfigMouse(int index = 0, bool createOnDemand = false)
         {
             return FindControllerCollection(ControllerFamily.Mouse, index, createOnDemand);
         }

@@ -31,6 +31,12 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel
         public bool IsMouse => ControllerFamily == ControllerFamily.Mouse;
 
         /// <summary>
+        /// Set when the device of this sub config is to be shown to games as a virtual XInput
+        /// gamepad; the compiler then reads the hide settings for the physical pad.
+        /// </summary>
+        public bool VirtualXinputGamepadTypeIsOn { get; set; }
+
+        /// <summary>
         /// The main layer is pointed back at this sub config.
         /// </summary>
         public SubConfigData(ConfigData configData, MainXBBindingCollection mainXBBindingCollection, ControllerFamily controllerFamily, int index)

@@ -1,5 +1,7 @@
 using System;
 using BelsaZo;
+using reWASDCommon.Utils.Converters;
+using XBEliteWPF.Utils.MacroData;
 
 // ReSharper disable once CheckNamespace
 namespace XBEliteWPF.Utils.Extensions
@@ -13,6 +15,27 @@ namespace XBEliteWPF.Utils.Extensions
                    instance.Type == 0x80000001u ||
                    instance.Type == 0x80000002u ||
                    instance.Type == 0x80000003u;
+        }
+
+        /// <summary>
+        /// What an entry of the service's full controller list is besides a plain controller: the
+        /// keypad (consumer code 0x80000002) or the mouse (0x80000001) a gamepad brings along, or
+        /// the wired 2015 NVIDIA Shield pad, whose keys come as such a keypad; null for anything
+        /// else. The keypad and mouse codes are matched to their gamepad by ContainerId.
+        /// </summary>
+        public static AdditionalControllerType? GetAdditionalControllerType(this REWASD_CONTROLLER_INFO instance)
+        {
+            switch (instance.Type)
+            {
+                case 0x80000002u:
+                    return AdditionalControllerType.GamepadInternalKeyboard;
+                case 0x80000001u:
+                    return AdditionalControllerType.GamepadInternalMouse;
+            }
+
+            return ControllerTypeConverter.FromPhysicalType(instance.Type, instance.Id).IsNVidiaShield2015()
+                ? AdditionalControllerType.Nvidia20015Controller
+                : null;
         }
 
         public static bool IsKeyboardMouseInput(this REWASD_CONTROLLER_INFO instance)

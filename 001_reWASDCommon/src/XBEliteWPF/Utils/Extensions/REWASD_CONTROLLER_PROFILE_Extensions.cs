@@ -17,7 +17,8 @@ using BelsaZo;
 using XBEliteWPF.Utils.XBUtilModel;
 using reWASDProtocol.Infrastructure.Enums;
 using reWASDCommon.MacroCompilers;
-using reWASDCommon.DataModels.ControllerProfileInfo;
+using XBEliteWPF.DataModels.ControllerProfileInfo;
+using XBEliteWPF.Services.Interfaces;
 using reWASDCommon.Utils.Converters;
 using JalraLia.NET.Base.Utils;
 using reWASDCommon.Utils;
@@ -381,7 +382,7 @@ namespace XBEliteWPF.Utils.Extensions
         /// <summary>
         /// Fill gamepads info.
         /// </summary>
-        public static REWASD_CONTROLLER_PROFILE FillControllerInfos(this ref REWASD_CONTROLLER_PROFILE instance, ControllerProfileInfoCollection[] controllerInfos, MacroCompiler.MacroCompilerEnableRemapUserSettingsParams userSettings, List<Tuple<ulong, uint>> duplicateGamepadCollection, bool isSlotManager = false, List<REWASD_CONTROLLER_INFO> fullControllersList = null, bool hideGamepad = false, bool exclusiveHideXboxOrEliteGamepad = false, JALRALIA_KERNEL_REMAP_EX[,] remap = null, List<Tuple<ulong, SimpleDeviceInfo>> simpleDeviceInfoList = null)
+        public static REWASD_CONTROLLER_PROFILE FillControllerInfos(this ref REWASD_CONTROLLER_PROFILE instance, ControllerProfileInfoCollection[] controllerInfos, IUserSettingsService userSettingsService, List<Tuple<ulong, uint>> duplicateGamepadCollection, bool isSlotManager = false, List<REWASD_CONTROLLER_INFO> fullControllersList = null, bool hideGamepad = false, bool exclusiveHideXboxOrEliteGamepad = false, JALRALIA_KERNEL_REMAP[,] remap = null, List<Tuple<ulong, SimpleDeviceInfo>> simpleDeviceInfoList = null)
         {
             // All writes go to this copy, which is returned. The caller takes the result rather
             // than relying on changes to the ref argument.
@@ -630,8 +631,8 @@ namespace XBEliteWPF.Utils.Extensions
                                     bool isLEDExclusive = false;
                                     var ledSupportedAdapterType = ControllerTypeExtensions.ConvertEnumToLEDSupportedType(ct);
                                     if (ledSupportedAdapterType.HasValue &&
-                                        userSettings?.LEDSupportedDeviceExclusiveAccess != null &&
-                                        userSettings.LEDSupportedDeviceExclusiveAccess.TryGetValue(ledSupportedAdapterType.Value, out bool value) && value)
+                                        userSettingsService?.PerDeviceGlobalLedSettings != null &&
+                                        userSettingsService.PerDeviceGlobalLedSettings[ledSupportedAdapterType.Value].IsExclusiveAccess)
                                     {
                                         isLEDExclusive = true;
                                     }
@@ -644,7 +645,7 @@ namespace XBEliteWPF.Utils.Extensions
                                         var entriesCount = remap.GetLength(1);
                                         for (int j = 0; j < entriesCount; j++)
                                         {
-                                            MacroCompiler.SetRemapFlagLeds(ref remap[controllersCount, j].ServiceRemap.Gamepad.Flags);
+                                            MacroCompiler.SetRemapFlagLeds(ref remap[controllersCount, j].Gamepad.Flags);
                                         }
                                     }
                                 }

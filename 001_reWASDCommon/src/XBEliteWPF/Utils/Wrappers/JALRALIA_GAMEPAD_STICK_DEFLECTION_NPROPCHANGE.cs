@@ -15,6 +15,12 @@ namespace XBEliteWPF.Utils.Wrappers
 
         public ushort NewValue { get; set; }
 
+        /// <summary>
+        /// True when the point leaves the straight line, that is it maps its travel distance to
+        /// another value.
+        /// </summary>
+        public bool Changed => TravelDistance != NewValue;
+
         public JALRALIA_GAMEPAD_STICK_DEFLECTION_POINT_Wrapper(JALRALIA_GAMEPAD_STICK_DEFLECTION_POINT point)
         {
             TravelDistance = point.TravelDistance;

@@ -16,6 +16,10 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.ControllerBindings
 
         public ControllerBindingsCollection HostCollection { get; set; }
 
+        public bool IsKeyboard => XBBinding?.KeyScanCode?.IsKeyboard == true;
+
+        public bool IsMouse => XBBinding?.KeyScanCode?.IsMouse == true;
+
         /// <summary>
         /// Also the JSON constructor: the binding comes from the "XBBinding" value and the host is
         /// left null.

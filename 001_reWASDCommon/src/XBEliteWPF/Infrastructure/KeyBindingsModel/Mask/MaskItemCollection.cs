@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using reWASDCommon.Enums;
 using reWASDCommon.JsonConverters;
 using Newtonsoft.Json;
 
@@ -46,6 +47,20 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.Mask
                 MaskItemBitMaskWrapper bitMask = this[i].MaskConditions.MaskItemBitMaskWrapper;
                 this[i].IsDuplicateToAnother = this.Take(i).Any(item => item.MaskConditions.MaskItemBitMaskWrapper.Equals(bitMask));
             }
+        }
+
+        /// <summary>
+        /// The gamepad buttons the combinations of the layer hold, each once; with a
+        /// controllerFamilyIndex only those of that gamepad.
+        /// </summary>
+        public List<GamepadButton> GetAllUniqueGamepadButtons(int controllerFamilyIndex = -1)
+        {
+            return this.SelectMany(item => item.MaskConditions.GetRelevantItemsCollection())
+                .Where(condition => condition.ControllerFamily == ControllerFamily.Gamepad &&
+                                    (controllerFamilyIndex < 0 || condition.ControllerFamilyIndex == controllerFamilyIndex))
+                .Select(condition => condition.GamepadButton)
+                .Distinct()
+                .ToList();
         }
 
         public void Dispose()

@@ -277,5 +277,17 @@ namespace XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes
         /// 304 entries or reading this property will fail.
         /// </summary>
         public static KeyScanCodeV2 GamepadTouchClick => SCAN_CODE_TABLE[303];
+
+        public static KeyScanCodeV2 VirtualGyroPitchPlus => SCAN_CODE_TABLE[304];
+
+        public static KeyScanCodeV2 VirtualGyroPitchMinus => SCAN_CODE_TABLE[305];
+
+        public static KeyScanCodeV2 VirtualGyroRollPlus => SCAN_CODE_TABLE[306];
+
+        public static KeyScanCodeV2 VirtualGyroRollMinus => SCAN_CODE_TABLE[307];
+
+        public static KeyScanCodeV2 VirtualGyroYawPlus => SCAN_CODE_TABLE[308];
+
+        public static KeyScanCodeV2 VirtualGyroYawMinus => SCAN_CODE_TABLE[309];
     }
 }

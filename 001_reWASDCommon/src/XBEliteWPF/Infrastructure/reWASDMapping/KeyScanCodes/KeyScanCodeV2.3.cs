@@ -20,9 +20,9 @@ namespace XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes
         /// </summary>
         static KeyScanCodeV2()
         {
-            // The size of 304 covers indices 0 to 303. An entry added past 303 needs a larger
+            // The size of 310 covers indices 0 to 309. An entry added past 309 needs a larger
             // array, or it throws IndexOutOfRangeException during type initialisation.
-            var scanCodeTable = new KeyScanCodeV2[304];
+            var scanCodeTable = new KeyScanCodeV2[310];
 
             // Slot 0 is an Empty entry with a numeric argument. It is the only Empty entry tagged
             // NotSelected, so it can stand for "nothing chosen" in tag-filtered lists.
@@ -1254,6 +1254,16 @@ namespace XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes
             scanCodeTable[302] = new KeyScanCodeV2("MOUSE_FLICK_RIGHT", "", KeyScanCodeCategory.MouseAnalog, "Flick Right", 0x2FE5, "", PCKeyCategory.MouseAnalog);
             // Index 303 is the last slot the array holds.
             scanCodeTable[303] = new KeyScanCodeV2("BTN_TOUCH_CLICK", "BTN_TOUCH_CLICK", KeyScanCodeCategory.Gamepad, "Touch click", 0x2DDD, "", PCKeyCategory.Gamepad);
+
+            // The virtual gyro axes a button can drive (pitch, roll, yaw, each way). The compiler
+            // sends them as gyro commands 108-113 (FindVirtualGyroCommandByKeyScanCode), not by
+            // table position; the positions 304-309 and the names are this project's own choice.
+            scanCodeTable[304] = new KeyScanCodeV2("VIRTUAL_GYRO_PITCH_PLUS", "", KeyScanCodeCategory.Gamepad, "Gyro pitch +", null, PCKeyCategory.Gamepad);
+            scanCodeTable[305] = new KeyScanCodeV2("VIRTUAL_GYRO_PITCH_MINUS", "", KeyScanCodeCategory.Gamepad, "Gyro pitch -", null, PCKeyCategory.Gamepad);
+            scanCodeTable[306] = new KeyScanCodeV2("VIRTUAL_GYRO_ROLL_PLUS", "", KeyScanCodeCategory.Gamepad, "Gyro roll +", null, PCKeyCategory.Gamepad);
+            scanCodeTable[307] = new KeyScanCodeV2("VIRTUAL_GYRO_ROLL_MINUS", "", KeyScanCodeCategory.Gamepad, "Gyro roll -", null, PCKeyCategory.Gamepad);
+            scanCodeTable[308] = new KeyScanCodeV2("VIRTUAL_GYRO_YAW_PLUS", "", KeyScanCodeCategory.Gamepad, "Gyro yaw +", null, PCKeyCategory.Gamepad);
+            scanCodeTable[309] = new KeyScanCodeV2("VIRTUAL_GYRO_YAW_MINUS", "", KeyScanCodeCategory.Gamepad, "Gyro yaw -", null, PCKeyCategory.Gamepad);
 
             // The table is published only after every slot is filled, so readers never see a
             // partly built array.

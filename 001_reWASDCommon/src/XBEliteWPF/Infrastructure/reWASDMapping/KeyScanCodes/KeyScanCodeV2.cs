@@ -264,6 +264,13 @@ namespace XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes
     public static bool IsMappedVirtualGamepadStickDirection(uint index) =>
       index >= GetIndex(GamepadButtonLeftStickUp) && index <= GetIndex(GamepadButtonRightStickRight);
 
+    /// <summary>
+    /// The six virtual gyro axes (pitch, roll, yaw, each way), which sit in one run from
+    /// VirtualGyroPitchPlus to VirtualGyroYawMinus.
+    /// </summary>
+    public static bool IsMappedVirtualGamepadGyro(uint index) =>
+      index >= GetIndex(VirtualGyroPitchPlus) && index <= GetIndex(VirtualGyroYawMinus);
+
     public static bool IsMappedVirtualGamepadTriggerDirection(uint index) =>
       index == GetIndex(GamepadButtonTriggerLeft) || index == GetIndex(GamepadButtonTriggerRight);
 
