@@ -301,18 +301,87 @@ namespace reWASDCommon.MacroCompilers
             }
         }
 
-        private static void PreparePeripheralHardwareProfileMap(
-            MainXBBindingCollection bindingCollection,
-            ref BelsaZo.JALRALIA_KERNEL_REMAP[,] remap,
-            ref BelsaZo.REWASD_CONTROLLER_PROFILE controllerProfile,
-            ControllerProfileInfo controllerProfileInfo,
+        /// <summary>
+        /// The main layer's hardware remap of a keyboard, mouse, consumer or system device: every
+        /// unmapped key or mouse button of the main bindings is unmapped in the driver
+        /// (UnmapKeyScanCode), the mouse axes when the mouse group is unmapped (an advanced mapping
+        /// the licence must unlock, else it is skipped and reported) and the unmapped wheel
+        /// directions.
+        /// </summary>
+        private static void PreparePeripheralKernelRemap(
             byte controllerIndex,
+            ref BelsaZo.JALRALIA_KERNEL_REMAP newKernelRemap,
+            MainXBBindingCollection bindings,
+            ControllerProfileInfo controllerProfileInfo,
             ref bool unmappingPresent,
             ref bool skippedAdvancedMapping,
+            ref uint featureFlags,
             bool isAdvancedMappingFeatureUnlocked,
             string traceWriteTag
             )
         {
+            string logText = "    Unmap                             [Main   ]  ";
+            foreach (ControllerBinding controllerBinding in bindings.ControllerBindings)
+            {
+                if (KeyScanCodeV2.IsValid(controllerBinding.XBBinding.KeyScanCode) && controllerBinding.XBBinding.KeyScanCode.IsCategoryAllKeyboardTypesOrMouseDigital &&
+                    object.Equals(controllerBinding.XBBinding.RemapedTo, GamepadButtonDescription.Unmapped))
+                {
+                    UnmapKeyScanCode(controllerIndex, controllerBinding.XBBinding.KeyScanCode, ref newKernelRemap, controllerProfileInfo, traceWriteTag, logText);
+                    unmappingPresent = true;
+                }
+            }
+            if (controllerProfileInfo.ControllerType.IsMouse())
+            {
+                if (bindings.MouseDirectionalGroup.IsUnmapped)
+                {
+                    if (isAdvancedMappingFeatureUnlocked)
+                    {
+                        featureFlags |= 4U;
+                        if (!string.IsNullOrEmpty(traceWriteTag))
+                        {
+                            Tracer.TraceWriteTag(traceWriteTag, logText + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}]" + " MouseX axis unmapped");
+                            Tracer.TraceWriteTag(traceWriteTag, logText + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}]" + " MouseY axis unmapped");
+                        }
+                        for (byte index = 5; index <= 8; ++index)
+                            newKernelRemap.Mouse.UnmappedButtons |= (ushort)(1 << (int)index);
+                        unmappingPresent = true;
+                    }
+                    else
+                        skippedAdvancedMapping = true;
+                }
+                foreach (var (key, index, name) in new[]
+                {
+                    (GamepadButton.BTN_MOUSE_SCROLL_DOWN, 12, "MouseWheelDown"),
+                    (GamepadButton.BTN_MOUSE_SCROLL_UP, 11, "MouseWheelUp"),
+                    (GamepadButton.BTN_MOUSE_SCROLL_LEFT, 9, "MouseWheelLeft"),
+                    (GamepadButton.BTN_MOUSE_SCROLL_RIGHT, 10, "MouseWheelRight")
+                })
+                {
+                    if (bindings.TryGetValue(key)?.IsUnmapped == true)
+                    {
+                        if (!string.IsNullOrEmpty(traceWriteTag))
+                            Tracer.TraceWriteTag(traceWriteTag, logText + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {name}]");
+                        newKernelRemap.Mouse.UnmappedButtons |= (ushort)(1 << index);
+                        unmappingPresent = true;
+                    }
+                }
+            }
+        }
+
+        private static void PreparePeripheralHardwareProfileMap(
+            int layerTotal,
+            MainXBBindingCollection bindingCollection,
+            ref BelsaZo.JALRALIA_KERNEL_REMAP[,] remap,
+            ref BelsaZo.REWASD_CONTROLLER_PROFILE controllerProfile,
+            ControllerProfileInfo controllerProfileInfo,
+            LicenseData licenseData,
+            byte controllerIndex,
+            ref bool unmappingPresent,
+            ref bool skippedAdvancedMapping,
+            string traceWriteTag
+            )
+        {
+            bool isAdvancedMappingFeatureUnlocked = licenseData.IsAdvancedMappingFeatureUnlocked;
             ControllerTypeEnum controllerType = controllerProfileInfo.ControllerType;
             if (bindingCollection == null || controllerType == ControllerTypeEnum.None || controllerIndex >= (byte)15 || !controllerType.IsAnyKeyboardTypesOrMouse())
             {
@@ -324,20 +393,20 @@ namespace reWASDCommon.MacroCompilers
             {
                 BelsaZo.JALRALIA_KERNEL_REMAP kernelRemap1 = BelsaZo.JALRALIA_KERNEL_REMAP.CreateBlankInstance();
                 remap[(int)controllerIndex, 0] = kernelRemap1.DeepClone(controllerType);
-                for (byte shiftIndex = 1; shiftIndex <= (byte)4; ++shiftIndex)
-                    remap[(int)controllerIndex, (int)shiftIndex] = kernelRemap1.DeepClone(controllerType);
+                for (int shiftIndex = 1; shiftIndex < layerTotal; ++shiftIndex)
+                    remap[(int)controllerIndex, shiftIndex] = kernelRemap1.DeepClone(controllerType);
                 PreparePeripheralKernelRemap(controllerIndex, ref kernelRemap1, bindingCollection, controllerProfileInfo, ref unmappingPresent, ref skippedAdvancedMapping, ref controllerProfile.FeatureFlags, isAdvancedMappingFeatureUnlocked, traceWriteTag);
                 if (IsPeripheralHardwareMappingPresent(ref kernelRemap1))
                 {
                     remap[(int)controllerIndex, 0] = kernelRemap1.DeepClone(controllerType);
-                    for (byte shiftIndex = 1; shiftIndex <= (byte)4; ++shiftIndex)
-                        remap[(int)controllerIndex, (int)shiftIndex] = kernelRemap1.DeepClone(controllerType);
+                    for (int shiftIndex = 1; shiftIndex < layerTotal; ++shiftIndex)
+                        remap[(int)controllerIndex, shiftIndex] = kernelRemap1.DeepClone(controllerType);
                 }
                 bool unmappingShiftPresent = false;
                 bool hardwareShiftPresent = false;
                 for (int i = 0; i < bindingCollection.ShiftXBBindingCollections.Count; ++i)
                 {
-                    if (i < 4)
+                    if (i + 1 < layerTotal)
                     {
                         BelsaZo.JALRALIA_KERNEL_REMAP kernelRemap2 = remap[(int)controllerIndex, i + 1].DeepClone(controllerType);
                         PreparePeripheralShiftKernelRemap(controllerIndex, (byte)(i + 1), ref kernelRemap2, bindingCollection.ShiftXBBindingCollections[i], controllerProfileInfo, ref unmappingShiftPresent, ref hardwareShiftPresent, ref skippedAdvancedMapping, ref controllerProfile.FeatureFlags, isAdvancedMappingFeatureUnlocked, traceWriteTag);

@@ -579,7 +579,7 @@ namespace reWASDCommon.MacroCompilers
                                            new AssociatedControllerButtonCompiler(curMainButton.GamepadButton),
                                            GetMappingsLayer((byte) (shiftIndex + 1)), true))).
                                GetVirtualGlobalButtonIndex() +
-                              1) | (0x8000);
+                              1 | 0x8000);
 
                 // Only the first retrigger slot is used; the other three stay 0.
                 ushort[] macroRetriggers = new ushort[]
@@ -709,8 +709,8 @@ namespace reWASDCommon.MacroCompilers
                                                                  ref currentVirtualGlobalButtonIndex, controllerMask,
                                                                  new AssociatedControllerButtonCompiler(curShiftButton
                                                                      .GamepadButton), GetMappingsLayer((byte) (shiftIndex + 1)),
-                                                                 true))).GetVirtualGlobalButtonIndex() + 1) |
-                                          (0x8000);
+                                                                 true))).GetVirtualGlobalButtonIndex() + 1 |
+                                          0x8000);
 
                             // A false result means the macro would exceed the total size budget.
                             // The error is traced and compilation stops.

@@ -26,11 +26,14 @@ namespace reWASDCommon.MacroCompilers {
 		/// <summary>
 		/// Emits the macros that follow the hardware profile slot of an Elite or Elite2 controller.
 		/// The slot is cached in the global varGlobal, and the profile for the selected slot is
-		/// switched. Any other controller type returns false without adding anything.
+		/// switched. The macros are triggered by the pad's own slot buttons, so the slot manager's
+		/// virtual global buttons are passed on unchanged. Any other controller type returns false
+		/// without adding anything.
 		/// </summary>
 		private static bool CompileEliteControllerSlotSwitch(ref REWASD_CONTROLLER_PROFILE controllerProfile,
 			ControllerTypeEnum controllerType, ushort controllerIndexBitmask, ushort[] profileIds,
-			byte varGlobal, ref uint macroCounter, ref uint totalMacroSizeError,
+			byte varGlobal, ref uint currentVirtualGlobalButtonIndex, ref VirtualGlobalButtons virtualGlobalButtons,
+			ref uint macroCounter, ref uint totalMacroSizeError,
 			ref List<byte[]> slotMacroList, ref uint currentMacroIndex) {
 
 			switch (controllerType) {

@@ -587,7 +587,7 @@ namespace reWASDCommon.MacroCompilers
                             byte[] gamepadStickToVirtualDirectionTemplateRelease = VirtualDirectionRelease(configDataAnalyzer, releaseAxis, releasebutton,
                                 globalDeflectionAxis, localDeflectionAxis, 5);
 
-                            ushort virtualButtonIndexValue = (ushort)(relevantConditionsCollection[0].VirtualGlobalButton.VirtualGlobalButtonIndex + 1);
+                            ushort virtualButtonIndexValue = (ushort)(relevantConditionsCollection[0].VirtualGlobalButton.GetVirtualGlobalButtonIndex() + 1);
 
                             if (!isShiftMode)
                             {
@@ -855,7 +855,7 @@ namespace reWASDCommon.MacroCompilers
                             byte[] gamepadStickToVirtualDirectionTemplateRelease = VirtualDirectionRelease(configDataAnalyzer, releaseAxis, releasebutton,
                                 globalDeflectionAxis, localDeflectionAxis, 6);
 
-                            ushort virtualButtonIndexValue = (ushort)(relevantConditionsCollection[0].VirtualGlobalButton.VirtualGlobalButtonIndex + 1);
+                            ushort virtualButtonIndexValue = (ushort)(relevantConditionsCollection[0].VirtualGlobalButton.GetVirtualGlobalButtonIndex() + 1);
                             if (!isShiftMode)
                             {
                                templateComment = "";

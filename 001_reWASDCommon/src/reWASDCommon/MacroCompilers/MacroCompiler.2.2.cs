@@ -256,8 +256,8 @@ namespace reWASDCommon.MacroCompilers
                                 // index + 1. For example, virtual button index 0 is passed as 1.
                                 ushort gamepadMacroDirectionalGroupButtonsByte = (ushort)(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, controllerIndexByte, VirtualGlobalAnalogButtonEnum.Gyro).VirtualGlobalButtonIndex + 1);
                                 // A binding with no feature flags of its own is given 32.
-                                uint featureFlags = (uint)(xbBinding.FeatureFlags != 0 ? xbBinding.FeatureFlags : 32);
-                                if (!AddCustomMacrosToList(ref controllerProfile, ref macroCounter, 0, ref gamepadGyroToVirtualMouseMacro, ref fixedUpdatePressMacroBytes, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, gamepadMacroDirectionalGroupButtonsByte, 0, 0, 0, 0, 0, 0, 0, 202, 0, 0, featureFlags, false, traceMappingInfoforMacro))
+                                uint gyroFeatureFlags = (uint)(xbBinding.FeatureFlags != 0 ? xbBinding.FeatureFlags : 32);
+                                if (!AddCustomMacrosToList(ref controllerProfile, ref macroCounter, 0, ref gamepadGyroToVirtualMouseMacro, ref fixedUpdatePressMacroBytes, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, gamepadMacroDirectionalGroupButtonsByte, 0, 0, 0, 0, 0, 0, 0, 202, 0, 0, gyroFeatureFlags, false, traceMappingInfoforMacro))
                                 {
                                     // A failed add aborts the whole compile. The gyro-mouse guard
                                     // is not set, so nothing past this point runs.
@@ -407,7 +407,7 @@ namespace reWASDCommon.MacroCompilers
                             // 0. Otherwise it is keyed by the physical button index + 1 plus the
                             // controller mask. For example, physical index 4 on controller 1 gives
                             // {5,0,0,0} and {0x0002,0,0,0}.
-                            ushort[] gamepadMacroButtonsBytes = new ushort[] { (ushort)(isVirtualGlobalAnalogEnumValid ? virtualGlobalAnalogButton.VirtualGlobalButtonIndex + 1 : GetGamepadButtonIndex(xbBinding.GamepadButton, controllerType, isTilt) + 1), 0, 0, 0 };
+                            ushort[] gamepadMacroButtonsBytes = new ushort[] { (ushort)(isVirtualGlobalAnalogEnumValid ? (int)virtualGlobalAnalogButton.VirtualGlobalButtonIndex + 1 : GetGamepadButtonIndex(xbBinding.GamepadButton, controllerType, isTilt) + 1), 0, 0, 0 };
                             ushort[] gamepadMacroDirectionalGroupButtonsBytes = new ushort[] { (ushort)(isVirtualGlobalAnalogEnumValid ? 0 : controllerIndexByte), 0, 0, 0 };
                             uint featureFlags = (uint)(xbBinding.FeatureFlags != 0 ? xbBinding.FeatureFlags : 32);
                             if (!AddMacrosToList(ref controllerProfile, ref macroCounter, 0, ref xbBinding, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, gamepadMacroButtonsBytes, gamepadMacroDirectionalGroupButtonsBytes, 202, 0, selbtnByte, featureFlags, false, false, false, false, false, traceMappingInfoforInterpretation1))
@@ -898,7 +898,7 @@ namespace reWASDCommon.MacroCompilers
 
                                         bool isVirtualGlobalAnalogEnumValid = IsVirtualGlobalAnalogEnumValid(xbBinding.GamepadButton, isTilt);
                                         VirtualGlobalAnalogButton virtualGlobalAnalogButton = isVirtualGlobalAnalogEnumValid ? virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, controllerIndexByte, GetVirtualGlobalAnalogEnum(xbBinding.GamepadButton, isTilt)) : null;
-                                        ushort[] gamepadMacroButtonsBytes = new ushort[] { (ushort)(isVirtualGlobalAnalogEnumValid ? virtualGlobalAnalogButton.VirtualGlobalButtonIndex + 1 : GetGamepadButtonIndex(xbBinding.GamepadButton, controllerType, isTilt) + 1), 0, 0, 0 };
+                                        ushort[] gamepadMacroButtonsBytes = new ushort[] { (ushort)(isVirtualGlobalAnalogEnumValid ? (int)virtualGlobalAnalogButton.VirtualGlobalButtonIndex + 1 : GetGamepadButtonIndex(xbBinding.GamepadButton, controllerType, isTilt) + 1), 0, 0, 0 };
                                         ushort[] gamepadMacroDirectionalGroupButtonsBytes = new ushort[] { (ushort)(isVirtualGlobalAnalogEnumValid ? 0 : controllerIndexByte), 0, 0, 0 };
                                         uint featureFlags = (uint)(xbBinding.FeatureFlags != 0 ? xbBinding.FeatureFlags : 32);
                                         if (!AddMacrosToList(ref controllerProfile, ref macroCounter, 0, ref xbBinding, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, gamepadMacroButtonsBytes, gamepadMacroDirectionalGroupButtonsBytes, 202, 0, selbtnByte, featureFlags, false, false, false, false, false, traceMappingInfoforInterpretation))
@@ -950,7 +950,7 @@ namespace reWASDCommon.MacroCompilers
 
                                 bool isVirtualGlobalAnalogEnumValid = IsVirtualGlobalAnalogEnumValid(xbBinding.GamepadButton, isTilt);
                                 VirtualGlobalAnalogButton virtualGlobalAnalogButton = isVirtualGlobalAnalogEnumValid ? virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, controllerIndexByte, GetVirtualGlobalAnalogEnum(xbBinding.GamepadButton, isTilt)) : null;
-                                ushort[] gamepadMacroButtonsBytes = new ushort[] { (ushort)(isVirtualGlobalAnalogEnumValid ? virtualGlobalAnalogButton.VirtualGlobalButtonIndex + 1 : GetGamepadButtonIndex(xbBinding.GamepadButton, controllerType, isTilt) + 1), 0, 0, 0 };
+                                ushort[] gamepadMacroButtonsBytes = new ushort[] { (ushort)(isVirtualGlobalAnalogEnumValid ? (int)virtualGlobalAnalogButton.VirtualGlobalButtonIndex + 1 : GetGamepadButtonIndex(xbBinding.GamepadButton, controllerType, isTilt) + 1), 0, 0, 0 };
                                 uint featureFlags = (uint)(xbBinding.FeatureFlags != 0 ? xbBinding.FeatureFlags : 32);
                                 // Only the first entry of the button array is used as the macro's
                                 // button id, and no directional-group mask is passed.

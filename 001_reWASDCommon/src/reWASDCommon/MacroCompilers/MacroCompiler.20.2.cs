@@ -8,12 +8,14 @@ namespace reWASDCommon.MacroCompilers
 	public static partial class MacroCompiler
 	{
 		/// <summary>
-		/// Builds a byte program in which one digital virtual button is derived from five virtual
-		/// buttons of a single analog source type. It returns null on any failure. The running
+		/// Builds a byte program in which one digital virtual button is derived from the virtual
+		/// buttons of a single analog source type, one for each of the layerTotal layers. It
+		/// returns null on any failure. The running
 		/// button index may already have advanced when it fails, because reservations made before
 		/// the failure are not undone here.
 		/// </summary>
 		private static byte[] CompileVirtualGlobalAnalogButtonToBase(
+			int layerTotal,
 			ref uint currentVirtualGlobalButtonIndex, 
 			VirtualGlobalAnalogButtonEnum sourceGlobalAnalogButtonType, 
 			GamepadButton gamepadButton, 
@@ -50,10 +52,10 @@ namespace reWASDCommon.MacroCompilers
 
 			List<VirtualGlobalAnalogButton> sourceVirtualGlobalAnalogButtonList = new List<VirtualGlobalAnalogButton>();
 
-			// The loop runs for i from 0 through 4 inclusive, so it requests five source buttons.
-			// Each one has the same analog type and differs only in the byte passed as i. The loop
-			// below emits one step for each, so changing this bound changes the program's length.
-			for (int i = 0; i <= 4; i++)
+			// The loop runs for every layer i, so it requests one source button per layer. Each one
+			// has the same analog type and differs only in the byte passed as i. The loop below
+			// emits one step for each, so the layer count sets the program's length.
+			for (int i = 0; i < layerTotal; i++)
 			{
 				// Each call takes the shared running index by reference and may advance it. The
 				// order of these calls therefore decides which indices the sources and the later
@@ -65,7 +67,7 @@ namespace reWASDCommon.MacroCompilers
 					 (byte)i,
 					 true);
 				// One missing or invalid source aborts the whole build with null. The program is
-				// never emitted with fewer than five source steps.
+				// never emitted with fewer source steps than layers.
 				if (sourceVirtualGlobalAnalogButton is null || !sourceVirtualGlobalAnalogButton.IsValid())
 				{
 					Tracer.TraceWrite("CompileVirtualGlobalAnalogButtonToBase: GetVirtualGlobalAnalogButton failed. " +
@@ -130,7 +132,7 @@ namespace reWASDCommon.MacroCompilers
 				(byte)(resultVirtualGlobalDigitalButton.VirtualGlobalButtonIndex / 256),
 			});
 
-			// The chunks are joined in insertion order: the header, then the five source steps,
+			// The chunks are joined in insertion order: the header, then the per-layer source steps,
 			// then the closing block. The joined array is what the caller receives on success.
 			return allBytes
 					.SelectMany(x => x)

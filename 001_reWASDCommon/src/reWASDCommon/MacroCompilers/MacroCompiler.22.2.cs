@@ -18,21 +18,34 @@ namespace reWASDCommon.MacroCompilers {
     public static partial class MacroCompiler {
 
         /// <summary>
-        /// Builds the main and release macros for one remapped digital button. It reserves special
-        /// global-button slots (mode special, three layer-executed activators, convert-to-virtual),
-        /// then three slots for each of the five layers. Their indexes are stored into variables
-        /// 173-176 and 158-172, and the macro is added to the profile. It returns false on the
-        /// first failed or invalid slot, leaving currentVirtualGlobalButtonIndex advanced past any
-        /// slots already reserved.
+        /// Builds the main and release macros for one remapped digital button of this controller
+        /// (a base button of another controller is left to that controller's call). It reserves
+        /// special global-button slots (mode special, three layer-executed activators,
+        /// convert-to-virtual), then three slots for each of the layerTotal layers. Their indexes
+        /// are stored into the variables from VarVirtualGlobalButtonJumpToLayerExecuted on (the
+        /// layer ones from VarVirtualGlobalButtonLayer0, VarVirtualGlobalButtonMappingLayer0 and
+        /// VarVirtualGlobalButtonMappingLockLayer0), and the macro, which calls the shared process
+        /// and release routines at the given table offsets, is added to the profile. It returns
+        /// false on the first failed or invalid slot, leaving currentVirtualGlobalButtonIndex
+        /// advanced past any slots already reserved, and for more layers than the variables hold.
         /// </summary>
-        static bool CompileVirtualGlobalDigitalButtonManager(ref uint currentVirtualGlobalButtonIndex, MainXBBindingCollection bindingCollection, VirtualGlobalDigitalButton baseVirtualGlobalDigitalButton, ref VirtualGlobalButtons virtualGlobalButtons, ControllerTypeEnum controllerType, byte controllerIndex, ref BelsaZo.REWASD_CONTROLLER_PROFILE controllerProfile, LicenseData licenseData, ref uint macroCounter, ref uint totalMacroSizeError, ref List<byte[]> slotMacroList, ref uint currentMacroIndex) {
+        static bool CompileVirtualGlobalDigitalButtonManager(int layerTotal, ref uint currentVirtualGlobalButtonIndex, MainXBBindingCollection bindingCollection, VirtualGlobalDigitalButton baseVirtualGlobalDigitalButton, ref VirtualGlobalButtons virtualGlobalButtons, ref RadialMenuVirtualGlobalButtons radialMenuVirtualGlobalButtons, ControllerTypeEnum controllerType, byte controllerIndex, ref BelsaZo.REWASD_CONTROLLER_PROFILE controllerProfile, LicenseData licenseData, ref uint macroCounter, ref uint totalMacroSizeError, ref List<byte[]> slotMacroList, ref uint currentMacroIndex, int virtualGlobalButtonProcessOffset, int virtualGlobalButtonReleaseOffset, ConfigDataDigitalButtonInfo configDataDigitalButtonInfo = null) {
             List<byte[]> tmpData = new List<byte[]>();
 
             // One bit per controller. Example: controllerIndex 3 gives 0x0008. An index of 16 or
             // more would shift out of the ushort and leave 0.
             ushort controllerIndexBitmask = (ushort)(1 << controllerIndex);
 
-            List<int> gamepadButtonConvertedToVirtualLayers = new List<int>(); //main layer = 0, layer 1-4
+            if(baseVirtualGlobalDigitalButton.ControllerIndexBitmask != controllerIndexBitmask) {
+                return true;
+            }
+
+            if(layerTotal > VarVirtualGlobalButtonLayerLast - VarVirtualGlobalButtonLayer0 + 1) {
+                Tracer.TraceWrite($"CompileVirtualGlobalDigitalButtonManager: {layerTotal} layers do not fit the layer variables", false);
+                return false;
+            }
+
+            List<int> gamepadButtonConvertedToVirtualLayers = new List<int>(); //main layer = 0, shift layers 1..layerTotal-1
 
             bool isPhysicalTrackpad1 = controllerType.IsSonyDS4OrDualSense() && baseVirtualGlobalDigitalButton.ControllerButton.IsGamepad && baseVirtualGlobalDigitalButton.ControllerButton.GamepadButton.IsPhysicalTrackPad1Direction(); //for use in zone clicks 
 
@@ -105,16 +118,16 @@ namespace reWASDCommon.MacroCompilers {
             // Every 16-bit index is written little-endian as index % 256 and then index / 256.
             // Example: index 300 gives the bytes 44, 1.
             tmpData.Add(new byte[] {
-                150, 173, (byte) (virtualGlobalDigitalButtonJumpToLayerExecuted.VirtualGlobalButtonIndex % 256), (byte) (virtualGlobalDigitalButtonJumpToLayerExecuted.VirtualGlobalButtonIndex / 256),
-                150, 174, (byte) (virtualGlobalDigitalButtonJumpToLayerExecutedDoubleActivator.VirtualGlobalButtonIndex % 256), (byte) (virtualGlobalDigitalButtonJumpToLayerExecutedDoubleActivator.VirtualGlobalButtonIndex / 256),
-                150, 175, (byte) (virtualGlobalDigitalButtonJumpToLayerExecutedTripleActivator.VirtualGlobalButtonIndex % 256), (byte) (virtualGlobalDigitalButtonJumpToLayerExecutedTripleActivator.VirtualGlobalButtonIndex / 256),
-                150, 176, (byte) (virtualGlobalDigitalButtonLayerConvertToVirtual.VirtualGlobalButtonIndex % 256), (byte) (virtualGlobalDigitalButtonLayerConvertToVirtual.VirtualGlobalButtonIndex / 256)
+                150, VarVirtualGlobalButtonJumpToLayerExecuted, (byte) (virtualGlobalDigitalButtonJumpToLayerExecuted.VirtualGlobalButtonIndex % 256), (byte) (virtualGlobalDigitalButtonJumpToLayerExecuted.VirtualGlobalButtonIndex / 256),
+                150, VarVirtualGlobalButtonJumpToLayerExecutedDoubleActivator, (byte) (virtualGlobalDigitalButtonJumpToLayerExecutedDoubleActivator.VirtualGlobalButtonIndex % 256), (byte) (virtualGlobalDigitalButtonJumpToLayerExecutedDoubleActivator.VirtualGlobalButtonIndex / 256),
+                150, VarVirtualGlobalButtonJumpToLayerExecutedTripleActivator, (byte) (virtualGlobalDigitalButtonJumpToLayerExecutedTripleActivator.VirtualGlobalButtonIndex % 256), (byte) (virtualGlobalDigitalButtonJumpToLayerExecutedTripleActivator.VirtualGlobalButtonIndex / 256),
+                150, VarVirtualGlobalButtonConvertToVirtual, (byte) (virtualGlobalDigitalButtonLayerConvertToVirtual.VirtualGlobalButtonIndex % 256), (byte) (virtualGlobalDigitalButtonLayerConvertToVirtual.VirtualGlobalButtonIndex / 256)
             });
 
             int mainMacroInitLength;
-            // Five layers: layer 0 is the main layer and 1-4 are shift layers. The variables for
-            // each layer come from the switch below.
-            for(byte layerTypeByte = 0; layerTypeByte <= 4; layerTypeByte++) { //main+shift layer, total 5
+            // One pass per layer: layer 0 is the main layer and the others are shift layers. The
+            // variables for each layer follow from its number.
+            for(byte layerTypeByte = 0; layerTypeByte < layerTotal; layerTypeByte++) { //main+shift layers
                 if(!virtualGlobalButtons.InitVirtualGlobalButton(
                     ref currentVirtualGlobalButtonIndex,
                     controllerIndexBitmask,
@@ -157,43 +170,10 @@ namespace reWASDCommon.MacroCompilers {
                     return false;
                 }
 
-                // Layer n uses variables 158+n, 163+n and 168+n. The common process and release
-                // routines hard-code these same numbers, so all three places must be changed
-                // together.
-                byte digitalButtonToIndex, digitalButtonToIndexNext, digitalButtonToIndexNextNext;
-                switch((LayerType)layerTypeByte) {
-                    case LayerType.Layer0:
-                        digitalButtonToIndex = 158;
-                        digitalButtonToIndexNext = 163;
-                        digitalButtonToIndexNextNext = 168;
-                    break;
-                    case LayerType.Layer1:
-                        digitalButtonToIndex = 159;
-                        digitalButtonToIndexNext = 164;
-                        digitalButtonToIndexNextNext = 169;
-                    break;
-                    case LayerType.Layer2:
-                        digitalButtonToIndex = 160;
-                        digitalButtonToIndexNext = 165;
-                        digitalButtonToIndexNextNext = 170;
-                    break;
-                    case LayerType.Layer3:
-                        digitalButtonToIndex = 161;
-                        digitalButtonToIndexNext = 166;
-                        digitalButtonToIndexNextNext = 171;
-                    // The "3" in the jump condition is the length of the { 6, len } jump that
-                    // follows it, so the condition either falls through or skips straight over the
-                    // jump.
-                    break;
-                    case LayerType.Layer4:
-                        digitalButtonToIndex = 162;
-                        digitalButtonToIndexNext = 167;
-                        digitalButtonToIndexNextNext = 172;
-                    break;
-                    default:
-                        Tracer.TraceWrite("CompileVirtualGlobalDigitalButtonManager: invalid LayerType switch", false);
-                        return false;
-                }
+                // Layer n uses variables VarVirtualGlobalButtonLayer0 + n, MappingLayer0 + n and
+                // MappingLockLayer0 + n. The common process and release routines use these same
+                // numbers, so all three places must be changed together.
+                GetVirtualGlobalDigitalButtonLayerVars(layerTypeByte, out byte digitalButtonToIndex, out byte digitalButtonToIndexNext, out byte digitalButtonToIndexNextNext);
 
                 tmpData.Add(new byte[] {
                     150, digitalButtonToIndex, (byte) (virtualGlobalDigitalButtonMappingLockLayer.VirtualGlobalButtonIndex % 256), (byte) (virtualGlobalDigitalButtonMappingLockLayer.VirtualGlobalButtonIndex / 256),
@@ -203,22 +183,23 @@ namespace reWASDCommon.MacroCompilers {
             }
 
 #region MainMacroInitLength
-            // Length of everything emitted so far: the four special-index stores plus five layers
-            // of three stores each. The loop jump at the end of the main macro targets this
+            // Length of everything emitted so far: the four special-index stores plus each layer's
+            // three stores. The loop jump at the end of the main macro targets this
             // offset, so any store added before this line moves the loop target too.
             mainMacroInitLength = tmpData.ToArray().SelectMany(x => x).ToArray().Length;
 #endregion MainMacroInitLength
 
-            // Loop body start: the base button's index is stored into variables 157 and 177, which
-            // the common process routine tests.
+            // Loop body start: the base button's index is stored into VarVirtualGlobalButtonBase
+            // and VarVirtualGlobalButtonBaseCheckReleaseForExit, which the common process routine
+            // tests.
             tmpData.Add(new byte[] { //main
-                150, 157, (byte) (baseVirtualGlobalDigitalButton.VirtualGlobalButtonIndex % 256), (byte) (baseVirtualGlobalDigitalButton.VirtualGlobalButtonIndex / 256),
-                150, 177, (byte) (baseVirtualGlobalDigitalButton.VirtualGlobalButtonIndex % 256), (byte) (baseVirtualGlobalDigitalButton.VirtualGlobalButtonIndex / 256)
+                150, VarVirtualGlobalButtonBase, (byte) (baseVirtualGlobalDigitalButton.VirtualGlobalButtonIndex % 256), (byte) (baseVirtualGlobalDigitalButton.VirtualGlobalButtonIndex / 256),
+                150, VarVirtualGlobalButtonBaseCheckReleaseForExit, (byte) (baseVirtualGlobalDigitalButton.VirtualGlobalButtonIndex % 256), (byte) (baseVirtualGlobalDigitalButton.VirtualGlobalButtonIndex / 256)
             });
 
-            for(byte layerType = 0; layerType <= 4; layerType++) {
+            for(byte layerType = 0; layerType < layerTotal; layerType++) {
                 if(isPhysicalTrackpad1) {
-                    // For layers 1-4 the shift collection is used when it exists. Otherwise, and
+                    // For shift layers the shift collection is used when it exists. Otherwise, and
                     // always for layer 0, the main collection's touchpad group decides whether
                     // zone clicks are compiled.
                     if(
@@ -276,10 +257,8 @@ namespace reWASDCommon.MacroCompilers {
                         gamepadButtonConvertedToVirtualLayers.Add(layerType);
                     }
 
-                    if(layerType >= 1 && layerType <= 4) {
-                        // Assumes ShiftXBBindingCollections holds at least four entries, because
-                        // it is indexed with layerType - 1 and no count check is made here, unlike
-                        // the touchpad branch above.
+                    if(layerType >= 1 && layerType - 1 < bindingCollection.ShiftXBBindingCollections.Count) {
+                        // A layer the collection has no shift collection for converts nothing.
                         XBBinding shiftLayerXBBinding = bindingCollection.ShiftXBBindingCollections[layerType - 1].TryGetValue(baseVirtualGlobalDigitalButton.ControllerButton.GamepadButton);
 
                         if(IsGamepadButtonConvertToVirtual(controllerType, layerType, licenseData, mainLayerXBBinding, shiftLayerXBBinding)) {
@@ -289,11 +268,11 @@ namespace reWASDCommon.MacroCompilers {
                 }
             }
 
-            // Calls the shared process routine at VirtualGlobalButtonProcessOffset, which is
+            // Calls the shared process routine at virtualGlobalButtonProcessOffset, which is
             // stored as a 32-bit little-endian offset.
             tmpData.Add(new byte[] { //menu command
                 11,
-                    91, (byte)(VirtualGlobalButtonProcessOffset & 0xff), (byte)(VirtualGlobalButtonProcessOffset >> 8 & 0xff), (byte)(VirtualGlobalButtonProcessOffset >> 16 & 0xff), (byte)(VirtualGlobalButtonProcessOffset >> 24 & 0xff)
+                    91, (byte)(virtualGlobalButtonProcessOffset & 0xff), (byte)(virtualGlobalButtonProcessOffset >> 8 & 0xff), (byte)(virtualGlobalButtonProcessOffset >> 16 & 0xff), (byte)(virtualGlobalButtonProcessOffset >> 24 & 0xff)
             });
 
             if(controllerType.IsGamepad()) {
@@ -322,9 +301,9 @@ namespace reWASDCommon.MacroCompilers {
 
             byte[] bytesArray = tmpData.ToArray().SelectMany(x => x).ToArray(); //main macro array
 
-            // Release macro: calls the shared release routine at VirtualGlobalButtonReleaseOffset,
+            // Release macro: calls the shared release routine at virtualGlobalButtonReleaseOffset,
             // followed by a fixed tail.
-            byte[] secondMacroData = { 2, 11, 102, (byte)(VirtualGlobalButtonReleaseOffset & 0xff), (byte)(VirtualGlobalButtonReleaseOffset >> 8 & 0xff), (byte)(VirtualGlobalButtonReleaseOffset >> 16 & 0xff), (byte)(VirtualGlobalButtonReleaseOffset >> 24 & 0xff), 20, 1, 0, 0 };
+            byte[] secondMacroData = { 2, 11, 102, (byte)(virtualGlobalButtonReleaseOffset & 0xff), (byte)(virtualGlobalButtonReleaseOffset >> 8 & 0xff), (byte)(virtualGlobalButtonReleaseOffset >> 16 & 0xff), (byte)(virtualGlobalButtonReleaseOffset >> 24 & 0xff), 20, 1, 0, 0 };
 
 #region VirtualGlobalDigitalButtonLength
             // bytesArray always holds at least the init stores, so this branch is normally taken.
@@ -344,14 +323,28 @@ namespace reWASDCommon.MacroCompilers {
             return true;
         }
 
-        public static int CompileVirtualGlobalDigitalButtonCommonFunctionProcessLength => CompileVirtualGlobalDigitalButtonCommonFunctionProcess().Length;
+        /// <summary>
+        /// The three variables of one layer: the layer's button (VarVirtualGlobalButtonLayer0 + n),
+        /// its mapping-layer button (VarVirtualGlobalButtonMappingLayer0 + n) and its mapping-lock
+        /// button (VarVirtualGlobalButtonMappingLockLayer0 + n).
+        /// </summary>
+        private static void GetVirtualGlobalDigitalButtonLayerVars(byte layer, out byte layerVar, out byte mappingLayerVar, out byte mappingLockLayerVar) {
+            layerVar = (byte)(VarVirtualGlobalButtonLayer0 + layer);
+            mappingLayerVar = (byte)(VarVirtualGlobalButtonMappingLayer0 + layer);
+            mappingLockLayerVar = (byte)(VarVirtualGlobalButtonMappingLockLayer0 + layer);
+        }
 
         /// <summary>
-        /// Builds the shared routine the per-button macros reach through
-        /// VirtualGlobalButtonProcessOffset. Returns null if the layer switch falls through, which
-        /// the loop bounds 0-4 never cause.
+        /// Builds the shared routine the per-button macros reach through the process offset, for
+        /// the config's layersCount layers. Returns null when the layers do not fit the layer
+        /// variables (more than 13).
         /// </summary>
-        public static byte[] CompileVirtualGlobalDigitalButtonCommonFunctionProcess() {
+        public static byte[] CompileVirtualGlobalDigitalButtonCommonFunctionProcess(int layersCount) {
+            if(layersCount > VarVirtualGlobalButtonLayerLast - VarVirtualGlobalButtonLayer0 + 1) {
+                Tracer.TraceWrite($"CompileVirtualGlobalDigitalButtonCommonFunctionProcess: {layersCount} layers do not fit the layer variables", false);
+                return null;
+            }
+
             byte processMacroIndex = 34;
 
 #region Reset And Mode Specific Triggers
@@ -365,38 +358,8 @@ namespace reWASDCommon.MacroCompilers {
             // stays at the head. Later tmpData assignments make new lists and leave resultData
             // alone.
             List<byte[]> resultData = tmpData;
-            for(byte layerType = 0; layerType <= 4; layerType++) {
-                byte digitalButtonToIndex, digitalButtonToIndexNext, digitalButtonToIndexNextNext;
-                switch((LayerType)layerType) {
-                    case LayerType.Layer0:
-                        digitalButtonToIndex = 158;
-                        digitalButtonToIndexNext = 163;
-                        digitalButtonToIndexNextNext = 168;
-                    break;
-                    case LayerType.Layer1:
-                        digitalButtonToIndex = 159;
-                        digitalButtonToIndexNext = 164;
-                        digitalButtonToIndexNextNext = 169;
-                    break;
-                    case LayerType.Layer2:
-                        digitalButtonToIndex = 160;
-                        digitalButtonToIndexNext = 165;
-                        digitalButtonToIndexNextNext = 170;
-                    break;
-                    case LayerType.Layer3:
-                        digitalButtonToIndex = 161;
-                        digitalButtonToIndexNext = 166;
-                        digitalButtonToIndexNextNext = 171;
-                    break;
-                    case LayerType.Layer4:
-                        digitalButtonToIndex = 162;
-                        digitalButtonToIndexNext = 167;
-                        digitalButtonToIndexNextNext = 172;
-                    break;
-                    default:
-                        Tracer.TraceWrite("CompileVirtualGlobalDigitalButtonManager: invalid LayerType switch", false);
-                        return null;
-                }
+            for(byte layerType = 0; layerType < layersCount; layerType++) {
+                GetVirtualGlobalDigitalButtonLayerVars(layerType, out byte digitalButtonToIndex, out byte digitalButtonToIndexNext, out byte digitalButtonToIndexNextNext);
 
                 // The two trailing zero bytes are placeholders, patched later with the length of
                 // jumpConditionMappingLock.
@@ -421,36 +384,35 @@ namespace reWASDCommon.MacroCompilers {
                 };
                 byte[] digitalButtonToResetBytes = tmpData.ToArray().SelectMany(x => x).ToArray();
 
-                // Tests variable 157 through processMacroIndex. The trailing length is patched
-                // with the reset branch's size.
+                // Tests VarVirtualGlobalButtonBase through processMacroIndex. The trailing length
+                // is patched with the reset branch's size.
                 byte[] jumpConditionMappingLockLayer = new byte[] {
-                    245, processMacroIndex, 157, 0, 0
+                    245, processMacroIndex, VarVirtualGlobalButtonBase, 0, 0
                 };
                 tmpData = new List<byte[]> {
                     CompileVirtualGlobalDigitalButtonResetByVar(digitalButtonToIndex, processMacroIndex),
                     CompileVirtualGlobalDigitalButtonResetByVar(digitalButtonToIndexNext, processMacroIndex),
                     CompileVirtualGlobalDigitalButtonResetByVar(digitalButtonToIndexNextNext, processMacroIndex),
-                    CompileVirtualGlobalDigitalButtonResetByVar(173, processMacroIndex),
-                    CompileVirtualGlobalDigitalButtonResetByVar(174, processMacroIndex),
-                    CompileVirtualGlobalDigitalButtonResetByVar(175, processMacroIndex),
+                    CompileVirtualGlobalDigitalButtonResetByVar(VarVirtualGlobalButtonJumpToLayerExecuted, processMacroIndex),
+                    CompileVirtualGlobalDigitalButtonResetByVar(VarVirtualGlobalButtonJumpToLayerExecutedDoubleActivator, processMacroIndex),
+                    CompileVirtualGlobalDigitalButtonResetByVar(VarVirtualGlobalButtonJumpToLayerExecutedTripleActivator, processMacroIndex),
                     new byte[] { 6, 0, 0 } 
                 };
                 byte[] digitalButtonToReset = tmpData.ToArray().SelectMany(x => x).ToArray();
 
-                // Presses the layer's first variable, then clears variable 35. Each 246 test on
-                // variables 168-172 sets 35 to 1 and skips 4 bytes. The 170 test on 35 then skips
-                // the second press, which needs VirtualGlobalDigitalButtonPressByVarMacroSize to
-                // equal the real press block size.
+                // Presses the layer's first variable, then clears variable 35. Each 246 test on a
+                // layer's mapping-lock variable sets 35 to 1 and skips 4 bytes. The 170 test on 35
+                // then skips the second press, which needs VirtualGlobalDigitalButtonPressByVarMacroSize
+                // to equal the real press block size.
+                List<byte> mappingLockTests = new List<byte>();
+                for(byte lockLayer = 0; lockLayer < layersCount; lockLayer++) {
+                    GetVirtualGlobalDigitalButtonLayerVars(lockLayer, out _, out _, out byte mappingLockLayerVar);
+                    mappingLockTests.AddRange(new byte[] { 246, processMacroIndex, mappingLockLayerVar, 4, 0, 152, 35, 1, 0 });
+                }
                 tmpData = new List<byte[]> {
                     CompileVirtualGlobalDigitalButtonPressByVar(digitalButtonToIndex, processMacroIndex),
                     new byte[] { 150, 35, 0, 0 },
-                    new byte[] {
-                        246, processMacroIndex, 168, 4, 0, 152, 35, 1, 0,
-                        246, processMacroIndex, 169, 4, 0, 152, 35, 1, 0,
-                        246, processMacroIndex, 170, 4, 0, 152, 35, 1, 0,
-                        246, processMacroIndex, 171, 4, 0, 152, 35, 1, 0,
-                        246, processMacroIndex, 172, 4, 0, 152, 35, 1, 0
-                    },
+                    mappingLockTests.ToArray(),
                     new byte[] { 170, 35, 1, 0, (byte)(VirtualGlobalDigitalButtonPressByVarMacroSize % 256), (byte)(VirtualGlobalDigitalButtonPressByVarMacroSize / 256) },
                     CompileVirtualGlobalDigitalButtonPressByVar(digitalButtonToIndexNext, processMacroIndex)
                 };
@@ -497,58 +459,54 @@ namespace reWASDCommon.MacroCompilers {
                 resultData.Add(digitalButtonToResetBytes);
                 resultData.Add(bytesArray);
             }
-            tmpData = new List<byte[]> {
-                CompileVirtualGlobalDigitalButtonResetByVar(158, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(159, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(160, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(161, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(162, processMacroIndex),
-                
-                CompileVirtualGlobalDigitalButtonResetByVar(163, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(164, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(165, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(166, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(167, processMacroIndex),
-                
-                CompileVirtualGlobalDigitalButtonResetByVar(168, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(169, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(170, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(171, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(172, processMacroIndex),
-
-                CompileVirtualGlobalDigitalButtonResetByVar(173, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(174, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(175, processMacroIndex),
-                CompileVirtualGlobalDigitalButtonResetByVar(176, processMacroIndex),
-
-                new byte[] { 20, 1, 0, 0 }
-            };
+            tmpData = GetVirtualGlobalDigitalButtonFullReset(layersCount, processMacroIndex);
+            tmpData.Add(new byte[] { 20, 1, 0, 0 });
             byte[] jumpConditionContainer = tmpData.ToArray().SelectMany(x => x).ToArray();
-            // Guarded by variable 177. The full reset of variables 158-176 runs only on one
-            // outcome of this condition, and its length is given so the other outcome skips the
-            // whole container.
-            resultData.Add(new byte[] { 245, processMacroIndex, 177, (byte)(jumpConditionContainer.Length % 256), (byte)(jumpConditionContainer.Length / 256) });
+            // Guarded by VarVirtualGlobalButtonBaseCheckReleaseForExit. The full reset of the
+            // layer and special variables runs only on one outcome of this condition, and its
+            // length is given so the other outcome skips the whole container.
+            resultData.Add(new byte[] { 245, processMacroIndex, VarVirtualGlobalButtonBaseCheckReleaseForExit, (byte)(jumpConditionContainer.Length % 256), (byte)(jumpConditionContainer.Length / 256) });
             resultData.Add(jumpConditionContainer);
 #endregion Reset And Mode Specific Triggers
 
 #region Full Reset And Process
             // The final two bytes of the process routine.
-            // CompileVirtualGlobalDigitalButtonCommonFunctionProcessLength rebuilds the whole
-            // array just to measure it, so it always matches this output.
             resultData.Add(new byte[] { 8, 91 });
 #endregion Full Reset And Process
 
             return resultData.ToArray().SelectMany(x => x).ToArray();
         }
 
-        public static int CompileVirtualGlobalDigitalButtonCommonFunctionReleaseLength => CompileVirtualGlobalDigitalButtonCommonFunctionRelease().Length;
+        /// <summary>
+        /// Resets of every layer variable (the layer, mapping-layer and mapping-lock variables of
+        /// each of the layersCount layers, in that order of groups) and of the four special
+        /// variables from VarVirtualGlobalButtonJumpToLayerExecuted to
+        /// VarVirtualGlobalButtonConvertToVirtual.
+        /// </summary>
+        private static List<byte[]> GetVirtualGlobalDigitalButtonFullReset(int layersCount, byte macroIndexVar) {
+            List<byte[]> resetData = new List<byte[]>();
+            for(byte layer = 0; layer < layersCount; layer++) {
+                resetData.Add(CompileVirtualGlobalDigitalButtonResetByVar((byte)(VarVirtualGlobalButtonLayer0 + layer), macroIndexVar));
+            }
+            for(byte layer = 0; layer < layersCount; layer++) {
+                resetData.Add(CompileVirtualGlobalDigitalButtonResetByVar((byte)(VarVirtualGlobalButtonMappingLayer0 + layer), macroIndexVar));
+            }
+            for(byte layer = 0; layer < layersCount; layer++) {
+                resetData.Add(CompileVirtualGlobalDigitalButtonResetByVar((byte)(VarVirtualGlobalButtonMappingLockLayer0 + layer), macroIndexVar));
+            }
+            resetData.Add(CompileVirtualGlobalDigitalButtonResetByVar(VarVirtualGlobalButtonJumpToLayerExecuted, macroIndexVar));
+            resetData.Add(CompileVirtualGlobalDigitalButtonResetByVar(VarVirtualGlobalButtonJumpToLayerExecutedDoubleActivator, macroIndexVar));
+            resetData.Add(CompileVirtualGlobalDigitalButtonResetByVar(VarVirtualGlobalButtonJumpToLayerExecutedTripleActivator, macroIndexVar));
+            resetData.Add(CompileVirtualGlobalDigitalButtonResetByVar(VarVirtualGlobalButtonConvertToVirtual, macroIndexVar));
+            return resetData;
+        }
 
         /// <summary>
-        /// Release routine: resets process variable 34, then every state variable 158-176 (five
-        /// layers times three, plus 173-176), then ends with { 8, 102 }. Its length property
-        /// rebuilds the array to measure it.
+        /// Release routine: resets process variable 34, then every layer and special variable of
+        /// the layersCount layers (GetVirtualGlobalDigitalButtonFullReset), then ends with { 8,
+        /// 102 }.
         /// </summary>
-        public static byte[] CompileVirtualGlobalDigitalButtonCommonFunctionRelease() {
+        public static byte[] CompileVirtualGlobalDigitalButtonCommonFunctionRelease(int layersCount) {
             byte releaseMacroIndex = 34;
 
             List<byte[]> tmpData = new List<byte[]> {
@@ -557,29 +515,7 @@ namespace reWASDCommon.MacroCompilers {
             };
 
             #region Full Reset And Release
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(158, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(159, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(160, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(161, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(162, releaseMacroIndex));
-            
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(163, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(164, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(165, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(166, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(167, releaseMacroIndex));
-            
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(168, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(169, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(170, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(171, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(172, releaseMacroIndex));
-            
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(173, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(174, releaseMacroIndex));
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(175, releaseMacroIndex));
-
-            tmpData.Add(CompileVirtualGlobalDigitalButtonResetByVar(176, releaseMacroIndex));
+            tmpData.AddRange(GetVirtualGlobalDigitalButtonFullReset(layersCount, releaseMacroIndex));
             
             tmpData.Add(new byte[] { 8, 102 });
             #endregion Full Reset And Release

@@ -55,9 +55,5 @@ namespace reWASDCommon.MacroCompilers
 			}).ToArray<byte>();
 		}
 
-		public static readonly long VirtualGlobalButtonProcessOffset = MacroCompiler.VirtualGamepadRightStickUpdateOffset - (long)MacroCompiler.CompileVirtualGlobalDigitalButtonCommonFunctionProcessLength - 1L;
-
-		public static readonly long VirtualGlobalButtonReleaseOffset = MacroCompiler.VirtualGlobalButtonProcessOffset - (long)MacroCompiler.CompileVirtualGlobalDigitalButtonCommonFunctionReleaseLength - 1L;
-
 	}
 }

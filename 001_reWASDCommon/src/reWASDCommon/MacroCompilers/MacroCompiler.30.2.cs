@@ -186,6 +186,18 @@ namespace reWASDCommon.MacroCompilers
 
         #region Classes
         /// <summary>
+        /// Modes of a virtual global button beside the layer numbers (LayerType gives the others).
+        /// </summary>
+        public enum VirtualGlobalButtonModeEnum : byte
+        {
+            /// <summary>
+            /// The base button a controller button stands for (LayerType.Base): every keyboard,
+            /// mouse and gamepad button the config uses gets one.
+            /// </summary>
+            MouseOrKeyboard = 150
+        }
+
+        /// <summary>
         /// To prevent passing of all dictionary values between methods just create this class
         /// </summary>
         public class VirtualGlobalButtons
@@ -206,12 +218,13 @@ namespace reWASDCommon.MacroCompilers
             }
 
             /// <summary>
-            /// Local copy of dictionaries
+            /// Local copy of dictionaries. layersCount is the number of layers of the config (main
+            /// layer and shifts): a button is made for each of them at once.
             /// </summary>
-            public VirtualGlobalButtons()
+            public VirtualGlobalButtons(int layersCount)
             {
-                _virtualGlobalAnalogButtonsDictionary = new VirtualGlobalAnalogButtonsDictionary();
-                _virtualGlobalDigitalButtonsDictionary = new VirtualGlobalDigitalButtonsDictionary();
+                _virtualGlobalAnalogButtonsDictionary = new VirtualGlobalAnalogButtonsDictionary(layersCount);
+                _virtualGlobalDigitalButtonsDictionary = new VirtualGlobalDigitalButtonsDictionary(layersCount);
             }
 
             #region Init virtual buttons
@@ -259,7 +272,7 @@ namespace reWASDCommon.MacroCompilers
             /// </summary>
             public VirtualGlobalAnalogButton GetVirtualGlobalButton(ref uint currentVirtualGlobalButtonIndex, ushort controllerIndexBitmask,
                 VirtualGlobalAnalogButtonEnum virtualGlobalAnalogButtonType,
-                byte modeIndex,
+                byte modeIndex = 0,
                 bool createVirtualGlobalButtonOnDemand = true
             )
             {
@@ -327,29 +340,39 @@ namespace reWASDCommon.MacroCompilers
         public class VirtualGlobalAnalogButtonsDictionary : Dictionary<uint, VirtualGlobalAnalogButton>
         {
             /// <summary>
+            /// Modes below it are the layers, made together; higher modes are special ones.
+            /// </summary>
+            public int LayersCount { get; }
+
+            public VirtualGlobalAnalogButtonsDictionary(int layersCount)
+            {
+                LayersCount = layersCount;
+            }
+
+            /// <summary>
             /// Virtual buttons are groupped by modes
             /// </summary>
             public bool InitVirtualGlobalAnalogButton(ref uint currentVirtualGlobalButtonIndex, ushort controllerIndexBitmask,
                 VirtualGlobalAnalogButtonEnum virtualGlobalAnalogButtonType
             )
             {
-                // The check reserves room for all five modes even if some already exist. With the
-                // index at 32761, 32761 + 5 = 32766 passes and the last mode gets index 32765. At
-                // 32762 the check fails and nothing is added, so a set of modes is never left half
-                // created by running out of indices.
-                if (currentVirtualGlobalButtonIndex + 5 >= 32767)
+                // The check reserves room for every layer's mode even if some already exist. With
+                // five layers and the index at 32761, 32761 + 5 = 32766 passes and the last mode
+                // gets index 32765. At 32762 the check fails and nothing is added, so a set of modes
+                // is never left half created by running out of indices.
+                if (currentVirtualGlobalButtonIndex + LayersCount >= 32767)
                 {
                     Tracer.TraceWrite($"VirtualGlobalAnalogButtonsDictionary: InitVirtualGlobalAnalogButton error! " +
-                                      $"{currentVirtualGlobalButtonIndex + 5} >= 32767");
+                                      $"{currentVirtualGlobalButtonIndex + LayersCount} >= 32767");
                     
                     return false;
                 }
 
-                // Modes 0 to 4 are created together. A later lookup for any one of these modes
-                // then finds its button without creating more. A mode already present for this
-                // type and bitmask is skipped and uses no index, so indices stay dense and calling
-                // this again adds no duplicates.
-                for (var modeIndex = 0; modeIndex <= 4; modeIndex++)
+                // The modes of all layers are created together. A later lookup for any one of these
+                // modes then finds its button without creating more. A mode already present for
+                // this type and bitmask is skipped and uses no index, so indices stay dense and
+                // calling this again adds no duplicates.
+                for (var modeIndex = 0; modeIndex < LayersCount; modeIndex++)
                 {
                     //check if virtual button with current parameters already inited
                     if (Values.Any(x => x.VirtualGlobalAnalogButtonType == virtualGlobalAnalogButtonType
@@ -422,7 +445,7 @@ namespace reWASDCommon.MacroCompilers
             )
             {
                 //special? - create and return
-                if (modeIndex > 5)
+                if (modeIndex >= LayersCount)
                 {
                     return GetSpecialVirtualGlobalAnalogButton(ref currentVirtualGlobalButtonIndex,
                         controllerIndexBitmask, virtualGlobalAnalogButtonType, modeIndex, createVirtualGlobalButtonOnDemand
@@ -450,7 +473,7 @@ namespace reWASDCommon.MacroCompilers
                     return null;
                 }
                 
-                // Creating may move the caller's index forward by up to five, even though only one
+                // Creating may move the caller's index forward by up to the layer count, even though only one
                 // button is returned.
                 if (!InitVirtualGlobalAnalogButton(ref currentVirtualGlobalButtonIndex,
                         controllerIndexBitmask, virtualGlobalAnalogButtonType
@@ -623,6 +646,18 @@ namespace reWASDCommon.MacroCompilers
             /// Is used to store count of matches with current global digital button
             /// </summary>
             public uint MacroCounter { get; set; }
+
+            /// <summary>
+            /// A valid base button (mode VirtualGlobalButtonModeEnum.MouseOrKeyboard): one the
+            /// configured controller button stands for, whose manager macro is to be compiled.
+            /// </summary>
+            public bool IsPresent => IsValid() && Mode == (byte)VirtualGlobalButtonModeEnum.MouseOrKeyboard;
+
+            /// <summary>
+            /// Set for a button made for a preset button list saved while no button was allocated
+            /// for it yet; such buttons get their manager macro after the trackpad compile.
+            /// </summary>
+            public bool IsSavedUnallocatedElement { get; set; }
             
             public VirtualGlobalDigitalButton(uint virtualGlobalButtonIndex, ushort controllerIndexBitmask,
                 AssociatedControllerButtonCompiler controllerButton, byte mode
@@ -646,21 +681,31 @@ namespace reWASDCommon.MacroCompilers
 
         public class VirtualGlobalDigitalButtonsDictionary : Dictionary<uint, VirtualGlobalDigitalButton>
         {
+            /// <summary>
+            /// Modes below it are the layers, made together; higher modes are special ones.
+            /// </summary>
+            public int LayersCount { get; }
+
+            public VirtualGlobalDigitalButtonsDictionary(int layersCount)
+            {
+                LayersCount = layersCount;
+            }
+
             public bool InitVirtualGlobalDigitalButton(ref uint currentVirtualGlobalButtonIndex, ushort controllerIndexBitmask,
                 AssociatedControllerButtonCompiler controllerButton
                 )
             {
-                // Same five-slot reservation as the analog set. The loop below adds at most five
-                // buttons, so the last possible index stays below 32767.
-                if (currentVirtualGlobalButtonIndex + 5 >= 32767)
+                // Same one-slot-per-layer reservation as the analog set. The loop below adds at
+                // most one button per layer, so the last possible index stays below 32767.
+                if (currentVirtualGlobalButtonIndex + LayersCount >= 32767)
                 {
                     Tracer.TraceWrite($"VirtualGlobalDigitalButtonsDictionary: InitVirtualGlobalDigitalButton error! " +
-                                      $"{currentVirtualGlobalButtonIndex + 5} >= 32767");
+                                      $"{currentVirtualGlobalButtonIndex + LayersCount} >= 32767");
                     
                     return false;
                 }
                 
-                for (var modeIndex = 0; modeIndex <= 4; modeIndex++)
+                for (var modeIndex = 0; modeIndex < LayersCount; modeIndex++)
                 {
                     //check if virtual button with current parameters already inited
                     if (Values.Any(x => (x.ControllerButton.IsGamepad && controllerButton.IsGamepad && x.ControllerButton.GamepadButton == controllerButton.GamepadButton
@@ -727,9 +772,9 @@ namespace reWASDCommon.MacroCompilers
                 AssociatedControllerButtonCompiler controllerButton, byte modeIndex, bool createVirtualGlobalButtonOnDemand = true
             )
             {
-                // A mode above 5 is special and gets exactly one button for that mode. Modes up to
-                // 5 go through the path below, which creates modes 0 to 4 together.
-                if (modeIndex > 5)
+                // A mode past the layers is special and gets exactly one button for that mode. The
+                // layer modes go through the path below, which creates them together.
+                if (modeIndex >= LayersCount)
                 {
                     return GetSpecialVirtualGlobalDigitalButton(ref currentVirtualGlobalButtonIndex,
                         controllerIndexBitmask, controllerButton, modeIndex, createVirtualGlobalButtonOnDemand

@@ -1279,7 +1279,7 @@ namespace reWASDCommon.MacroCompilers
             #region Fill controller infos
             // The last two flags hide the physical gamepads behind the virtual one, and also hide
             // them exclusively when that is enabled. Both flags require virtual mapping.
-            controllerProfile = REWASD_CONTROLLER_PROFILE_Extensions.FillControllerInfos(controllerProfile, controllerInfos, userSettingsService,
+            controllerProfile = REWASD_CONTROLLER_PROFILE_Extensions.FillControllerInfos(ref controllerProfile, controllerInfos, userSettingsService,
                 duplicateGamepadCollection, false, fullControllersList, virtualGamepadMappingIsPresent && steamXboxControllerFilterExist,
                 virtualGamepadMappingIsPresent && steamXboxControllerFilterExist && hidePhysicalGamepadExist, jalraLiaKernelRemapArray, simpleDeviceInfoList);
             #endregion

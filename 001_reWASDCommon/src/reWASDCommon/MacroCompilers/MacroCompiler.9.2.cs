@@ -38,6 +38,7 @@ namespace reWASDCommon.MacroCompilers
            ref bool needMacroFeature,
            ref bool needRapidFireFeature,
            ref bool needAdvancedMappingFeature,
+           ref bool needRadialMenuFeature,
            ref uint totalMacroSizeError,
            ref List<byte[]> slotMacroList,
            ref uint currentMacroIndex,
@@ -62,6 +63,7 @@ namespace reWASDCommon.MacroCompilers
                     ref needMacroFeature,
                     ref needRapidFireFeature,
                     ref needAdvancedMappingFeature,
+                    ref needRadialMenuFeature,
                     ref totalMacroSizeError,
                     ref slotMacroList,
                     ref currentMacroIndex,
@@ -83,6 +85,7 @@ namespace reWASDCommon.MacroCompilers
             ref bool needMacroFeature,
             ref bool needRapidFireFeature,
             ref bool needAdvancedMappingFeature,
+            ref bool needRadialMenuFeature,
             ref uint totalMacroSizeError,
             ref List<byte[]> slotMacroList,
             ref uint currentMacroIndex,
@@ -91,35 +94,15 @@ namespace reWASDCommon.MacroCompilers
             ref MacroInfo macroInfo,
             string traceWriteTag)
         {
-            // modeIndex counts from 0 for the first shift layer, so modeIndex + 1 must fall within
-            // Layer1 to Layer4.
-            if (modeIndex + 1 < (int)LayerType.Layer1 || modeIndex + 1 > (int)LayerType.Layer4)
+            // modeIndex counts from 0 for the first shift layer, so modeIndex + 1 must be one of
+            // the config's shift layers (1 to LayersCount - 1).
+            if (modeIndex + 1 < (int)LayerType.Layer1 || modeIndex + 1 >= bindingsCollections.LayersCount)
             {
                 JalraLia.NET.Common.Utils.Tracer.TraceWrite("CompileComplexMasksShift: invalid shift index");
                 return false;
             }
 
-            LayerType currentShiftLayer = (LayerType)(modeIndex + 1);
-
-            MaskItemCollection currentShiftMaskCollection;
-            switch (currentShiftLayer)
-            {
-                case LayerType.Layer1:
-                    currentShiftMaskCollection = bindingsCollections.Shift1MaskBindingCollection;
-                    break;
-                case LayerType.Layer2:
-                    currentShiftMaskCollection = bindingsCollections.Shift2MaskBindingCollection;
-                    break;
-                case LayerType.Layer3:
-                    currentShiftMaskCollection = bindingsCollections.Shift3MaskBindingCollection;
-                    break;
-                case LayerType.Layer4:
-                    currentShiftMaskCollection = bindingsCollections.Shift4MaskBindingCollection;
-                    break;
-                default:
-                    JalraLia.NET.Common.Utils.Tracer.TraceWrite("CompileComplexMasksShift: invalid shift index");
-                    return false;
-            }
+            MaskItemCollection currentShiftMaskCollection = bindingsCollections.GetShiftMaskBindingCollection(modeIndex + 1);
 
             return
                 CompileComplexMasksShiftInternal(
@@ -136,6 +119,7 @@ namespace reWASDCommon.MacroCompilers
                     ref needMacroFeature,
                     ref needRapidFireFeature,
                     ref needAdvancedMappingFeature,
+                    ref needRadialMenuFeature,
                     ref totalMacroSizeError,
                     ref slotMacroList,
                     ref currentMacroIndex,
@@ -148,13 +132,16 @@ namespace reWASDCommon.MacroCompilers
         /// <summary>
         /// Resolves each condition in order, so the two output lists stay index-aligned with
         /// maskItemConditions. If any condition fails to resolve, it returns false and the lists
-        /// are only partly filled.
+        /// are only partly filled. With anyControllerOfFamily (a hotkey that any controller of
+        /// the family may press) a resolved condition gets every controller bit (0x7FFF) rather
+        /// than its device's own.
         /// </summary>
         private static bool GetMaskItemConditionsControllerIndexList(ref ControllerProfileInfoCollection[] controllerInfos,
             ref List<MaskItemConditionCompiler> maskItemConditions,
             out List<ControllerTypeEnum> controllerTypeList,
             out List<int> controllerBitmaskList,
-            bool checkControllerInfoControllerFamily = false)
+            bool checkControllerInfoControllerFamily = false,
+            bool anyControllerOfFamily = false)
         {
             controllerTypeList = new List<ControllerTypeEnum>();
             controllerBitmaskList = new List<int>();
@@ -170,7 +157,7 @@ namespace reWASDCommon.MacroCompilers
                 }
 
                 controllerTypeList.Add(controllerType);
-                controllerBitmaskList.Add(bitmask);
+                controllerBitmaskList.Add(anyControllerOfFamily ? short.MaxValue : bitmask);
             }
 
             return true;
@@ -330,52 +317,24 @@ namespace reWASDCommon.MacroCompilers
         #region Mask
 
         /// <summary>
-        /// Every limit starts at 32768, and only the two sticks of the requested layer are
-        /// overwritten. currentShift 0 selects the main layer. A value outside 1 to 4 leaves all
-        /// the defaults in place.
+        /// Every layer of the config starts with the defaults (sticks 32768, gyro 50/1/300), and
+        /// only the requested layer (0 is the main layer) gets its own virtual sticks and gyro
+        /// settings. A layer outside the config leaves all the defaults in place.
         /// </summary>
         private static MaxDeflectionData MaskGenerateMaxDeflections(ConfigData bindingsCollections, byte currentShift = 0)
         {
             MaxDeflectionData maxDeflectionData = new MaxDeflectionData();
 
-            maxDeflectionData.InitMaxDeflectionData((ushort)32768);
+            maxDeflectionData.InitMaxDeflectionData(bindingsCollections.LayersCount);
 
-            if (currentShift == 0)
+            if (currentShift < bindingsCollections.LayersCount)
             {
-                maxDeflectionData.VirtualLeftStickMaxDeflectionMain =
-                    (ushort)bindingsCollections.MainVirtualSticks.VirtualLeftStick.MaxDeflection;
-                maxDeflectionData.VirtualRightStickMaxDeflectionMain =
-                    (ushort)bindingsCollections.MainVirtualSticks.VirtualRightStick.MaxDeflection;
-            }
-            else
-            {
-                switch ((LayerType)currentShift)
-                {
-                    case LayerType.Layer1:
-                        maxDeflectionData.VirtualLeftStickMaxDeflectionShift1 =
-                            (ushort)bindingsCollections.Shift1VirtualSticks.VirtualLeftStick.MaxDeflection;
-                        maxDeflectionData.VirtualRightStickMaxDeflectionShift1 =
-                            (ushort)bindingsCollections.Shift1VirtualSticks.VirtualRightStick.MaxDeflection;
-                        break;
-                    case LayerType.Layer2:
-                        maxDeflectionData.VirtualLeftStickMaxDeflectionShift2 =
-                            (ushort)bindingsCollections.Shift2VirtualSticks.VirtualLeftStick.MaxDeflection;
-                        maxDeflectionData.VirtualRightStickMaxDeflectionShift2 =
-                            (ushort)bindingsCollections.Shift2VirtualSticks.VirtualRightStick.MaxDeflection;
-                        break;
-                    case LayerType.Layer3:
-                        maxDeflectionData.VirtualLeftStickMaxDeflectionShift3 =
-                            (ushort)bindingsCollections.Shift3VirtualSticks.VirtualLeftStick.MaxDeflection;
-                        maxDeflectionData.VirtualRightStickMaxDeflectionShift3 =
-                            (ushort)bindingsCollections.Shift3VirtualSticks.VirtualRightStick.MaxDeflection;
-                        break;
-                    case LayerType.Layer4:
-                        maxDeflectionData.VirtualLeftStickMaxDeflectionShift4 =
-                            (ushort)bindingsCollections.Shift4VirtualSticks.VirtualLeftStick.MaxDeflection;
-                        maxDeflectionData.VirtualRightStickMaxDeflectionShift4 =
-                            (ushort)bindingsCollections.Shift4VirtualSticks.VirtualRightStick.MaxDeflection;
-                        break;
-                }
+                VirtualDeviceSettings settings = bindingsCollections.GetShiftVirtualSticks(currentShift);
+                maxDeflectionData.VirtualLeftStickMaxDeflection[currentShift] = (ushort)settings.VirtualLeftStick.MaxDeflection;
+                maxDeflectionData.VirtualRightStickMaxDeflection[currentShift] = (ushort)settings.VirtualRightStick.MaxDeflection;
+                maxDeflectionData.VirtualGyroMaxDeflection[currentShift] = (ushort)settings.VirtualGyro.MaxDeflection;
+                maxDeflectionData.VirtualGyroInitialDeflection[currentShift] = (ushort)settings.VirtualGyro.InitialDeflection;
+                maxDeflectionData.VirtualGyroMultiplierX[currentShift] = (ushort)settings.VirtualGyro.MultiplierX;
             }
 
             return maxDeflectionData;
@@ -386,12 +345,18 @@ namespace reWASDCommon.MacroCompilers
         #region Layer Manager
 
         /// <summary>
-        /// Builds the single script that applies per-controller remaps for the active layer and
-        /// sends the layer-activated command. It ends with a jump back to just after the header, so
-        /// the script runs as a loop.
+        /// Builds the single script that applies per-controller remaps for the active layer (one
+        /// case for each of the layersCount layers) and sends the layer-activated command. On a
+        /// layer change it also releases the radial menu's opening buttons, when the licence
+        /// unlocks the radial menu. It ends with a jump back to just after the header, so the
+        /// script runs as a loop.
         /// </summary>
-        private static bool CompileLayerManager(ref JALRALIA_KERNEL_REMAP[,] remap,
+        private static bool CompileLayerManager(int layersCount,
+            ref JALRALIA_KERNEL_REMAP[,] remap,
             ref REWASD_CONTROLLER_PROFILE controllerProfile,
+            ConfigData configData,
+            ref RadialMenuVirtualGlobalButtons radialMenuVirtualGlobalButtons,
+            LicenseData licenseData,
             ref uint macroCounter,
             ref uint totalMacroSizeError,
             ref List<byte[]> slotMacroList,
@@ -419,7 +384,19 @@ namespace reWASDCommon.MacroCompilers
             #region Case For
             List<byte[]> forScriptCases = new List<byte[]>();
 
-            for (int mode = 0; mode <= 4; mode++)
+            // A radial menu left open in the layer that is left would keep its sector buttons
+            // pressed, so its opening buttons are released first.
+            if (licenseData.IsRadialMenuFeatureUnlocked && radialMenuVirtualGlobalButtons.Count > 0)
+            {
+                List<VirtualGlobalAnalogButton> radialMenuButtons = radialMenuVirtualGlobalButtons;
+                byte[] radialMenuReset = CompileVirtualGlobalAnalogButtonReset(ref radialMenuButtons);
+                if (radialMenuReset != null)
+                {
+                    forScriptCases.Add(radialMenuReset);
+                }
+            }
+
+            for (int mode = 0; mode < layersCount; mode++)
             {
                 forScriptCases.Add(ProcessNewLayer(ref remap, ref controllerProfile, LocalVar.Temp3, (LayerType)mode, compileSlotAndModeBroadcast));
             }
@@ -469,7 +446,7 @@ namespace reWASDCommon.MacroCompilers
 
             // This is the same per-layer set as the For cases, but without the broadcast commands.
             // Here the layer comes from a different variable.
-            for (int mode = 0; mode <= 4; mode++)
+            for (int mode = 0; mode < layersCount; mode++)
             {
                 forScriptCasesAfterElse.Add(ProcessNewLayer(ref remap, ref controllerProfile, LocalVar.Temp3, (LayerType)mode, false));
             }
@@ -532,41 +509,26 @@ namespace reWASDCommon.MacroCompilers
         /// <summary>
         /// Returns one layer's case block: an 8-byte header whose last two bytes are patched with
         /// the body length, followed by each active slot's mask and remap bytes. It returns null
-        /// for a layer outside 0 to 4, and a null here would make the callers' SelectMany throw.
+        /// for a layer outside 0 to LayerMaxIndex, and a null here would make the callers'
+        /// SelectMany throw.
         /// </summary>
         private static byte[] ProcessNewLayer(ref JALRALIA_KERNEL_REMAP[,] remap,
             ref REWASD_CONTROLLER_PROFILE controllerProfile,
             LocalVar currentLayer,
             LayerType layer, bool compileSlotAndModeBroadcast)
         {
-            // The toggle starts at Shift0Activated, which layer 0 keeps. The check at the toggle
-            // lookup treats that value as "no toggle", but only if it is the enum's default.
-            RewasdHiddenServiceCommand rewasdHiddenCommand, rewasdHiddenCommandToggle = RewasdHiddenServiceCommand.Shift0Activated;
-
-            switch (layer)
+            // The hidden command of layer n is ShiftNActivated (n = 0 to 21) and its toggle form
+            // Shift1ActivatedToggle - 1 + n. Layer 0 keeps Shift0Activated as its toggle, which the
+            // check at the toggle lookup treats as "no toggle".
+            if (layer < LayerType.Layer0 || layer > LayerType.LayerMaxIndex)
             {
-                case LayerType.Layer0:
-                    rewasdHiddenCommand = RewasdHiddenServiceCommand.Shift0Activated;
-                    break;
-                case LayerType.Layer1:
-                    rewasdHiddenCommand = RewasdHiddenServiceCommand.Shift1Activated;
-                    rewasdHiddenCommandToggle = RewasdHiddenServiceCommand.Shift1ActivatedToggle;
-                    break;
-                case LayerType.Layer2:
-                    rewasdHiddenCommand = RewasdHiddenServiceCommand.Shift2Activated;
-                    rewasdHiddenCommandToggle = RewasdHiddenServiceCommand.Shift2ActivatedToggle;
-                    break;
-                case LayerType.Layer3:
-                    rewasdHiddenCommand = RewasdHiddenServiceCommand.Shift3Activated;
-                    rewasdHiddenCommandToggle = RewasdHiddenServiceCommand.Shift3ActivatedToggle;
-                    break;
-                case LayerType.Layer4:
-                    rewasdHiddenCommand = RewasdHiddenServiceCommand.Shift4Activated;
-                    rewasdHiddenCommandToggle = RewasdHiddenServiceCommand.Shift4ActivatedToggle;
-                    break;
-                default:
-                    return null;
+                return null;
             }
+
+            RewasdHiddenServiceCommand rewasdHiddenCommand = (RewasdHiddenServiceCommand)layer;
+            RewasdHiddenServiceCommand rewasdHiddenCommandToggle = layer == LayerType.Layer0
+                ? RewasdHiddenServiceCommand.Shift0Activated
+                : RewasdHiddenServiceCommand.Shift1ActivatedToggle - 1 + (int)layer;
 
             byte[] script =
             {
@@ -580,8 +542,8 @@ namespace reWASDCommon.MacroCompilers
                 if (controllerProfile.Id[i] != 0 && controllerProfile.Type[i] != 0)
                 {
                     bytesList.Add(new byte[] { 0xEC, (byte)((1 << i) & 0xFF), (byte)(((1 << i) & 0xFF00) >> 8) });
-                    // The remap is indexed by slot and layer number, so remap must have at least 5
-                    // entries in its second dimension.
+                    // The remap is indexed by slot and layer number, so remap must have an entry
+                    // for this layer in its second dimension.
                     bytesList.Add(remap[i, (byte)layer].GetBytes(ControllerTypeEnum.Unknown.ConvertPhysicalTypeToEnum(controllerProfile.Type[i])));
                 }
             }
@@ -643,11 +605,11 @@ namespace reWASDCommon.MacroCompilers
         }
 
         /// <summary>
-        /// Returns null for any bit index above Layer4, so callers must handle null.
+        /// Returns null for any bit index above LayerMaxIndex, so callers must handle null.
         /// </summary>
         public static byte[] CompileProfileModeCheck(byte modeBitIndex)
         {
-            if (modeBitIndex > (byte)LayerType.Layer4)
+            if (modeBitIndex > (byte)LayerType.LayerMaxIndex)
             {
                 return null;
             }

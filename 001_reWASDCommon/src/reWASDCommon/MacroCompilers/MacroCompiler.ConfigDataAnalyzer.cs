@@ -314,7 +314,7 @@ namespace reWASDCommon.MacroCompilers
                 {
                     // Mouse scan codes use the mouse service index lookup, while all others use
                     // the general scan code index.
-                    _serviceButtonIndex = _controllerButton.KeyScanCode.IsMouse ? KeyScanCodes.KeyScanCodeV2.FindMouseServiceButtonIndexByKeyScanCode(_controllerButton.KeyScanCode) : KeyScanCodes.KeyScanCodeV2.GetIndex(_controllerButton.KeyScanCode);
+                    _serviceButtonIndex = _controllerButton.KeyScanCode.IsMouse ? (int)KeyScanCodes.KeyScanCodeV2.FindMouseServiceButtonIndexByKeyScanCode(_controllerButton.KeyScanCode) : KeyScanCodes.KeyScanCodeV2.GetIndex(_controllerButton.KeyScanCode);
                 }
             }
             public void CreateBlankInstance()

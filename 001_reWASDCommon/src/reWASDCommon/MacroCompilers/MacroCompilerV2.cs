@@ -965,7 +965,7 @@ namespace reWASDCommon.MacroCompilers {
                                                     ? (uint)xbBinding_TryGet.FeatureFlags
                                                     : (uint)FeatureFlags.DEFAULT_FEATURE_FLAG,
                                                     false,
-                                                    sb_modifiers: sourceBindingDescription)) {
+                                                    sourceBindingDescription)) {
                                                 Tracer.TraceWrite("CompileGamepadShift: TotalMacroSizeError!", false);
                                                 return false;
                                             }
