@@ -25,6 +25,11 @@ namespace JalraLia.NET.Common.Utils
             return Read(path, name, defaultValue, throwException, Convert.ToInt32);
         }
 
+        public static long GetValue(string path, string name, long defaultValue, bool throwException = false)
+        {
+            return Read(path, name, defaultValue, throwException, Convert.ToInt64);
+        }
+
         /// <summary>
         /// A non-zero number reads as true.
         /// </summary>
