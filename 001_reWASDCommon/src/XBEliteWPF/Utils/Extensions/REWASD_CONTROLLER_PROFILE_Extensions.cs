@@ -618,9 +618,9 @@ namespace XBEliteWPF.Utils.Extensions
                                 // Add controller in hiddenmask for the Dualshock/Dualsense duplicates.
                                 if (isHideGamepad && ct.IsGamepad())
                                 {
-                                    // This passes the ref argument instance together with the new
+                                    // This marks the returned copy, passing the new
                                     // slot index, the duplicate's Id and its type.
-                                    MacroCompiler.FillHiddenControllersMask(ref instance, rInstance.Id[controllersCount], (byte)controllersCount, ct, exclusiveHideXboxOrEliteGamepad, simpleDeviceInfoList, instance.AuthControllerId);
+                                    MacroCompiler.FillHiddenControllersMask(ref rInstance, rInstance.Id[controllersCount], (byte)controllersCount, ct, exclusiveHideXboxOrEliteGamepad, simpleDeviceInfoList, instance.AuthControllerId);
                                 }
 
                                 // For a DS4 or DualSense duplicate whose LED adapter type the user
