@@ -17,6 +17,67 @@ namespace reWASDCommon.MacroCompilers
         #region Gamepad
 
         /// <summary>
+        /// The hardware remap of one gamepad for every layer. The main layer starts from the
+        /// controller's default table and takes the main bindings' unmaps and remaps; each shift
+        /// layer starts from the main layer's table and takes its own. Buttons and sticks that open
+        /// a radial menu are silenced in every layer. A hardware remap on a controller type that
+        /// needs the advanced mapping feature, or a setting dropped because that feature is locked,
+        /// marks the feature as needed.
+        /// </summary>
+        private static void PrepareGamepadHardwareProfileMap(ConfigDataAnalyzer configDataAnalyzer, int layerTotal, MainXBBindingCollection bindingCollection,
+            ref JALRALIA_KERNEL_REMAP[,] remap, ref REWASD_CONTROLLER_PROFILE controllerProfile, ControllerTypeEnum controllerType, byte controllerIndex,
+            ref bool needAdvancedMappingFeature, ref bool skippedAdvancedMapping, ref bool hwMappingWithoutUnmappingPresent, ref bool unmappingPresent,
+            LicenseData licenseData, IUserSettingsService userSettingsService, bool controllerTriggerRumbleMotorPresent, bool unmapGamepadInputBehind,
+            string traceWriteTag = "")
+        {
+            if (bindingCollection == null || controllerIndex >= 15 || !controllerType.IsGamepad())
+            {
+                if (!string.IsNullOrEmpty(traceWriteTag))
+                {
+                    Tracer.TraceWriteTag(traceWriteTag, "PrepareGamepadHardwareProfileMap: invalid parameters");
+                }
+                Tracer.TraceWrite("PrepareGamepadHardwareProfileMap: invalid parameters");
+                return;
+            }
+
+            bool isAdvancedMappingEnabled = licenseData.IsAdvancedMappingFeatureUnlocked;
+            bool hwMappingPresent = false;
+            bool skippedPresent = false;
+
+            JALRALIA_KERNEL_REMAP mainKernelRemap = JALRALIA_KERNEL_REMAP.CreateBlankInstance();
+            FillGamepadDefaultKernelRemap(ref mainKernelRemap, controllerType, userSettingsService, isAdvancedMappingEnabled);
+            // With the physical gamepad hidden behind the virtual one, its rumble is left alone.
+            PrepareGamepadKernelRemap(configDataAnalyzer, ref mainKernelRemap, bindingCollection, controllerType, controllerIndex, ref hwMappingPresent, ref unmappingPresent,
+                ref skippedPresent, ref controllerProfile.FeatureFlags, controllerTriggerRumbleMotorPresent, unmapGamepadInputBehind, isAdvancedMappingEnabled, traceWriteTag);
+            PrepareGamepadRadialMenuShiftKernelRemap(ref mainKernelRemap, bindingCollection, controllerType);
+            for (int layer = 0; layer < layerTotal; layer++)
+            {
+                remap[controllerIndex, layer] = mainKernelRemap.DeepClone(controllerType);
+            }
+
+            bool unmappingShiftPresent = false;
+            bool hardwareShiftPresent = false;
+            // Shift i is layer i + 1; a shift past the layers of the config is not compiled.
+            for (int i = 0; i < bindingCollection.ShiftXBBindingCollections.Count && i + 1 < layerTotal; i++)
+            {
+                JALRALIA_KERNEL_REMAP shiftKernelRemap = mainKernelRemap.DeepClone(controllerType);
+                PrepareGamepadShiftKernelRemap(configDataAnalyzer, (byte)i, ref shiftKernelRemap, ref mainKernelRemap, bindingCollection.ShiftXBBindingCollections[i],
+                    controllerType, controllerIndex, ref hwMappingPresent, ref unmappingShiftPresent, ref hardwareShiftPresent, ref skippedPresent,
+                    ref controllerProfile.FeatureFlags, licenseData, userSettingsService, traceWriteTag);
+                PrepareGamepadRadialMenuShiftKernelRemap(ref shiftKernelRemap, bindingCollection.ShiftXBBindingCollections[i], controllerType);
+                remap[controllerIndex, i + 1] = shiftKernelRemap;
+            }
+
+            unmappingPresent |= unmappingShiftPresent;
+            hwMappingWithoutUnmappingPresent |= hwMappingPresent;
+            skippedAdvancedMapping |= skippedPresent;
+            if (!isAdvancedMappingEnabled && (skippedPresent || (hwMappingPresent && !controllerType.IsAllowedHardwareMappingWithoutAdvancedFeature())))
+            {
+                needAdvancedMappingFeature = true;
+            }
+        }
+
+        /// <summary>
         /// Builds one shift mode's remap table in newKernelRemap, comparing against mainKernelRemap
         /// and a freshly built default table. It reports through its ref flags whether the mode
         /// unmaps, changes hardware mapping, or had a step dropped for lack of the advanced mapping

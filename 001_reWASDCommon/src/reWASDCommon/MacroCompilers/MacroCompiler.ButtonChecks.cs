@@ -64,5 +64,49 @@ namespace reWASDCommon.MacroCompilers
 
             return maxDeflectionData;
         }
+
+        /// <summary>
+        /// Limits for the macros of one gamepad button compiled for layer modeIndex (0 is the main
+        /// layer). Every layer starts with the defaults (sticks 32768, gyro 50/1/300) and layer
+        /// modeIndex gets its own virtual sticks and gyro settings. A main-layer button's macros
+        /// are also copied into the shift layers that inherit the button (no binding there, or an
+        /// inherited one), so those layers get the main layer's settings too. A layer outside the
+        /// config keeps the defaults.
+        /// </summary>
+        private static MaxDeflectionData GamepadGenerateMaxDeflections(int layerTotal, MainXBBindingCollection bindingCollection, GamepadButton gamepadButton, byte modeIndex)
+        {
+            var maxDeflectionData = new MaxDeflectionData();
+            maxDeflectionData.InitMaxDeflectionData(layerTotal);
+
+            var configData = bindingCollection?.SubConfigData?.ConfigData;
+            if (configData == null || modeIndex >= configData.LayersCount)
+            {
+                return maxDeflectionData;
+            }
+
+            VirtualDeviceSettings settings = configData.GetShiftVirtualSticks(modeIndex);
+            for (var layer = 0; layer < layerTotal && layer < configData.LayersCount; layer++)
+            {
+                if (layer != modeIndex)
+                {
+                    if (modeIndex != 0)
+                    {
+                        continue;
+                    }
+                    BaseXBBindingCollection shiftCollection = bindingCollection.GetCollectionByLayer(layer);
+                    if (shiftCollection != null && shiftCollection.Contains(gamepadButton) && !shiftCollection[gamepadButton].IsInheritedBinding)
+                    {
+                        continue;
+                    }
+                }
+                maxDeflectionData.VirtualLeftStickMaxDeflection[layer] = (ushort)settings.VirtualLeftStick.MaxDeflection;
+                maxDeflectionData.VirtualRightStickMaxDeflection[layer] = (ushort)settings.VirtualRightStick.MaxDeflection;
+                maxDeflectionData.VirtualGyroMaxDeflection[layer] = (ushort)settings.VirtualGyro.MaxDeflection;
+                maxDeflectionData.VirtualGyroInitialDeflection[layer] = (ushort)settings.VirtualGyro.InitialDeflection;
+                maxDeflectionData.VirtualGyroMultiplierX[layer] = (ushort)settings.VirtualGyro.MultiplierX;
+            }
+
+            return maxDeflectionData;
+        }
     }
 }
