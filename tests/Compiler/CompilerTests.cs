@@ -1,13 +1,17 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 using BelsaZo;
+using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure;
+using reWASDCommon.Infrastructure.Enums;
 using reWASDCommon.MacroCompilers;
 using reWASDProtocol.Infrastructure.Enums;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Utils.Wrappers;
 using XBEliteWPF.Utils.XBUtilModel;
 using Xunit;
@@ -97,6 +101,66 @@ namespace Tests.Compiler
             var gyroPoints = PrepareCurve(ControllerType.Steam, gyro, new LicenseData(), out needAdvancedMapping);
             Assert.True(needAdvancedMapping);
             Assert.Equal(gyroDefaultPoints.Select(p => (p.TravelDistance, p.NewValue)), gyroPoints.Select(p => (p.TravelDistance, p.NewValue)));
+        }
+
+        /// <summary>Runs the per-layer gamepad hardware map for a two-layer Xbox 360 profile on slot 2.</summary>
+        private static JALRALIA_KERNEL_REMAP[,] HardwareMap(MainXBBindingCollection main, LicenseData licence, out bool needAdvancedMapping, out bool unmapping)
+        {
+            var analyzer = RuntimeHelpers.GetUninitializedObject(typeof(MacroCompiler.ConfigDataAnalyzer));
+            var remap = new JALRALIA_KERNEL_REMAP[15, 2];
+            var args = new object[] { analyzer, 2, main, remap, new REWASD_CONTROLLER_PROFILE(), ControllerType.Xbox360, (byte)2,
+                false, false, false, false, licence, null, false, false, "" };
+            typeof(MacroCompiler).GetMethod("PrepareGamepadHardwareProfileMap", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+            needAdvancedMapping = (bool)args[7];
+            unmapping = (bool)args[10];
+            return (JALRALIA_KERNEL_REMAP[,])args[3];
+        }
+
+        [Fact]
+        public void GamepadHardwareMapPutsEachLayersRemapInItsSlotAndGatesRemapsOnTheLicence()
+        {
+            var main = new MainXBBindingCollection();
+            new SubConfigData(null, main, ControllerFamily.Gamepad, 0);
+            main.AddShift(ShiftType.Common, -1);
+            var shift = main.ShiftXBBindingCollections[0];
+            shift[GamepadButton.BUTTON_1] = new XBBinding(shift, GamepadButtonDescription.Button1, GamepadButtonDescription.Unmapped);
+
+            // An unmap in layer 1 lands only there; layer 0 keeps the pad's own button (slot i holds i + 1).
+            var remap = HardwareMap(main, new LicenseData(), out var needAdvancedMapping, out var unmapping);
+            Assert.Equal(1, remap[2, 0].Gamepad.Buttons[0]);
+            Assert.Equal(0, remap[2, 1].Gamepad.Buttons[0]);
+            Assert.True(unmapping);
+            Assert.False(needAdvancedMapping);
+
+            // A hardware remap on an Xbox 360 pad needs the advanced mapping feature.
+            main[GamepadButton.BUTTON_2] = new XBBinding(main, GamepadButtonDescription.Button2, GamepadButtonDescription.Button3);
+            remap = HardwareMap(main, new LicenseData(), out needAdvancedMapping, out _);
+            Assert.True(needAdvancedMapping);
+            Assert.Equal(3, remap[2, 0].Gamepad.Buttons[1]);
+            Assert.Equal(3, remap[2, 1].Gamepad.Buttons[1]);
+            HardwareMap(main, new LicenseData(isAdvancedMappingFeatureUnlocked: true), out needAdvancedMapping, out _);
+            Assert.False(needAdvancedMapping);
+        }
+
+        [Fact]
+        public void MainLayerButtonLimitsReachOnlyTheLayersThatInheritIt()
+        {
+            var config = new ConfigData();
+            var main = new MainXBBindingCollection();
+            config.Add(new SubConfigData(config, main, ControllerFamily.Gamepad, 0));
+            config.AddShift();
+            config.AddShift();
+            config.GetShiftVirtualSticks(0).VirtualLeftStick.MaxDeflection = 16000;
+            config.GetShiftVirtualSticks(2).VirtualLeftStick.MaxDeflection = 20000;
+            var shift1 = main.ShiftXBBindingCollections[0];
+            shift1[GamepadButton.BUTTON_1] = new XBBinding(shift1, GamepadButtonDescription.Button1, GamepadButtonDescription.Button2);
+
+            MaxDeflectionData Limits(byte modeIndex) => (MaxDeflectionData)typeof(MacroCompiler).GetMethod("GamepadGenerateMaxDeflections", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { 3, main, GamepadButton.BUTTON_1, modeIndex });
+
+            // Layer 1 binds the button itself, so the main macro never runs there; layer 2 inherits it.
+            Assert.Equal(new ushort[] { 16000, 32768, 16000 }, Limits(0).VirtualLeftStickMaxDeflection);
+            Assert.Equal(new ushort[] { 32768, 32768, 20000 }, Limits(2).VirtualLeftStickMaxDeflection);
         }
 
         [Fact]
