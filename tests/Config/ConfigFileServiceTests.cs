@@ -6,13 +6,16 @@ using reWASDProtocol.Infrastructure.Enums;
 using reWASDCommon.Infrastructure.JSONModel;
 using reWASDCommon.Infrastructure.XML;
 using XBEliteWPF.Infrastructure.ExternalDeviceRelationsModel;
+using XBEliteWPF.Utils.XBUtilModel;
+using JalraLia.NET.Base.ColorStuff;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests.Config
 {
-    // The parts of loading and saving profiles that run without WPF. ConfigData (its overlay menu
-    // and LED colours) and the key table KeyScanCodeV2 (its drawings) load WPF, so ParseConfigFile,
-    // the JSON reader and writer and the XML readers' binding work are followed through the code.
+    // The parts of loading and saving profiles that run without WPF. The JSON reader's LED colour
+    // (System.Windows.Media.Color) and the key table KeyScanCodeV2 (its drawings) load WPF, so
+    // reading a profile, saving bindings and the XML migration are followed through the code.
     public class ConfigFileServiceTests : IDisposable
     {
         readonly string _dir = Directory.CreateTempSubdirectory("configfiles").FullName;
@@ -63,21 +66,24 @@ namespace Tests.Config
         }
 
         [Fact]
-        public void ProfileFailingTheSchemaIsRefusedBeforeAnythingIsRead()
+        public void MissingFileAndFileFailingTheSchemaAreRefused()
         {
+            var service = new ConfigFileService();
             string valid = Write("valid.rewasd", """{ "schemaVersion": 3.0, "devices": { "hardware": [ { "id": 1, "name": "gamepad" } ] } }""");
             string noDevices = Write("nodevices.rewasd", """{ "schemaVersion": 3.0, "config": { "appName": "Game" } }""");
             string badDevice = Write("baddevice.rewasd", """{ "schemaVersion": 3.0, "devices": { "hardware": [ { "id": 1, "name": "pad" } ] } }""");
 
-            Assert.True(new ConfigJSON_3_0().SchemaValidateConfig(valid));
-
-            // ParseConfigFile turns this exception into false; the refusal comes before the data
-            // (not given here) is touched.
-            foreach (var refused in new[] { noDevices, badDevice })
+            // Refused before the reader gives the data its five layers.
+            foreach (var refused in new[] { Path.Combine(_dir, "none.rewasd"), noDevices, badDevice })
             {
-                var e = Assert.Throws<InvalidDataException>(() => new ConfigJSON_3_0().ReadBindingsFromFile(refused, null, out var result, null, true));
-                Assert.Contains("schema 3.0", e.Message);
+                Assert.False(service.ParseConfigFile(refused, out var data, out _), refused);
+                Assert.Equal(1, data.LayersCount);
             }
+
+            // A profile passing the schema is read into five layers (here the read then stops in
+            // the LED reader, which loads WPF, so its result is not asserted).
+            service.ParseConfigFile(valid, out var read, out _);
+            Assert.Equal(5, read.LayersCount);
         }
 
         [Fact]
@@ -102,14 +108,44 @@ namespace Tests.Config
 
     }
 
-    // Writing the relations file asks the mapping service to open the file to every user, so this
-    // runs with the service tests, against their stand-in.
+    // Writing a profile or the relations file asks the mapping service to open the file to every
+    // user, so these run with the service tests, against their stand-in.
     [Collection(Tests.Service.ServicePipeCollection.Name)]
-    public class RelationsFileTests : IDisposable
+    public class SavedFilesTests : IDisposable
     {
-        readonly string _dir = Directory.CreateTempSubdirectory("relations").FullName;
+        readonly string _dir = Directory.CreateTempSubdirectory("saved").FullName;
 
-        public void Dispose() => Directory.Delete(_dir, true);
+        // The program joins folder and name with '\'; off Windows that names a file beside the folder.
+        string Saved(string name) => _dir + "\\" + name;
+
+        public void Dispose()
+        {
+            File.Delete(Saved("Game.rewasd"));
+            Directory.Delete(_dir, true);
+        }
+
+        [Fact]
+        public void ProfileIsSavedAsJson30UnderTheRewasdName()
+        {
+            // A loaded profile has five layers; the settings here touch no key (every binding
+            // reaches the key table, which loads WPF).
+            var data = XBUtils.CreateConfigData(false);
+            data.SetLayersCount(5);
+            data.AdditionalData[0].LEDSettings.LEDColorMode = LEDColorMode.Breath;
+            data.AdditionalData[0].LEDSettings.LEDColor = new zColor(255, 1, 2, 3);
+            data.AdditionalData[2].LEDSettings.LEDColorMode = LEDColorMode.Solid;
+            data.AdditionalData[2].LEDSettings.LEDColor = new zColor(255, 4, 5, 6);
+
+            Assert.True(new ConfigFileService().SaveConfigFile(Path.Combine(_dir, "Game.xml"), data, out var exception), exception?.ToString());
+
+            string saved = Saved("Game.rewasd");
+            Assert.True(new ConfigJSON_3_0().SchemaValidateConfig(saved));
+            var json = JObject.Parse(File.ReadAllText(saved));
+            Assert.Equal(3.0, (double)json["schemaVersion"]);
+            var led = json["config"]["led"];
+            Assert.Equal(("breath", "[1,2,3]"), ((string)led["default"]["mode"], led["default"]["colors"][0].ToString(Newtonsoft.Json.Formatting.None)));
+            Assert.Equal((2, "solid", "[4,5,6]"), ((int)led["shifts"][0]["shiftId"], (string)led["shifts"][0]["mode"], led["shifts"][0]["colors"][0].ToString(Newtonsoft.Json.Formatting.None)));
+        }
 
         [Fact]
         public void RelationsFileRoundTrips()
