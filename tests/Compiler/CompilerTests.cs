@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -11,7 +12,10 @@ using reWASDCommon.MacroCompilers;
 using reWASDProtocol.Infrastructure.Enums;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
+using XBEliteWPF.Utils.Extensions;
+using XBEliteWPF.Utils.MacroData;
 using XBEliteWPF.Utils.Wrappers;
 using XBEliteWPF.Utils.XBUtilModel;
 using Xunit;
@@ -19,12 +23,54 @@ using Xunit;
 namespace Tests.Compiler
 {
     /// <summary>
-    /// The profile compiler's pieces that build without WPF: a stick curve with a dead zone turned
-    /// into deflection commands, the licence gate on curves, the variable scripts and the JSON
-    /// context of the enable-remap request.
+    /// The profile compiler's entry points that run without WPF (see README, "Profile compiler"),
+    /// on configs built through the model: a stick curve with a dead zone, the licence gates, the
+    /// per-layer hardware remap and the layer manager that switches it, a macro and a hold shift
+    /// compiled into the macro table, the shared button routines, the variable scripts and the
+    /// JSON context of the enable-remap request.
     /// </summary>
     public class CompilerTests
     {
+        /// <summary>One gamepad sub config with a main and one shift layer.</summary>
+        private static ConfigData TwoLayerPad(out MainXBBindingCollection main, out BaseXBBindingCollection shift)
+        {
+            var config = new ConfigData();
+            main = new MainXBBindingCollection();
+            config.Add(new SubConfigData(config, main, ControllerFamily.Gamepad, 0));
+            config.AddShift();
+            shift = main.ShiftXBBindingCollections[0];
+            return config;
+        }
+
+        /// <summary>The analyzer as CompileConfigToControllerProfileSlot makes it when no controller is connected.</summary>
+        private static MacroCompiler.ConfigDataAnalyzer Analyzer(ConfigData config, LicenseData licence) =>
+            new MacroCompiler.ConfigDataAnalyzer(config, licence, null, false, false, 0, 0, config.VirtualDevicePerformance, null);
+
+        private static object[] CallCompiler(string name, params object[] args)
+        {
+            typeof(MacroCompiler).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+            return args;
+        }
+
+        private static int IndexOf(byte[] bytes, byte[] part) =>
+            Enumerable.Range(0, bytes.Length - part.Length + 1).FirstOrDefault(i => bytes.Skip(i).Take(part.Length).SequenceEqual(part), -1);
+
+        /// <summary>Compiles a binding's activators for a pad on slot 0 (bit 1), as CompileGamepadBinding does.</summary>
+        private static bool CompileActivators(ConfigData config, XBBinding binding, LicenseData licence, out bool needMacro, out bool needAdvancedMapping)
+        {
+            var profile = REWASD_CONTROLLER_PROFILE.CreateBlankInstance();
+            var conditions = new List<MacroCompiler.MaskItemConditionCompiler>();
+            var types = new List<ControllerType> { ControllerType.Xbox360 };
+            var masks = new List<int> { 1 };
+            var limits = new MaxDeflectionData();
+            limits.InitMaxDeflectionData(config.LayersCount);
+            bool cheats = false, needRapidFire = false, needRadialMenu = false;
+            needMacro = needAdvancedMapping = false;
+            return binding.MacroCompilerButtonBinding.CompileActivators(Analyzer(config, licence), ref profile, ref conditions, ref types, ref masks, true, false, false,
+                ref cheats, licence, new MouseData(), new KeyboardData(), limits, binding.HostCollection.SubConfigData.MainXBBindingCollection.VirtualDeviceSettings,
+                ref needMacro, ref needRapidFire, ref needAdvancedMapping, ref needRadialMenu, false);
+        }
+
         private static List<JALRALIA_GAMEPAD_STICK_DEFLECTION_POINT> PrepareCurve(ControllerType controllerType,
             XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups.BaseDirectionalAnalogGroup group, LicenseData licence, out bool needAdvancedMapping)
         {
@@ -161,6 +207,117 @@ namespace Tests.Compiler
             // Layer 1 binds the button itself, so the main macro never runs there; layer 2 inherits it.
             Assert.Equal(new ushort[] { 16000, 32768, 16000 }, Limits(0).VirtualLeftStickMaxDeflection);
             Assert.Equal(new ushort[] { 32768, 32768, 20000 }, Limits(2).VirtualLeftStickMaxDeflection);
+        }
+
+        [Fact]
+        public void MacroOfAButtonGoesToTheMacroTableOrIsLeftOutWithoutTheLicence()
+        {
+            var config = TwoLayerPad(out var main, out _);
+            var binding = main[GamepadButton.BUTTON_1];
+            var macro = binding.SingleActivator.MacroSequence;
+            macro.MacroSequenceType = MacroSequenceType.Onetime;
+            macro.Add(new MacroGamepadBinding(GamepadButtonDescription.Button3, MacroKeyType.Down));
+            macro.Add(new MacroPause(50));
+            macro.Add(new MacroGamepadBinding(GamepadButtonDescription.Button3, MacroKeyType.Up));
+
+            Assert.True(CompileActivators(config, binding, new LicenseData(isMacroFeatureUnlocked: true, isAdvancedMappingFeatureUnlocked: true), out var needMacro, out var needAdvancedMapping));
+            Assert.False(needMacro || needAdvancedMapping);
+            byte[] press = binding.MacroCompilerButtonBinding.CompiledPressMacroBytes;
+            byte[] release = binding.MacroCompilerButtonBinding.CompiledReleaseMacroBytes;
+            // Virtual pad (output bit 0x8000) button 3 down, a 50 ms delay, button 3 up, return.
+            Assert.Equal(new byte[] { 0x5A, 0x00, 0x80, 2, 0, 0x15, 50, 0, 0, 0, 0x5B, 0x00, 0x80, 2, 0, 0 }, press);
+            Assert.Empty(release);
+
+            // The entry of the slot's macro table: offsets of the two streams, the trigger button and its controller mask.
+            var args = CallCompiler("AddMacrosToList", REWASD_CONTROLLER_PROFILE.CreateBlankInstance(), 0u, 0, binding, new List<byte[]>(), 0u, 0u,
+                new ushort[] { 0x8001, 0, 0, 0 }, new ushort[] { 1, 0, 0, 0 }, 202u, 0u, 0u, binding.FeatureFlags, false, false, false, false, false, "");
+            var profile = (REWASD_CONTROLLER_PROFILE)args[0];
+            Assert.Equal(1u, (uint)profile.NumMacroButtons);
+            Assert.Equal((0u, (uint)press.Length), (profile.Buttons[0].PressMacro, profile.Buttons[0].ReleaseMacro));
+            Assert.Equal((0x8001, 1), (profile.Buttons[0].Buttons[0].ButtonAndFlags, profile.Buttons[0].Buttons[0].ControllerMask));
+            Assert.Equal(12u, profile.Buttons[0].FeatureFlags); // advanced mapping (4) and macro (8) in use
+            Assert.Equal(new[] { press, release }, (List<byte[]>)args[4]);
+            Assert.Equal(press.Length + release.Length, (int)(uint)args[5]);
+
+            // Held until release, two pad commands need the advanced mapping feature: nothing is compiled.
+            macro.MacroSequenceType = MacroSequenceType.HoldUntilRelease;
+            Assert.False(CompileActivators(config, binding, new LicenseData(isMacroFeatureUnlocked: true), out _, out needAdvancedMapping));
+            Assert.True(needAdvancedMapping);
+            Assert.False(binding.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull);
+        }
+
+        [Fact]
+        public void ShiftButtonJumpsToItsLayerAsHoldOrToggleAsTheLicenceAllows()
+        {
+            var config = TwoLayerPad(out var main, out var shift);
+            var hold = main[GamepadButton.BUTTON_5];
+            hold.SingleActivator.JumpToShift = 1;
+            shift[GamepadButton.BUTTON_5].ActivatorXBBindingDictionary.FillEmpty(ActivatorType.Release);
+            shift[GamepadButton.BUTTON_5].ReleaseActivator.JumpToShift = 0;
+            var toggle = main[GamepadButton.BUTTON_6];
+            toggle.SingleActivator.JumpToShift = 1;
+            shift[GamepadButton.BUTTON_6].SingleActivator.JumpToShift = 0;
+
+            byte[] JumpToLayer(XBBinding binding, LicenseData licence, out bool needRapidFire)
+            {
+                var profile = REWASD_CONTROLLER_PROFILE.CreateBlankInstance();
+                var conditions = new List<MacroCompiler.MaskItemConditionCompiler>();
+                var types = new List<ControllerType> { ControllerType.Xbox360 };
+                var masks = new List<int> { 1 };
+                bool needMacro = false, needAdvanced = false, needRadial = false;
+                needRapidFire = false;
+                Assert.True(binding.MacroCompilerButtonBinding.CompileJumpToLayer(Analyzer(config, licence), config.LayersCount, ref profile, ref conditions, ref types, ref masks,
+                    false, licence, main.VirtualDeviceSettings, ref needMacro, ref needRapidFire, ref needAdvanced, ref needRadial));
+                return binding.MacroCompilerButtonBinding.CompiledPressMacroBytes;
+            }
+
+            // Runs in layer 0 only (209 on the current-layer variable, 27 bytes); a hold shift then sets
+            // global 45 to 0 through local 32, a toggle writes 206, 45, 1; both switch the mode to layer 1 (202, 32, 1).
+            var rapidFire = new LicenseData(isTurboFeatureUnlocked: true, isToggleFeatureUnlocked: true);
+            byte[] press = JumpToLayer(hold, rapidFire, out var needRapidFire);
+            Assert.False(needRapidFire);
+            Assert.Equal(new byte[] { 209, (byte)MacroCompiler.GlobalVar.CurrentLayer, 0, 27, 0 }, press.Take(5));
+            Assert.Equal(new byte[] { 150, 32, 0, 0, 201, 45, 32, 150, 32, 0, 0, 202, 32, 1 }, press.Skip(5).Take(14));
+            Assert.Equal(new byte[] { 206, 45, 1, 150, 32, 0, 0, 202, 32, 1 }, JumpToLayer(toggle, rapidFire, out _).Skip(5).Take(10));
+
+            // Without turbo and toggle a toggle shift is compiled as a hold shift and the feature is flagged.
+            Assert.Equal(press, JumpToLayer(toggle, new LicenseData(), out needRapidFire));
+            Assert.True(needRapidFire);
+        }
+
+        [Fact]
+        public void LayerManagerSwitchesInEachLayersRemapOfEveryControllerInTheProfile()
+        {
+            var config = TwoLayerPad(out var main, out var shift);
+            main[GamepadButton.BUTTON_2] = new XBBinding(main, GamepadButtonDescription.Button2, GamepadButtonDescription.Button3);
+            shift[GamepadButton.BUTTON_1] = new XBBinding(shift, GamepadButtonDescription.Button1, GamepadButtonDescription.Button4);
+            var remap = HardwareMap(main, new LicenseData(isAdvancedMappingFeatureUnlocked: true), out _, out _);
+            var profileWithPad = REWASD_CONTROLLER_PROFILE.CreateBlankInstance();
+            profileWithPad.Id[2] = 0x10;
+            profileWithPad.Type[2] = (uint)ControllerType.Xbox360;
+            var args = CallCompiler("CompileLayerManager", 2, remap, profileWithPad, config, new MacroCompiler.RadialMenuVirtualGlobalButtons(),
+                new LicenseData(), 0u, 0u, new List<byte[]>(), 0u, false);
+            byte[] script = ((List<byte[]>)args[8])[0];
+            Assert.Equal(178, ((REWASD_CONTROLLER_PROFILE)args[2]).Buttons[0].MaxVarNumber);
+            // Each layer's case (0xCC on the layer variable) holds the pad's slot bit (slot 2) and its 128-byte remap of that layer.
+            for (byte layer = 0; layer < 2; layer++)
+            {
+                int at = IndexOf(script, new byte[] { 0xCC, (byte)MacroCompiler.LocalVar.Temp3, layer, 3, 0, 6 });
+                Assert.True(at > 0);
+                Assert.Equal(new byte[] { 0xEC, 0x04, 0x00 }.Concat(remap[2, layer].GetBytes(ControllerType.Xbox360)), script.Skip(at + 8).Take(3 + 128));
+            }
+        }
+
+        [Fact]
+        public void SharedButtonRoutinesHoldThreeVariablesPerLayer()
+        {
+            // Release: every layer's button, mapping and mapping-lock variable, then the four specials.
+            byte[] release = MacroCompiler.CompileVirtualGlobalDigitalButtonCommonFunctionRelease(2);
+            Assert.Equal(new byte[] { 0x96, 34, 0, 0 }, release.Take(4));
+            Assert.Equal(new byte[] { 163, 164, 176, 177, 189, 190, 158, 159, 160, 161 }, Enumerable.Range(0, 10).Select(i => release[4 + 8 * i + 2]));
+            Assert.Equal(new byte[] { 8, 102 }, release.Skip(84));
+            Assert.Equal(new byte[] { 8, 91 }, MacroCompiler.CompileVirtualGlobalDigitalButtonCommonFunctionProcess(13).TakeLast(2));
+            Assert.Null(MacroCompiler.CompileVirtualGlobalDigitalButtonCommonFunctionProcess(14));
         }
 
         [Fact]
