@@ -10,6 +10,7 @@ using reWASDCommon.Infrastructure;
 using reWASDCommon.Infrastructure.Enums;
 using reWASDCommon.MacroCompilers;
 using reWASDProtocol.Infrastructure.Enums;
+using XBEliteWPF.DataModels.ControllerProfileInfo;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
@@ -45,6 +46,13 @@ namespace Tests.Compiler
         /// <summary>The analyzer as CompileConfigToControllerProfileSlot makes it when no controller is connected.</summary>
         private static MacroCompiler.ConfigDataAnalyzer Analyzer(ConfigData config, LicenseData licence) =>
             new MacroCompiler.ConfigDataAnalyzer(config, licence, null, false, false, 0, 0, config.VirtualDevicePerformance, null);
+
+        /// <summary>User settings with every option off.</summary>
+        public class SettingsAllOff : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo method, object[] args) =>
+                method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+        }
 
         private static object[] CallCompiler(string name, params object[] args)
         {
@@ -306,6 +314,28 @@ namespace Tests.Compiler
                 Assert.True(at > 0);
                 Assert.Equal(new byte[] { 0xEC, 0x04, 0x00 }.Concat(remap[2, layer].GetBytes(ControllerType.Xbox360)), script.Skip(at + 8).Take(3 + 128));
             }
+        }
+
+        [Fact]
+        public void SlotManagerProfileSwitchesProfilesWithAnElitePadsOwnSlot()
+        {
+            var pads = new ControllerProfileInfoCollection { ControllerFamily = ControllerFamily.Gamepad };
+            pads.ControllerProfileInfos[0].Id = 0x10;
+            pads.ControllerProfileInfos[0].ControllerType = ControllerType.XboxElite2;
+            var profiles = REWASD_CONTROLLER_PROFILE_EX.CreateBlankInstance(7);
+            profiles.ServiceProfileIds = new ushort[] { 0x111, 0x222, 0x333, 0x444 };
+
+            // Without the slot feature the hotkeys are left out; the pad's own slot switch is compiled.
+            Assert.True(MacroCompiler.CompileSlotManagerProfile(ref profiles, new LicenseData(), new[] { pads }, null, null, null, null, null,
+                DispatchProxy.Create<XBEliteWPF.Services.Interfaces.IUserSettingsService, SettingsAllOff>()));
+            var profile = profiles.SlotManagerProfile;
+            Assert.Equal((7ul << 32) | (ulong)XBEliteWPF.Infrastructure.reWASDMapping.PointSelectors.eGuiContextFlags.SlotManager, profile.GuiContext);
+            Assert.Equal(3u, (uint)profile.NumMacroButtons);
+            // Entry 0 seeds the slot variable; entries 1 and 2 run on the Elite 2's slot buttons (19, 20) of pad 0.
+            Assert.Equal(new (ushort, ushort)[] { (0, 0), (19, 1), (20, 1) }, profile.Buttons.Take(3).Select(b => (b.Buttons[0].ButtonAndFlags, b.Buttons[0].ControllerMask)));
+            // In slot 4 the other three profiles are stopped (231) and slot 4's started (230).
+            byte[] press = profile.Macros.Skip((int)profile.Buttons[1].PressMacro).Take((int)(profile.Buttons[1].ReleaseMacro - profile.Buttons[1].PressMacro)).ToArray();
+            Assert.Equal(new byte[] { 174, 158, 4, 0, 3, 0, 6, 12, 0, 231, 0x11, 1, 231, 0x22, 2, 231, 0x33, 3, 230, 0x44, 4, 0 }, press.TakeLast(22));
         }
 
         [Fact]
