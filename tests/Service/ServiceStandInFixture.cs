@@ -27,6 +27,10 @@ namespace Tests.Service
         public const ulong NewPadAddress = 0x001A7DDA7114;
 
         private const string Devices = @"{
+  ""Controllers"": [
+    { ""Id"": 4660, ""Type"": 2, ""ConnectionType"": 1, ""VendorId"": 1118, ""ProductId"": 2821, ""Buttons"": [ 1 ], ""LeftTrigger"": 500, ""LeftStickY"": 8000 },
+    { ""Id"": 4661, ""Type"": 4, ""ConnectionType"": 2, ""VendorId"": 1118, ""ProductId"": 2885 }
+  ],
   ""Radios"": [ { ""Flags"": 1 } ],
   ""BluetoothDevices"": [
     { ""Address"": 113780617491, ""ClassOfDevice"": 1288, ""Paired"": true, ""Name"": ""Paired pad"" },
