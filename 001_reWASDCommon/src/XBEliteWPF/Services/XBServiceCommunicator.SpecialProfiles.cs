@@ -11,9 +11,9 @@ namespace XBEliteWPF.Services
         public static XBServiceCommunicator Instance { get; private set; }
 
         /// <summary>
-        /// The special profiles are the ones bit 1 of the profile's second flag byte marks: the
-        /// newer profile extensions call it IsSpecialProfilePresent, the ones built here
-        /// IsNintendoConsoleHoneypotPresent, so they are the Nintendo console honeypot profiles and
+        /// The special profiles are the ones bit 1 of the profile's second flag byte marks (the
+        /// built profile extensions' IsSpecialProfilePresent; the older copy calls it
+        /// IsNintendoConsoleHoneypotPresent), so they are the Nintendo console honeypot profiles and
         /// are deleted as those are.
         /// </summary>
         public async Task DeleteSpecialProfiles()
