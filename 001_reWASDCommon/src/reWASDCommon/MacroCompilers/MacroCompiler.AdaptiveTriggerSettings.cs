@@ -86,6 +86,47 @@ namespace reWASDCommon.MacroCompilers
         }
 
         /// <summary>
+        /// The main layer's trigger effects, played when the main layer (or a shift that inherits
+        /// it) becomes active. Returns null only for non-DualSense controllers. A trigger with main
+        /// settings gets its effect; a trigger that only some shift sets gets a reset, so leaving
+        /// that shift clears its effect. skipLeftTrigger and skipRightTrigger leave one trigger
+        /// out, for a shift that inherits only the other one. Left bytes come before right bytes.
+        /// </summary>
+        private static byte[] CompileAdaptiveTriggerSettings(byte controllerIndex, ControllerTypeEnum controllerType, MainXBBindingCollection bindingCollection, bool skipLeftTrigger, bool skipRightTrigger)
+        {
+            if (!controllerType.IsAnySonyDualSense())
+                return null;
+
+            List<byte[]> macroList_sony_adaptive_triggers = new List<byte[]>();
+
+            if (!skipLeftTrigger)
+            {
+                if (bindingCollection.IsMainAdaptiveLeftTriggerSettingsPresent())
+                {
+                    byte[] macro = CompileSonyDualSenseAdaptiveTriggerEffects(controllerIndex, Stick.Left, bindingCollection.AdaptiveLeftTriggerSettings);
+                    if (macro != null)
+                        macroList_sony_adaptive_triggers.Add(macro);
+                }
+                else if (bindingCollection.IsAnyShiftAdaptiveLeftTriggerSettingsPresent())
+                    macroList_sony_adaptive_triggers.Add(CompileSonyDualSenseAdaptiveTriggerResetEffects(controllerIndex, Stick.Left));
+            }
+
+            if (!skipRightTrigger)
+            {
+                if (bindingCollection.IsMainAdaptiveRightTriggerSettingsPresent())
+                {
+                    byte[] macro = CompileSonyDualSenseAdaptiveTriggerEffects(controllerIndex, Stick.Right, bindingCollection.AdaptiveRightTriggerSettings);
+                    if (macro != null)
+                        macroList_sony_adaptive_triggers.Add(macro);
+                }
+                else if (bindingCollection.IsAnyShiftAdaptiveRightTriggerSettingsPresent())
+                    macroList_sony_adaptive_triggers.Add(CompileSonyDualSenseAdaptiveTriggerResetEffects(controllerIndex, Stick.Right));
+            }
+
+            return macroList_sony_adaptive_triggers.SelectMany(x => x).ToArray();
+        }
+
+        /// <summary>
         /// Returns null for a stick other than Left or Right. Otherwise it returns 12 four-byte
         /// messages: a header with mode 5, ten zeroed slots, then the trigger command.
         /// </summary>
