@@ -7,6 +7,7 @@ using BelsaZo;
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure;
 using reWASDCommon.Infrastructure.Enums;
+using reWASDCommon.Infrastructure.KeyBindingsModel;
 using reWASDCommon.MacroCompilers;
 using reWASDProtocol.Infrastructure.Enums;
 using XBEliteWPF.Infrastructure;
@@ -190,6 +191,29 @@ namespace Tests.Compiler
             Assert.Equal("42", back.CurrentControllerId);
             Assert.True(back.IsAllControllersOffline);
             Assert.True(back.ShowGuiMessages);
+        }
+
+        [Fact]
+        public void MainLayerTriggerEffectIsCompiledAndAShiftOnlyTriggerIsReset()
+        {
+            var main = new MainXBBindingCollection();
+            new SubConfigData(null, main, ControllerFamily.Gamepad, 0);
+            main.AddShift(ShiftType.Common, -1);
+            main.AdaptiveLeftTriggerSettings = new AdaptiveTriggerSettings(AdaptiveTriggerPreset.Custom) { Mode = 1, StartResistance = 3, Force = 7 };
+            main.ShiftXBBindingCollections[0].AdaptiveRightTriggerSettings = new AdaptiveTriggerSettings(AdaptiveTriggerPreset.Custom) { Mode = 2, Force = 9 };
+            var method = typeof(MacroCompiler).GetMethod("CompileAdaptiveTriggerSettings", BindingFlags.NonPublic | BindingFlags.Static);
+
+            var bytes = (byte[])method.Invoke(null, new object[] { (byte)2, ControllerType.SonyDualSenseUSB, main, false, false });
+            // Left: mode header, ten cleared slots, the mode-1 parameters, the trigger command for controller bit 4.
+            Assert.Equal(56 + 48, bytes.Length);
+            Assert.Equal(new byte[] { 150, 50, 1, 0 }, bytes.Take(4));
+            Assert.Equal(new byte[] { 150, 51, 3, 0, 150, 52, 7, 0, 88, 4, 0, 50 }, bytes.Skip(44).Take(12));
+            // Right has only a shift effect: the main layer resets it (mode 5, no parameters).
+            Assert.Equal(new byte[] { 150, 50, 5, 0 }, bytes.Skip(56).Take(4));
+            Assert.Equal(new byte[] { 89, 4, 0, 50 }, bytes.Skip(100));
+
+            Assert.Empty((byte[])method.Invoke(null, new object[] { (byte)2, ControllerType.SonyDualSenseUSB, main, true, true }));
+            Assert.Null(method.Invoke(null, new object[] { (byte)2, ControllerType.Xbox360, main, false, false }));
         }
     }
 }
