@@ -2073,7 +2073,7 @@ namespace reWASDCommon.MacroCompilers
 
                                             if (layer - 1 < gamepadXBBindingCollection.ShiftXBBindingCollections.Count)
                                             {
-                                                if (!CompilePeripheralShift(ref controllerInfos, controllerIndex, keyboardCompiledCount, keyboardCompiledCount, controllerInfoFromFullControllersListNew,
+                                                if (!CompilePeripheralShift(ref controllerInfos, controllerIndex, keyboardCompiledCount, mouseCompiledCount, controllerInfoFromFullControllersListNew,
                                                     ref jalraLiaKernelRemapArray, ref controllerProfile, gamepadXBBindingCollection, ref VariableOffset, ref virtualGlobalButtons,
                                                     configDataAnalyzer, ref macroCounter, layer - 1, ref needMacroFeature, ref needRapidFireFeature, ref needAdvancedMappingFeature, ref needMobileControllerFeature, ref needRadialMenuFeature, ref needFeatureAdditionalInfo,
                                                     ref totalMacroSizeError, ref slotMacroList, ref currentMacroIndex, ref isExternalStickyScroll, licenseData, ref multiTapTimeHoldCollection, logTag))

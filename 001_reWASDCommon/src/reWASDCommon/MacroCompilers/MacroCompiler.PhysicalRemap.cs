@@ -80,7 +80,7 @@ namespace reWASDCommon.MacroCompilers
                     }
 
                     VirtualGlobalDigitalButton virtualGlobalButton = virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, controllerIndexBitmask,
-                        new AssociatedControllerButtonCompiler(sourceButton), (byte)modeIndex, true);
+                        new AssociatedControllerButtonCompiler(sourceButton), GetMappingsLayer((byte)modeIndex), true);
                     if (virtualGlobalButton == null || !virtualGlobalButton.IsValid())
                     {
                         Tracer.TraceWrite($"RemapPaddlesOnPhysical: GetVirtualGlobalButton failed. Gamepad [{controllerType.GetLetter()} {controllerIndex}: {sourceButton}] layer {modeIndex}");
