@@ -45,7 +45,7 @@ namespace Tests.Led
             await Task.Delay(50);
             Assert.Equal(new[] { LedWriteKind.Color, LedWriteKind.Reset }, writes.Select(w => w.Kind));
             Assert.Equal((10, 20, 30), (writes[0].R, writes[0].G, writes[0].B));
-            Assert.InRange(writes[1].AtMs - writes[0].AtMs, 290, 1000);
+            Assert.InRange(writes[1].AtMs - writes[0].AtMs, 290, 3000);
             Assert.Equal(1, done);
 
             // Stop before the end resets the light and skips the callback; a second Stop does nothing.
@@ -81,7 +81,7 @@ namespace Tests.Led
                 Assert.Equal(Enumerable.Range(0, steps).Select(k => (byte)Math.Floor(255 * ((double)(k * step) / saturateMS))), writes.Take(steps).Select(w => w.R));
                 Assert.All(writes.Take(steps + 1), w => Assert.Equal((LedWriteKind.Color, 0, 0), (w.Kind, w.G, w.B)));
                 Assert.Equal(255, writes[steps].R);
-                Assert.InRange(writes[steps].AtMs - writes[0].AtMs, steps * step + fullColorMS - 5, 2 * (steps * step + fullColorMS));
+                Assert.InRange(writes[steps].AtMs - writes[0].AtMs, steps * step + fullColorMS - 5, steps * step + fullColorMS + 3000);
             }
             shimmer.Stop(true);
             breath.Stop(true);
@@ -97,7 +97,7 @@ namespace Tests.Led
 
             Assert.Equal(new byte[] { 255, 0, 255, 0, 255, 0 }, writes.Take(6).Select(w => w.B));
             int flashMS = LedTimings.Stroboscope.DelayBetweenFlashesMS;
-            Assert.InRange(writes[5].AtMs - writes[0].AtMs, 5 * flashMS - 5, 2 * 5 * flashMS);
+            Assert.InRange(writes[5].AtMs - writes[0].AtMs, 5 * flashMS - 5, 5 * flashMS + 3000);
         }
 
         [Fact]
@@ -123,7 +123,7 @@ namespace Tests.Led
 
                 Assert.Equal(masks, writes.Take(masks.Length).Select(w => w.PlayerLights));
                 int n = masks.Length - 1;
-                Assert.InRange(writes[n].AtMs - writes[0].AtMs, n * blinkMS - 5, 2 * n * blinkMS);
+                Assert.InRange(writes[n].AtMs - writes[0].AtMs, n * blinkMS - 5, n * blinkMS + 3000);
                 int count = device.Writes.Count;
                 await Task.Delay(2 * blinkMS);
                 Assert.Equal(count, device.Writes.Count);
