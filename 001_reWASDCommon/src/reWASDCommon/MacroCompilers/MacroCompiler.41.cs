@@ -2029,7 +2029,7 @@ namespace reWASDCommon.MacroCompilers
                                                 ContainerId = controllerInfoFromFullControllersList.ContainerId
                                             };
 
-                                            if (layer - 1 < gamepadXBBindingCollection.ShiftXBBindingCollections.Count && !CompilePeripheralShift(ref controllerInfos, controllerIndex, keyboardCompiledCount, keyboardCompiledCount, controllerInfoFromFullControllersListNew,
+                                            if (layer - 1 < gamepadXBBindingCollection.ShiftXBBindingCollections.Count && !CompilePeripheralShift(ref controllerInfos, controllerIndex, keyboardCompiledCount, mouseCompiledCount, controllerInfoFromFullControllersListNew,
                                                 ref jalraLiaKernelRemapArray, ref controllerProfile, gamepadXBBindingCollection, ref VariableOffset, ref virtualGlobalButtons,
                                                 configDataAnalyzer, ref macroCounter, layer - 1, ref needMacroFeature, ref needRapidFireFeature, ref needAdvancedMappingFeature, ref needMobileControllerFeature, ref needRadialMenuFeature, ref needFeatureAdditionalInfo,
                                                 ref totalMacroSizeError, ref slotMacroList, ref currentMacroIndex, ref isExternalStickyScroll, licenseData, ref multiTapTimeHoldCollection, logTag))
