@@ -36,16 +36,13 @@ namespace ServiceStandIn
         }
 
         /// <summary>
-        /// How many bytes the request of this command holds, header included: the client sends the
-        /// whole ADD_ENGINE_CONTROLLER struct though its header counts 16, and a profile with its
-        /// 16-byte head; every other request is as long as its header says.
+        /// How many bytes the request of this command holds, header included: the client sends a
+        /// profile with its 16-byte head; every other request is as long as its header says.
         /// </summary>
         public static int RequestLength(uint command, uint headerSize)
         {
             switch (command)
             {
-                case REWASD_COMMAND_ADD_ENGINE_CONTROLLER:
-                    return ServiceStructSizes.REWASD_ADD_ENGINE_CONTROLLER_REQUEST_SIZE;
                 case REWASD_COMMAND_ADD_PROFILE:
                     return ServiceStructSizes.REWASD_ADD_PROFILE_REQUEST_SIZE;
                 default:

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -24,6 +25,10 @@ namespace Tests.Service
     {
         private static readonly TimeSpan Limit = TimeSpan.FromSeconds(30);
 
+        // A communicator's finalizer closes the pipe all its instances share, so every instance a
+        // test makes stays reachable until the tests end.
+        private static readonly List<object> Kept = new();
+
         [Fact]
         public async Task RadiosAndBluetoothDevicesComeFromTheServiceAndUnpairingChangesTheScan()
         {
@@ -48,6 +53,7 @@ namespace Tests.Service
         public async Task TheServiceAnswersItsVersionAndRefusesTheLicenceCommand()
         {
             var communicator = new LicensingCommunicator(null);
+            Kept.Add(communicator);
             bool inited = false;
             communicator.LicensingCommunicatorInited += () => inited = true;
             await communicator.ReinitService(false).WaitAsync(Limit);
@@ -130,7 +136,7 @@ namespace Tests.Service
         }
 
         [Fact]
-        public async Task ControllersTheServiceHoldsAreListedAndAPadsPressedButtonsRead()
+        public async Task ControllersTheServiceHoldsAreListedAPadsPressedButtonsReadAndEngineControllersAdded()
         {
             XBServiceCommunicator communicator = await Communicator.Value.WaitAsync(Limit);
             // GetControllersList names DTMessageBox; GetControllersResponse is the list it reads.
@@ -142,22 +148,33 @@ namespace Tests.Service
             var pad = await communicator.GetControllerPressedButtons(list.Controller[0].Id, list.Controller[0].Type, ControllerType.XboxOne).WaitAsync(Limit);
             Assert.Equal(new[] { GamepadButton.BUTTON_1, GamepadButton.BTN_LEFT_THUMBSTICK_UP }, pad.PressedButtons.Select(b => b.Button));
             Assert.Equal((500, 8000), ((int)pad.LeftTrigger, (int)pad.LeftStickY));
+
+            // The engine pipe: each reply is read whole, so the next one is its own.
+            Assert.Equal(0u, (await communicator.AddEngineController(0x5001).WaitAsync(Limit)).ServiceResponse.Header.Status);
+            Assert.Equal(0u, (await communicator.AddEngineController(0x5002).WaitAsync(Limit)).ServiceResponse.Header.Status);
+            var state = REWASD_CONTROLLER_STATE.CreateBlankInstance();
+            uint engine = JalraLiaReWASDService.REWASD_CONTROLLER_TYPE_ENGINE_GAMEPAD;
+            Assert.Equal(0u, (await communicator.SetEngineControllerState(0x5002, engine, state).WaitAsync(Limit)).ServiceResponse.Header.Status);
+            Assert.Equal((uint)Win32Error.ERROR_FILE_NOT_FOUND, (await communicator.SetEngineControllerState(0x5003, engine, state).WaitAsync(Limit)).ServiceResponse.Header.Status);
         }
 
         [Fact]
-        public async Task ConnectingFailsClearlyWhenNoServiceServesThePipe()
+        public async Task ALiteClientMadeWhileNoServiceServesThePipeIsAnsweredOnceOneDoes()
         {
             string pipeName = NativeNamedPipeClient.PipeName;
+            Kept.Add(XBServiceCommunicatorLite._instance);
+            XBServiceCommunicatorLite._instance = null;
             NativeNamedPipeClient.PipeName = "svc-test-nobody-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            XBServiceCommunicatorLite lite;
             try
             {
-                var communicator = new LicensingCommunicator(null);
-                await Assert.ThrowsAsync<TimeoutException>(() => communicator.ReinitService(false).WaitAsync(Limit));
+                lite = await XBServiceCommunicatorLite.GetInstance().WaitAsync(Limit);
             }
             finally
             {
                 NativeNamedPipeClient.PipeName = pipeName;
             }
+            Assert.Single(await lite.GetRadioInfoList().WaitAsync(Limit));
         }
     }
 

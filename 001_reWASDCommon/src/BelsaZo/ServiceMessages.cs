@@ -749,7 +749,7 @@ namespace BelsaZo
         }
     }
 
-    /// <summary>32 bytes; the client sends the first 16 (header and Id).</summary>
+    /// <summary>32 bytes, all sent.</summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct REWASD_ADD_ENGINE_CONTROLLER_REQUEST
     {

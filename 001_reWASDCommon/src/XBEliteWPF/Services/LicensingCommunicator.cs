@@ -91,7 +91,7 @@ namespace XBEliteWPF.Services
 
         /// <summary>
         /// Services are checked before connecting, and the flag is set only after Connect returns,
-        /// so waiting callers never reach an unconnected client.
+        /// so waiting callers reach an unconnected client only when no service accepted it.
         /// </summary>
         private async Task Init(bool checkServices)
         {

@@ -589,15 +589,15 @@ namespace XBEliteWPF.Services
                 if (id == 0)
                     return rResponse;
                 var request = REWASD_ADD_ENGINE_CONTROLLER_REQUEST.CreateBlankInstance();
-                // 4 + 4 + 8 = 16 bytes: two uint header fields followed by the ulong Id.
-                request.Header.Size = sizeof(uint) * 2 + sizeof(ulong); //REWASD_ADD_ENGINE_CONTROLLER_REQUEST
+                // The size table's 32 bytes: the whole struct is sent (header, Id, reserved bytes).
+                request.Header.Size = (uint)ServiceStructSizes.REWASD_ADD_ENGINE_CONTROLLER_REQUEST_SIZE;
                 request.Header.Command = (uint)REWASD_COMMANDS.REWASD_ADD_ENGINE_CONTROLLER_COMMAND;
                 request.Id = id;
                 var bytes = XBUtils.ObjectToByteArray(request);
                 if (bytes == null)
                     return rResponse;
 
-                byte[] response = await EngineControllerSendPipeRequst(bytes, 8u);
+                byte[] response = await EngineControllerSendPipeRequst(bytes, ServiceStructSizes.REWASD_ADD_ENGINE_CONTROLLER_RESPONSE_SIZE);
 
                 if (response != null && response.Length > 0)
                 {
@@ -2802,16 +2802,16 @@ namespace XBEliteWPF.Services
         }
         
         /// <summary>
-        /// Returns null when the pipe is not connected or the transaction throws; every caller
-        /// treats that as an invalid reply. The buffer always has responseSize bytes, whatever the
-        /// service actually wrote.
+        /// A pipe that is not connected is connected by Transact first. Returns null when that or
+        /// the transaction fails; every caller treats that as an invalid reply. The buffer always
+        /// has responseSize bytes, whatever the service actually wrote.
         /// </summary>
         private async Task<byte[]> SendPipeRequst(NativeNamedPipeClient pipeClient, byte[] dataToSend, uint responseSize)
         {
             byte[] response = null;
             try 
             { 
-                if (pipeClient.IsConnected())
+                if (pipeClient != null)
                 {        
                     byte[] pipeDataBuffer = new byte[responseSize];
                     await pipeClient.Transact(dataToSend, pipeDataBuffer, (int)responseSize);

@@ -330,16 +330,16 @@ namespace reWASDCommon.Services
         }
 
         /// <summary>
-        /// Allocates a reply buffer of exactly responseSize bytes. Returns null when the pipe is
-        /// not connected or Transact throws; the exception is only traced, so callers treat null as
-        /// no reply.
+        /// Allocates a reply buffer of exactly responseSize bytes. Transact connects a pipe that is
+        /// not connected first. Returns null when there is no pipe or Transact throws; the
+        /// exception is only traced, so callers treat null as no reply.
         /// </summary>
         private async Task<byte[]> SendPipeRequst(NativeNamedPipeClient pipeClient, byte[] dataToSend, UInt32 responseSize)
         {
             byte[] response = null;
             try
             {
-                if (pipeClient.IsConnected())
+                if (pipeClient != null)
                 {
                     var pipeDataBuffer = new byte[responseSize];
                     await pipeClient.Transact(dataToSend, pipeDataBuffer, (int)responseSize);

@@ -1,8 +1,9 @@
 /*
  * Client end of the mapping service's named pipe (\\.\pipe\reWASDService). Connect waits up to
- * CONNECT_TIMEOUT for the service's pipe to accept the connection and fails with a
- * TimeoutException when no service serves it; Transact writes one request and reads its reply
- * into the caller's buffer. Where the pipe carries messages (Windows) the reply is the next
+ * CONNECT_TIMEOUT for the service's pipe to accept the connection; when no service does, the
+ * failure is traced and the client stays unconnected. Transact connects a client that is not
+ * connected first (the same wait) and throws when that fails, then writes one request and reads
+ * its reply into the caller's buffer. Where the pipe carries messages (Windows) the reply is the next
  * message, otherwise the reply header is read first and then the rest of the Size it states, at
  * most responseSize bytes in all (or until the service closes the pipe).
  */
@@ -37,10 +38,11 @@ namespace JalraLia.NET.Common.Utils
             {
                 await pipe.ConnectAsync(CONNECT_TIMEOUT).ConfigureAwait(false);
             }
-            catch
+            catch (Exception e)
             {
                 pipe.Dispose();
-                throw;
+                Tracer.TraceException(e, nameof(Connect));
+                return;
             }
             _isMessageMode = false;
             if (OperatingSystem.IsWindows())
@@ -66,6 +68,8 @@ namespace JalraLia.NET.Common.Utils
 
         public async Task Transact(byte[] request, byte[] response, int responseSize)
         {
+            if (!IsConnected())
+                await Connect().ConfigureAwait(false);
             NamedPipeClientStream pipe = _pipe ?? throw new InvalidOperationException("The pipe is not connected.");
             await pipe.WriteAsync(request, 0, request.Length).ConfigureAwait(false);
             await pipe.FlushAsync().ConfigureAwait(false);
