@@ -1,5 +1,6 @@
 // The controller catalog: the controller the program finds for a reported device, its family and
 // buttons, and the JSON the engine's HTTP resources give for a controller.
+using System;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -24,6 +25,7 @@ namespace Tests.Catalog
         [InlineData((uint)reWASDServiceControllerType.Dualshock4Gamepad, 0x054C, 0x09CC, ControllerType.SonyDualshock4USB, ControllerFamily.Gamepad, "IcoDSBtnCross")]
         [InlineData(0x80000000u, 0x046D, 0xC31C, ControllerType.Keyboard, ControllerFamily.Keyboard, null)]
         [InlineData(22u, 0x054C, 0x0268, ControllerType.SonyDualshock3Adapter, ControllerFamily.Gamepad, "IcoDSBtnCross")]
+        [InlineData((uint)reWASDServiceControllerType.XboxOneSGamepad, 0x1532, 0x0A29, ControllerType.RazerWolverineV2, ControllerFamily.Gamepad, "IcoXbBtnA")]
         public void FindsTheControllerOfAReportedDevice(uint serviceType, int vendorId, int productId, ControllerType expected, ControllerFamily family, string button1Icon)
         {
             var type = ControllerTypeConverter.ConvertAndSaveFromServiceType(serviceType, (ushort)vendorId, (ushort)productId);
@@ -42,6 +44,17 @@ namespace Tests.Catalog
                 Assert.True(ControllersHelper.IsGamepadButtonExist(GamepadButton.BUTTON_1, type));
                 Assert.Equal(button1Icon, ControllersHelper.GetAnnotationDrawingResourceNameForGamepadButton(GamepadButton.BUTTON_1, type));
                 Assert.False(string.IsNullOrEmpty(ControllersHelper.GetGamepadButtonDescription(GamepadButton.BUTTON_1, type)));
+            }
+        }
+
+        [Fact]
+        public void EveryServiceCodeTheConverterKnowsGivesACatalogEntry()
+        {
+            // Except the PC/PS4/PS5 mode codes, which the converter refuses (OutOfSupported).
+            foreach (var code in Enum.GetValues<reWASDServiceControllerType>().Where(c => c < reWASDServiceControllerType.Dualshock4ControllerPC || c > reWASDServiceControllerType.DualSenseControllerPS5))
+            {
+                Assert.True(ControllersHelper.SupportedControllers.ContainsKey(ControllerTypeConverter.FromPhysicalType((uint)code)), code.ToString());
+                Assert.True(ControllersHelper.SupportedControllers.ContainsKey(ControllerTypeConverter.ConvertAndSaveFromServiceType((uint)code)), code.ToString());
             }
         }
 

@@ -551,8 +551,7 @@ public static class ControllerTypeConverter
         switch (ct)
         {
             case ControllerType.Xbox360: statType = (ulong)StatsTypes.UNPLUGGEDCONTROLLER_XBOX360; break;
-            case ControllerType.XboxOneGamepad:
-            case ControllerType.XboxOneSGamepad: statType = (ulong)StatsTypes.UNPLUGGEDCONTROLLER_XBOXONE_GAMEPAD; break;
+            case ControllerType.XboxOneGamepad: statType = (ulong)StatsTypes.UNPLUGGEDCONTROLLER_XBOXONE_GAMEPAD; break;
             case ControllerType.XBoxElite:
             case ControllerType.XBoxElite2: statType = (ulong)StatsTypes.UNPLUGGEDCONTROLLER_ELITE2; break;
             case ControllerType.Dualshock4Controller:

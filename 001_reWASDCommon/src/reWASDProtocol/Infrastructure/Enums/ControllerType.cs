@@ -10,7 +10,9 @@
  * (EngineController_ControlPad) are stated by the catalog. Where a device has a service type code
  * (BelsaZo.JalraLiaReWASDService.REWASD_CONTROLLER_TYPE_*) that does not clash with those, its
  * value is that code, so the older files' (uint) casts against service codes hold; the rest are
- * this project's own choice (see README).
+ * this project's own choice (see README). The types ControllerTypeConverter gives for the service
+ * codes are catalog entries: XboxOneSGamepad is the Series X pad (code 5), the Razer pad's Xbox
+ * mode its catalog entry, the engine HID and combined controllers the engine gamepad and touchpad.
  */
 namespace reWASDProtocol.Infrastructure.Enums;
 
@@ -34,7 +36,7 @@ public enum ControllerType
     XboxEliteSeries2 = XboxElite2,
     XboxOneX = 5,
     XboxSeriesX = XboxOneX,
-    XboxOneSGamepad = 6,
+    XboxOneSGamepad = XboxOneX,
     Xbox360VirtualReWASD = 7,
     SonyDualshock3 = 20,
     SonyDS3USB = SonyDualshock3,
@@ -209,7 +211,7 @@ public enum ControllerType
     HoriFightingCommanderOctaPSPC = HoriFightingCommanderOctaSonySvgPC,
     RazerWolverine2 = 260,
     RazerWolverineV2 = RazerWolverine2,
-    RazerWolverine2XboxUnified = 261,
+    RazerWolverine2XboxUnified = RazerWolverine2,
     RazerNourError = 262,
     XimNexus = 270,
     XimNexusUSB = XimNexus,
@@ -238,8 +240,8 @@ public enum ControllerType
     EngineMouseTouchpad = EngineController_MouseTouchpad,
     EmulatedController_Keyboard = 506,
     EmulatedController_Mouse = 507,
-    EngineHIDController = 510,
-    EngineCombinedController = 511,
+    EngineHIDController = EngineController,
+    EngineCombinedController = EngineController_Touchpad,
     EnginePSHIDController = 512,
     EnginePSCombinedController = 513,
     EngineNSController = 514,
