@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Tests.Http
 {
-    // The registry is Windows-only: here every read gives the default the code names, and a write is
-    // traced and dropped, so these tests show the defaults and the address rules, not a round trip.
+    // The registry is Windows-only: here every read gives the default the code names and every write
+    // fails, so these tests show the defaults, failed writes and the address rules, not a round trip.
     [Collection("HttpServerSettings.CurrentRoute")]
     public class SettingsTests
     {
@@ -17,10 +17,18 @@ namespace Tests.Http
             Assert.True(HttpServerSettings.IsEnabledOverLocalNetwork());
             Assert.Equal(string.Empty, HttpServerSettings.GetInterface());
             Assert.Equal(Environment.MachineName, HttpServerSettings.GetDeviceName());
-            Assert.True(Guid.TryParse(HttpServerSettings.GetDevId(), out _));
 
             Assert.Equal(26760, GamepadUdpServerSettings.Port);
             Assert.False(GamepadUdpServerSettings.Status);
+        }
+
+        [Fact]
+        public void AFailedWriteReachesTheCaller()
+        {
+            Assert.False(HttpServerSettings.SetPort(40000));
+            Assert.Equal(35474, HttpServerSettings.GetPort());
+            // A new device id that cannot be kept is not handed out.
+            Assert.Null(HttpServerSettings.GetDevId());
         }
 
         [Fact]

@@ -2,9 +2,10 @@
  * Reads and writes the program's settings under HKEY_CURRENT_USER\Software\JalraLia\reWASD\. Every
  * path the callers pass is relative to that key (e.g. "Config", "Preferences\General\Logger").
  * Reads give the caller's default when the key or value is missing or the registry can't be read
- * (with throwException the error is passed on instead); a failed write is traced and dropped.
+ * (with throwException the error is passed on instead); a failed write is traced and thrown on to
+ * the caller, as the settings' setters expect.
  * Flags are stored as DWORD 1/0, so GetValue(..., 0) == 1 reads back what SetValue(..., true)
- * wrote. Windows only: elsewhere every read gives its default.
+ * wrote. Windows only: elsewhere every read gives its default and every write fails.
  */
 using System;
 using Microsoft.Win32;
@@ -132,6 +133,7 @@ namespace JalraLia.NET.Common.Utils
             catch (Exception e)
             {
                 Tracer.TraceException(e, $"RegistryHelper write {path}\\{name}");
+                throw;
             }
         }
     }

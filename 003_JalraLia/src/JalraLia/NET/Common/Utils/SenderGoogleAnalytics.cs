@@ -154,7 +154,14 @@ namespace JalraLia.NET.Common.Utils
                     if (string.IsNullOrEmpty(id))
                     {
                         id = Guid.NewGuid().ToString();
-                        RegistryHelper.SetString(SETTINGS_PATH, "ClientId", id);
+                        try
+                        {
+                            RegistryHelper.SetString(SETTINGS_PATH, "ClientId", id);
+                        }
+                        catch (Exception)
+                        {
+                            // Not kept: the next run makes another id.
+                        }
                     }
                     _clientId = id;
                 }
