@@ -127,10 +127,10 @@ namespace Tests.Config
         [Fact]
         public void ProfileIsSavedAsJson30UnderTheRewasdName()
         {
-            // A loaded profile has five layers; the settings here touch no key (every binding
-            // reaches the key table, which loads WPF).
+            // Three layers, fewer than the main layer and Shift1-4 the writer knows; the settings
+            // here touch no key (every binding reaches the key table, which loads WPF).
             var data = XBUtils.CreateConfigData(false);
-            data.SetLayersCount(5);
+            data.SetLayersCount(3);
             data.AdditionalData[0].LEDSettings.LEDColorMode = LEDColorMode.Breath;
             data.AdditionalData[0].LEDSettings.LEDColor = new zColor(255, 1, 2, 3);
             data.AdditionalData[2].LEDSettings.LEDColorMode = LEDColorMode.Solid;

@@ -446,19 +446,21 @@ namespace reWASDCommon.Infrastructure.JSONModel
         }
 
         /// <summary>
-        /// Collections are processed in the fixed order main, then Shift1 to Shift4.
+        /// Collections are processed in the fixed order main, then Shift1 to Shift4 (the layers the
+        /// profile holds).
         /// </summary>
         private void WriteMasksBinding(ConfigData bindingsCollections, ShiftModificatorDictionary shiftModificators)
         {
             WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(0), shiftModificators, false);
-            WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(1), shiftModificators, true, ShiftModificatorNum.Shift1);
-            WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(2), shiftModificators, true, ShiftModificatorNum.Shift2);
-            WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(3), shiftModificators, true, ShiftModificatorNum.Shift3);
-            WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(4), shiftModificators, true, ShiftModificatorNum.Shift4);
+            if (bindingsCollections.LayersCount > 1) WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(1), shiftModificators, true, ShiftModificatorNum.Shift1);
+            if (bindingsCollections.LayersCount > 2) WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(2), shiftModificators, true, ShiftModificatorNum.Shift2);
+            if (bindingsCollections.LayersCount > 3) WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(3), shiftModificators, true, ShiftModificatorNum.Shift3);
+            if (bindingsCollections.LayersCount > 4) WriteMasksBindingInternal(bindingsCollections.GetShiftMaskBindingCollection(4), shiftModificators, true, ShiftModificatorNum.Shift4);
         }
 
         /// <summary>
-        /// Mask numbers are handed out in collection order: main, then Shift1 to Shift4. Reordering
+        /// Mask numbers are handed out in collection order: main, then Shift1 to Shift4 (the layers
+        /// the profile holds). Reordering
         /// these calls renumbers the masks. The first failure stops the rest.
         /// </summary>
         private bool WriteMasks(ref List<Mask> jsonMaskList, ConfigData bindingsCollections, ref uint maskCounter,
@@ -473,19 +475,19 @@ namespace reWASDCommon.Infrastructure.JSONModel
             {
                 return false;
             }
-            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(1), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
+            if (bindingsCollections.LayersCount > 1 && !WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(1), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
             {
                 return false;
             }
-            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(2), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
+            if (bindingsCollections.LayersCount > 2 && !WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(2), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
             {
                 return false;
             }
-            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(3), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
+            if (bindingsCollections.LayersCount > 3 && !WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(3), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
             {
                 return false;
             }
-            if (!WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(4), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
+            if (bindingsCollections.LayersCount > 4 && !WriteMasksInternal(ref jsonMaskList, bindingsCollections.GetShiftMaskBindingCollection(4), ref maskCounter, keyboardDeviceIndexStart, mouseDeviceIndexStart))
             {
                 return false;
             }

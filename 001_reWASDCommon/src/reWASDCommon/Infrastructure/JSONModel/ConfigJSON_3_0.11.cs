@@ -480,13 +480,11 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 return false;
             }
 
-            // A colour mode of 0 means "not set" for each layer. If no layer is set, nothing is
+            // A colour mode of 0 means "not set" for each layer, and of the main layer and Shift1
+            // to Shift4 only those the profile holds are written. If no layer is set, nothing is
             // written and the call still returns true.
-            bool haveModifyInCollection = bindingsCollections.AdditionalData[0].LEDSettings.LEDColorMode != 0 || bindingsCollections.AdditionalData[1].LEDSettings.LEDColorMode != 0 ||
-                bindingsCollections.AdditionalData[2].LEDSettings.LEDColorMode != 0 || bindingsCollections.AdditionalData[3].LEDSettings.LEDColorMode != 0 || bindingsCollections.AdditionalData[4].LEDSettings.LEDColorMode != 0;
-
-            bool haveModifyInShifts = bindingsCollections.AdditionalData[1].LEDSettings.LEDColorMode != 0 || bindingsCollections.AdditionalData[2].LEDSettings.LEDColorMode != 0 ||
-                bindingsCollections.AdditionalData[3].LEDSettings.LEDColorMode != 0 || bindingsCollections.AdditionalData[4].LEDSettings.LEDColorMode != 0;
+            bool haveModifyInShifts = bindingsCollections.AdditionalData.Skip(1).Take(4).Any(layer => layer.LEDSettings.LEDColorMode != 0);
+            bool haveModifyInCollection = bindingsCollections.AdditionalData[0].LEDSettings.LEDColorMode != 0 || haveModifyInShifts;
 
             if (!haveModifyInCollection)
             {
@@ -570,7 +568,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 ledShiftElements.Add(ledShift1Element);
             }
 
-            if (bindingsCollections.AdditionalData[2].LEDSettings.LEDColorMode != 0)
+            if (bindingsCollections.LayersCount > 2 && bindingsCollections.AdditionalData[2].LEDSettings.LEDColorMode != 0)
             {
                 reWASDConfigJSON_3_0.LedShiftElement ledShift2Element = new reWASDConfigJSON_3_0.LedShiftElement() { ShiftId = 2, Mode = LedConvertColorMode(bindingsCollections.AdditionalData[2].LEDSettings.LEDColorMode) };
                 if (bindingsCollections.AdditionalData[2].LEDSettings.IsLoop)
@@ -593,7 +591,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 ledShiftElements.Add(ledShift2Element);
             }
 
-            if (bindingsCollections.AdditionalData[3].LEDSettings.LEDColorMode != 0)
+            if (bindingsCollections.LayersCount > 3 && bindingsCollections.AdditionalData[3].LEDSettings.LEDColorMode != 0)
             {
                 reWASDConfigJSON_3_0.LedShiftElement ledShift3Element = new reWASDConfigJSON_3_0.LedShiftElement() { ShiftId = 3, Mode = LedConvertColorMode(bindingsCollections.AdditionalData[3].LEDSettings.LEDColorMode) };
                 if (bindingsCollections.AdditionalData[3].LEDSettings.IsLoop)
@@ -616,7 +614,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 ledShiftElements.Add(ledShift3Element);
             }
 
-            if (bindingsCollections.AdditionalData[4].LEDSettings.LEDColorMode != 0)
+            if (bindingsCollections.LayersCount > 4 && bindingsCollections.AdditionalData[4].LEDSettings.LEDColorMode != 0)
             {
                 reWASDConfigJSON_3_0.LedShiftElement ledShift4Element = new reWASDConfigJSON_3_0.LedShiftElement() { ShiftId = 4, Mode = LedConvertColorMode(bindingsCollections.AdditionalData[4].LEDSettings.LEDColorMode) };
                 if (bindingsCollections.AdditionalData[4].LEDSettings.IsLoop)

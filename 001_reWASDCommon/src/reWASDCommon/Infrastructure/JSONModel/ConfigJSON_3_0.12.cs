@@ -102,8 +102,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 }
 
                 // Shift layers always pass false to the non-default check, so the keyboard skip
-                // rule never affects them.
-                if (bindingsCollections.GetShiftVirtualSticks(1)?.VirtualLeftStick != null && bindingsCollections.GetShiftVirtualSticks(1).VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
+                // rule never affects them. Only the layers the profile holds are written.
+                if (bindingsCollections.LayersCount > 1 && bindingsCollections.GetShiftVirtualSticks(1)?.VirtualLeftStick != null && bindingsCollections.GetShiftVirtualSticks(1).VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift1, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
                     if (jsonVirtualStickLeft != null)
@@ -112,7 +112,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                 }
 
-                if (bindingsCollections.GetShiftVirtualSticks(2)?.VirtualLeftStick != null && bindingsCollections.GetShiftVirtualSticks(2).VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.LayersCount > 2 && bindingsCollections.GetShiftVirtualSticks(2)?.VirtualLeftStick != null && bindingsCollections.GetShiftVirtualSticks(2).VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift2, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
                     if (jsonVirtualStickLeft != null)
@@ -121,7 +121,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                 }
 
-                if (bindingsCollections.GetShiftVirtualSticks(3)?.VirtualLeftStick != null && bindingsCollections.GetShiftVirtualSticks(3).VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.LayersCount > 3 && bindingsCollections.GetShiftVirtualSticks(3)?.VirtualLeftStick != null && bindingsCollections.GetShiftVirtualSticks(3).VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift3, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
                     if (jsonVirtualStickLeft != null)
@@ -130,7 +130,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                 }
 
-                if (bindingsCollections.GetShiftVirtualSticks(4)?.VirtualLeftStick != null && bindingsCollections.GetShiftVirtualSticks(4).VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.LayersCount > 4 && bindingsCollections.GetShiftVirtualSticks(4)?.VirtualLeftStick != null && bindingsCollections.GetShiftVirtualSticks(4).VirtualLeftStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickLeft = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift4, reWASDConfigJSON_3_0.LeftRightEnum.Left, true);
                     if (jsonVirtualStickLeft != null)
@@ -150,7 +150,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                 }
 
-                if (bindingsCollections.GetShiftVirtualSticks(1)?.VirtualRightStick != null && bindingsCollections.GetShiftVirtualSticks(1).VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.LayersCount > 1 && bindingsCollections.GetShiftVirtualSticks(1)?.VirtualRightStick != null && bindingsCollections.GetShiftVirtualSticks(1).VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift1, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
                     if (jsonVirtualStickRight != null)
@@ -159,7 +159,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                 }
 
-                if (bindingsCollections.GetShiftVirtualSticks(2)?.VirtualRightStick != null && bindingsCollections.GetShiftVirtualSticks(2).VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.LayersCount > 2 && bindingsCollections.GetShiftVirtualSticks(2)?.VirtualRightStick != null && bindingsCollections.GetShiftVirtualSticks(2).VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift2, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
                     if (jsonVirtualStickRight != null)
@@ -168,7 +168,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                 }
 
-                if (bindingsCollections.GetShiftVirtualSticks(3)?.VirtualRightStick != null && bindingsCollections.GetShiftVirtualSticks(3).VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.LayersCount > 3 && bindingsCollections.GetShiftVirtualSticks(3)?.VirtualRightStick != null && bindingsCollections.GetShiftVirtualSticks(3).VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift3, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
                     if (jsonVirtualStickRight != null)
@@ -177,7 +177,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                 }
 
-                if (bindingsCollections.GetShiftVirtualSticks(4)?.VirtualRightStick != null && bindingsCollections.GetShiftVirtualSticks(4).VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
+                if (bindingsCollections.LayersCount > 4 && bindingsCollections.GetShiftVirtualSticks(4)?.VirtualRightStick != null && bindingsCollections.GetShiftVirtualSticks(4).VirtualRightStick.IsVirtualStickSettingsNonDefault(false))
                 {
                     reWASDConfigJSON_3_0.VirtualStick jsonVirtualStickRight = JsonGetDeviceShiftVirtualStick(ref defaultDeviceElement, reWASDCommon.Enums.ShiftModificatorNum.Shift4, reWASDConfigJSON_3_0.LeftRightEnum.Right, true);
                     if (jsonVirtualStickRight != null)
@@ -599,8 +599,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
         }
 
         /// <summary>
-        /// Writes the mask devices of the main layer and then Shift1 to Shift4 in that order,
-        /// sharing one totalDevices. The first failure stops the sequence, and layers already
+        /// Writes the mask devices of the main layer and then Shift1 to Shift4 in that order (the
+        /// layers the profile holds), sharing one totalDevices. The first failure stops the sequence, and layers already
         /// written remain in the JSON.
         /// </summary>
         private bool WriteMaskDevices(XBEliteWPF.Infrastructure.KeyBindingsModel.ConfigData bindingsCollections, byte groupIndexStart, byte deviceIndexStart, ControllerFamily controllerFamily, ref byte totalDevices)
@@ -610,22 +610,22 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 return false;
             }
 
-            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(1), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
+            if (bindingsCollections.LayersCount > 1 && !WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(1), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
             {
                 return false;
             }
 
-            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(2), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
+            if (bindingsCollections.LayersCount > 2 && !WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(2), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
             {
                 return false;
             }
 
-            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(3), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
+            if (bindingsCollections.LayersCount > 3 && !WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(3), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
             {
                 return false;
             }
 
-            if (!WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(4), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
+            if (bindingsCollections.LayersCount > 4 && !WriteMaskDevicesInternal(bindingsCollections, bindingsCollections.GetShiftMaskBindingCollection(4), groupIndexStart, deviceIndexStart, controllerFamily, ref totalDevices))
             {
                 return false;
             }
