@@ -3,9 +3,9 @@
  * CONNECT_TIMEOUT for the service's pipe to accept the connection; when no service does, the
  * failure is traced and the client stays unconnected. Transact connects a client that is not
  * connected first (the same wait) and throws when that fails, then writes one request and reads
- * its reply into the caller's buffer. Where the pipe carries messages (Windows) the reply is the next
- * message, otherwise the reply header is read first and then the rest of the Size it states, at
- * most responseSize bytes in all (or until the service closes the pipe).
+ * its reply into the caller's buffer. Where the pipe carries messages (Windows) the reply is the
+ * next message, otherwise the reply header is read first and then the rest of the Size it states,
+ * at most responseSize bytes in all (or until the service closes the pipe).
  */
 using System;
 using System.IO.Pipes;
