@@ -1,4 +1,5 @@
 using JalraLia.NET.Common;
+using JalraLia.NET.Common.Properties;
 using System;
 using System.Collections.Generic;
 using System.Linq;

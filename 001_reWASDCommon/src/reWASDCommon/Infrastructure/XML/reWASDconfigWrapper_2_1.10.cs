@@ -1,3 +1,4 @@
+using JalraLia.NET.Common.Extensions;
 using reWASDCommon.Enums;
 using reWASDCommon.Utils;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
@@ -8,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using JalraLia.NET.Common.Utils;
 using static BelsaZo.GeneratorUtils;
+using static XBEliteWPF.Infrastructure.KeyBindingsModel.XBConstants;
 
 namespace reWASDCommon.Infrastructure.XML
 {

@@ -1,15 +1,38 @@
+using reWASDCommon.Data;
 using reWASDCommon.Infrastructure.XML;
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure;
 using System;
 using System.Linq;
+using reWASDCommon.Extensions;
 using reWASDConfigXML_2_1;
+using XBEliteWPF.Data.DataConstants;
 using XBEliteWPF.Infrastructure;
+using XBEliteWPF.Infrastructure.CemuhookUDP;
+using XBEliteWPF.Infrastructure.DInputReader;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
+using XBEliteWPF.Infrastructure.LEDModel.Bright;
+using XBEliteWPF.Infrastructure.LEDModel.Static;
+using XBEliteWPF.Infrastructure.LocSource;
+using XBEliteWPF.Infrastructure.Logger;
+using XBEliteWPF.Infrastructure.Settings;
+using XBEliteWPF.Infrastructure.Settings.ReWASD;
+using XBEliteWPF.Infrastructure.Settings.XB;
+using XBEliteWPF.Infrastructure.Stick;
+using XBEliteWPF.Infrastructure.VideoCapture;
+using XBEliteWPF.Infrastructure.Wrappers;
+using XBEliteWPF.Interfaces;
+using XBEliteWPF.Models;
+using XBEliteWPF.Models.Macro;
+using XBEliteWPF.Models.SetupSlot;
+using XBEliteWPF.Models.Stick;
+using XBEliteWPF.Models.XB;
+using XBEliteWPF.Properties;
 using KeyScanCodeV2 = XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes.KeyScanCodeV2;
+using static XBEliteWPF.Infrastructure.MappingGeneration.ReWASD_v2.MappingGeneratorV2;
 
 namespace reWASDCommon.Infrastructure.XML
 {

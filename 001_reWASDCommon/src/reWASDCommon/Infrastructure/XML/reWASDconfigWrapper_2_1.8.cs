@@ -1,18 +1,30 @@
 using System;
 using System.Linq;
+using XBEliteWPF.Infrastructure.XML;
 using reWASDCommon.Infrastructure.XML;
 using reWASDCommon.Enums;
 using reWASDCommon.Utils;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.XBUtilModel;
+using XBEliteWPF.Program.Util.RST;
 using reWASDCommon.Infrastructure;
+using reWASDCommon.MacroEditor.DataModel.MacroHelpers;
+using XBEliteWPF.MacroEditor.Model.KeypressModel;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding;
+using XBEliteWPF.ViewModels;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.MouseStickBinding.DeviceMouseStick;
 using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.MouseStickBinding;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.MouseStickBinding.DeviceMouseStick.MouseStickBehavior;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB;
+using XBEliteWPF.MacroEditor.Model.MouseMovementModel.Factories;
 using XBEliteWPF.Infrastructure.reWASDMapping;
+using XBEliteWPF.Managers.FluentBindingManager;
+using reWASDCommon.Extensions;
+using XBEliteWPF.Infrastructure.KeyBindingsModel.Nohotkeys;
 
 namespace reWASDCommon.Infrastructure.XML
 {

@@ -1,4 +1,5 @@
 using BelsaZo;
+using JalraLia.NET.Common.XmlRdp;
 using reWASDCommon.Enums;
 using reWASDCommon.Infrastructure.XML;
 using reWASDCommon.Utils;
@@ -9,6 +10,8 @@ using System.Collections.Generic;
 
 using System.Windows;
 using XBEliteWPF.Infrastructure;
+using XBEliteWPF.Infrastructure.AdvancedAPI;
+using XBEliteWPF.Infrastructure.GamepadModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel;
 using XBEliteWPF.Infrastructure.KeyBindingsModel.XB;
 using XBEliteWPF.Utils.XBUtilModel;
