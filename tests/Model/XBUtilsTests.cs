@@ -81,15 +81,12 @@ namespace Tests.Model
         }
 
         [Fact]
-        public void OldTriggerThresholdsAreScaledUpAndBack()
+        public void OldTriggerThresholdsAreScaledUp()
         {
             ushort[] thresholds = { 30, 361, 692, 1023, 1100 };
 
             XBUtils.ConvertTriggerThresholdsToNewRange(ref thresholds);
             Assert.Equal(new ushort[] { 960, 11552, 22144, 32736, 32768 }, thresholds);
-
-            XBUtils.ConvertTriggerThresholdsToOldRange(ref thresholds);
-            Assert.Equal(new ushort[] { 30, 361, 692, 1023, 1023 }, thresholds);
         }
     }
 }

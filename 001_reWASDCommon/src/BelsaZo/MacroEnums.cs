@@ -86,38 +86,11 @@ namespace BelsaZo
         command_x96 = 0x96
     }
 
-    /// <summary>Flag byte of an analog macro step.</summary>
-    public enum REWASD_MACRO_FLAGS : byte
-    {
-        m_virtual_analog = 0x01
-    }
-
-    /// <summary>Flag byte of a button macro step that acts on press only.</summary>
-    public enum REWASD_MACRO_SPEC_FLAGS : byte
-    {
-        m_only_press = 0x01
-    }
-
-    /// <summary>Stick bits of a stick macro step.</summary>
-    public enum gamepadStickFlags : byte
-    {
-        REWASD_LEFT_STICK = 0x01,
-        REWASD_RIGHT_STICK = 0x02
-    }
-
     /// <summary>Stick index operand of a stick macro step.</summary>
     public enum REWASD_GAMEPAD_STICK : byte
     {
         JALRALIA_GAMEPAD_LEFT_STICK = 0,
         JALRALIA_GAMEPAD_RIGHT_STICK = 1
-    }
-
-    /// <summary>
-    /// The stick index type under the driver's own name; one file imports it with using static
-    /// and names none of its values.
-    /// </summary>
-    public enum JALRALIA_GAMEPAD_STICK : byte
-    {
     }
 
     /// <summary>Response curve of a stick-to-mouse macro step.</summary>
@@ -131,34 +104,6 @@ namespace BelsaZo
     public enum REWASD_VIB_DEVICE_INDEX : byte
     {
         ALL = 0xFF
-    }
-
-    /// <summary>Rule ids of the hardware macros that react to touches and motor output.</summary>
-    public enum JALRALIA_RULE_TYPE : ushort
-    {
-        DSRT_ONBOARD_TOUCH1_PRESS = 1,
-        DSRT_ONBOARD_TOUCH2_PRESS,
-        DSRT_VIBRATION_LEFT_MOTOR_UNIT,
-        DSRT_VIBRATION_RIGHT_MOTOR_UNIT,
-        DSRT_VIBRATION_LEFT_TRIGGER_MOTOR_UNIT,
-        DSRT_VIBRATION_RIGHT_TRIGGER_MOTOR_UNIT,
-        DSRT_VIBRATION_LEFT_MOTOR_ACTUATOR_RELEASE,
-        DSRT_VIBRATION_RIGHT_MOTOR_ACTUATOR_RELEASE,
-        DSRT_VIBRATION_LEFT_TRIGGER_MOTOR_ACTUATOR_RELEASE,
-        DSRT_VIBRATION_RIGHT_TRIGGER_MOTOR_ACTUATOR_RELEASE
-    }
-
-    /// <summary>Action byte of a hardware macro.</summary>
-    public enum JALRALIA_ACTION : byte
-    {
-        DSA_GET_SENSORS_INFO = 1
-    }
-
-    /// <summary>Flags of a hardware (keyboard/mouse/consumer) macro.</summary>
-    [System.Flags]
-    public enum REWASD_SPECIAL_KMC_FLAGS : uint
-    {
-        REWASD_KMC_SKIP_VIRTUAL_QUEUE = 0x00000001
     }
 
     /// <summary>

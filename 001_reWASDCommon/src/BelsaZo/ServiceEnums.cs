@@ -52,12 +52,6 @@ namespace BelsaZo
         CONTROLLER_UNPAIR = REWASD_COMMAND_UNPAIR_CONTROLLER
     }
 
-    /// <summary>Header.Status of a response: 0 is success.</summary>
-    public enum REWASD_COMMAND_SEND_RESULT : uint
-    {
-        SUCCESS = 0
-    }
-
     public enum REWASD_ERROR_STATUS : uint
     {
         REWASD_ERROR_SUCCESS = 0

@@ -30,7 +30,7 @@ namespace XBEliteWPF.Infrastructure
     /// the setter.
     /// </summary>
     [JsonObject(MemberSerialization.OptIn)]
-    public partial class GamepadButtonDescription
+    public class GamepadButtonDescription
     {
         /// <summary>
         /// Signature of the hook kept in CustomFriendlyName. It receives the description being

@@ -18,7 +18,6 @@ using XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes;
 using XBEliteWPF.Utils;
 using XBEliteWPF.Utils.Extensions;
 using XBEliteWPF.Utils.XBUtilModel;
-using static BelsaZo.JALRALIA_GAMEPAD_STICK;
 using ControllerProfileInfo = XBEliteWPF.DataModels.ControllerProfileInfo;
 
 namespace reWASDCommon.MacroCompilers

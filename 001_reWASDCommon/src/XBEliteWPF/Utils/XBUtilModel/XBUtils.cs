@@ -277,14 +277,6 @@ namespace XBEliteWPF.Utils.XBUtilModel
             }
         }
 
-        public static void ConvertTriggerThresholdsToOldRange(ref ushort[] thresholds)
-        {
-            for (int i = 0; i < thresholds.Length; i++)
-            {
-                thresholds[i] = (ushort)Math.Min(thresholds[i] / Constants.TriggerZoneMultiplier, Constants.TriggerZonesMaxValueOld);
-            }
-        }
-
         #endregion
 
         #region Buttons

@@ -22,7 +22,6 @@ namespace reWASDCommon.Infrastructure.JSONModel
     using Newtonsoft.Json;
 
     using reWASDCommon.Enums;
-    using reWASDCommon.Localization;
     using reWASDCommon.Utils;
     using reWASDConfigJSON_3_0;
     using ActivatorType = reWASDCommon.Enums.ActivatorType;

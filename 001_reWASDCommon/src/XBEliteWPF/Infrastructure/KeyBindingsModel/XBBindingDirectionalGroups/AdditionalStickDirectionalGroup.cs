@@ -21,7 +21,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups
         [JsonProperty]
         public bool IsNativeMode { get; set; }
 
-        public override string GroupLabel => "Additional Stick";
+        public string GroupLabel => "Additional Stick";
         /// <summary>
         /// Every direction and zone maps to the THUMBSTICK_3 buttons, keeping this group separate
         /// from the other sticks.
@@ -31,9 +31,9 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups
         public override GamepadButton RightDirection => GamepadButton.BTN_THUMBSTICK_3_RIGHT;
         public override GamepadButton DownDirection => GamepadButton.BTN_THUMBSTICK_3_DOWN;
         public override GamepadButton UpLeft => GamepadButton.BTN_THUMBSTICK_3_UP_LEFT;
-        public override GamepadButton UpRight => GamepadButton.BTN_THUMBSTICK_3_UP_RIGHT;
-        public override GamepadButton DownLeft => GamepadButton.BTN_THUMBSTICK_3_DOWN_LEFT;
-        public override GamepadButton DownRight => GamepadButton.BTN_THUMBSTICK_3_DOWN_RIGHT;
+        public GamepadButton UpRight => GamepadButton.BTN_THUMBSTICK_3_UP_RIGHT;
+        public GamepadButton DownLeft => GamepadButton.BTN_THUMBSTICK_3_DOWN_LEFT;
+        public GamepadButton DownRight => GamepadButton.BTN_THUMBSTICK_3_DOWN_RIGHT;
         public override GamepadButton LowZone => GamepadButton.BTN_THUMBSTICK_3_LOW;
         public override GamepadButton MedZone => GamepadButton.BTN_THUMBSTICK_3_MED;
         public override GamepadButton HighZone => GamepadButton.BTN_THUMBSTICK_3_HIGH;

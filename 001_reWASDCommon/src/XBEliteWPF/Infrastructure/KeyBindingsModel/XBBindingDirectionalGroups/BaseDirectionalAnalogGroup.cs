@@ -27,9 +27,6 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups
         /// none.
         /// </summary>
         public virtual GamepadButton UpLeft => GamepadButton.BTN_EMPTY;
-        public virtual GamepadButton UpRight => GamepadButton.BTN_EMPTY;
-        public virtual GamepadButton DownLeft => GamepadButton.BTN_EMPTY;
-        public virtual GamepadButton DownRight => GamepadButton.BTN_EMPTY;
         public virtual GamepadButton LowZone => GamepadButton.BTN_EMPTY;
         public virtual GamepadButton MedZone => GamepadButton.BTN_EMPTY;
         public virtual GamepadButton HighZone => GamepadButton.BTN_EMPTY;

@@ -23,8 +23,6 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups
         /// </summary>
         public BaseXBBindingCollection HostCollection { get; set; }
 
-        public abstract string GroupLabel { get; }
-
         public abstract GamepadButton LeftDirection { get; }
         public abstract GamepadButton UpDirection { get; }
         public abstract GamepadButton RightDirection { get; }

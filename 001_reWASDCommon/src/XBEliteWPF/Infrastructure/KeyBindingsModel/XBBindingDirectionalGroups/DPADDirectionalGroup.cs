@@ -13,7 +13,6 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups
         {
         }
 
-        public override string GroupLabel => "DPAD";
         public override GamepadButton LeftDirection => GamepadButton.BTN_DPAD_LEFT;
         public override GamepadButton UpDirection => GamepadButton.BTN_DPAD_UP;
         public override GamepadButton RightDirection => GamepadButton.BTN_DPAD_RIGHT;

@@ -28,7 +28,6 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups
         [JsonProperty("IsTiltMode")]
         public bool IsTiltMode { get; set; }
 
-        public override string GroupLabel => "Gyro";
         public override GamepadButton LeftDirection => GamepadButton.BTN_GYRO_TILT_LEFT;
         public override GamepadButton UpDirection => GamepadButton.BTN_GYRO_TILT_UP;
         public override GamepadButton RightDirection => GamepadButton.BTN_GYRO_TILT_RIGHT;

@@ -15,15 +15,11 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups
         {
         }
 
-        public override string GroupLabel => "Left Stick";
         public override GamepadButton LeftDirection => GamepadButton.BTN_LEFT_THUMBSTICK_LEFT;
         public override GamepadButton UpDirection => GamepadButton.BTN_LEFT_THUMBSTICK_UP;
         public override GamepadButton RightDirection => GamepadButton.BTN_LEFT_THUMBSTICK_RIGHT;
         public override GamepadButton DownDirection => GamepadButton.BTN_LEFT_THUMBSTICK_DOWN;
         public override GamepadButton UpLeft => GamepadButton.BTN_LEFT_THUMBSTICK_UP_LEFT;
-        public override GamepadButton UpRight => GamepadButton.BTN_LEFT_THUMBSTICK_UP_RIGHT;
-        public override GamepadButton DownLeft => GamepadButton.BTN_LEFT_THUMBSTICK_DOWN_LEFT;
-        public override GamepadButton DownRight => GamepadButton.BTN_LEFT_THUMBSTICK_DOWN_RIGHT;
         public override GamepadButton LowZone => GamepadButton.BTN_LEFT_THUMBSTICK_LOW;
         public override GamepadButton MedZone => GamepadButton.BTN_LEFT_THUMBSTICK_MED;
         public override GamepadButton HighZone => GamepadButton.BTN_LEFT_THUMBSTICK_HIGH;

@@ -18,7 +18,6 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups
             ScaleFactorY = Constants.MouseStickScaleFactor;
         }
 
-        public override string GroupLabel => "Mouse";
         public override GamepadButton LeftDirection => GamepadButton.BTN_MOUSE_LEFT;
         public override GamepadButton UpDirection => GamepadButton.BTN_MOUSE_UP;
         public override GamepadButton RightDirection => GamepadButton.BTN_MOUSE_RIGHT;

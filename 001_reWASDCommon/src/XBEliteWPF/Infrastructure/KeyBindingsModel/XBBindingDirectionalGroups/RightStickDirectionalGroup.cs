@@ -15,15 +15,11 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups
         {
         }
 
-        public override string GroupLabel => "Right Stick";
         public override GamepadButton LeftDirection => GamepadButton.BTN_RIGHT_THUMBSTICK_LEFT;
         public override GamepadButton UpDirection => GamepadButton.BTN_RIGHT_THUMBSTICK_UP;
         public override GamepadButton RightDirection => GamepadButton.BTN_RIGHT_THUMBSTICK_RIGHT;
         public override GamepadButton DownDirection => GamepadButton.BTN_RIGHT_THUMBSTICK_DOWN;
         public override GamepadButton UpLeft => GamepadButton.BTN_RIGHT_THUMBSTICK_UP_LEFT;
-        public override GamepadButton UpRight => GamepadButton.BTN_RIGHT_THUMBSTICK_UP_RIGHT;
-        public override GamepadButton DownLeft => GamepadButton.BTN_RIGHT_THUMBSTICK_DOWN_LEFT;
-        public override GamepadButton DownRight => GamepadButton.BTN_RIGHT_THUMBSTICK_DOWN_RIGHT;
         public override GamepadButton LowZone => GamepadButton.BTN_RIGHT_THUMBSTICK_LOW;
         public override GamepadButton MedZone => GamepadButton.BTN_RIGHT_THUMBSTICK_MED;
         public override GamepadButton HighZone => GamepadButton.BTN_RIGHT_THUMBSTICK_HIGH;

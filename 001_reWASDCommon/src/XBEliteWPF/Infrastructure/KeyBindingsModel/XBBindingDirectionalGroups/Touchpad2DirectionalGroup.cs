@@ -15,15 +15,11 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.XBBindingDirectionalGroups
         {
         }
 
-        public override string GroupLabel => "Touchpad 2";
         public override GamepadButton LeftDirection => GamepadButton.BTN_TRACKPAD_2_LEFT;
         public override GamepadButton UpDirection => GamepadButton.BTN_TRACKPAD_2_UP;
         public override GamepadButton RightDirection => GamepadButton.BTN_TRACKPAD_2_RIGHT;
         public override GamepadButton DownDirection => GamepadButton.BTN_TRACKPAD_2_DOWN;
         public override GamepadButton UpLeft => GamepadButton.BTN_TRACKPAD_2_UP_LEFT;
-        public override GamepadButton UpRight => GamepadButton.BTN_TRACKPAD_2_UP_RIGHT;
-        public override GamepadButton DownLeft => GamepadButton.BTN_TRACKPAD_2_DOWN_LEFT;
-        public override GamepadButton DownRight => GamepadButton.BTN_TRACKPAD_2_DOWN_RIGHT;
         public override GamepadButton Click => GamepadButton.BTN_TRACKPAD_2_CLICK;
 
         protected override bool IsPresentOn(ControllerTypeEnum controllerType) => controllerType.IsTouchpad2Expected();
