@@ -632,53 +632,19 @@ namespace reWASDCommon.MacroCompilers
             if (isPressMacroGenerated)
             {
                 if (currButton.MacroCompilerButtonBinding.CompileActivators(configDataAnalyzer, ref controllerProfile, ref conditionCompilers, ref controllerTypes, ref controllerMasks, false, false, false, ref isCheatsExist, licenseData, mouseData, keyboardData, maxDeflections, currentVirtualDeviceSettings, ref needMacroFeature, ref needRapidFireFeature, ref needAdvancedMappingFeature, ref needRadialMenuFeature, false, false, relevantMasks.Count > 0, false, (byte)modeIndex, traceWriteTag, traceWriteKeyFormatted)
-                    && currButton.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull)
+                    && currButton.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull
+                    && !AddPeripheralActivatorMacros(currButton, relevantMasks.Count > 0, isStartActivatorPresent || isReleaseActivatorPresent || isActivatorZeroRumblePresent, false, false, ref controllerProfile, ref macroCounter, modeIndex, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, dirPathIndex, traceWriteKey + "(Activator)"))
                 {
-                    if (macroCounter >= 2048u)
-                    {
-                        Tracer.TraceWrite("CompilePeripheralBinding: error! macro counter >= REWASD_MAX_MACROS", false);
-                        return false;
-                    }
-                    ReplacePeripheralMaskReleaseMacro(currButton, relevantMasks.Count > 0);
-                    ushort[] dirPath = { dirPathIndex, 0, 0, 0 };
-                    ushort[] endPath = { 0, 0, 0, 0 };
-                    byte secondFlag = 0;
-                    if (isStartActivatorPresent || isReleaseActivatorPresent || isActivatorZeroRumblePresent)
-                    {
-                        secondFlag |= 16;
-                    }
-                    uint thirdFlag = currButton.FeatureFlags != 0 ? currButton.FeatureFlags : 32u;
-                    if (!AddMacrosToList(ref controllerProfile, ref macroCounter, modeIndex, ref currButton, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, dirPath, endPath, 202, 0, secondFlag, thirdFlag, false, false, false, false, false, traceWriteKey + "(Activator)"))
-                    {
-                        Tracer.TraceWrite("CompilePeripheralBinding: error! TotalMacroSizeError!", false);
-                        return false;
-                    }
+                    return false;
                 }
             }
             if (isStartActivatorPresent)
             {
                 if (currButton.MacroCompilerButtonBinding.CompileStartActivator(configDataAnalyzer, ref controllerProfile, false, ref conditionCompilers, ref controllerTypes, ref controllerMasks, false, false, false, ref isCheatsExist, licenseData, mouseData, keyboardData, maxDeflections, ref currentVirtualDeviceSettings, ref needMacroFeature, ref needRapidFireFeature, ref needAdvancedMappingFeature, ref needRadialMenuFeature, false, false, relevantMasks.Count > 0, false, (byte)modeIndex, string.Empty, string.Empty)
-                    && currButton.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull)
+                    && currButton.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull
+                    && !AddPeripheralActivatorMacros(currButton, relevantMasks.Count > 0, isReleaseActivatorPresent || isActivatorZeroRumblePresent, true, false, ref controllerProfile, ref macroCounter, modeIndex, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, dirPathIndex, traceWriteKey + "(Activator)"))
                 {
-                    if (macroCounter >= 2048u)
-                    {
-                        Tracer.TraceWrite("CompilePeripheralBinding: error! macro counter >= REWASD_MAX_MACROS", false);
-                        return false;
-                    }
-                    ReplacePeripheralMaskReleaseMacro(currButton, relevantMasks.Count > 0);
-                    ushort[] dirPath = { dirPathIndex, 0, 0, 0 };
-                    ushort[] endPath = { 0, 0, 0, 0 };
-                    byte secondFlag = 0;
-                    if (isReleaseActivatorPresent || isActivatorZeroRumblePresent)
-                    {
-                        secondFlag |= 16;
-                    }
-                    uint thirdFlag = currButton.FeatureFlags != 0 ? currButton.FeatureFlags : 32u;
-                    if (!AddMacrosToList(ref controllerProfile, ref macroCounter, modeIndex, ref currButton, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, dirPath, endPath, 202, 0, secondFlag, thirdFlag, false, false, true, false, false, traceWriteKey + "(Activator)"))
-                    {
-                        Tracer.TraceWrite("CompilePeripheralBinding: error! TotalMacroSizeError!", false);
-                        return false;
-                    }
+                    return false;
                 }
             }
             if (isReleaseActivatorPresent)
@@ -686,23 +652,8 @@ namespace reWASDCommon.MacroCompilers
                 if (currButton.MacroCompilerButtonBinding.CompileReleaseActivator(configDataAnalyzer, ref controllerProfile, false, ref conditionCompilers, ref controllerTypes, ref controllerMasks, false, false, false, ref isCheatsExist, licenseData, mouseData, keyboardData, maxDeflections, ref currentVirtualDeviceSettings, ref needMacroFeature, ref needRapidFireFeature, ref needAdvancedMappingFeature, ref needRadialMenuFeature, false, false, relevantMasks.Count > 0, false, (byte)modeIndex, string.Empty, string.Empty)
                     && currButton.MacroCompilerButtonBinding.IsCompiledPressMacroBytesNotNull)
                 {
-                    if (macroCounter >= 2048u)
+                    if (!AddPeripheralActivatorMacros(currButton, false, isActivatorZeroRumblePresent, false, true, ref controllerProfile, ref macroCounter, modeIndex, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, dirPathIndex, traceWriteKey + "(Activator)"))
                     {
-                        Tracer.TraceWrite("CompilePeripheralBinding: error! macro counter >= REWASD_MAX_MACROS", false);
-                        return false;
-                    }
-                    byte secondFlag = 0;
-                    if (isActivatorZeroRumblePresent)
-                    {
-                        secondFlag |= 16;
-                    }
-                    uint thirdFlag = currButton.FeatureFlags != 0 ? currButton.FeatureFlags : 32u;
-                    // The press side is empty, and the compiled bytes run as the release macro.
-                    byte[] emptyPressMacro = new byte[] { 0 };
-                    byte[] releaseActivatorMacro = currButton.MacroCompilerButtonBinding.CompiledPressMacroBytes;
-                    if (!AddCustomMacrosToList(ref controllerProfile, ref macroCounter, modeIndex, ref emptyPressMacro, ref releaseActivatorMacro, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, dirPathIndex, 0, 0, 0, 0, 0, 0, 0, 202, 0, secondFlag, thirdFlag, false, traceWriteKey + "(Activator)"))
-                    {
-                        Tracer.TraceWrite("CompilePeripheralBinding: error! TotalMacroSizeError!", false);
                         return false;
                     }
                     if (!isShift)
@@ -731,6 +682,37 @@ namespace reWASDCommon.MacroCompilers
                 }
             }
 
+            return true;
+        }
+
+        /// <summary>
+        /// Adds one activator's compiled macro to the slot's table (a release activator's bytes run
+        /// as the release macro of an empty press); flag 16 tells that another activator of the
+        /// key follows.
+        /// </summary>
+        private static bool AddPeripheralActivatorMacros(XBBinding currButton, bool isMaskPresent, bool isLaterActivatorPresent, bool startActivator, bool releaseActivator,
+            ref REWASD_CONTROLLER_PROFILE controllerProfile, ref uint macroCounter, int modeIndex, ref List<byte[]> slotMacroList, ref uint currentMacroIndex, ref uint totalMacroSizeError, ushort dirPathIndex, string traceWriteTag)
+        {
+            if (macroCounter >= 2048u)
+            {
+                Tracer.TraceWrite("CompilePeripheralBinding: error! macro counter >= REWASD_MAX_MACROS", false);
+                return false;
+            }
+            if (!releaseActivator)
+            {
+                ReplacePeripheralMaskReleaseMacro(currButton, isMaskPresent);
+            }
+            byte secondFlag = (byte)(isLaterActivatorPresent ? 16 : 0);
+            uint thirdFlag = currButton.FeatureFlags != 0 ? currButton.FeatureFlags : 32u;
+            byte[] emptyPressMacro = new byte[] { 0 };
+            byte[] releaseActivatorMacro = currButton.MacroCompilerButtonBinding.CompiledPressMacroBytes;
+            if (releaseActivator
+                ? !AddCustomMacrosToList(ref controllerProfile, ref macroCounter, modeIndex, ref emptyPressMacro, ref releaseActivatorMacro, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, dirPathIndex, 0, 0, 0, 0, 0, 0, 0, 202, 0, secondFlag, thirdFlag, false, traceWriteTag)
+                : !AddMacrosToList(ref controllerProfile, ref macroCounter, modeIndex, ref currButton, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, [dirPathIndex, 0, 0, 0], [0, 0, 0, 0], 202, 0, secondFlag, thirdFlag, false, false, startActivator, false, false, traceWriteTag))
+            {
+                Tracer.TraceWrite("CompilePeripheralBinding: error! TotalMacroSizeError!", false);
+                return false;
+            }
             return true;
         }
 
