@@ -48,13 +48,6 @@ namespace Tests.Compiler
         private static MacroCompiler.ConfigDataAnalyzer Analyzer(ConfigData config, LicenseData licence) =>
             new MacroCompiler.ConfigDataAnalyzer(config, licence, null, false, false, 0, 0, config.VirtualDevicePerformance, null);
 
-        /// <summary>User settings with every option off.</summary>
-        public class SettingsAllOff : DispatchProxy
-        {
-            protected override object Invoke(MethodInfo method, object[] args) =>
-                method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-        }
-
         private static object[] CallCompiler(string name, params object[] args)
         {
             typeof(MacroCompiler).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
@@ -328,7 +321,7 @@ namespace Tests.Compiler
 
             // Without the slot feature the hotkeys are left out; the pad's own slot switch is compiled.
             Assert.True(MacroCompiler.CompileSlotManagerProfile(ref profiles, new LicenseData(), new[] { pads }, null, null, null, null, null,
-                DispatchProxy.Create<XBEliteWPF.Services.Interfaces.IUserSettingsService, SettingsAllOff>()));
+                new MacroCompiler.MacroCompilerEnableRemapUserSettingsParams()));
             var profile = profiles.SlotManagerProfile;
             Assert.Equal((7ul << 32) | (ulong)XBEliteWPF.Infrastructure.reWASDMapping.PointSelectors.eGuiContextFlags.SlotManager, profile.GuiContext);
             Assert.Equal(3u, (uint)profile.NumMacroButtons);

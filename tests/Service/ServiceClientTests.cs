@@ -67,7 +67,7 @@ namespace Tests.Service
         // window has rendered, so it cannot run here; it only keeps the two services and that hook,
         // which no profile or controller command reads. The one instance is made without it and
         // kept: its finalizer closes the pipe clients every instance shares.
-        private static readonly Lazy<Task<XBServiceCommunicator>> Communicator = new(async () =>
+        internal static readonly Lazy<Task<XBServiceCommunicator>> Communicator = new(async () =>
         {
             var communicator = (XBServiceCommunicator)RuntimeHelpers.GetUninitializedObject(typeof(XBServiceCommunicator));
             await communicator.ReinitService(false);
@@ -78,7 +78,7 @@ namespace Tests.Service
         /// The request AddProfile sends (its state machine names DTMessageBox, a WPF window, so it
         /// cannot run here), built and read as AddProfile does.
         /// </summary>
-        private static async Task<ushort> AddProfile(ulong padId, ulong guiContext)
+        internal static async Task<ushort> AddProfile(ulong padId, ulong guiContext)
         {
             var profile = REWASD_CONTROLLER_PROFILE.CreateBlankInstance();
             profile.Id[0] = padId;

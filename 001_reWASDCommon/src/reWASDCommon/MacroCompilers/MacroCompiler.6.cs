@@ -44,7 +44,7 @@ namespace reWASDCommon.MacroCompilers
         /// ignored. Adding a property therefore changes the JSON.
         /// </summary>
         [JsonObject(MemberSerialization.OptOut)]
-        public class MacroCompilerEnableRemapUserSettingsParams
+        public partial class MacroCompilerEnableRemapUserSettingsParams
         {
             public bool TurnOffControllerOption { get; set; }
             public int TurnOffControllerTimeout { get; set; }
