@@ -132,6 +132,7 @@ public static class IControllerProfileInfoCollectionContainerExtensions
                     // A gamepad with a built-in keypad or mouse gets an extra entry right after
                     // its own. The entry is found by matching ContainerId in fullControllersList.
                     if (controllerProfileInfo.ControllerType.IsGamepadWithBuiltInAnyKeypad()
+                        && index < controllerTypes.Length
                         && fullControllersList != null
                         && fullControllersList.Exists(x => x.Type == KeypadPhysicalType && x.ContainerId == controllerProfileInfo.ContainerId))
                     {
@@ -142,6 +143,7 @@ public static class IControllerProfileInfoCollectionContainerExtensions
                         index++;
                     }
                     if (controllerProfileInfo.ControllerType.IsGamepadWithBuiltInMouse()
+                        && index < controllerTypes.Length
                         && fullControllersList != null
                         && fullControllersList.Exists(x => x.Type == MousePhysicalType && x.ContainerId == controllerProfileInfo.ContainerId))
                     {
@@ -202,6 +204,7 @@ public static class IControllerProfileInfoCollectionContainerExtensions
                     controllerIds[index] = controllerProfileInfo.Id;
                     index++;
                     if (controllerProfileInfo.ControllerType.IsGamepadWithBuiltInAnyKeypad()
+                        && index < controllerIds.Length
                         && fullControllersList != null
                         && fullControllersList.Exists(x => x.Type == KeypadPhysicalType && x.ContainerId == controllerProfileInfo.ContainerId))
                     {
@@ -212,6 +215,7 @@ public static class IControllerProfileInfoCollectionContainerExtensions
                         index++;
                     }
                     if (controllerProfileInfo.ControllerType.IsGamepadWithBuiltInMouse()
+                        && index < controllerIds.Length
                         && fullControllersList != null
                         && fullControllersList.Exists(x => x.Type == MousePhysicalType && x.ContainerId == controllerProfileInfo.ContainerId))
                     {
