@@ -326,8 +326,8 @@ namespace XBEliteWPF.Infrastructure.ExternalDeviceRelationsModel
                 }
             }
             string jsonString = reWASDRelationsJSON_1_0.Serialize.ToJson(json);
-            // The two-argument overload is async void, so only failures raised before its first
-            // await reach the catch in the wrapper.
+            // The two-argument overload writes synchronously, so write failures reach the catch in
+            // the wrapper; the access change runs afterwards and only traces its failures.
             if (SaveToFile(filePath, jsonString, out Exception exception)) return true;
             if (exception != null) Tracer.TraceException(exception, "SaveRelationsToFile");
             return false;
@@ -463,7 +463,7 @@ namespace XBEliteWPF.Infrastructure.ExternalDeviceRelationsModel
             return ret;
         }
 
-        private async void SaveToFile(string fileName, string jsonString)
+        private void SaveToFile(string fileName, string jsonString)
         {
             StreamWriter streamWriter = null;
             FileStream file = null;
@@ -477,7 +477,7 @@ namespace XBEliteWPF.Infrastructure.ExternalDeviceRelationsModel
 
                 // File access is changed only after both streams are closed, so the file is not
                 // held open during the service call.
-                await (await XBServiceCommunicatorLite.GetInstance()).SetFileUsersFullAccess(fileName);
+                SetFileUsersFullAccess(fileName);
 
             }
             finally
@@ -487,8 +487,20 @@ namespace XBEliteWPF.Infrastructure.ExternalDeviceRelationsModel
             }
         }
 
+        private async void SetFileUsersFullAccess(string fileName)
+        {
+            try
+            {
+                await (await XBServiceCommunicatorLite.GetInstance()).SetFileUsersFullAccess(fileName);
+            }
+            catch (Exception ex)
+            {
+                Tracer.TraceException(ex, "SaveToFile");
+            }
+        }
+
         /// <summary>
-        /// A true result means the write was started, not that the access change finished.
+        /// A true result means the write finished, not that the access change finished.
         /// </summary>
         private bool SaveToFile(string fileName, string jsonString, out Exception exception)
         {
