@@ -271,6 +271,8 @@ namespace XBEliteWPF.Infrastructure.ExternalDevices
             new ExternalDevice
             {
                 DeviceType = DeviceType,
+                TargetConsoleType = TargetConsoleType,
+                SortIndex = SortIndex,
                 Alias = Alias,
                 SerialPort = SerialPort,
                 DefaultLatencySpeed = DefaultLatencySpeed,
@@ -370,20 +372,26 @@ namespace XBEliteWPF.Infrastructure.ExternalDevices
 
             try
             {
-                ManagementClass mclass = new ManagementClass("Win32_PnPEntity");
-                foreach (ManagementObject device in mclass.GetInstances())
+                using (ManagementClass mclass = new ManagementClass("Win32_PnPEntity"))
+                using (ManagementObjectCollection instances = mclass.GetInstances())
+                foreach (ManagementObject device in instances)
                 {
                     var obj = device?.GetPropertyValue("Name");
                     if (device == null || obj == null)
+                    {
+                        device?.Dispose();
                         continue;
+                    }
 
                     // Matches entity names that contain the port in parentheses, such as "(COM3)",
                     // ignoring case; the first match wins.
                     if (obj.ToString().ToUpper().Contains($"({_serialPort.ToUpper()})"))
                     {
                         SerialPortInfo = new SerialPortInfo(device);
+                        device.Dispose();
                         break;
                     }
+                    device.Dispose();
                 }
             }
             catch (Exception)
@@ -441,7 +449,11 @@ namespace XBEliteWPF.Infrastructure.ExternalDevices
                         {
                             var ret_key = FindFDTIRegKey(tmp_key, SerialPort, writable);
                             if (ret_key != null)
+                            {
+                                if (ret_key != tmp_key)
+                                    tmp_key.Close();
                                 return ret_key;
+                            }
                             // Subkeys that did not lead to a match are closed before the walk
                             // moves on to the next sibling.
                             tmp_key.Close();
