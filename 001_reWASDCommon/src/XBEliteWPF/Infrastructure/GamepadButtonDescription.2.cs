@@ -676,13 +676,13 @@ namespace XBEliteWPF.Infrastructure
         }
 
         /// <summary>
-        /// Copies only Button, IndexForSorting and ShiftModifierAble. The copy has no stored name
-        /// and no language subscription, so its FriendlyName is null unless CustomFriendlyName
-        /// supplies one. It still compares equal to the source.
+        /// Copies Button, IndexForSorting, ShiftModifierAble and the stored name. The copy has no
+        /// language subscription, so its name does not follow later language switches. It still
+        /// compares equal to the source.
         /// </summary>
         public GamepadButtonDescription Clone()
         {
-            return new GamepadButtonDescription(Button, IndexForSorting, ShiftModifierAble);
+            return new GamepadButtonDescription(Button, IndexForSorting, ShiftModifierAble) { _friendlyName = _friendlyName };
         }
 
         /// <summary>

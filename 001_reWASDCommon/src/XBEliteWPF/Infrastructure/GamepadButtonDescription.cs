@@ -353,8 +353,7 @@ namespace XBEliteWPF.Infrastructure
                         return text;
                     }
                 }
-                // Reached with no hook or an empty hook result; may be null for blank entries and
-                // clones.
+                // Reached with no hook or an empty hook result; may be null for blank entries.
                 return _friendlyName;
             }
             set
@@ -775,9 +774,12 @@ namespace XBEliteWPF.Infrastructure
         public GamepadButtonDescription Clone()
         {
             // The copy goes through the three-value constructor, so it equals and hashes like the
-            // source, but its stored name is null and _nameLocalizable is unset; its FriendlyName
-            // reads null unless the hook supplies text.
-            return new GamepadButtonDescription(Button, IndexForSorting, ShiftModifierAble);
+            // source, and then takes the source's stored name and _nameLocalizable.
+            return new GamepadButtonDescription(Button, IndexForSorting, ShiftModifierAble)
+            {
+                _friendlyName = _friendlyName,
+                _nameLocalizable = _nameLocalizable
+            };
         }
 
         public override int GetHashCode()
