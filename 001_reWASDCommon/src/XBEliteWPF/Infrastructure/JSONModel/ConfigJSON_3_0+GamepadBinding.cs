@@ -41,8 +41,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 if (shifts is null) return;
 
                 // Shift ids in the JSON are one-based while ShiftModificatorNum is zero-based, so
-                // Shift1 (0) matches Id 1. Find returns null when no shift matches, and then
-                // reading .ShiftShift throws before the null check below is reached.
+                // Shift1 (0) matches Id 1. Shift is a struct, so Find returns a default Shift
+                // when no shift matches; its ShiftShift is null and the check below returns.
                 shift = shifts.Find(x => x.ShiftShift.Id == (int)shiftNum + 1).ShiftShift;
                 if (shift is null) return;
             }
@@ -820,9 +820,10 @@ namespace reWASDCommon.Infrastructure.JSONModel
                             // A pause that follows another pause is added into the previous entry
                             // instead of creating a new one. For example, 100 then 200 becomes one
                             // pause of 300. The previous step may have been a skipped zero pause,
-                            // in which case the last entry may not be a pause, and the null check
-                            // keeps a non-pause entry from being changed.
-                            if ((i > 0) && activatorXBBinding.MacroSequence[i - 1].IsPause)
+                            // in which case the last entry may not be a pause, and then this pause
+                            // is added as a new entry.
+                            if ((i > 0) && activatorXBBinding.MacroSequence[i - 1].IsPause &&
+                                mapping.Macros.Count > 0 && mapping.Macros[mapping.Macros.Count - 1].Pause != null)
                             {
                                 reWASDConfigJSON_3_0.Pause pausePrev = mapping.Macros[mapping.Macros.Count - 1].Pause;
                                 if (pausePrev != null)
