@@ -1076,9 +1076,10 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                             // Consecutive pauses are merged into the previous
                                             // pause step. For example, pauses of 100 and 200
                                             // become a single 300. The merge reads the last added
-                                            // step, so it depends on the previous pause having
-                                            // been added.
-                                            if (i > 0 && keyValuePair.Value.MacroSequence[i - 1].IsPause)
+                                            // step, so it applies only when that step is a
+                                            // pause.
+                                            if (i > 0 && keyValuePair.Value.MacroSequence[i - 1].IsPause &&
+                                                macro.Macros.Count > 0 && macro.Macros[macro.Macros.Count - 1].Pause != null)
                                             {
                                                 var lastPause = macro.Macros[macro.Macros.Count - 1].Pause;
 
