@@ -883,9 +883,10 @@ namespace reWASDCommon.Infrastructure.JSONModel
                             rewasdJso.Pause.Value = v;
                             // A pause that follows another pause is merged into the last entry
                             // when that entry is a pause. For example, 100 followed by 50 becomes
-                            // one pause of 150. If the last entry is not a pause, the duration is
-                            // dropped. A zero-duration pause writes nothing.
-                            if (i > 0 && activatorXbBinding.MacroSequence[i - 1].IsPause)
+                            // one pause of 150. If the last entry is not a pause, this pause is
+                            // added as a new entry. A zero-duration pause writes nothing.
+                            if (i > 0 && activatorXbBinding.MacroSequence[i - 1].IsPause &&
+                                mapping.Macros.Count > 0 && mapping.Macros[mapping.Macros.Count - 1].Pause != null)
                             {
                                 Pause rewasdJsoPrevious = mapping.Macros[mapping.Macros.Count - 1].Pause;
                                 if (rewasdJsoPrevious != null)

@@ -47,8 +47,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 List<reWASDConfigJSON_3_0.Shift> Shiftslist = JsonGetShiftList(ref JSON);
                 if (Shiftslist == null) return;
                 // Shift ids in the JSON are 1-based, so Shift1 is matched against the enum value
-                // plus one. Find returns null when no shift matches, so .ShiftShift on that result
-                // throws rather than reaching the null check.
+                // plus one. Shift is a struct, so Find returns a default Shift when no shift
+                // matches, which leaves cs null and returns at the null check.
                 cs = Shiftslist.Find(x => x.ShiftShift.Id == (int)shiftNum + 1).ShiftShift;
                 if (cs == null) return;
             }
@@ -621,17 +621,15 @@ namespace reWASDCommon.Infrastructure.JSONModel
                             {
                                 UInt32 duration = p.Duration;
                                 rMacro.Pause.Value = duration;
-                                // The check looks at the source sequence, not at the macros list.
-                                // A pause that follows a skipped zero-duration pause therefore
-                                // folds into whatever entry was added last, or is dropped when
-                                // that entry has no Pause.
-                                if (mIndex > 0 && activatorXbBinding.MacroSequence[mIndex - 1].IsPause)
+                                // The check looks at the source sequence and at the macros list.
+                                // A pause is merged only when the entry added last is a Pause;
+                                // otherwise it is added as a new entry.
+                                if (mIndex > 0 && activatorXbBinding.MacroSequence[mIndex - 1].IsPause &&
+                                    mapping.Macros.Count > 0 && mapping.Macros[mapping.Macros.Count - 1].Pause != null)
                                 {
                                     // Consecutive pause entries are merged into the last macro
                                     // entry rather than added, so pauses of 100 and 50 in a row
-                                    // are written as one pause of 150. This relies on the previous
-                                    // pause having been added last, which does not hold when that
-                                    // pause had a zero duration and was skipped.
+                                    // are written as one pause of 150.
                                     var prevPause = mapping.Macros[mapping.Macros.Count - 1].Pause;
                                     if (prevPause != null)
                                     {
