@@ -249,8 +249,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
                     if (vertical.Exists(x => x.Id == 2))
                     {
-                        List<reWASDConfigJSON_3_0.AnalogButtonId> xhorizontal = curves.Points?.Horizontal;
-                        if (xhorizontal != null && !xhorizontal.Exists(x => x.Id == 3))
+                        if (!vertical.Exists(x => x.Id == 3))
                         {
                             stickDeflection.VerticalPoint[1] = stickDeflection.VerticalPoint[0];
                             reWASDConfigJSON_3_0.AnalogButtonId SecondPoint1 = vertical.Find(x => x.Id == 2);
