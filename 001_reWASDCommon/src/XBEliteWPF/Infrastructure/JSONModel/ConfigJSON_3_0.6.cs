@@ -335,14 +335,14 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             }
             if (mappingList?.Count > 0)
             {
-                // The two conditions are checked separately. Any mapping with a NULL output, on
-                // any input, together with any left-stick axis input, unmaps the whole left stick.
-                if (mappingList.Exists(x => x.Input.Code == reWASDConfigJSON_3_0.ElementCode.LEFT_THUMB_X.ToString() || x.Input.Code == reWASDConfigJSON_3_0.ElementCode.LEFT_THUMB_Y.ToString()) && mappingList.Exists(x => x.Output.Code == reWASDCommon.Enums.MappingEnum.NULL.ToString()))
+                // Both conditions must hold for the same mapping. A left-stick axis input mapped
+                // to a NULL output unmaps the whole left stick.
+                if (mappingList.Exists(x => (x.Input.Code == reWASDConfigJSON_3_0.ElementCode.LEFT_THUMB_X.ToString() || x.Input.Code == reWASDConfigJSON_3_0.ElementCode.LEFT_THUMB_Y.ToString()) && x.Output.Code == reWASDCommon.Enums.MappingEnum.NULL.ToString()))
                 {
                     bindings.LeftStickDirectionalGroup.Unmap();
                     isSetChanged = true;
                 }
-                if (mappingList.Exists(x => x.Input.Code == reWASDConfigJSON_3_0.ElementCode.RIGHT_THUMB_X.ToString() || x.Input.Code == reWASDConfigJSON_3_0.ElementCode.RIGHT_THUMB_Y.ToString()) && mappingList.Exists(x => x.Output.Code == reWASDCommon.Enums.MappingEnum.NULL.ToString()))
+                if (mappingList.Exists(x => (x.Input.Code == reWASDConfigJSON_3_0.ElementCode.RIGHT_THUMB_X.ToString() || x.Input.Code == reWASDConfigJSON_3_0.ElementCode.RIGHT_THUMB_Y.ToString()) && x.Output.Code == reWASDCommon.Enums.MappingEnum.NULL.ToString()))
                 {
                     bindings.RightStickDirectionalGroup.Unmap();
                     isSetChanged = true;
