@@ -213,7 +213,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                 // the curve is saved with three points.
                 if (stickDeflection.HorizontalPoint[3].TravelDistance != stickDeflection.HorizontalPoint[2].TravelDistance
                     || stickDeflection.HorizontalPoint[3].NewValue != stickDeflection.HorizontalPoint[2].NewValue
-                    || stickDeflection.VerticalPoint[3].TravelDistance != stickDeflection.HorizontalPoint[2].TravelDistance
+                    || stickDeflection.VerticalPoint[3].TravelDistance != stickDeflection.VerticalPoint[2].TravelDistance
                     || stickDeflection.VerticalPoint[3].NewValue != stickDeflection.VerticalPoint[2].NewValue)
                 {
                     if (curves.Points.Horizontal.Exists(x => x.Id == 4) == false)
