@@ -561,9 +561,9 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
 
             #region DELETE unused SHIFTS (no masks, mappings, device shifts or trigger set)
-            // gamepadIndex now equals the total number of devices written across all three
-            // sections.
-            byte totalDevicesCount = gamepadIndex;
+            // The mouse range start plus the mouse count (mask devices included) equals the
+            // total number of devices written across all three sections.
+            byte totalDevicesCount = (byte)(mouseGamepadDevicesCount + mouseDevicesCount);
             // Shift ids run from 1 to 4, one per modifier slot, because exactly four modifiers are
             // required at the top of the method.
             for (int shiftIndex = 0; shiftIndex < 4; shiftIndex++)
@@ -586,8 +586,8 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                         {
                             isMaskFound = true;
                         }
-                        // Every device index written so far is checked. totalDevicesCount is the
-                        // final gamepadIndex, which covers gamepads, keyboards and mice.
+                        // Every device index written so far is checked. totalDevicesCount covers
+                        // gamepads, keyboards and mice, including their mask devices.
                         for (int deviceIndex = 0; deviceIndex < totalDevicesCount; deviceIndex++)
                         {
                             reWASDConfigJSON_3_0.HardwareDevice deviceSelector = JsonGetDeviceHardware(deviceIndex, ref devicesHardwareList);
