@@ -25,12 +25,11 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
             if (shiftModificators.Count < 4)
             {
-                // The limit is re-read each pass while Count grows, so the loop stops early: from
-                // 0 entries it adds only IDs 0 and 1 (4-0>0, 4-1>1, 4-2>2 fails), and from 1 entry
-                // it adds only ID 1. Adding new IDs at Count+i keeps them contiguous.
-                for (var i = 0; i < 4 - shiftModificators.Count; i++)
+                // Fills the missing slots from the current count up to four, so new IDs follow
+                // the existing ones and stay contiguous.
+                for (var i = shiftModificators.Count; i < 4; i++)
                 {
-                    var shiftId = (ShiftModificatorNum) (shiftModificators.Count + i);
+                    var shiftId = (ShiftModificatorNum) i;
 
                     shiftModificators.Add(shiftId, new ShiftModificator(shiftModificators, shiftId));
                 }
@@ -97,7 +96,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                 }
             }
 
-            if (jsonInfo != null)
+            if (jsonInfo != null && originalRewasdJson != null)
             {
                 // These flags are only ever set to true, never cleared, so a caller reusing one
                 // JsonInfo across files keeps flags from earlier files.
