@@ -40,13 +40,14 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.MacroBinding
         }
 
         /// <summary>
-        /// Builds through the constructor, then copies DeflectionPercentage over its default of
-        /// 100.
+        /// Builds through the constructor, then copies GamepadIndex and DeflectionPercentage over
+        /// their defaults of 0 and 100.
         /// </summary>
         public override BaseMacro Clone()
         {
             return new MacroGamepadBinding(GamepadButtonDescription, MacroKeyType)
             {
+                GamepadIndex = GamepadIndex,
                 DeflectionPercentage = DeflectionPercentage
             };
         }
