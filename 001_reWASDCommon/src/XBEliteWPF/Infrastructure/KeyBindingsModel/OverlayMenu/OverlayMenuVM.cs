@@ -10,7 +10,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel.OverlayMenu
             IsAnySectorColorPresent() ||
             IsAnySectorSubmenuPresent() ||
             IsAnySectorIconPresent() ||
-            Menu.Sectors.Count > 3) ||
+            (Menu?.Sectors?.Count ?? 0) > 3) ||
             Menu?.IsNonDefalut() == true;
 
         /// <summary>
