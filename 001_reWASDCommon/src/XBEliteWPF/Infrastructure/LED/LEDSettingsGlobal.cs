@@ -38,11 +38,11 @@ namespace XBEliteWPF.Infrastructure.LED
         {
             base.OnAfterLoaded();
 
-            // Если кол-во разных девайсов не совпадает - добавляем недостающие по умолчанию
+            // Если каких-то девайсов не хватает - добавляем недостающие по умолчанию
             var userItems = reWASDCommon.Enums.LEDSupportedDeviceHelper.GetUserAvailableItems();
-            // Only counts are compared, so entries for devices no longer available do not stop
-            // missing ones being added unless the total already reaches the required count.
-            if (LEDSettingsGlobalDictionary.Count() < userItems.Count)
+            // Each available device is checked by key, so entries for devices no longer available
+            // do not stop missing ones being added.
+            if (userItems.Any(d => !LEDSettingsGlobalDictionary.ContainsKey(d)))
             {
                 foreach (var device in userItems)
                 {
