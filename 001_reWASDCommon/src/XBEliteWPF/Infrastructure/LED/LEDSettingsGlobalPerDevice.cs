@@ -342,7 +342,7 @@ namespace XBEliteWPF.Infrastructure.LED
 			{
 				// When the saved data has no battery-low settings, a default is created and the
 				// indication is switched on when the device supports it.
-				BatteryLowLEDSettings = new LEDSettingsBasic(Constants.LEDColorBatteryLow, LEDColorMode.None, isCanChangeAlpha: true);
+				BatteryLowLEDSettings = new LEDSettingsBasic(Constants.LEDColorBatteryLow, Constants.LEDColorModeBatteryLow, isCanChangeAlpha: true);
 				if (IsBatteryLowIndicationAllowed)
 				{
 					IsBatteryLowIndication = true;
