@@ -218,9 +218,9 @@ namespace XBEliteWPF.Infrastructure
                 if (hiddenControlers != null && hiddenControlers.Exists(x => x.Id == lastNonEmptyProfile.Id[i] && x.Type == lastNonEmptyProfile.Type[i]))
                     continue;
 
-                // The substring test also drops an id that appears inside an id already listed,
-                // such as 12 after 123.
-                if (!resultId.Contains(lastNonEmptyProfile.Id[i].ToString()))
+                // An id already listed is skipped; each id is matched as a whole ';'-terminated
+                // entry, so 12 is still added after 123.
+                if (!(";" + resultId).Contains(";" + lastNonEmptyProfile.Id[i].ToString() + ";"))
                     resultId = resultId + lastNonEmptyProfile.Id[i].ToString() + ";";
             }
 
