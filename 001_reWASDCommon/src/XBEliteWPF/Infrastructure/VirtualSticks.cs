@@ -110,11 +110,16 @@ namespace XBEliteWPF.Infrastructure
         }
 
         /// <summary>
-        /// After this call the properties are null. The handler on MainVirtualSticks stays
-        /// attached, so a shift layer keeps receiving main-layer updates.
+        /// After this call the properties are null. The handler on MainVirtualSticks is
+        /// detached, so a shift layer no longer receives main-layer updates.
         /// </summary>
         public void Dispose()
         {
+            if (MainVirtualSticks != null)
+            {
+                MainVirtualSticks.OnSettingsChanged -= MainVirtualSticks_OnSettingsChanged;
+            }
+
             _virtualLeftStick.Dispose();
             _virtualLeftStick = null;
 
