@@ -101,10 +101,8 @@ namespace XBEliteWPF.Infrastructure.XBEliteService
                         break;
 
                     default:
-                        // The boot flag is passed as the group to stop, so if both flags are set
-                        // the service stop acts on the boot sessions. The non-boot sessions are
-                        // stopped only when the flag is false.
-                        StopLog(isBootLogging, showFileLocation);
+                        // Only the non-boot sessions are stopped here, whatever the boot flag is.
+                        StopLog(false, showFileLocation);
                         break;
                 }
             }
