@@ -1024,7 +1024,7 @@ namespace XBEliteWPF.Infrastructure.XML
                         }
                     }
                 }
-                while (tmpPosIdx > 0);
+                while (tmpPosIdx >= 0);
             }
 
             if (!string.IsNullOrEmpty(reWASDconfig.config.comment?.Value))
