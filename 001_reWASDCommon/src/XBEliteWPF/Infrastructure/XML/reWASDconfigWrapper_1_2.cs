@@ -1533,10 +1533,9 @@ namespace XBEliteWPF.Infrastructure.XML
                 foreach (shift currShift in currCommon.shifts) {
                     if (shiftModNum < 4) {
                         if (!String.IsNullOrEmpty(currShift.button_id)) {
-                            // An id with no matching description leaves this null, and the next
-                            // line then dereferences it.
+                            // An id with no matching description falls back to NotSelected.
                             GamepadButtonDescription modificatorDescription =
-                                Array.Find(GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS, item => (UInt16) item.Button == Convert.ToUInt16(currShift.button_id));
+                                Array.Find(GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS, item => (UInt16) item.Button == Convert.ToUInt16(currShift.button_id)) ?? GamepadButtonDescription.NotSelected;
                             if (!modificatorDescription.Button.IsShiftModifierable()) modificatorDescription = GamepadButtonDescription.NotSelected;
                             shiftModificators[(ShiftModificatorNum) shiftModNum].GamepadButton = modificatorDescription.Button;
 
