@@ -802,9 +802,8 @@ namespace reWASDCommon.Infrastructure.XML
                 {
                     if ( rumble.order == "0" )
                         isZeroRumble = true;
-                    // Convert.ToByte throws for values above 255, so the 255 cap after it never
-                    // changes the value.
-                    rumbleDuration = Convert.ToByte( rumble.duration.value );
+                    // Values above 255 are capped to 255 below.
+                    rumbleDuration = Convert.ToUInt32( rumble.duration.value );
                     if ( rumbleDuration == 0 )
                         isZeroRumble = false;
                     if ( rumbleDuration > 255 )
@@ -1718,9 +1717,10 @@ namespace reWASDCommon.Infrastructure.XML
             // 4.
             if ( shiftModificators.Count < 4 )
             {
-                for ( shiftNumberInt = 0; shiftNumberInt < ( 4 - shiftModificators.Count ); shiftNumberInt++ )
+                int existingShiftCount = shiftModificators.Count;
+                for ( shiftNumberInt = 0; shiftNumberInt < ( 4 - existingShiftCount ); shiftNumberInt++ )
                 {
-                    ShiftModificatorNum key = (ShiftModificatorNum)( shiftModificators.Count + shiftNumberInt );
+                    ShiftModificatorNum key = (ShiftModificatorNum)( existingShiftCount + shiftNumberInt );
                     shiftModificators.Add( key, new ShiftModificator( shiftModificators, key ) );
                 }
             }
