@@ -79,6 +79,7 @@ private bool ReadBaseGamepadBindingCollection(reWASDConfigXML_2_1.common currNod
                 if (!String.IsNullOrEmpty(cfgbutton?.mapping.activators?.single?.description)) {
                     bindings[button] = new KeyBindingsModel.XB.XBBinding(bindings, curButtonDescription, curMapTo);
                     bindings[button].SingleActivator.Description = cfgbutton.mapping.activators?.single?.description;
+                    aBoundActivatorConfigured = true;
                 }
             }
             else {
