@@ -250,7 +250,7 @@ namespace XBEliteWPF.Infrastructure.XML
                         bindings.ProcessNames.Add(processName.Substring(start, processName.Length - start).Trim());
                     }
                 }
-                while (index > 0);
+                while (index >= 0);
             }
 
 
