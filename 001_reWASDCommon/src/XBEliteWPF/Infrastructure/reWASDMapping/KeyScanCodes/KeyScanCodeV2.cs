@@ -191,8 +191,8 @@ namespace XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes
     }
 
     /// <summary>
-    /// Returns 0 for null, for a code not found (IndexOf gives -1, which is not above the last
-    /// index, so the -1 itself is returned), or when the lookup throws.
+    /// Returns 0 for null, for a code not found (IndexOf gives -1, which is turned into 0), or
+    /// when the lookup throws.
     /// </summary>
     public static int GetIndex(KeyScanCodeV2 ksc) {
       if (ksc == null)
@@ -201,9 +201,9 @@ namespace XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes
       // Array.IndexOf compares with Equals, so an equal but separate instance is found at the
       // first matching position.
       try { index = Array.IndexOf(SCAN_CODE_TABLE, ksc); } catch (Exception) { return 0; }
-      // IndexOf never returns a value past the end, so this only passes its result through; a
-      // missing code comes back as -1, not 0.
-      return index > SCAN_CODE_TABLE.Length - 1 ? 0 : index;
+      // IndexOf never returns a value past the end; a missing code comes back from it as -1,
+      // which is returned as 0.
+      return index < 0 || index > SCAN_CODE_TABLE.Length - 1 ? 0 : index;
     }
 
     public static bool IsMappedKeyByteMouseAnalog(uint index) =>
