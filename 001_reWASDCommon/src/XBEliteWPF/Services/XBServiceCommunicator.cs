@@ -118,18 +118,26 @@ namespace XBEliteWPF.Services
         {
             // Checking the service must come before connecting, because Connect needs the
             // service's pipe to exist.
-            if (checkServices)
-                await CheckServicesAreStarted();
-            _pipeClient = new NativeNamedPipeClient();
-            await _pipeClient.Connect();
-            _pollerPipeClient = new NativeNamedPipeClient();
-            await _pollerPipeClient.Connect();
-            _ledPipeClient = new NativeNamedPipeClient();
-            await _ledPipeClient.Connect();
-            _engineControllerPipeClient = new NativeNamedPipeClient();
-            await _engineControllerPipeClient.Connect();
-            // The four flags are set only after all four connects finish. A caller of any one
-            // channel therefore waits until every pipe is connected, not just its own.
+            try
+            {
+                if (checkServices)
+                    await CheckServicesAreStarted();
+                _pipeClient = new NativeNamedPipeClient();
+                await _pipeClient.Connect();
+                _pollerPipeClient = new NativeNamedPipeClient();
+                await _pollerPipeClient.Connect();
+                _ledPipeClient = new NativeNamedPipeClient();
+                await _ledPipeClient.Connect();
+                _engineControllerPipeClient = new NativeNamedPipeClient();
+                await _engineControllerPipeClient.Connect();
+            }
+            catch (Exception ex)
+            {
+                Tracer.TraceException(ex, "XBServiceCommunicator.Init");
+            }
+            // The four flags are set only after all four connects finish, or once the service check
+            // or a connect throws. A caller of any one channel therefore waits until the whole init
+            // is over, not just its own pipe.
             _isCommunicatorInited = true;
             _isPollerCommunicatorInited = true;
             _isLedCommunicatorInited = true;
@@ -824,14 +832,15 @@ namespace XBEliteWPF.Services
             {
                 try
                 {
-                    SendControllerVibrationInternal(id, type, amplitude, profileId);
+                    SendControllerVibrationInternal(id, type, amplitude, profileId).GetAwaiter().GetResult();
                     System.Threading.Thread.Sleep(rumbleDuration);
                     // The second call, with amplitude 0, is what turns the motors off after the
                     // pause.
-                    SendControllerVibrationInternal(id, type, 0, profileId);
+                    SendControllerVibrationInternal(id, type, 0, profileId).GetAwaiter().GetResult();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Tracer.TraceException(ex, "SendControllerVibration");
                 }
             });
             thread.Start();
