@@ -358,11 +358,12 @@ public static class REWASD_CONTROLLER_PROFILE_Extensions
                     profile.DeviceStatFlags |= controllerType.ConvertEnumToStatsType();
 
                     // A keypad gamepad pulls in the consumer device (type 0x80000002) with the
-                    // same ContainerId and puts it in the next slot. This increment runs before
-                    // the bound check, so counter can reach REWASD_CONTROLLERS_MAX_COUNT here.
+                    // same ContainerId and puts it in the next slot, only when that slot is still
+                    // below REWASD_CONTROLLERS_MAX_COUNT.
                     if (controllerType.IsGamepadWithBuiltInAnyKeypad())
                     {
-                        if ((fullControllersList != null) && fullControllersList.Exists(x =>
+                        if ((counter + 1 < REWASD_CONTROLLER_PROFILE.REWASD_CONTROLLERS_MAX_COUNT) &&
+                            (fullControllersList != null) && fullControllersList.Exists(x =>
                                 (x.Type == 0x80000002u) &&
                                 (x.ContainerId == controllerProfileInfo.ContainerId)))
                         {

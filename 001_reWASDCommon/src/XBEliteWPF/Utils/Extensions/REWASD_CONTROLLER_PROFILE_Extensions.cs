@@ -468,9 +468,10 @@ namespace XBEliteWPF.Utils.Extensions
                         rInstance.DeviceStatFlags |= (addedType).ConvertEnumToStatsType();
 
                         // A companion entry of type 0x80000002u with the same ContainerId goes
-                        // into the next slot. A gamepad at slot 0 puts it at slot 1, and the count
-                        // reaches 2 after the increment at the end of the loop.
-                        if (addedType.IsGamepadWithBuiltInAnyKeypad() && fullControllersList != null && fullControllersList.Exists(x => x.Type == 0x80000002u && x.ContainerId == info.ContainerId))
+                        // into the next slot, when one of the 15 is left. A gamepad at slot 0 puts
+                        // it at slot 1, and the count reaches 2 after the increment at the end of
+                        // the loop.
+                        if (controllersCount + 1 < 15 && addedType.IsGamepadWithBuiltInAnyKeypad() && fullControllersList != null && fullControllersList.Exists(x => x.Type == 0x80000002u && x.ContainerId == info.ContainerId))
                         {
                             controllersCount++;
                             var consumerInfo = fullControllersList.Find(x => x.Type == 0x80000002u && x.ContainerId == info.ContainerId);
@@ -490,7 +491,7 @@ namespace XBEliteWPF.Utils.Extensions
                         }
 
                         // Same pattern for an entry of type 0x80000001u in the same container.
-                        if (addedType.IsGamepadWithBuiltInMouse() && fullControllersList != null && fullControllersList.Exists(x => x.Type == 0x80000001u && x.ContainerId == info.ContainerId))
+                        if (controllersCount + 1 < 15 && addedType.IsGamepadWithBuiltInMouse() && fullControllersList != null && fullControllersList.Exists(x => x.Type == 0x80000001u && x.ContainerId == info.ContainerId))
                         {
                             controllersCount++;
                             var consumerInfo = fullControllersList.Find(x => x.Type == 0x80000001u && x.ContainerId == info.ContainerId);
@@ -512,7 +513,7 @@ namespace XBEliteWPF.Utils.Extensions
                         // Unlike the cases above, this takes the first entry of type 0x60000000u
                         // in the whole list, without matching the ContainerId. It also sets that
                         // slot's bit in HiddenControllersMask.
-                        if (addedType.IsHandheldDeviceWithSensor() && fullControllersList != null)
+                        if (controllersCount + 1 < 15 && addedType.IsHandheldDeviceWithSensor() && fullControllersList != null)
                         {
                             if (fullControllersList.Exists(x => x.Type == 0x60000000u))
                             {
