@@ -40,7 +40,7 @@ public static class REWASD_CONTROLLER_STATE_Extensions
     }
 
     public static void FillWithBytes(
-        this REWASD_CONTROLLER_STATE instance, byte[] bytes)
+        this ref REWASD_CONTROLLER_STATE instance, byte[] bytes)
     {
         // The same bytes are read as all four views; only the one that matches the device type
         // holds meaningful data.
