@@ -49,7 +49,8 @@ namespace reWASDCommon
                     foreach (string svc in ServicesNameList)
                     {
 
-                        Process process = Process.Start(new ProcessStartInfo(AppDomain.CurrentDomain.BaseDirectory + svc + ".exe", "-install") { UseShellExecute = false });
+                        using (Process process = Process.Start(new ProcessStartInfo(AppDomain.CurrentDomain.BaseDirectory + svc + ".exe", "-install") { UseShellExecute = false }))
+                        {
 
                         process.WaitForExit(60000);
 
@@ -62,6 +63,7 @@ namespace reWASDCommon
                         else
                         {
                             rez.Add(process.ExitCode);
+                        }
                         }
                     }
                 }
@@ -83,7 +85,8 @@ namespace reWASDCommon
 
             try
             {
-                Process process = Process.Start(new ProcessStartInfo(AppDomain.CurrentDomain.BaseDirectory + "reWASDService.exe", "-drvinstall") { UseShellExecute = false });
+                using (Process process = Process.Start(new ProcessStartInfo(AppDomain.CurrentDomain.BaseDirectory + "reWASDService.exe", "-drvinstall") { UseShellExecute = false }))
+                {
 
                 // Driver installation gets ten minutes, against one minute per service install.
                 process.WaitForExit(600000);
@@ -94,6 +97,7 @@ namespace reWASDCommon
 
                 if (!process.HasExited) return 1460;
                 return process.ExitCode;
+                }
 
 
             }
@@ -169,13 +173,14 @@ namespace reWASDCommon
             {
                 foreach (var service in ServicesList)
                 {
-                    // Paused services are started too, so a restart brings them to Running as
+                    // Paused services are resumed too, so a restart brings them to Running as
                     // well.
                     if (service.Status != ServiceControllerStatus.Stopped && service.Status != ServiceControllerStatus.Paused) continue;
 
                     try
                     {
-                        service.Start();
+                        if (service.Status == ServiceControllerStatus.Paused) service.Continue();
+                        else service.Start();
 
                         var timeout = new TimeSpan(0, 0, 60);
                         service.WaitForStatus(ServiceControllerStatus.Running, timeout);
@@ -200,12 +205,16 @@ namespace reWASDCommon
         {
             try
             {
-                RegistryKey k = rootKey.OpenSubKey(key, true);
+                using (rootKey)
+                using (RegistryKey k = rootKey.OpenSubKey(key, true))
                 // Creating a throwaway "Test" subkey checks write access before the whole tree is
                 // deleted; any failure is swallowed.
-                if (k != null && k.CreateSubKey("Test") != null)
+                using (RegistryKey test = k?.CreateSubKey("Test"))
                 {
-                    rootKey.DeleteSubKeyTree(key);
+                    if (test != null)
+                    {
+                        rootKey.DeleteSubKeyTree(key);
+                    }
                 }
             }
             catch (Exception) { }
@@ -228,9 +237,15 @@ namespace reWASDCommon
 
             const string servicePath = @"SYSTEM\CurrentControlSet\Services\hidgamemap\Parameters";
             const string argument = "VirtualInputDeviceEnabled";
-            var root = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
-                Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
-            RegistryKey reg = root.OpenSubKey(servicePath, true);
+            using (var root = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
+                Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32))
+            using (RegistryKey reg = root.OpenSubKey(servicePath, true))
+            {
+            if (reg == null)
+            {
+                RunningTasksCounter--;
+                return Task.FromResult(false);
+            }
             // The stored value is inverted: 0 means enabled, 1 disabled, and a missing value reads
             // as 1. Returns false when nothing changed.
             if (reg.GetValue(argument, 1).Equals(isEnabled ? 0 : 1))
@@ -238,12 +253,13 @@ namespace reWASDCommon
                 RunningTasksCounter--;
                 return Task.FromResult(false);
             }
-            // A missing Parameters key makes reg null here and the counter is not decremented.
+            // A missing Parameters key has already returned false above.
             reg.SetValue(argument, isEnabled ? 0 : 1);
 
             RunningTasksCounter--;
 
             return Task.FromResult(true);
+            }
         }
 
         public async Task<int> InitBluetoothSettingsForRewasd()

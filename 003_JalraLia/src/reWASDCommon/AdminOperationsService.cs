@@ -66,7 +66,7 @@ public class AdminOperationsService : BaseInterProcessCommunicationServiceWCF, I
             {
                 foreach (var serviceUtilityName in ServicesNameList)
                 {
-                    var compilation = Process.Start(new ProcessStartInfo(AppDomain.CurrentDomain.BaseDirectory + serviceUtilityName + ".exe", "-install")
+                    using var compilation = Process.Start(new ProcessStartInfo(AppDomain.CurrentDomain.BaseDirectory + serviceUtilityName + ".exe", "-install")
                     {
                         UseShellExecute = false
                     }
@@ -101,7 +101,7 @@ public class AdminOperationsService : BaseInterProcessCommunicationServiceWCF, I
         RunningTasksCounter++;
         try
         {
-            var compilation = Process.Start(new ProcessStartInfo(AppDomain.CurrentDomain.BaseDirectory + "reWASDService.exe", "-drvinstall")
+            using var compilation = Process.Start(new ProcessStartInfo(AppDomain.CurrentDomain.BaseDirectory + "reWASDService.exe", "-drvinstall")
             {
                 UseShellExecute = false
             }
@@ -189,13 +189,14 @@ public class AdminOperationsService : BaseInterProcessCommunicationServiceWCF, I
         {
             foreach (ServiceController sc in ServicesList)
             {
-                // Paused services are also handed to Start; running or pending ones are left
-                // alone.
+                // Paused services are resumed and stopped ones started; running or pending ones
+                // are left alone.
                 if (sc.Status == ServiceControllerStatus.Stopped || sc.Status == ServiceControllerStatus.Paused)
                 {
                     try
                     {
-                        sc.Start();
+                        if (sc.Status == ServiceControllerStatus.Paused) sc.Continue();
+                        else sc.Start();
                         TimeSpan to = new(0, 0, 60);
                         sc.WaitForStatus(ServiceControllerStatus.Running, to);
                     }
@@ -219,7 +220,7 @@ public class AdminOperationsService : BaseInterProcessCommunicationServiceWCF, I
     {
         try
         {
-            var rk = rootKey.OpenSubKey(key, true);
+            using var rk = rootKey.OpenSubKey(key, true);
             // A missing key is a no-op, and any failure, including a denied write, is swallowed.
             if (rk != null)
             {
@@ -228,7 +229,8 @@ public class AdminOperationsService : BaseInterProcessCommunicationServiceWCF, I
                 // ..do not have access rights.
                 // But If I add another nested subkey under the subkey I just deleted,
                 // ..it magically works. 
-                if (rk.CreateSubKey("Test") != null)
+                using var test = rk.CreateSubKey("Test");
+                if (test != null)
                 {
                     // Removes the key with all its subkeys, the probe key included.
                     rootKey.DeleteSubKeyTree(key);
@@ -238,6 +240,10 @@ public class AdminOperationsService : BaseInterProcessCommunicationServiceWCF, I
         catch (Exception)
         {
             //swallow
+        }
+        finally
+        {
+            rootKey.Dispose();
         }
     }
 
@@ -379,16 +385,20 @@ public class AdminOperationsService : BaseInterProcessCommunicationServiceWCF, I
     public Task<bool> SwitchVirtualAdapter(bool isEnabled)
     {
         RunningTasksCounter++;
-        // Lowered in finally, as in the operations below: a missing Parameters key (no driver) or
-        // a registry error would otherwise leave the counter raised, and the helper would neither
-        // time out nor let the session end.
+        // Lowered in finally, as in the operations below: a registry error would otherwise leave
+        // the counter raised, and the helper would neither time out nor let the session end. A
+        // missing Parameters key (no driver) returns false.
         try
         {
             const string subKey = @"SYSTEM\CurrentControlSet\Services\hidgamemap\Parameters";
             const string valueName = @"VirtualInputDeviceEnabled";
 
-            var localMachineRegistryKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
-            var key = localMachineRegistryKey.OpenSubKey(subKey, true);
+            using var localMachineRegistryKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            using var key = localMachineRegistryKey.OpenSubKey(subKey, true);
+            if (key == null)
+            {
+                return Task.FromResult(false);
+            }
 
             // The stored value is inverted: isEnabled true means 0, false means 1, and a missing value
             // reads as 1. Example: isEnabled true with no value reads 1, which differs from 0, so 0 is
