@@ -101,8 +101,16 @@ public class ConfigFileService : Interfaces.IConfigFileService
                 var version = 0.0;
                 // If no rewasd element is found, version stays 0.0, no branch below matches and
                 // the method reports success with nothing loaded; malformed XML or a non-numeric
-                // version throws from here, outside any try in this method.
-                var verSuccess = XMLGetVersion(configFileName, ref version);
+                // version is caught here and held so that the method returns false.
+                var verSuccess = false;
+                try
+                {
+                    verSuccess = XMLGetVersion(configFileName, ref version);
+                }
+                catch (Exception e)
+                {
+                    exception = e;
+                }
                 Tracer.TraceWrite(verSuccess ? $"XML version {version}" : "XML unable to get reWASD node in XML");
 
                 var mainBindingsCollection = (configData.FindSubConfigGamepad(0).MainXBBindingCollection);
@@ -129,7 +137,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
                         // backup, so the next migration can delete it.
                         File.SetAttributes(configFileName + ".bak", FileAttributes.Normal);
 
-                        var newRegCfg = Path.GetDirectoryName(configFileName) + "\\" +
+                        var newRegCfg = (Path.GetDirectoryName(configFileName) is { Length: > 0 } directory ? directory + "\\" : "") +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
                         // The write's own result and out exception are discarded here; only
                         // exceptions it throws reach the catch below.
@@ -154,7 +162,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
                         File.Move(configFileName, configFileName + ".bak");
                         File.SetAttributes(configFileName + ".bak", FileAttributes.Normal);
 
-                        var newRegCfg = Path.GetDirectoryName(configFileName) + "\\" +
+                        var newRegCfg = (Path.GetDirectoryName(configFileName) is { Length: > 0 } directory ? directory + "\\" : "") +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
                         configJson.WriteBindingsToFile(newRegCfg, configData, out _);
                     }
@@ -175,7 +183,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
                         File.Move(configFileName, configFileName + ".bak");
                         File.SetAttributes(configFileName + ".bak", FileAttributes.Normal);
 
-                        var newRegCfg = Path.GetDirectoryName(configFileName) + "\\" +
+                        var newRegCfg = (Path.GetDirectoryName(configFileName) is { Length: > 0 } directory ? directory + "\\" : "") +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
                         configJson.WriteBindingsToFile(newRegCfg, configData, out _);
                     }
@@ -196,7 +204,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
                         File.Move(configFileName, configFileName + ".bak");
                         File.SetAttributes(configFileName + ".bak", FileAttributes.Normal);
 
-                        var newRegCfg = Path.GetDirectoryName(configFileName) + "\\" +
+                        var newRegCfg = (Path.GetDirectoryName(configFileName) is { Length: > 0 } directory ? directory + "\\" : "") +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
                         configJson.WriteBindingsToFile(newRegCfg, configData, out _);
                     }
@@ -217,7 +225,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
                         File.Move(configFileName, configFileName + ".bak");
                         File.SetAttributes(configFileName + ".bak", FileAttributes.Normal);
 
-                        var newRegCfg = Path.GetDirectoryName(configFileName) + "\\" +
+                        var newRegCfg = (Path.GetDirectoryName(configFileName) is { Length: > 0 } directory ? directory + "\\" : "") +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
                         configJson.WriteBindingsToFile(newRegCfg, configData, out _);
                     }
@@ -248,7 +256,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
     /// </summary>
     public bool SaveConfigFile(string configFileName, ConfigData configData, out Exception exception)
     {
-        var fileName = Path.GetDirectoryName(configFileName) + "\\" + Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
+        var fileName = (Path.GetDirectoryName(configFileName) is { Length: > 0 } directory ? directory + "\\" : "") + Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
 
         var configJson = new Infrastructure.JSONModel.ConfigJSON_3_0();
 
