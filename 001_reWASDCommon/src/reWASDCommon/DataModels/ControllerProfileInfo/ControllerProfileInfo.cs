@@ -114,7 +114,7 @@ namespace reWASDCommon.DataModels.ControllerProfileInfo
                     // type 0x80000002 with the same ContainerId takes the next slot. For example,
                     // gamepad A with a match followed by gamepad B fills slots A, A's extra entry,
                     // B.
-                    if (cpi.ControllerType.IsGamepadWithBuiltInAnyKeypad() &&
+                    if (index < cta.Length && cpi.ControllerType.IsGamepadWithBuiltInAnyKeypad() &&
                         fullControllersList != null &&
                         fullControllersList.Exists(x =>
                             x.Type == 0x80000002u &&
@@ -130,7 +130,7 @@ namespace reWASDCommon.DataModels.ControllerProfileInfo
 
                     // Same pattern for a gamepad with a built-in mouse and entries of type
                     // 0x80000001; a gamepad matching both gets both extra slots, keypad first.
-                    if (cpi.ControllerType.IsGamepadWithBuiltInMouse() &&
+                    if (index < cta.Length && cpi.ControllerType.IsGamepadWithBuiltInMouse() &&
                         fullControllersList != null &&
                         fullControllersList.Exists(x =>
                             x.Type == 0x80000001u &&
@@ -145,7 +145,7 @@ namespace reWASDCommon.DataModels.ControllerProfileInfo
 
                     // Unlike the two cases above, this match ignores ContainerId, so every such
                     // handheld gets the same first 0x60000000 entry.
-                    if ( cpi.ControllerType.IsHandheldDeviceWithSensor() && fullControllersList != null)
+                    if ( index < cta.Length && cpi.ControllerType.IsHandheldDeviceWithSensor() && fullControllersList != null)
                     {
                         if ( fullControllersList.Exists(x =>
                             x.Type == 0x60000000u))
@@ -189,7 +189,7 @@ namespace reWASDCommon.DataModels.ControllerProfileInfo
                     cta[index] = cpi.Id;
                     index++;
 
-                    if (cpi.ControllerType.IsGamepadWithBuiltInAnyKeypad() &&
+                    if (index < cta.Length && cpi.ControllerType.IsGamepadWithBuiltInAnyKeypad() &&
                         fullControllersList != null &&
                         fullControllersList.Exists(x =>
                             x.Type == 0x80000002u &&
@@ -204,7 +204,7 @@ namespace reWASDCommon.DataModels.ControllerProfileInfo
                         index++;
                     }
 
-                    if (cpi.ControllerType.IsGamepadWithBuiltInMouse() &&
+                    if (index < cta.Length && cpi.ControllerType.IsGamepadWithBuiltInMouse() &&
                         fullControllersList != null &&
                         fullControllersList.Exists(x =>
                             x.Type == 0x80000001u &&
@@ -217,7 +217,7 @@ namespace reWASDCommon.DataModels.ControllerProfileInfo
                         index++;
                     }
 
-                    if (cpi.ControllerType.IsHandheldDeviceWithSensor() && fullControllersList != null)
+                    if (index < cta.Length && cpi.ControllerType.IsHandheldDeviceWithSensor() && fullControllersList != null)
                     {
                         if (fullControllersList.Exists(x =>
                             x.Type == 0x60000000u))
