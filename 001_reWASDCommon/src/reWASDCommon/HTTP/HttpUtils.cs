@@ -63,29 +63,31 @@ namespace reWASDCommon.HTTP
         {
             // A separate client is needed because the timeout of the shared client cannot differ
             // per request.
-            HttpClient clientTimout = new HttpClient();
-            clientTimout.Timeout = new TimeSpan(0,0, secTimeout);
-            // Two attempts at most; the request factory runs again each time because a sent
-            // message cannot be reused.
-            for (int i = 0; i < 2; i++)
+            using (HttpClient clientTimout = new HttpClient())
             {
-                try
+                clientTimout.Timeout = new TimeSpan(0,0, secTimeout);
+                // Two attempts at most; the request factory runs again each time because a sent
+                // message cannot be reused.
+                for (int i = 0; i < 2; i++)
                 {
-                    return await clientTimout.SendAsync(requestFunc());
-                }
-                catch (Exception e)
-                {
-                    Tracer.TraceException(e, "SendRequestWithTimeout");
-                    // For a local route, a retry happens only if the engine could be started;
-                    // otherwise null is returned at once.
-                    if (HttpServerSettings.GetIsLocalRoute() && !UtilsCommon.TryRunEngine())
+                    try
                     {
-                        return null;
+                        return await clientTimout.SendAsync(requestFunc());
+                    }
+                    catch (Exception e)
+                    {
+                        Tracer.TraceException(e, "SendRequestWithTimeout");
+                        // For a local route, a retry happens only if the engine could be started;
+                        // otherwise null is returned at once.
+                        if (HttpServerSettings.GetIsLocalRoute() && !UtilsCommon.TryRunEngine())
+                        {
+                            return null;
+                        }
                     }
                 }
+                // Null means both attempts failed, so callers must check for it.
+                return null;
             }
-            // Null means both attempts failed, so callers must check for it.
-            return null;
         }
 
         public static async Task<HttpResponseMessage> SendRequest(Func<HttpRequestMessage> requestFunc)
