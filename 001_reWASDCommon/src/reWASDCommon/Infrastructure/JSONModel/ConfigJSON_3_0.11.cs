@@ -297,7 +297,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
             // Id 4 is added only when point 3 differs from point 2 on either axis. Otherwise the
             // list stops at id 3, and the lookup for id 4 below may return null.
             if (stickDeflection.HorizontalPoint[3].TravelDistance != stickDeflection.HorizontalPoint[2].TravelDistance || stickDeflection.HorizontalPoint[3].NewValue != stickDeflection.HorizontalPoint[2].NewValue ||
-                stickDeflection.VerticalPoint[3].TravelDistance != stickDeflection.HorizontalPoint[2].TravelDistance || stickDeflection.VerticalPoint[3].NewValue != stickDeflection.VerticalPoint[2].NewValue)
+                stickDeflection.VerticalPoint[3].TravelDistance != stickDeflection.VerticalPoint[2].TravelDistance || stickDeflection.VerticalPoint[3].NewValue != stickDeflection.VerticalPoint[2].NewValue)
             {
 
                 if (!curves.Points.Horizontal.Exists(x => x.Id == 4))
