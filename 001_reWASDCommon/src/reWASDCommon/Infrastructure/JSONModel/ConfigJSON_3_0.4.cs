@@ -160,6 +160,10 @@ namespace reWASDCommon.Infrastructure.JSONModel
                             {
                                 ((MacroPause)lastMacro).Duration += pauseDurationTime;
                             }
+                            else
+                            {
+                                macroSequence.Add(new MacroPause(pauseDurationTime));
+                            }
                         }
                         else
                         {
@@ -590,9 +594,9 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                         if (nextMacroKeyScanCode != KeyScanCodeV2.NoMap)
                                         {
                                             var nextMacroKeyScanCodeIndex = (byte)KeyScanCodeV2.GetIndex(nextMacroKeyScanCode);
-                                            // Unlike the other pair checks, this one does not test
-                                            // the repeat count.
-                                            if (macroKeyScanCodeIndex == nextMacroKeyScanCodeIndex && single.Macros[i].Mouse.Action == reWASDConfigJSON_3_0.Action.Down && nextMacro.Action == reWASDConfigJSON_3_0.Action.Up && !activatorMacro)
+                                            // Like the other pair checks, this one tests the
+                                            // repeat count.
+                                            if (macroKeyScanCodeIndex == nextMacroKeyScanCodeIndex && single.Macros[i].Mouse.Action == reWASDConfigJSON_3_0.Action.Down && nextMacro.Action == reWASDConfigJSON_3_0.Action.Up && macroSequence.RepeatCount < 2 && !activatorMacro)
                                             {
                                                 macroSequence.MacroSequenceType = MacroSequenceType.HoldUntilRelease;
                                                 mappedKey = KeyScanCodeV2.GetKeyScanCodeByIndex(macroKeyScanCodeIndex);
