@@ -211,13 +211,17 @@ namespace reWASDCommon.Infrastructure.JSONModel
                         // Consecutive pause entries are merged into one MacroPause by adding their
                         // durations, so pauses of 20 and 30 give one pause of 50. The merge only
                         // happens when the last added element really is a pause. A previous pause
-                        // of 0 added nothing, so the next pause is then lost.
+                        // of 0 added nothing, so the next pause is then added on its own.
                         if (z > 0 && refActivator.Macros[z - 1]!.Pause != null)
                         {
                             BaseMacro? previosMacro = macroSequence.LastOrDefault();
                             if (previosMacro != null && previosMacro.IsPause)
                             {
                                 ((MacroPause) previosMacro).Duration += duration;
+                            }
+                            else
+                            {
+                                macroSequence.Add(new MacroPause(duration));
                             }
                         }
                         else
@@ -376,8 +380,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
 
                     // Same Down and Up collapse as above, but after a leading non-macro rumble, so
-                    // the pair sits at indexes 1 and 2. Unlike the other collapse checks here, it
-                    // does not test RepeatCount.
+                    // the pair sits at indexes 1 and 2. Like the other collapse checks here, it
+                    // requires no repeat.
                     if (z == 1 && macrosCount == 3 && refActivator.Macros[0].Rumble != null && !firstRumbleMacro) // Double Click + Click
                     {
                         bool changeActionToHuR = isHuRMacro;
@@ -391,7 +395,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                                     KeyScanCodeV2.FindKeyScanCodeByGamepadButton((GamepadButton) gamepadClickItem.ButtonId));
 
                             if (scanCode == scanClickCode && gamepadItem.Action == Action.Down &&
-                                gamepadClickItem.Action == Action.Up)
+                                gamepadClickItem.Action == Action.Up && macroSequence.RepeatCount < 2)
                             {
                                 if (((GamepadButton) gamepadItem.ButtonId).IsTouchpadTwoFingersTouch())
                                 {
