@@ -253,14 +253,13 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                                 var gamepadGroupId = (long)jsonGroupId;
 
                                 // Peripheral bindings attached to a gamepad are read only when its
-                                // group ID is positive and that group is declared. The second
-                                // Exists test always holds because jsonGamepadHardware comes from
-                                // jsonHardwareList.
+                                // group ID is positive, that group is declared and another device
+                                // than the gamepad itself is in it.
                                 if (gamepadGroupId > 0 &&
                                     jsonGroupsHardwareList.Exists(x => x.Id == gamepadGroupId) &&
-                                    jsonHardwareList.Exists(x => x.Id == jsonGamepadHardware.Id))
+                                    jsonHardwareList.Exists(x => x.GroupId == gamepadGroupId && x.Id != jsonGamepadHardware.Id))
                                 {
-                                    var jsonPeripheralHardware = jsonHardwareList.Find(x => x.Id == jsonGamepadHardware.Id);
+                                    var jsonPeripheralHardware = jsonHardwareList.Find(x => x.GroupId == gamepadGroupId && x.Id != jsonGamepadHardware.Id);
 
                                     if (!loadOnlyMetadata)
                                     {

@@ -91,6 +91,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
                     }
                 }
             }
+            if (rewasdJson == null)
+                return false;
             // The flags are only ever set to true here, never cleared, so a JsonInfo passed in
             // with flags already set keeps them.
             if (jsonInfo != null)
@@ -283,12 +285,12 @@ namespace reWASDCommon.Infrastructure.JSONModel
                             {
                                 if (jsonGroupsHardware.Exists(xx => xx.Id == gamepadGroupId))
                                 {
-                                    if (jsonDevicesHardware.Exists(xx => xx.GroupId == gamepadGroupId))
+                                    if (jsonDevicesHardware.Exists(xx => xx.GroupId == gamepadGroupId && xx.Id != jsonGamepadHardware.Id))
                                     {
                                         // Only the first device in the group is read into the
                                         // gamepad's bindings, even when the group holds more than
                                         // one device.
-                                        var keyboardGroupHardware = jsonDevicesHardware.Find(xx => xx.GroupId == gamepadGroupId);
+                                        var keyboardGroupHardware = jsonDevicesHardware.Find(xx => xx.GroupId == gamepadGroupId && xx.Id != jsonGamepadHardware.Id);
                                         if (!loadOnlyMetadata)
                                         {
                                             var needSaveToEngine = ReadPeripheralBindingsFromFile(ref rewasdJson, (byte)gamepadGroupId,
