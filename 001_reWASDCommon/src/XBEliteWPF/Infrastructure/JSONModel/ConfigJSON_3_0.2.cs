@@ -576,9 +576,9 @@ namespace XBEliteWPF.Infrastructure.JSONModel
         /// </summary>
         private reWASDConfigJSON_3_0.HardwareDevice GetGamepadHardware(ref reWASDConfigJSON_3_0.RewasdJson json, byte deviceIndex, bool createOnDemand = true, int groupIndex = -1)
         {
-            // The hardware list is created even when createOnDemand is false. Only the device
-            // entry itself depends on the flag.
-            List<reWASDConfigJSON_3_0.HardwareDevice> hardwareList = JsonGetDevicesHardwareList(ref json, true);
+            // The hardware list is fetched with the same createOnDemand, so it is not created
+            // when createOnDemand is false.
+            List<reWASDConfigJSON_3_0.HardwareDevice> hardwareList = JsonGetDevicesHardwareList(ref json, createOnDemand);
             if (hardwareList is null)
                 return null;
 
@@ -605,8 +605,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
 
         private reWASDConfigJSON_3_0.HardwareDevice GetPeripheralHardware(ref reWASDConfigJSON_3_0.RewasdJson json, byte groupIndex, byte deviceIndex, string name, reWASDConfigJSON_3_0.HardwareDeviceType? type, bool createOnDemand = true)
         {
-            // As in GetGamepadHardware, the device list is always created. GroupId is stored
-            // one-based.
+            // The device list is always created. GroupId is stored one-based.
             List<reWASDConfigJSON_3_0.HardwareDevice> hardwareList = JsonGetDevicesHardwareList(ref json, true);
             if (hardwareList is null)
                 return null;
@@ -654,7 +653,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
                 return null;
 
             if (hardwareGroups.Exists(x => x.Id == (groupIndex + 1) && x.Name == description))
-                return hardwareGroups.Find(x => x.Id == (groupIndex + 1));
+                return hardwareGroups.Find(x => x.Id == (groupIndex + 1) && x.Name == description);
 
             if (!createOnDemand)
                 return null;

@@ -479,11 +479,11 @@ namespace reWASDCommon.Infrastructure.JSONModel
 
         /// <summary>
         /// Device Ids in the profile are one-based, so deviceIndex 0 is stored as Id 1. The
-        /// hardware list is fetched with its default createOnDemand of true, so a Devices node and
-        /// list are added even when createOnDemand is false.
+        /// hardware list is fetched with the same createOnDemand, so a Devices node and list are
+        /// not added when createOnDemand is false.
         /// </summary>
         reWASDConfigJSON_3_0.HardwareDevice GetGamepadHardware(ref reWASDConfigJSON_3_0.RewasdJson json, byte deviceIndex, bool createOnDemand = true, int groupIndex = -1) {
-            var hardwareDevices = JsonGetDevicesHardwareList(ref json);
+            var hardwareDevices = JsonGetDevicesHardwareList(ref json, createOnDemand);
             if (hardwareDevices == null) {
                 return null;
             }
@@ -547,7 +547,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 return null;
             }
             if (groups.Exists(x => x.Id == groupIndex + 1 && x.Name == description)) {
-                return groups.Find(x => x.Id == groupIndex + 1);
+                return groups.Find(x => x.Id == groupIndex + 1 && x.Name == description);
             }
             if (!createOnDemand) {
                 return null;
