@@ -74,14 +74,15 @@ namespace Tests.Led
                 (breathDevice, LedTimings.Breath.SaturateMS, LedTimings.Breath.FullColorTimeMS)
             })
             {
-                // One fade is a write every step ms from black up to just short of the colour; the
-                // fade back down starts on the full colour after the hold.
+                // One fade is a write every step ms from black up towards the colour and ends on the
+                // full colour; the fade back down starts on the full colour after the hold.
                 int steps = (saturateMS + step - 1) / step;
-                var writes = await WaitFor(device, w => w.Count > steps);
+                var writes = await WaitFor(device, w => w.Count > steps + 1);
                 Assert.Equal(Enumerable.Range(0, steps).Select(k => (byte)Math.Floor(255 * ((double)(k * step) / saturateMS))), writes.Take(steps).Select(w => w.R));
-                Assert.All(writes.Take(steps + 1), w => Assert.Equal((LedWriteKind.Color, 0, 0), (w.Kind, w.G, w.B)));
-                Assert.Equal(255, writes[steps].R);
-                Assert.InRange(writes[steps].AtMs - writes[0].AtMs, steps * step + fullColorMS - 5, steps * step + fullColorMS + 3000);
+                Assert.All(writes.Take(steps + 2), w => Assert.Equal((LedWriteKind.Color, 0, 0), (w.Kind, w.G, w.B)));
+                Assert.Equal((255, 255), (writes[steps].R, writes[steps + 1].R));
+                Assert.InRange(writes[steps].AtMs - writes[0].AtMs, steps * step - 5, steps * step + 3000);
+                Assert.InRange(writes[steps + 1].AtMs - writes[steps].AtMs, fullColorMS - 5, fullColorMS + 3000);
             }
             shimmer.Stop(true);
             breath.Stop(true);

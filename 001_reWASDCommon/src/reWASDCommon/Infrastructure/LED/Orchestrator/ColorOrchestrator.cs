@@ -26,6 +26,8 @@ namespace reWASDCommon.Infrastructure.LED.Orchestrator
         /// </summary>
         private CancellationTokenSource _ctSource;
 
+        private readonly object _ctLock = new object();
+
         public ColorOrchestrator(IColorChanger colorChanger, LEDDeviceInfo deviceInfo)
         {
             _colorChanger = colorChanger;
@@ -45,12 +47,16 @@ namespace reWASDCommon.Infrastructure.LED.Orchestrator
         {
             // A call made while another run is active is ignored rather than replacing it, and a
             // zero or negative duration does nothing.
-            if (IsInProgress || durationMS <= 0)
-                return;
+            CancellationToken ct;
+            lock (_ctLock)
+            {
+                if (IsInProgress || durationMS <= 0)
+                    return;
 
-            _ctSource = new CancellationTokenSource();
-            
-            var ct = _ctSource.Token;
+                _ctSource = new CancellationTokenSource();
+
+                ct = _ctSource.Token;
+            }
             try
             {
                 await Task.Run(async () =>
@@ -103,17 +109,20 @@ namespace reWASDCommon.Infrastructure.LED.Orchestrator
 
         private bool ResetCtSource()
         {
-            if (!IsInProgress)
-                return false;
+            lock (_ctLock)
+            {
+                if (!IsInProgress)
+                    return false;
 
-            // Cancelling before disposing lets effect loops that still hold the token stop at
-            // their next delay; setting the field to null then makes IsInProgress false, so a new
-            // run can start.
-            _ctSource.Cancel();
-            _ctSource.Dispose();
-            _ctSource = null;
+                // Cancelling before disposing lets effect loops that still hold the token stop at
+                // their next delay; setting the field to null then makes IsInProgress false, so a new
+                // run can start.
+                _ctSource.Cancel();
+                _ctSource.Dispose();
+                _ctSource = null;
 
-            return true;
+                return true;
+            }
         }
 
         private bool IsInProgress => _ctSource != null;
@@ -241,7 +250,8 @@ namespace reWASDCommon.Infrastructure.LED.Orchestrator
             while (msPassed < transitionTimeMS)
             {
                 // With 500 ms and 5 ms steps the fractions run 0, 0.01 up to 0.99, and the loop
-                // exits once msPassed reaches 500, so the last write is at 0.99.
+                // exits once msPassed reaches 500, so the last write in the loop is at 0.99 and the
+                // end colour is written after the loop.
                 var fraction = (double) msPassed / transitionTimeMS;
                 if (fraction > 1)
                     fraction = 1;
@@ -252,6 +262,8 @@ namespace reWASDCommon.Infrastructure.LED.Orchestrator
                 await Task.Delay(timerStep, ct);
                 msPassed += timerStep;
             }
+
+            _colorChanger.SetColor(ledDeviceInfo, to);
         }
         
         /// <summary>
