@@ -42,7 +42,7 @@ namespace reWASDCommon.Infrastructure.LED.Settings
 		{
 			base.OnAfterLoaded();
 			List<LEDSupportedDevice> userAvailableItems = LEDSupportedDeviceHelper.GetUserAvailableItems();
-			if (this.LEDSettingsGlobalDictionary.Count() < userAvailableItems.Count)
+			if (userAvailableItems.Any(item => !this.LEDSettingsGlobalDictionary.ContainsKey(item)))
 			{
 				foreach (LEDSupportedDevice item in userAvailableItems)
 				{
