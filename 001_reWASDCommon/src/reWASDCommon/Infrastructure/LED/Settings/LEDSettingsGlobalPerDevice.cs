@@ -74,7 +74,7 @@ public class LEDSettingsGlobalPerDevice : BaseSerializable, ISettingsChanger
         // on only when the device allows it, while existing saved flags are left as they are.
         if (BatteryLowLEDSettings == null)
         {
-            BatteryLowLEDSettings = new LEDSettingsBasic(LedConstants.ColorBatteryLow, LEDColorMode.None, true);
+            BatteryLowLEDSettings = new LEDSettingsBasic(LedConstants.ColorBatteryLow, LedConstants.ColorModeBatteryLow, true);
             if (IsBatteryLowIndicationAllowed)
                 IsBatteryLowIndication = true;
         }
