@@ -56,8 +56,8 @@ namespace reWASDCommon.Infrastructure
             try
             {
                 // A missing key or value ends in the catch, so this is a no-op then.
-                RegistryKey rkApp = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run", true);
-                rkApp.DeleteValue("Rewasd Engine");
+                using (RegistryKey rkApp = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run", true))
+                    rkApp.DeleteValue("Rewasd Engine");
             }
             catch (Exception) { }//if can't delete - forget about it
         }
