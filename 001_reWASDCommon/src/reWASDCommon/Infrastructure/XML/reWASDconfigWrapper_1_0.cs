@@ -934,8 +934,8 @@ namespace reWASDCommon.Infrastructure.XML
 
         /// <summary>
         /// Returns Unmapped, the remap target, or currButton for buttons that have no hardware
-        /// remap entry. Unlike the mapping readers, this reads Main.XBElite and each button node
-        /// with no null checks, so the file must contain them.
+        /// remap entry. Like the mapping readers, this treats Main.XBElite and each button node
+        /// as optional, and a missing one leaves currButton unremapped.
         /// </summary>
         private GamepadButtonDescription GetRemappedXBEliteDescription(GamepadButtonDescription currButton, reWASD controllerConfig)
         {
@@ -943,83 +943,83 @@ namespace reWASDCommon.Infrastructure.XML
             {
                 case GamepadButton.BUTTON_1:
                     {
-                        if (controllerConfig.Config.Main.XBElite.A.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.A.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.A?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.A?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BUTTON_2:
                     {
-                        if (controllerConfig.Config.Main.XBElite.B.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.B.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.B?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.B?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BUTTON_3:
                     {
-                        if (controllerConfig.Config.Main.XBElite.X.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.X.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.X?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.X?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BUTTON_4:
                     {
-                        if (controllerConfig.Config.Main.XBElite.Y.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.Y.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.Y?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.Y?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BTN_DPAD_UP:
                     {
-                        if (controllerConfig.Config.Main.XBElite.DPad_Up.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.DPad_Up.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.DPad_Up?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.DPad_Up?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BTN_DPAD_DOWN:
                     {
-                        if (controllerConfig.Config.Main.XBElite.DPad_Down.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.DPad_Down.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.DPad_Down?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.DPad_Down?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BTN_DPAD_LEFT:
                     {
-                        if (controllerConfig.Config.Main.XBElite.DPad_Left.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.DPad_Left.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.DPad_Left?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.DPad_Left?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BTN_DPAD_RIGHT:
                     {
-                        if (controllerConfig.Config.Main.XBElite.DPad_Right.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.DPad_Right.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.DPad_Right?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.DPad_Right?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BUTTON_5:
                     {
-                        if (controllerConfig.Config.Main.XBElite.LeftShoulder.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.LeftShoulder.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.LeftShoulder?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.LeftShoulder?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BUTTON_6:
                     {
-                        if (controllerConfig.Config.Main.XBElite.RightShoulder.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.RightShoulder.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.RightShoulder?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.RightShoulder?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BUTTON_9:
                     {
-                        if (controllerConfig.Config.Main.XBElite.LeftStickButton.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.LeftStickButton.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.LeftStickButton?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.LeftStickButton?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BUTTON_10:
                     {
-                        if (controllerConfig.Config.Main.XBElite.RightStickButton.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.RightStickButton.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.RightStickButton?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.RightStickButton?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BTN_LEFT_UPPER_PADDLE:
                     {
-                        if (controllerConfig.Config.Main.XBElite.LeftUpperPaddle.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.LeftUpperPaddle.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.LeftUpperPaddle?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.LeftUpperPaddle?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BTN_RIGHT_UPPER_PADDLE:
                     {
-                        if (controllerConfig.Config.Main.XBElite.RightUpperPaddle.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.RightUpperPaddle.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.RightUpperPaddle?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.RightUpperPaddle?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BTN_LEFT_LOWER_PADDLE:
                     {
-                        if (controllerConfig.Config.Main.XBElite.LeftLowerPaddle.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.LeftLowerPaddle.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.LeftLowerPaddle?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.LeftLowerPaddle?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 case GamepadButton.BTN_RIGHT_LOWER_PADDLE:
                     {
-                        if (controllerConfig.Config.Main.XBElite.RightLowerPaddle.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
-                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main.XBElite.RightLowerPaddle.HardwareConfig);
+                        if (controllerConfig.Config.Main?.XBElite?.RightLowerPaddle?.HardwareConfig == MappingHardwareEnum.REWASD_UNMAPPED) return GamepadButtonDescription.Unmapped;
+                        else return GetXBEliteMappedDescription(currButton, controllerConfig.Config.Main?.XBElite?.RightLowerPaddle?.HardwareConfig ?? MappingHardwareEnum.REWASD_UNMAPPED);
                     }
                 default:
                     {
