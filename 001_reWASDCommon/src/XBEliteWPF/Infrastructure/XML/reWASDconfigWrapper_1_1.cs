@@ -1501,10 +1501,9 @@ namespace XBEliteWPF.Infrastructure.XML
                                 Array.Find(GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS,
                                     item => (UInt16)item.Button == Convert.ToUInt16(currShift.button_id));
 
-                            // A button that cannot act as a shift modifier is stored as
-                            // NotSelected. An unknown button id makes Array.Find return null, and
-                            // the Button access would then throw.
-                            if (!currShiftButtonTmp.Button.IsShiftModifierable())
+                            // A button that cannot act as a shift modifier, or an unknown button
+                            // id (Array.Find returns null), is stored as NotSelected.
+                            if (currShiftButtonTmp == null || !currShiftButtonTmp.Button.IsShiftModifierable())
                             {
                                 currShiftButtonTmp = GamepadButtonDescription.NotSelected;
                             }

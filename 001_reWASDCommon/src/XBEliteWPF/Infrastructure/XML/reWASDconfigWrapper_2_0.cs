@@ -2433,13 +2433,11 @@ namespace reWASDCommon.Infrastructure.XML
                     {
                         if ( !string.IsNullOrEmpty( currShift.button_id ) )
                         {
-                            // Array.Find gives null for an unknown button id. .Button would then
-                            // throw.
                             GamepadButtonDescription modifier = Array.Find( GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS, 
                                 item => ( (ushort)item.Button ) == Convert.ToUInt16( currShift.button_id ) );
-                            // A button that cannot act as a shift modifier is stored as
-                            // NotSelected, so the layer has no activator.
-                            if ( !GamepadButtonExtensions.IsShiftModifierable( modifier.Button ) )
+                            // An unknown button id, or a button that cannot act as a shift
+                            // modifier, is stored as NotSelected, so the layer has no activator.
+                            if ( modifier == null || !GamepadButtonExtensions.IsShiftModifierable( modifier.Button ) )
                                 modifier = GamepadButtonDescription.NotSelected;
                             shiftModificators[(ShiftModificatorNum)shfNum].GamepadButton = modifier.Button;
                         }

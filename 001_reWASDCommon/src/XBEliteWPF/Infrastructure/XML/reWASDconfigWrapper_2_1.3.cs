@@ -836,10 +836,10 @@ namespace XBEliteWPF.Infrastructure.XML
 
                     if (!String.IsNullOrEmpty(currShift.button_id))
                     {
-                        // The button is looked up by its numeric id. Any button that cannot act as
-                        // a shift modifier is replaced with NotSelected.
+                        // The button is looked up by its numeric id. An unknown id, or any button
+                        // that cannot act as a shift modifier, is replaced with NotSelected.
                         var button = Array.Find(GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS, item => (int)item.Button == Convert.ToUInt16(currShift.button_id));
-                        if (!button.Button.IsShiftModifierable()) {
+                        if (button == null || !button.Button.IsShiftModifierable()) {
                             button = GamepadButtonDescription.NotSelected;
                         }
                         shiftModificators[(ShiftModificatorNum) dir].GamepadButton = button.Button;

@@ -907,7 +907,7 @@ namespace reWASDCommon.Infrastructure.XML
                         if (start < buffer.Length)
                             bindings.ProcessNames.Add(buffer.Substring(start, buffer.Length - start).Trim());
                     }
-                } while (end > 0);
+                } while (end >= 0);
             }
 
             if (!string.IsNullOrEmpty(reWASDconfig.config.comment?.Value))
@@ -1249,7 +1249,7 @@ namespace reWASDCommon.Infrastructure.XML
                     if (!string.IsNullOrEmpty(currShift.button_id))
                     {
                         GamepadButtonDescription controllerButtonDescription = Array.Find(GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS, item => (ushort)item.Button == Convert.ToUInt16(currShift.button_id));
-                        if (!controllerButtonDescription.Button.IsShiftModifierable()) // a button that cannot be a shift modifier becomes NotSelected
+                        if (controllerButtonDescription == null || !controllerButtonDescription.Button.IsShiftModifierable()) // a button that cannot be a shift modifier becomes NotSelected
                             controllerButtonDescription = GamepadButtonDescription.NotSelected;
 
                         shiftModificators[(ShiftModificatorNum)nBindings].GamepadButton = controllerButtonDescription.Button;

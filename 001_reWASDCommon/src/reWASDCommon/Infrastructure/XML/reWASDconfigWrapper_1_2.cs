@@ -2157,9 +2157,9 @@ bindings.RightStickDirectionalGroup.YSensitivity = 13573;
                             Array.Find(GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS,
                                         item => (ushort)item.Button == Convert.ToUInt16(currShift.button_id));
 
-                        // A button that cannot act as a shift modifier is replaced by NotSelected,
-                        // and its button becomes the modifier instead.
-                        if (!selectedBtnDesc.Button.IsShiftModifierable())
+                        // An unknown button id, or a button that cannot act as a shift modifier,
+                        // is replaced by NotSelected, and its button becomes the modifier instead.
+                        if (selectedBtnDesc == null || !selectedBtnDesc.Button.IsShiftModifierable())
                         {
                             selectedBtnDesc = GamepadButtonDescription.NotSelected;
                         }

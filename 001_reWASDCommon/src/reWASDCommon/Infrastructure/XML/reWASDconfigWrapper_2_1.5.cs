@@ -787,14 +787,12 @@ namespace reWASDCommon.Infrastructure.XML
 
                         if (!string.IsNullOrEmpty(currShift.button_id))
                         {
-                            // Array.Find returns default when nothing matches. If
-                            // GamepadButtonDescription is a class, shiftModif is then null and the
-                            // next line throws, so this depends on button_id matching a known
-                            // button.
+                            // Array.Find returns null when nothing matches; an unknown button_id
+                            // then becomes NotSelected like a button that cannot be a modifier.
                             GamepadButtonDescription shiftModif = Array.Find(GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS,
                                                                         item => (int)item.Button == Convert.ToUInt16(currShift.button_id));
 
-                            if (!shiftModif.Button.IsShiftModifierable())
+                            if (shiftModif == null || !shiftModif.Button.IsShiftModifierable())
                                 shiftModif = GamepadButtonDescription.NotSelected;
 
                             shiftModificators[(ShiftModificatorNum)i].GamepadButton = shiftModif.Button;
