@@ -1069,8 +1069,8 @@ namespace XBEliteWPF.Infrastructure.XML
                 string processNames = currCommon.config.process_name.Value;
                 int separatorPos;
                 int tokenPos = 0;
-                // This splits on ';' and trims each part. The loop continues only while
-                // separatorPos > 0. A string that starts with ';' adds one empty entry and stops.
+                // This splits on ';' and trims each part. The loop continues while a separator
+                // is found. A string that starts with ';' adds one empty entry and goes on.
                 // "a;b" gives {"a","b"}, and "a;" gives {"a"}.
                 do {
                     // Find semicolon separator.
@@ -1087,7 +1087,7 @@ namespace XBEliteWPF.Infrastructure.XML
                     {
                         bindings.ProcessNames.Add(processNames.Substring(tokenPos, processNames.Length - tokenPos).Trim());
                     }
-                } while (separatorPos > 0);
+                } while (separatorPos >= 0);
             }
             
             if (!String.IsNullOrEmpty(currCommon.config.comment?.Value)) {

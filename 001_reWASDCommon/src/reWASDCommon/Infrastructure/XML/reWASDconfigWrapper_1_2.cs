@@ -1510,8 +1510,8 @@ bindings.RightStickDirectionalGroup.YSensitivity = 13573;
             {
                 string process_names = reWASDconfig.config.process_name.Value;
                 int index = 0, separatorIndex;
-                // Splits on ';' and trims each part. Because the loop stops when separatorIndex is
-                // 0, a leading ';' ends parsing after adding one empty name. Empty parts between
+                // Splits on ';' and trims each part. The loop runs until no separator remains, so a
+                // leading ';' adds one empty name and parsing continues. Empty parts between
                 // separators are kept.
                 do
                 {
@@ -1526,7 +1526,7 @@ bindings.RightStickDirectionalGroup.YSensitivity = 13573;
                         bindings.ProcessNames.Add(process_names.Substring(index, process_names.Length - index).Trim());
                     }
                 }
-                while (separatorIndex > 0);
+                while (separatorIndex >= 0);
             }
 
             if (!string.IsNullOrEmpty(reWASDconfig.config.comment?.Value))
