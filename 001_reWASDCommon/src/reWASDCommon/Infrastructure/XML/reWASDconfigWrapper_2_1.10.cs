@@ -264,11 +264,12 @@ namespace reWASDCommon.Infrastructure.XML
 
             // save bindings to file
             _reWASDconfig.SaveToFile(fileName, out Exception theEx);
-            // A failed save is traced but not rethrown, so the caller cannot tell from this method
+            // A failed save is traced and then rethrown, so the caller can tell from this method
             // whether the file was written.
             if (theEx != null)
             {
                 Tracer.TraceException(theEx, "WriteBindingsToFile");
+                throw theEx;
             }
         }
 
