@@ -117,7 +117,7 @@ namespace reWASDCommon.Infrastructure.XML
 
 					// The duration is stored in tens of milliseconds. The caller multiplies it by
 					// 10, so a value of 25 gives 250 ms.
-					rumbleDuration = Convert.ToByte(rumble.duration.value);
+					rumbleDuration = Convert.ToUInt32(rumble.duration.value);
 					if (rumbleDuration == 0)
 					{
 						isZeroRumble = false;
