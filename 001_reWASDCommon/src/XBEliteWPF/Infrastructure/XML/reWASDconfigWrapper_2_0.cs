@@ -1869,7 +1869,7 @@ namespace reWASDCommon.Infrastructure.XML
                     {
                         bindings.ProcessNames.Add( processNames.Substring( currIndex, newIndex - currIndex ).Trim() );
                         currIndex = newIndex + 1;
-                        canRead = newIndex > 0;
+                        canRead = newIndex >= 0;
                     }
                     else
                     {

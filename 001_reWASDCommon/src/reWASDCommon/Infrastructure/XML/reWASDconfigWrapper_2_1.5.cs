@@ -228,7 +228,7 @@ namespace reWASDCommon.Infrastructure.XML
                     {
                         bindings.ProcessNames.Add((str.Substring(firstIndex, str.Length - firstIndex)).Trim());
                     }
-                } while (i > 0);
+                } while (i >= 0);
             }
 
             // Comment
