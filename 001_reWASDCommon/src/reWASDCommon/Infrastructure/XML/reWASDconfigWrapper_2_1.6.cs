@@ -367,9 +367,9 @@ namespace reWASDCommon.Infrastructure.XML
                                         // orderNumber - 1, and orderNumber is not advanced. For
                                         // example, pauses of 200 ms and 300 ms become one pause
                                         // with value 50 rather than two entries.
-                                        if (i > 0 && kvp.Value.MacroSequence[i - 1].IsPause)
+                                        var pausePrev = (i > 0 && kvp.Value.MacroSequence[i - 1].IsPause) ? GetPauseInActivator(orderNumber - 1, activator.pause) : null;
+                                        if (pausePrev != null)
                                         {
-                                            var pausePrev = GetPauseInActivator(orderNumber - 1, activator.pause);
                                             // The previous pause value is parsed back from its
                                             // string form before adding.
                                             uint valueToAdd = Convert.ToUInt32(pausePrev.value);
