@@ -933,7 +933,7 @@ namespace reWASDCommon.Infrastructure.XML
                     {
                         // Consecutive pauses merge into one step, the sum of both ×10. For
                         // example, 20 then 30 gives one pause of 500.
-                        if ( ( i > 0 ) && IsPauseInActivatorExist( i - 1, single.pause ) )
+                        if ( ( i > 0 ) && IsPauseInActivatorExist( i - 1, single.pause ) && macroSequence.LastOrDefault() is { IsPause: true } )
                         {
                             var lastMacro = macroSequence.LastOrDefault();
                             if ( ( lastMacro != null ) && ( lastMacro.IsPause ) )
@@ -1153,7 +1153,7 @@ namespace reWASDCommon.Infrastructure.XML
                     uint pauseDurationInt = Convert.ToUInt32( GetPauseInActivator( i, refActivator.pause).value );
                     if ( pauseDurationInt > 0 )
                     {
-                        if ( ( i > 0 ) && IsPauseInActivatorExist( i - 1, refActivator.pause ) )
+                        if ( ( i > 0 ) && IsPauseInActivatorExist( i - 1, refActivator.pause ) && macroSequence.LastOrDefault() is { IsPause: true } )
                         {
                             var lastMacro = macroSequence.LastOrDefault();
                             if ( ( lastMacro != null ) && ( lastMacro.IsPause ) )

@@ -272,7 +272,7 @@ namespace reWASDCommon.Infrastructure.XML
 					{
 						// Back-to-back pauses are merged into one step. For example, pauses of 5
 						// and 7 become a single pause of 120.
-						if (i > 0 && IsPauseInActivatorExist(i - 1, single.pause))  // merging pauses
+						if (i > 0 && IsPauseInActivatorExist(i - 1, single.pause) && macroSequence.LastOrDefault() is { IsPause: true })  // merging pauses
 						{
 							BaseMacro lastMacroInSequence = macroSequence.LastOrDefault();
 							if (lastMacroInSequence != null && lastMacroInSequence.IsPause)
@@ -519,7 +519,7 @@ namespace reWASDCommon.Infrastructure.XML
 
 					if (pauseInMs > 0)
 					{
-						if (i > 0 && IsPauseInActivatorExist(i - 1, refActivator.pause))  // merging pauses
+						if (i > 0 && IsPauseInActivatorExist(i - 1, refActivator.pause) && macroSequence.LastOrDefault() is { IsPause: true })  // merging pauses
 						{
 							BaseMacro lastMacroInSequence = macroSequence.LastOrDefault();
 							if (lastMacroInSequence != null && lastMacroInSequence.IsPause)

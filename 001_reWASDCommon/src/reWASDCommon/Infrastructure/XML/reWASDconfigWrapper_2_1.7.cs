@@ -291,7 +291,8 @@ namespace reWASDCommon.Infrastructure.XML
 								// Consecutive pauses merge into the entry written just before,
 								// whose order is keyOrder - 1, so no new order number is taken;
 								// e.g. 100 then 250 gives one pause of "35".
-								if (i > 0 && activator.MacroSequence[i - 1].IsPause)
+								if (i > 0 && activator.MacroSequence[i - 1].IsPause
+									&& ((MacroPause) activator.MacroSequence[i - 1]).Duration > 0)
 								{
 									activatorPause inActivator = GetPauseInActivator (keyOrder - 1, currButton.mapping.activators.single.pause);
 

@@ -398,7 +398,8 @@ namespace reWASDCommon.Infrastructure.XML
                                 // Consecutive pauses are merged into the previous pause element,
                                 // found by order - 1, instead of taking a new order: 100 ms then
                                 // 200 ms is saved as one pause of "30".
-                                if (i > 0 && activator.MacroSequence[i - 1].IsPause)
+                                if (i > 0 && activator.MacroSequence[i - 1].IsPause
+                                    && ((MacroPause)activator.MacroSequence[i - 1]).Duration > 0)
                                 {
                                     reWASDConfigXML_2_1.activatorPause valueInActivator = GetPauseInActivator(order - 1,
                                             mapping.activators.single.pause);
