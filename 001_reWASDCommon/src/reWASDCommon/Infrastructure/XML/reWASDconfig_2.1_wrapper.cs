@@ -142,7 +142,7 @@ namespace reWASDCommon.Infrastructure.XML
 						id = "3"
 					});
 				}
-				if (stickDeflection.HorizontalPoint[3].TravelDistance != stickDeflection.HorizontalPoint[2].TravelDistance || stickDeflection.HorizontalPoint[3].NewValue != stickDeflection.HorizontalPoint[2].NewValue || stickDeflection.VerticalPoint[3].TravelDistance != stickDeflection.HorizontalPoint[2].TravelDistance || stickDeflection.VerticalPoint[3].NewValue != stickDeflection.VerticalPoint[2].NewValue)
+				if (stickDeflection.HorizontalPoint[3].TravelDistance != stickDeflection.HorizontalPoint[2].TravelDistance || stickDeflection.HorizontalPoint[3].NewValue != stickDeflection.HorizontalPoint[2].NewValue || stickDeflection.VerticalPoint[3].TravelDistance != stickDeflection.VerticalPoint[2].TravelDistance || stickDeflection.VerticalPoint[3].NewValue != stickDeflection.VerticalPoint[2].NewValue)
 				{
 					if (!currStick.curves.horizontal.Exists((reWASDConfigXML_2_1.point x) => x.id == "4"))
 					{
@@ -172,8 +172,8 @@ namespace reWASDCommon.Infrastructure.XML
 				}
 				if (curveVpoint != null)
 				{
-					curveVpoint.value = stickDeflection.HorizontalPoint[0].NewValue.ToString();
-					curveVpoint.travel = stickDeflection.HorizontalPoint[0].TravelDistance.ToString();
+					curveVpoint.value = stickDeflection.VerticalPoint[0].NewValue.ToString();
+					curveVpoint.travel = stickDeflection.VerticalPoint[0].TravelDistance.ToString();
 				}
 				if (curveHpoint2 != null)
 				{
@@ -182,8 +182,8 @@ namespace reWASDCommon.Infrastructure.XML
 				}
 				if (curveVpoint2 != null)
 				{
-					curveVpoint2.value = stickDeflection.HorizontalPoint[1].NewValue.ToString();
-					curveVpoint2.travel = stickDeflection.HorizontalPoint[1].TravelDistance.ToString();
+					curveVpoint2.value = stickDeflection.VerticalPoint[1].NewValue.ToString();
+					curveVpoint2.travel = stickDeflection.VerticalPoint[1].TravelDistance.ToString();
 				}
 				if (curveHpoint3 != null)
 				{
@@ -192,8 +192,8 @@ namespace reWASDCommon.Infrastructure.XML
 				}
 				if (curveVpoint3 != null)
 				{
-					curveVpoint3.value = stickDeflection.HorizontalPoint[2].NewValue.ToString();
-					curveVpoint3.travel = stickDeflection.HorizontalPoint[2].TravelDistance.ToString();
+					curveVpoint3.value = stickDeflection.VerticalPoint[2].NewValue.ToString();
+					curveVpoint3.travel = stickDeflection.VerticalPoint[2].TravelDistance.ToString();
 				}
 				if (curveHpoint4 != null)
 				{
@@ -202,8 +202,8 @@ namespace reWASDCommon.Infrastructure.XML
 				}
 				if (curveVpoint4 != null)
 				{
-					curveVpoint4.value = stickDeflection.HorizontalPoint[3].NewValue.ToString();
-					curveVpoint4.travel = stickDeflection.HorizontalPoint[3].TravelDistance.ToString();
+					curveVpoint4.value = stickDeflection.VerticalPoint[3].NewValue.ToString();
+					curveVpoint4.travel = stickDeflection.VerticalPoint[3].TravelDistance.ToString();
 				}
 			}
 		}
