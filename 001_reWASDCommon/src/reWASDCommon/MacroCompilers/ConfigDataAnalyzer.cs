@@ -50,7 +50,7 @@ namespace reWASDCommon.MacroCompilers
 
                 _layerTotal = configData.LayersCount;              
 
-                _performance = configData.VirtualDevicePerformance;
+                _performance = performance;
 
                 _virtualGlobalButtonProcessOffset = virtualGlobalButtonProcessOffset;
                 _virtualGlobalButtonReleaseOffse = virtualGlobalButtonReleaseOffset;
