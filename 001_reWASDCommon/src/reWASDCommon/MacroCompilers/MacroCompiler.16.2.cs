@@ -404,9 +404,8 @@ namespace reWASDCommon.MacroCompilers
             byte fingerTrackingXVar;
             byte fingerTrackingYVar;
             // Each loop pass is treated as 4 ms, so 250 ms gives 62 steps. A duration under 4 ms
-            // gives zero steps, and the divisions for moveValue below then throw
-            // DivideByZeroException.
-            ushort noFingerCounter = (ushort)(swipeDurationInMs / 4);
+            // still gives one step, not zero, for the divisions for moveValue below.
+            ushort noFingerCounter = (ushort)Math.Max(swipeDurationInMs / 4, 1UL);
             var direction = Direction.Right;
             switch (gamepadButton)
             {
@@ -718,7 +717,7 @@ namespace reWASDCommon.MacroCompilers
             byte fingerTrackingXVar;
             byte fingerTrackingYVar;
             byte fingerTrackingZVar;
-            ushort noFingerCounter = (ushort)(swipeDurationInMs / 4);
+            ushort noFingerCounter = (ushort)Math.Max(swipeDurationInMs / 4, 1UL);
             var direction = Direction.Right;
             switch (gamepadButton)
             {

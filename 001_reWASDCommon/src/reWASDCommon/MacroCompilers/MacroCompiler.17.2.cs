@@ -44,10 +44,9 @@ namespace reWASDCommon.MacroCompilers
             var bigEndianByteArrayList = new List<byte[]>();
 
             // The swipe is cut into ticks of a quarter of the duration. For the default 250 ms
-            // this gives 62. Durations below 4 ms give 0, and the division on the fingerStepWord
-            // line then throws DivideByZeroException. Values above 262143 ms no longer fit the
-            // ushort and wrap.
-            ushort updateDelayWord = (ushort)(swipeDurationInMs / 4);
+            // this gives 62. Durations below 4 ms give 1, not 0, for the division on the
+            // fingerStepWord line. Values above 262143 ms no longer fit the ushort and wrap.
+            ushort updateDelayWord = (ushort)Math.Max(swipeDurationInMs / 4, 1UL);
             bool isFingersPinch = gamepadButton == GamepadButton.BTN_TOUCHPAD_ZOOM_OUT;
 
             ////////////////////////// FINGERS REGION START //////////////////////////

@@ -48,9 +48,9 @@ namespace reWASDCommon.MacroCompilers
             var tap1DirectionX = false;
             var deltaVal = (ushort)0;
             // This is a quarter of the milliseconds, truncated: 250 ms gives 62, and the 9-1101 ms
-            // range gives 2-275. A value under 4 ms gives 0, and the deltaVal divisions below then
-            // throw DivideByZeroException.
-            var swipeDuration = (ushort)(swipeDurationInMs / 4);
+            // range gives 2-275. A value under 4 ms gives 1, not 0, for the deltaVal divisions
+            // below.
+            var swipeDuration = (ushort)Math.Max(swipeDurationInMs / 4, 1UL);
             var direction = Direction.Right;
             // Any button not listed here keeps the Right default.
             switch (gamepadButton)
@@ -315,7 +315,7 @@ namespace reWASDCommon.MacroCompilers
             var deltaVal = (ushort)0;
             // This is a quarter of the milliseconds, as in the one-finger swipe, and the start/end
             // pairs and numerators are the same.
-            var swipeDuration = (ushort)(swipeDurationInMs / 4);
+            var swipeDuration = (ushort)Math.Max(swipeDurationInMs / 4, 1UL);
             var direction = Direction.Right;
             // Any button not listed here keeps the Right default.
             switch (gamepadButton)
@@ -550,9 +550,9 @@ namespace reWASDCommon.MacroCompilers
         {
             var resultArr = new List<byte[]>();
 
-            // This is a quarter of the milliseconds, truncated. A value under 4 ms gives 0, and
-            // the deltaVal division throws.
-            var swipeDuration = (ushort)(swipeDurationInMs / 4);
+            // This is a quarter of the milliseconds, truncated. A value under 4 ms gives 1, not 0,
+            // for the deltaVal division.
+            var swipeDuration = (ushort)Math.Max(swipeDurationInMs / 4, 1UL);
             // Any button other than BTN_TOUCHPAD_ZOOM_OUT compiles as a zoom in.
             var isZoomOut = gamepadButton == GamepadButton.BTN_TOUCHPAD_ZOOM_OUT;
             var tapAddr = gamepadButton == GamepadButton.BTN_TOUCHPAD_ZOOM_OUT ? (byte)0x98 : (byte)0x9A;
