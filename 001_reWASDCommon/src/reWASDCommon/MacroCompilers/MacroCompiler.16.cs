@@ -223,10 +223,9 @@ namespace reWASDCommon.MacroCompilers
 
                         try
                         {
-                            new ConfigJSON_3_0().WriteBindingsToFile(configPath, configData, out Exception ex);
-                            // Set only when the write call returns without throwing. It tells the
+                            // Set only when the write succeeds. It tells the
                             // caller to reload the config from disk.
-                            shouldReloadConfig = true;
+                            shouldReloadConfig = new ConfigJSON_3_0().WriteBindingsToFile(configPath, configData, out Exception ex);
                         }
                         catch (Exception ex)
                         {
@@ -340,8 +339,7 @@ namespace reWASDCommon.MacroCompilers
                     // save persists the jump and the left-click binding.
                     try
                     {
-                        new ConfigJSON_3_0().WriteBindingsToFile(configPath, configData, out Exception ex);
-                        shouldReloadConfig = true;
+                        shouldReloadConfig = new ConfigJSON_3_0().WriteBindingsToFile(configPath, configData, out Exception ex);
                     }
                     catch (Exception ex)
                     {

@@ -274,8 +274,7 @@ namespace reWASDCommon.MacroCompilers
                         // in-memory change stays.
                         try
                         {
-                            new ConfigJSON_3_0().WriteBindingsToFile(configPath, configData, out _);
-                            shouldReloadConfig = true;
+                            shouldReloadConfig = new ConfigJSON_3_0().WriteBindingsToFile(configPath, configData, out _);
                         }
                         catch (Exception e)
                         {
@@ -368,8 +367,7 @@ namespace reWASDCommon.MacroCompilers
                     // creation has already changed configData.
                     try
                     {
-                        new ConfigJSON_3_0().WriteBindingsToFile(configPath, configData, out _);
-                        shouldReloadConfig = true;
+                        shouldReloadConfig = new ConfigJSON_3_0().WriteBindingsToFile(configPath, configData, out _);
                     }
                     catch (Exception e)
                     {
