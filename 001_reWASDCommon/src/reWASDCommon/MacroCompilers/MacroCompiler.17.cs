@@ -192,8 +192,8 @@ namespace reWASDCommon.MacroCompilers
                             // JumpToShift uses the same 1 to 19 numbering as modeIndex, so the
                             // target shift collection is at JumpToShift - 1. For example,
                             // JumpToShift 3 reads ShiftXBBindingCollections[2].
-                            if (!xbBindingForThisGamepadButton.IsSingleActivatorVirtualMappingPresentSkipJumpToShiftSkipRumble &&
-                                xbBindingForThisGamepadButton?.SingleActivator != null && xbBindingForThisGamepadButton.SingleActivator.JumpToShift >= 1
+                            if (xbBindingForThisGamepadButton?.SingleActivator != null &&
+                                !xbBindingForThisGamepadButton.IsSingleActivatorVirtualMappingPresentSkipJumpToShiftSkipRumble && xbBindingForThisGamepadButton.SingleActivator.JumpToShift >= 1
                                 && xbBindingForThisGamepadButton.SingleActivator.JumpToShift <= 19)
                             {
                                 XBBinding shiftedXBBindingDest = bindingCollection.
@@ -213,7 +213,7 @@ namespace reWASDCommon.MacroCompilers
                                     }
                                 }
                             }
-                            if (xbBindingForThisGamepadButton.SingleActivator.AutoMapFlagForCompiler && !string.IsNullOrEmpty(traceWriteTag))
+                            if (xbBindingForThisGamepadButton?.SingleActivator != null && xbBindingForThisGamepadButton.SingleActivator.AutoMapFlagForCompiler && !string.IsNullOrEmpty(traceWriteTag))
                             {
                                 Tracer.TraceWriteTag(traceWriteTag, $"    Activator  [hidden - activators]  [Main   ]  " +
                                     $"AutoMap      Gamepad [{controllerType.GetLetter()} {controllerIndex}: " + 
