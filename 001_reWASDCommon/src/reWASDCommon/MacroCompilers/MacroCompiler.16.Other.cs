@@ -60,7 +60,7 @@ namespace reWASDCommon.MacroCompilers
 
         /// <summary>
         /// Returns true only when exactly two entries have a known family, both are gamepad
-        /// families, and the first gamepad types of array elements 0 and 1 are the left and right
+        /// families, and the first gamepad types of those two entries are the left and right
         /// Joy-Con in either order. Null or empty input returns false.
         /// </summary>
         private static bool IsJoyconPair(ref ControllerProfileInfoCollection[] controllerInfos)
@@ -82,11 +82,11 @@ namespace reWASDCommon.MacroCompilers
                 {
                     // FirstOrDefault yields the enum default when an entry has no gamepad type,
                     // and that default never matches the Joy-Con checks below.
-                    var type1 = controllerInfos[0].ControllerProfileInfos
+                    var type1 = filteredControllerProfiles[0].ControllerProfileInfos
                         .Where(controllerProfileInfos => controllerProfileInfos.ControllerType.IsGamepad())
                         .Select(controllerProfileInfos => controllerProfileInfos.ControllerType).FirstOrDefault();
 
-                    var type2 = controllerInfos[1].ControllerProfileInfos
+                    var type2 = filteredControllerProfiles[1].ControllerProfileInfos
                         .Where(controllerProfileInfos => controllerProfileInfos.ControllerType.IsGamepad())
                         .Select(controllerProfileInfos => controllerProfileInfos.ControllerType).FirstOrDefault();
 

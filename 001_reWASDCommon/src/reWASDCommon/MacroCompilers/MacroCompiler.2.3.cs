@@ -208,10 +208,9 @@ namespace reWASDCommon.MacroCompilers
                         configXBCollection.ShiftXBBindingCollections[shiftNumberInCaseMouseIsMapped - 1].ControllerBindings.Add(controllerBindingToAdd);
                         try
                         {
-                            // The out exception is ignored; shouldReloadConfig only stays false if
-                            // the call throws.
-                            new ConfigJSON_3_0().WriteBindingsToFile(configPath, configData, out Exception exception);
-                            shouldReloadConfig = true;
+                            // shouldReloadConfig stays false if the call throws or the write
+                            // fails.
+                            shouldReloadConfig = new ConfigJSON_3_0().WriteBindingsToFile(configPath, configData, out Exception exception);
                         }
                         catch (Exception e)
                         {
@@ -299,8 +298,7 @@ namespace reWASDCommon.MacroCompilers
                     // bindings above were changed even if the left button already existed.
                     try
                     {
-                        new ConfigJSON_3_0().WriteBindingsToFile(configPath, configData, out Exception exception);
-                        shouldReloadConfig = true;
+                        shouldReloadConfig = new ConfigJSON_3_0().WriteBindingsToFile(configPath, configData, out Exception exception);
                     }
                     catch (Exception e)
                     {
@@ -403,10 +401,10 @@ namespace reWASDCommon.MacroCompilers
 
                 if (hasOnlyGamepads)
                 {
-                    // Indexes 0 and 1 of the unfiltered array are read, not of the filtered list.
-                    // The two match only when no entry with family None sits ahead of them.
-                    ControllerTypeEnum oneController = controllerInfos[0].ControllerProfileInfos.Where(controllerProfileInfos => controllerProfileInfos.ControllerType.IsGamepad()).Select(controllerProfileInfos => controllerProfileInfos.ControllerType).FirstOrDefault();
-                    ControllerTypeEnum twoController = controllerInfos[1].ControllerProfileInfos.Where(controllerProfileInfos => controllerProfileInfos.ControllerType.IsGamepad()).Select(controllerProfileInfos => controllerProfileInfos.ControllerType).FirstOrDefault();
+                    // Indexes 0 and 1 of the filtered list are read, so entries with family None
+                    // are skipped.
+                    ControllerTypeEnum oneController = controllerProfileInfoCollections[0].ControllerProfileInfos.Where(controllerProfileInfos => controllerProfileInfos.ControllerType.IsGamepad()).Select(controllerProfileInfos => controllerProfileInfos.ControllerType).FirstOrDefault();
+                    ControllerTypeEnum twoController = controllerProfileInfoCollections[1].ControllerProfileInfos.Where(controllerProfileInfos => controllerProfileInfos.ControllerType.IsGamepad()).Select(controllerProfileInfos => controllerProfileInfos.ControllerType).FirstOrDefault();
                     if ((oneController == ControllerTypeEnum.NintendoSwitchJoyConL) && (twoController == ControllerTypeEnum.NintendoSwitchJoyConR))
                     {
                         joyconPair = true;
