@@ -270,6 +270,8 @@ namespace reWASDCommon.MacroCompilers
                 VirtualGlobalAnalogButtonEnum.GyroHighZPlus, VirtualGlobalAnalogButtonEnum.GyroHighZMinus
             }, VirtualGlobalAnalogButtonEnum.GyroHigh, ref virtualGlobalButtons, controllerIndexBitmask,
                 modeIndex));
+            if (bytes.Any(x => x == null))
+                return false;
 
             //VSetOp end
             byte[] VSetOpEnd = { 0xBD, 0x9D, 0x9E, 0x00, 0x00 };
