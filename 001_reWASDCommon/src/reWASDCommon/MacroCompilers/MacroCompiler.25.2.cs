@@ -643,7 +643,7 @@ namespace reWASDCommon.MacroCompilers
 
                     // On success the shared index has already been advanced, so the button just
                     // assigned is at index - 1.
-                    if (virtualGlobalButtons.InitVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (ushort)(1 << _controllerIndex), configDataDigitalButtonInfo.ControllerButton,
+                    if (virtualGlobalButtons.InitVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, _controllerIndexBitmask, configDataDigitalButtonInfo.ControllerButton,
                         (byte)150, out baseCachedVirtualGlobalDigitalButton))
                     {
                         if (_controllerType.IsGamepad())
