@@ -214,10 +214,17 @@ namespace reWASDCommon.MacroCompilers
                                     {
                                         // A Release entry that was added only for the compile is
                                         // emptied again. One that existed before keeps its
-                                        // content.
-                                        if (shiftXBBinding3.ActivatorXBBindingDictionary[ActivatorType.Release].DeleteActivator == true)
+                                        // content and gets its saved jump target back.
+                                        var activatorXBBindingShiftRelease3 = shiftXBBinding3.ActivatorXBBindingDictionary[ActivatorType.Release];
+                                        if (activatorXBBindingShiftRelease3.DeleteActivator == true)
                                         {
                                             shiftXBBinding3.ActivatorXBBindingDictionary.FillEmpty(ActivatorType.Release);
+                                        }
+                                        else if (activatorXBBindingShiftRelease3.JumpToShiftRestore == true)
+                                        {
+                                            activatorXBBindingShiftRelease3.JumpToShiftRestore = false;
+                                            activatorXBBindingShiftRelease3.JumpToShift = activatorXBBindingShiftRelease3.JumpToShiftSave;
+                                            activatorXBBindingShiftRelease3.JumpToShiftSave = -1;
                                         }
                                     }
                                 }
@@ -245,6 +252,13 @@ namespace reWASDCommon.MacroCompilers
                         if (_binding.ActivatorXBBindingDictionary.HasRelease && _binding.ActivatorXBBindingDictionary[ActivatorType.Release].DeleteActivator == true)
                         {
                             _binding.ActivatorXBBindingDictionary.FillEmpty(ActivatorType.Release);
+                        }
+                        else if (_binding.ActivatorXBBindingDictionary.HasRelease && _binding.ActivatorXBBindingDictionary[ActivatorType.Release].JumpToShiftRestore == true)
+                        {
+                            var activatorXBBindingRelease4 = _binding.ActivatorXBBindingDictionary[ActivatorType.Release];
+                            activatorXBBindingRelease4.JumpToShiftRestore = false;
+                            activatorXBBindingRelease4.JumpToShift = activatorXBBindingRelease4.JumpToShiftSave;
+                            activatorXBBindingRelease4.JumpToShiftSave = -1;
                         }
                     }
                 }
