@@ -32,8 +32,8 @@ namespace reWASDCommon.MacroCompilers
         /// <summary>
         /// Builds the always-present manager routine for the gyro X axis: it loads the three zone
         /// thresholds, computes the X delta, emits the plus and minus zone logic and closes with a
-        /// backward jump. Returns false for non-gamepad controllers or when the profile has no room
-        /// left for the routine.
+        /// backward jump. Returns false for non-gamepad controllers, when a zone direction fails to
+        /// compile, or when the profile has no room left for the routine.
         /// </summary>
         private static bool CompileGamepadGyroXZonesVirtualGlobalButtonManager
             (ref uint currentVirtualGlobalButtonIndex, BaseDirectionalAnalogGroup analogGroup,
@@ -62,6 +62,8 @@ namespace reWASDCommon.MacroCompilers
             //Zones
             bytes.Add(CompileGamepadGyroXAxis(ref currentVirtualGlobalButtonIndex, 0xAB, VirtualGlobalAnalogButtonEnum.GyroXPlus, ref virtualGlobalButtons, controllerType, controllerIndexBitmask, modeIndex));
             bytes.Add(CompileGamepadGyroXAxis(ref currentVirtualGlobalButtonIndex, 0xAB, VirtualGlobalAnalogButtonEnum.GyroXMinus, ref virtualGlobalButtons, controllerType, controllerIndexBitmask, modeIndex));
+            if (bytes.Any(x => x == null))
+                return false;
 
             //VSetOp end
             byte[] VSetOpEnd = { 0x14, 0x04, 0x00 };

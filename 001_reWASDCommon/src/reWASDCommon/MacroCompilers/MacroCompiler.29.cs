@@ -563,7 +563,7 @@ namespace reWASDCommon.MacroCompilers
         /// Emits the gyro X macro: a variable section holding XLow/XMed/XHigh, a header, the
         /// positive and negative direction blocks, an end marker and a trailing three-byte value.
         /// The result is then registered as a "skip" macro. Returns false for a non-gamepad
-        /// controller or when AddCustomMacrosToList fails.
+        /// controller, when either direction fails to compile, or when AddCustomMacrosToList fails.
         /// </summary>
         static bool CompileGamepadGyroXZonesVirtualGlobalButtonManager(ref uint currentVirtualGlobalButtonIndex, BaseDirectionalAnalogGroup analogGroup, ref VirtualGlobalButtons virtualGlobalButtons, ControllerTypeEnum controllerType, ushort controllerIndexBitmask, ref REWASD_CONTROLLER_PROFILE controllerProfile, ref uint macroCounter, int modeIndex, ref uint totalMacroSizeError, ref List<byte[]> slotMacroList, ref uint currentMacroIndex)
         {
@@ -620,9 +620,13 @@ namespace reWASDCommon.MacroCompilers
             // Both directions read the same 0xAB source and share currentVirtualGlobalButtonIndex
             // by ref. The positive side comes first.
             var positiveSideResult = CompileGamepadGyroXAxis(ref currentVirtualGlobalButtonIndex, 0xAB, VirtualGlobalAnalogButtonEnum.GyroXPlus, ref virtualGlobalButtons, controllerType, controllerIndexBitmask, modeIndex);
+            if (positiveSideResult == null)
+                return false;
             macroList.Add(positiveSideResult);
 
             var negativeSideResult = CompileGamepadGyroXAxis(ref currentVirtualGlobalButtonIndex, 0xAB, VirtualGlobalAnalogButtonEnum.GyroXMinus, ref virtualGlobalButtons, controllerType, controllerIndexBitmask, modeIndex);
+            if (negativeSideResult == null)
+                return false;
             macroList.Add(negativeSideResult);
 
 
