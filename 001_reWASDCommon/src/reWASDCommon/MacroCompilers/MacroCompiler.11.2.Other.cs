@@ -99,11 +99,11 @@ namespace reWASDCommon.MacroCompilers {
 								}).FirstOrDefault();
 								// On a Joy-Con pair, a button that is absent from the first half's
 								// side is redirected to the second half. That happens by setting
-								// mask bit 1 and taking the controller type from entry count.
+								// mask bit 1 and taking the controller type from entry 1.
 								if (pairControllerType == ControllerTypeEnum.NintendoSwitchJoyConL && !itemCondition.GamepadButton.IsJoyConLeftContainsButton() ||
 									pairControllerType == ControllerTypeEnum.NintendoSwitchJoyConR && !itemCondition.GamepadButton.IsJoyConRightContainsButton()) {
 									maskIndex[count] = 2;
-									maskControllerType[count] = controllerInfos[count].ControllerProfileInfos
+									maskControllerType[count] = controllerInfos[1].ControllerProfileInfos
 										.Where(controllerProfileInfos => controllerProfileInfos.ControllerType.IsGamepad()).Select(controllerProfileInfos => {
 										return controllerProfileInfos.ControllerType;
 									}).FirstOrDefault();

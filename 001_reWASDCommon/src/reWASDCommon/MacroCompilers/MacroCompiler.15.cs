@@ -64,7 +64,7 @@ public static partial class MacroCompiler
           {
             ControllerTypeEnum controllerType = ((IEnumerable<ControllerProfileInfo>) controllerInfos[0].ControllerProfileInfos).Where<ControllerProfileInfo>((Func<ControllerProfileInfo, bool>) (controllerProfileInfos => ControllerTypeExtensions.IsGamepad(controllerProfileInfos.ControllerType))).Select<ControllerProfileInfo, ControllerTypeEnum>((Func<ControllerProfileInfo, ControllerTypeEnum>) (controllerProfileInfos => controllerProfileInfos.ControllerType)).FirstOrDefault<ControllerTypeEnum>();
             // On a Joy-Con pair, a button that the first controller's half does not have is moved
-            // to the controller at this condition's position. Its mask becomes 2, so the trace
+            // to the second controller. Its mask becomes 2, so the trace
             // shows index 1.
             if (controllerType == ControllerTypeEnum.NintendoSwitchJoyConL && !itemConditionCompiler.GamepadButton.IsJoyConLeftContainsButton() || controllerType == ControllerTypeEnum.NintendoSwitchJoyConR && !itemConditionCompiler.GamepadButton.IsJoyConRightContainsButton())
             {
@@ -74,7 +74,7 @@ public static partial class MacroCompiler
               }
               if (index1 < controllerTypeEnumList.Count)
               {
-                controllerTypeEnumList[index1] = ((IEnumerable<ControllerProfileInfo>) controllerInfos[index1].ControllerProfileInfos).Where<ControllerProfileInfo>((Func<ControllerProfileInfo, bool>) (controllerProfileInfos => ControllerTypeExtensions.IsGamepad(controllerProfileInfos.ControllerType))).Select<ControllerProfileInfo, ControllerTypeEnum>((Func<ControllerProfileInfo, ControllerTypeEnum>) (controllerProfileInfos => controllerProfileInfos.ControllerType)).FirstOrDefault<ControllerTypeEnum>();
+                controllerTypeEnumList[index1] = ((IEnumerable<ControllerProfileInfo>) controllerInfos[1].ControllerProfileInfos).Where<ControllerProfileInfo>((Func<ControllerProfileInfo, bool>) (controllerProfileInfos => ControllerTypeExtensions.IsGamepad(controllerProfileInfos.ControllerType))).Select<ControllerProfileInfo, ControllerTypeEnum>((Func<ControllerProfileInfo, ControllerTypeEnum>) (controllerProfileInfos => controllerProfileInfos.ControllerType)).FirstOrDefault<ControllerTypeEnum>();
               }
             }
           }
@@ -245,7 +245,7 @@ public static partial class MacroCompiler
               if (controllerType == ControllerTypeEnum.NintendoSwitchJoyConL && !itemConditionCompiler.GamepadButton.IsJoyConLeftContainsButton() || controllerType == ControllerTypeEnum.NintendoSwitchJoyConR && !itemConditionCompiler.GamepadButton.IsJoyConRightContainsButton())
               {
                 intList[index1] = 2;
-                controllerTypeEnumList[index1] = ((IEnumerable<ControllerProfileInfo>) controllerInfos[index1].ControllerProfileInfos).Where<ControllerProfileInfo>((Func<ControllerProfileInfo, bool>) (controllerProfileInfos => ControllerTypeExtensions.IsGamepad(controllerProfileInfos.ControllerType))).Select<ControllerProfileInfo, ControllerTypeEnum>((Func<ControllerProfileInfo, ControllerTypeEnum>) (controllerProfileInfos => controllerProfileInfos.ControllerType)).FirstOrDefault<ControllerTypeEnum>();
+                controllerTypeEnumList[index1] = ((IEnumerable<ControllerProfileInfo>) controllerInfos[1].ControllerProfileInfos).Where<ControllerProfileInfo>((Func<ControllerProfileInfo, bool>) (controllerProfileInfos => ControllerTypeExtensions.IsGamepad(controllerProfileInfos.ControllerType))).Select<ControllerProfileInfo, ControllerTypeEnum>((Func<ControllerProfileInfo, ControllerTypeEnum>) (controllerProfileInfos => controllerProfileInfos.ControllerType)).FirstOrDefault<ControllerTypeEnum>();
               }
             }
             string str2 = "";

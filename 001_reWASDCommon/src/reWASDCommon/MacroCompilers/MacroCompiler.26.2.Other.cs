@@ -101,9 +101,9 @@ namespace reWASDCommon.MacroCompilers
 								{
 									// A button the first Joy-Con lacks is redirected to index
 									// value 2, which sets only bit 1 in the loop below, and the
-									// master type is taken from the entry at position num.
+									// master type is taken from the second entry.
 									controllerIndexes[num] = 2;
-									masterControllerTypes[num] = controllerInfos[num].ControllerProfileInfos.Where((ControllerProfileInfo controllerProfileInfos) => controllerProfileInfos.ControllerType.IsGamepad()).Select((ControllerProfileInfo controllerProfileInfos) => controllerProfileInfos.ControllerType).FirstOrDefault();
+									masterControllerTypes[num] = controllerInfos[1].ControllerProfileInfos.Where((ControllerProfileInfo controllerProfileInfos) => controllerProfileInfos.ControllerType.IsGamepad()).Select((ControllerProfileInfo controllerProfileInfos) => controllerProfileInfos.ControllerType).FirstOrDefault();
 								}
 							}
 							// Zero selects no controller and 32767 sets all of bits 0 to 14; both

@@ -102,7 +102,7 @@ namespace reWASDCommon.MacroCompilers
                                                     flgIndexList[controllerTypeEnumIndex] = 2;
 
                                                     // 0 = Left Joy-Con; 1 = Right Joy-Con
-                                                    controllerTypeEnumList[controllerTypeEnumIndex] = controllerInfos[controllerTypeEnumIndex].ControllerProfileInfos.Where(controllerProfileInfos => controllerProfileInfos.ControllerType.IsGamepad()).Select(controllerProfileInfos => controllerProfileInfos.ControllerType).FirstOrDefault();
+                                                    controllerTypeEnumList[controllerTypeEnumIndex] = controllerInfos[1].ControllerProfileInfos.Where(controllerProfileInfos => controllerProfileInfos.ControllerType.IsGamepad()).Select(controllerProfileInfos => controllerProfileInfos.ControllerType).FirstOrDefault();
                                                 }
                                             }
 
