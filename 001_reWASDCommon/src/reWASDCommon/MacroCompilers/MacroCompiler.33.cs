@@ -287,11 +287,11 @@ namespace reWASDCommon.MacroCompilers
                             );
                         }
 
-                        // The mask is recomputed from the index here, so a value stored through
-                        // SetControllerIndexBitmask does not reach the virtual global buttons.
+                        // The stored mask is used here, so a value set through
+                        // SetControllerIndexBitmask reaches the virtual global buttons.
                         if (virtualGlobalButtons.InitVirtualGlobalButton(
                             ref currentVirtualGlobalButtonIndex,
-                            (ushort)(1 << _controllerIndex),
+                            _controllerIndexBitmask,
                             configDataDigitalButtonInfo.ControllerButton,
                             150,
                             out var defaultGlobalVirtualButton
