@@ -1811,6 +1811,7 @@ namespace reWASDCommon.MacroCompilers
                                                          .IsSonyDS4OrDualSense())
                                                 {
                                                     bool isDS4touchpadClickRequired =
+                                                        layer - 1 < mainXBBindingCollection.ShiftXBBindingCollections.Count &&
                                                         mainXBBindingCollection.ShiftXBBindingCollections[
                                                                 layer - 1].Touchpad1DirectionalGroup
                                                             .TouchpadZoneClickRequired == true;
@@ -1831,6 +1832,7 @@ namespace reWASDCommon.MacroCompilers
                                                 }
 
                                                 if (mainXBBindingCollection.IsAnyAdaptiveTriggerSettingsPresent() &&
+                                                    layer - 1 < mainXBBindingCollection.ShiftXBBindingCollections.Count &&
                                                     controllerProfileInfoCollectionControllerTypes
                                                         .IsSonyDualSense())
                                                 {
