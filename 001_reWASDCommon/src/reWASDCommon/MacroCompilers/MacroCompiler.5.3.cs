@@ -446,6 +446,8 @@ namespace reWASDCommon.MacroCompilers
                 // byte. This tells them that further activators exist for the same button.
                 var doTakeAnyActivators = doTakeSinglePress || doTakeDoubleActivator || doTakeTripleActivator || doTakeToggleActivator;
 
+                try
+                {
                 //  jump-to-layer
                 if (currButton.IsAnyActivatorJumpToLayerPresent)
                 {
@@ -1079,12 +1081,16 @@ namespace reWASDCommon.MacroCompilers
                 }
 
 
+                }
+                finally
+                {
                 // This runs after the second pass because those compiles read the temporary
                 // gamepad key. It always resets MappedKey so the binding is not left auto-mapped.
                 if (autoMapAddedToGamepad)
                 {
                     // we did it after CompileActivators, because it needs mapped BUTTON
                     currButton.SingleActivator.MappedKey = !isDoNotInheritApplied ? KeyScanCodeV2.NoMap : KeyScanCodeV2.NoInheritance;
+                }
                 }
 
 
