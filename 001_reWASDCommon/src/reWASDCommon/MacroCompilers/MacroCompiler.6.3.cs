@@ -257,7 +257,7 @@ namespace reWASDCommon.MacroCompilers
                                         Tracer.TraceWriteTag(traceWriteTag, activatorInfo, false);
                                         Tracer.TraceWriteTag(traceWriteTag, "                                                 " + mappingInfo, false);
                                     }
-                                    bindingCollection.GyroTiltDirectionalGroupMacroCounter = (int)macroCounter;
+                                    bindingCollection.ShiftXBBindingCollections[shiftIndex].GyroTiltDirectionalGroupMacroCounter = (int)macroCounter;
                                     // Event ids are the virtual global button index plus one, for
                                     // example index 0 gives event 1. Asking with the layer number
                                     // reserves or reuses a button per controller and layer.
