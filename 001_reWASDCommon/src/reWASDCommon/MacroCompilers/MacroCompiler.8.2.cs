@@ -112,7 +112,7 @@ namespace reWASDCommon.MacroCompilers
 									controllerType == ControllerTypeEnum.NintendoSwitchJoyConR && !maskItemCondition.GamepadButton.IsJoyConRightContainsButton())
 								{ 
 									controllerIndexList[index] = (int)ControllerSlotEnum.Second; 
-									controllerTypes[index] = controllerInfos[index].ControllerProfileInfos.Where(controllerProfileInfos => controllerProfileInfos.ControllerType.IsGamepad())
+									controllerTypes[index] = controllerInfos[1].ControllerProfileInfos.Where(controllerProfileInfos => controllerProfileInfos.ControllerType.IsGamepad())
 										.Select(controllerProfileInfos => controllerProfileInfos.ControllerType).FirstOrDefault(); 
 								}
 							}
