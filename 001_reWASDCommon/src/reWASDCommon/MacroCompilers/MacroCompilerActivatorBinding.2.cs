@@ -208,10 +208,11 @@ public static partial class MacroCompiler
                     // Skip length for the 0x1E record covers the release block that follows, up to
                     // and including its closing zero byte. It is built from counts and one sample
                     // record of each kind, so each release record must keep its sample's length.
-                    // Two keys in keyDict and nothing else give 2*2 + 1 = 5, stored as 0x05, 0x00.
+                    // Two zero-timing keys in keyDict and nothing else give 2*2 + 1 = 5, stored as 0x05, 0x00.
                     var loopGotoMacrodataSize = digitalGamepadButtonCount * CompileVirtualGamepadButtonUp(configDataAnalyzer, 0, true).Length +
                                                 touchPointDCount * CompileVirtualGamepadTriggerButtonAbs(configDataAnalyzer, GamepadButton.BTN_LEFT_TRIGGER, 0, true).Length +
-                                                keyPressCount * 2 + keyPressedCount * 2 +
+                                                (keyDict?.Count(x => x.Value == 0 && KeyScanCodeV2.IsValid(x.Key)) ?? 0) * 2 +
+                                                (keyDictPressed?.Count(x => x.Value == 0 && KeyScanCodeV2.IsValid(x.Key)) ?? 0) * 2 +
                                                 gamepadStickMacroSize * CompileVirtualGamepadStickAbsoluteDirection(configDataAnalyzer, VirtualGlobalAnalogButtonEnum.Invalid, 0, true).Length +
                                                 hasRelativeSticksMacroSize + touchpadTouchFingerOneReleaseMacroSize +
                                                 1; //RETURN
