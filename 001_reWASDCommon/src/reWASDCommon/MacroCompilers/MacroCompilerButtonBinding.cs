@@ -232,6 +232,14 @@ namespace reWASDCommon.MacroCompilers
                                 var bindingForLayer = keyValuePair.Value.GetXBBindingByLayer(keyValuePair.Value.JumpToShift, false);
                                 if (bindingForLayer != null)
                                 {
+                                    var releaseActivatorXBBinding = bindingForLayer.ActivatorXBBindingDictionary.TryGetValue(ActivatorType.Release);
+                                    if (releaseActivatorXBBinding is { MacroCompilerActivatorBinding: { JumpToShiftRestore: true } })
+                                    {
+                                        releaseActivatorXBBinding.MacroCompilerActivatorBinding.JumpToShiftRestore = false;
+                                        releaseActivatorXBBinding.JumpToShift = releaseActivatorXBBinding.MacroCompilerActivatorBinding.JumpToShiftSave;
+                                        releaseActivatorXBBinding.MacroCompilerActivatorBinding.JumpToShiftSave = -1;
+                                    }
+
                                     var hasRelease = bindingForLayer.ActivatorXBBindingDictionary.HasRelease;
                                     if (hasRelease)
                                     {
@@ -262,6 +270,14 @@ namespace reWASDCommon.MacroCompilers
                                     keyValuePair.Value.MacroCompilerActivatorBinding.JumpToShiftSave = -1;
                                 }
                             }
+                        }
+
+                        var releaseActivatorXBBinding = _binding.ActivatorXBBindingDictionary.TryGetValue(ActivatorType.Release);
+                        if (releaseActivatorXBBinding is { MacroCompilerActivatorBinding: { JumpToShiftRestore: true } })
+                        {
+                            releaseActivatorXBBinding.MacroCompilerActivatorBinding.JumpToShiftRestore = false;
+                            releaseActivatorXBBinding.JumpToShift = releaseActivatorXBBinding.MacroCompilerActivatorBinding.JumpToShiftSave;
+                            releaseActivatorXBBinding.MacroCompilerActivatorBinding.JumpToShiftSave = -1;
                         }
 
                         var hasRelease = _binding.ActivatorXBBindingDictionary.HasRelease;
