@@ -357,9 +357,9 @@ namespace reWASDCommon.MacroCompilers {
                                             Tracer.TraceWriteTag(traceWriteTag, "                                                 " + mappingDescription, donotTrace: false);
                                         }
 
-                                        // Stored on the main-layer collection, with macroCounter
+                                        // Stored on this shift layer's collection, with macroCounter
                                         // as it stands before this macro is added.
-                                        bindingCollection.GyroTiltDirectionalGroupMacroCounter = (int)macroCounter;
+                                        bindingCollection.ShiftXBBindingCollections[shiftIndex].GyroTiltDirectionalGroupMacroCounter = (int)macroCounter;
                                         // Virtual global button indices are written one-based, so
                                         // index 0 becomes 1.
                                         ushort virtualGlobalButtonIndex = (ushort)(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, XBCONTROLLER_INDEX_FLAG,
