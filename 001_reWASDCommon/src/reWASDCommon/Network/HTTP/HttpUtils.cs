@@ -86,36 +86,38 @@ namespace reWASDCommon.Network.HTTP
         {
 
             //for connect with timeout
-            var clientTimout = new HttpClient();
-            clientTimout.DefaultRequestHeaders.ConnectionClose = true;
-            clientTimout.Timeout = TimeSpan.FromSeconds(secTimeout);
-
-            var retryIndex = 0;
-            // Makes at most two attempts. After a failure on a local route it tries to start the
-            // engine and returns null if that fails; otherwise it tries again, and it returns null
-            // after two failures.
-            while (retryIndex < 2)
+            using (var clientTimout = new HttpClient())
             {
-                try
+                clientTimout.DefaultRequestHeaders.ConnectionClose = true;
+                clientTimout.Timeout = TimeSpan.FromSeconds(secTimeout);
+
+                var retryIndex = 0;
+                // Makes at most two attempts. After a failure on a local route it tries to start the
+                // engine and returns null if that fails; otherwise it tries again, and it returns null
+                // after two failures.
+                while (retryIndex < 2)
                 {
-                    // requestFunc runs on each attempt because one HttpRequestMessage cannot be
-                    // sent twice.
-                    return await clientTimout.SendAsync(requestFunc.Invoke());
-                }
-                catch (Exception e)
-                {
-                    Tracer.TraceException(e);
-                    var isLocalRoute = HttpServerSettings.GetIsLocalRoute();
-                    if (isLocalRoute && !await UtilsCommon.TryRunEngine(true))
+                    try
                     {
-                        return null;
+                        // requestFunc runs on each attempt because one HttpRequestMessage cannot be
+                        // sent twice.
+                        return await clientTimout.SendAsync(requestFunc.Invoke());
                     }
+                    catch (Exception e)
+                    {
+                        Tracer.TraceException(e);
+                        var isLocalRoute = HttpServerSettings.GetIsLocalRoute();
+                        if (isLocalRoute && !await UtilsCommon.TryRunEngine(true))
+                        {
+                            return null;
+                        }
+                    }
+
+                    retryIndex++;
                 }
 
-                retryIndex++;
+                return null;
             }
-
-            return null;
         }
 
         /// <summary>
