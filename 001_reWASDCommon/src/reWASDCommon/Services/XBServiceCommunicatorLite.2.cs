@@ -78,11 +78,17 @@ namespace reWASDCommon.Services
         private static NativeNamedPipeClient _pipeClient = null;
         private async Task Init()
         {
-            _pipeClient = new NativeNamedPipeClient();
-            await _pipeClient.Connect();
-            // Set only after Connect returns without throwing. If Connect throws, this flag stays
-            // false and every request loops in WaitForCommunicatorInited.
-            _isCommunicatorInited = true;
+            try
+            {
+                _pipeClient = new NativeNamedPipeClient();
+                await _pipeClient.Connect();
+            }
+            finally
+            {
+                // Set once Init has finished, whether or not Connect threw. If the pipe is not
+                // connected, requests then return no reply instead of waiting.
+                _isCommunicatorInited = true;
+            }
         }
         private bool _isCommunicatorInited = false;
         /// <summary>
