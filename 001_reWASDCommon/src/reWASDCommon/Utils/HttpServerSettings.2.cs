@@ -364,7 +364,7 @@ namespace reWASDCommon.Utils
         {
             try
             {
-                var process = new Process()
+                using (var process = new Process()
                 {
                     StartInfo = new ProcessStartInfo
                     {
@@ -375,12 +375,14 @@ namespace reWASDCommon.Utils
                         RedirectStandardOutput = true,
                         Arguments = args
                     }
-                };
-                process.Start();
-                process.WaitForExit();
-                // Success means netsh exited with code 0. WaitForExit has no timeout, so the
-                // caller blocks until netsh ends.
-                return process.ExitCode == 0;
+                })
+                {
+                    process.Start();
+                    process.WaitForExit();
+                    // Success means netsh exited with code 0. WaitForExit has no timeout, so the
+                    // caller blocks until netsh ends.
+                    return process.ExitCode == 0;
+                }
             }
             catch (Exception ex)
             {
