@@ -347,7 +347,7 @@ namespace reWASDCommon.Utils
         {
             try
             {
-                var logn = new Process
+                using (var logn = new Process
                 {
                     StartInfo = new ProcessStartInfo
                     {
@@ -358,12 +358,13 @@ namespace reWASDCommon.Utils
                         RedirectStandardOutput = true,
                         Arguments = args
                     }
-                };
+                })
+                {
+                    logn.Start();
+                    logn.WaitForExit();
 
-                logn.Start();
-                logn.WaitForExit();
-
-                return logn.ExitCode == 0;
+                    return logn.ExitCode == 0;
+                }
             }
             catch (Exception ex)
             {
