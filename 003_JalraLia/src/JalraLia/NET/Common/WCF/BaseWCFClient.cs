@@ -17,14 +17,16 @@ namespace JalraLia.NET.Common.WCF
         {
             try
             {
-                // A closed channel is disposed before it is dropped, while a faulted one is only
-                // dropped. Errors from the cast or from Dispose are swallowed so that a fresh
+                // A closed channel is disposed before it is dropped, while any other one is
+                // aborted. Errors from the cast, Dispose or Abort are swallowed so that a fresh
                 // proxy is still built below.
                 if (pipeProxy != null)
                 {
                     var channel = (IClientChannel)pipeProxy;
                     if (channel.State == CommunicationState.Closed)
                         channel.Dispose();
+                    else
+                        channel.Abort();
                     pipeProxy = default(TInterface);
                 }
             }
@@ -57,6 +59,7 @@ namespace JalraLia.NET.Common.WCF
         {
             try
             {
+                pipeFactory?.Abort();
                 pipeFactory = new ChannelFactory<TInterface>(new NetNamedPipeBinding(), new EndpointAddress($@"net.pipe://localhost/{PipeName}/{PipeName}"));
             }
             catch (Exception e)
