@@ -80,9 +80,9 @@ namespace JalraLia.NET.Common.WCF
             Tracer.TraceWrite($"HelperMutex: {HelperApplicationMutex}");
             try
             {
-                // The returned handle is discarded; only whether the named mutex can be opened
-                // matters.
-                Mutex.OpenExisting(HelperApplicationMutex);
+                // The returned handle is released at once; only whether the named mutex can be
+                // opened matters.
+                Mutex.OpenExisting(HelperApplicationMutex).Dispose();
                 Tracer.TraceWrite($"Mutex is opened so we consider our Helper is running");
                 return true;
             }
@@ -92,7 +92,7 @@ namespace JalraLia.NET.Common.WCF
                 {
                     Tracer.TraceWrite("WaitHandleCannotBeOpenedException is expected and considered that our application is not running");
                     if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(StartWCFService));
-                    IsServiceLaunched = process.Start();
+                    using (Process helperProcess = process) IsServiceLaunched = helperProcess.Start();
                     // The proxy is rebuilt so that a channel left from an earlier helper instance
                     // is not reused.
                     CreatePipeProxy();
@@ -121,7 +121,7 @@ namespace JalraLia.NET.Common.WCF
             Tracer.TraceWrite($"HelperMutex: {HelperApplicationMutex}");
             try
             {
-                Mutex.OpenExisting(HelperApplicationMutex);
+                Mutex.OpenExisting(HelperApplicationMutex).Dispose();
                 Tracer.TraceWrite($"Mutex is opened so we consider our Helper is running");
                 return true;
             }
