@@ -35,6 +35,7 @@ namespace JalraLia.NET.Common.WCF
         protected abstract int WaitTimeout { get; }
         
         private Mutex mutex;
+        private volatile Dispatcher windowDispatcher;
 
         public WCFBaseApp()
         {
@@ -68,11 +69,12 @@ namespace JalraLia.NET.Common.WCF
                 Tracer.TraceWrite("Starting WCFService Host Wrapper");
 
                 // WPF windows need an STA thread, so one is created explicitly for the hidden
-                // window.
+                // window. It pumps until shutdown, so it is not joined (the main dispatcher must
+                // stay free for SessionEnding) and does not keep the process alive.
                 Thread thrUi = new Thread(CreateWindow);
                 thrUi.SetApartmentState(ApartmentState.STA);
+                thrUi.IsBackground = true;
                 thrUi.Start();
-                thrUi.Join();
             }
             else
             {
@@ -82,7 +84,9 @@ namespace JalraLia.NET.Common.WCF
 
         private void CreateWindow()
         {
+            windowDispatcher = Dispatcher.CurrentDispatcher;
             new WCFServiceHostingWindow {Title = PRODUCT_NAME, Width = 0, Height = 0, Top = 999999}.Show();
+            Dispatcher.Run();
         }
 
         /// <summary>
@@ -157,7 +161,8 @@ namespace JalraLia.NET.Common.WCF
             }
             // Closing the mutex lets later clients see the helper as gone and launch a new one.
             mutex.Close();
-            // Ends the UI dispatcher so the process can exit.
+            // Ends the window and UI dispatchers so the process can exit.
+            windowDispatcher?.InvokeShutdown();
             Application.Current.Dispatcher.InvokeShutdown();
             Tracer.TraceWrite("Releasing autoResetEvent");
         }
