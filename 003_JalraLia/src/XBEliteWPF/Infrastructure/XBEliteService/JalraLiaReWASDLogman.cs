@@ -129,7 +129,7 @@ public class JalraLiaReWASDLogman
                 // Запускаем службу и ждем окончания, трассируя службу +
                 // дополнительно запускаем процедура остановки сбора данных +
                 // добавляем в вывод сбора данных и ошибки
-                StopLog(isBootLogging, showFileLocation);
+                StopLog(false, showFileLocation);
             }
         }
 
