@@ -546,7 +546,7 @@ namespace reWASDCommonUI.Controls
                         IsInheritedBinding(xbBinding, ref img, FindResource("OverlayForeground") as Brush);
                         img.SetValue(AutomationProperties.AutomationIdProperty, remapKeyScanCode.Description);
                         string helpText = img.GetValue(AutomationProperties.HelpTextProperty) as string;
-                        img.SetValue(AutomationProperties.HelpTextProperty, string.IsNullOrEmpty(helpText) ? "IsNative" : "IsNative" + "_" + helpText);
+                        img.SetValue(AutomationProperties.HelpTextProperty, string.IsNullOrEmpty(helpText) || helpText == "IsNative" ? "IsNative" : "IsNative" + "_" + helpText);
                     }
                     // The image is added even if neither value was extracted, in which case it has
                     // no drawing.
