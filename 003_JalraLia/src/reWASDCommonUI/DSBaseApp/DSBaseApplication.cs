@@ -95,10 +95,13 @@ namespace reWASDCommonUI.DSBaseApp
                 regRkt = regRkt.OpenSubKey(RegistryHelper.strProgramKey + "Config", true);
                 if (regRkt != null)
                 {
-                    regRkt = regRkt.CreateSubKey("RebootRequired", RegistryKeyPermissionCheck.Default, RegistryOptions.Volatile);
-                    if (regRkt != null)
+                    using (RegistryKey configKey = regRkt)
+                    using (RegistryKey rebootKey = configKey.CreateSubKey("RebootRequired", RegistryKeyPermissionCheck.Default, RegistryOptions.Volatile))
                     {
-                        regRkt.SetValue("RebootRequired", value, RegistryValueKind.DWord);
+                        if (rebootKey != null)
+                        {
+                            rebootKey.SetValue("RebootRequired", value, RegistryValueKind.DWord);
+                        }
                     }
                 }
             }
@@ -226,18 +229,18 @@ namespace reWASDCommonUI.DSBaseApp
 
                 return;
             }
-            else if (x150uri != null && dpiX > 96 && dpiX < (96.0 * 1.50))
+            else if (x150uri != null && dpiX > 96 && dpiX <= (96.0 * 1.50))
             {
-                // Chosen for 97 to 143 DPI, e.g. 120 DPI at 125% scaling.
+                // Chosen for 97 to 144 DPI, e.g. 120 DPI at 125% scaling.
                 uri = x150uri;
             }
-            else if (x200uri != null && ((dpiX > (96.0 * 1.50) && dpiX < (96.0 * 2.0)) || (x150uri == null)))
+            else if (x200uri != null && ((dpiX > (96.0 * 1.50) && dpiX <= (96.0 * 2.0)) || (x150uri == null)))
             {
-                // Chosen between 144 and 192 DPI exclusive, or for any DPI above 96 when no 150
+                // Chosen above 144 and up to 192 DPI, or for any DPI above 96 when no 150
                 // URI exists. For example, 120 DPI with a null 150 URI loads the 200 resources.
                 uri = x200uri;
             }
-            else if (x250uri != null && ((dpiX > (96.0 * 2.0) && dpiX < (96.0 * 2.50)) || (x200uri == null)))
+            else if (x250uri != null && ((dpiX > (96.0 * 2.0) && dpiX <= (96.0 * 2.50)) || (x200uri == null)))
             {
                 uri = x250uri;
             }
