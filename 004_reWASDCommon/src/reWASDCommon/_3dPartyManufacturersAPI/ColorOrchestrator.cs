@@ -116,14 +116,15 @@ namespace reWASDCommon._3dPartyManufacturersAPI
                 var ms = Environment.TickCount;
                 while (Environment.TickCount - ms < durationMS && !_ct.IsCancellationRequested)
                 {
-                    await Task.Delay(waitStep, _ct);
+                    await Task.Delay(waitStep);
                 }
-                _operationIsInProgress = false;
-                _ignoreSubsequentCallsUntillDone = false;
-                // Only a run that reached its full duration clears the device and invokes the
-                // callback; after a cancelled run, the LEDs are left to whoever cancelled it.
+                // Only a run that reached its full duration clears the flags and the device and
+                // invokes the callback; after a cancelled run, the flags and the LEDs are left to
+                // whoever cancelled it.
                 if (!_ct.IsCancellationRequested)
                 {
+                    _operationIsInProgress = false;
+                    _ignoreSubsequentCallsUntillDone = false;
                     Stop(ledDeviceInfo);
                     executeAfterDone?.Invoke();
                 }
@@ -190,12 +191,12 @@ namespace reWASDCommon._3dPartyManufacturersAPI
                 var ms = Environment.TickCount;
                 while (Environment.TickCount - ms < durationMS && !_ct.IsCancellationRequested)
                 {
-                    await Task.Delay(waitStep, _ct);
+                    await Task.Delay(waitStep);
                 }
-                _operationIsInProgress = false;
-                _ignoreSubsequentCallsUntillDone = false;
                 if (!_ct.IsCancellationRequested)
                 {
+                    _operationIsInProgress = false;
+                    _ignoreSubsequentCallsUntillDone = false;
                     Stop(ledDeviceInfo);
                     executeAfterDone?.Invoke();
                 }
