@@ -87,6 +87,14 @@ namespace Tests.Config
         }
 
         [Fact]
+        public void ProfilesThatCannotBeReadComeBackFalse()
+        {
+            // An XML version that is no number, and a JSON file holding no profile object.
+            Assert.False(new ConfigFileService().ParseConfigFile(Write("badversion.rewasd", "<rewasd version=\"new\" />"), out _, out _));
+            Assert.False(new ConfigJSON_3_0().ReadBindingsFromFile(Write("null.rewasd", "null"), XBUtils.CreateConfigData(false), false, new XBEliteWPF.Infrastructure.JsonInfo()));
+        }
+
+        [Fact]
         public void XmlTextThatIsNoProfileComesBackAsAnException()
         {
             var readers = new Func<string, (bool, Exception)>[]
