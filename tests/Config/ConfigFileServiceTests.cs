@@ -156,6 +156,26 @@ namespace Tests.Config
         }
 
         [Fact]
+        public void CurveEndingOnARepeatedPointIsSavedWithThreePoints()
+        {
+            // Each axis repeats its third point as the fourth; the vertical axis ends elsewhere
+            // than the horizontal one.
+            var data = XBUtils.CreateConfigData(false);
+            var curve = data.FindSubConfigGamepad(0).MainXBBindingCollection.LeftStickDirectionalGroup.Sensitivity;
+            ushort[] horizontal = { 1000, 3000, 20000, 20000 }, vertical = { 1000, 3000, 22000, 22000 };
+            for (int i = 0; i < 4; i++)
+            {
+                (curve.HorizontalPoint[i].TravelDistance, curve.HorizontalPoint[i].NewValue) = (horizontal[i], horizontal[i]);
+                (curve.VerticalPoint[i].TravelDistance, curve.VerticalPoint[i].NewValue) = (vertical[i], vertical[i]);
+            }
+
+            Assert.True(new ConfigFileService().SaveConfigFile(Path.Combine(_dir, "Game.xml"), data, out var exception), exception?.ToString());
+
+            var points = JObject.Parse(File.ReadAllText(Saved("Game.rewasd")))["devices"]["hardware"][0]["default"]["sticks"][0]["curves"]["points"];
+            Assert.Equal((3, 3), (((JArray)points["horizontal"]).Count, ((JArray)points["vertical"]).Count));
+        }
+
+        [Fact]
         public void RelationsFileRoundTrips()
         {
             var relations = new ExternalDeviceRelationsCollection
