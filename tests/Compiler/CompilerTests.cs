@@ -333,6 +333,22 @@ namespace Tests.Compiler
         }
 
         [Fact]
+        public void TouchpadSwipesAndZoomShorterThanOneStepAreCompiledAsOneStep()
+        {
+            var conditions = new List<MacroCompiler.MaskItemConditionCompiler>();
+            var types = new List<ControllerType>();
+            var masks = new List<int>();
+            foreach (var (name, button) in new[] { ("CompileVirtualGamepadTouchpadSwipeOneFinger", GamepadButton.BTN_TOUCHPAD_SWIPE_ONE_FINGER_UP),
+                ("CompileVirtualGamepadTouchpadSwipeTwoFingers", GamepadButton.BTN_TOUCHPAD_SWIPE_TWO_FINGERS_LEFT), ("CompileVirtualGamepadTouchpadZoom", GamepadButton.BTN_TOUCHPAD_ZOOM_IN) })
+            {
+                // 2 ms is under one 4 ms step: the step counter (0xA1) is set to 1.
+                var bytes = (byte[])typeof(MacroCompiler).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static)
+                    .Invoke(null, new object[] { false, conditions, types, masks, button, 2UL, false });
+                Assert.True(IndexOf(bytes, new byte[] { 0x96, 0xA1, 1, 0 }) > 0);
+            }
+        }
+
+        [Fact]
         public void SharedButtonRoutinesHoldThreeVariablesPerLayer()
         {
             // Release: every layer's button, mapping and mapping-lock variable, then the four specials.
