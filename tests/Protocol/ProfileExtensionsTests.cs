@@ -6,6 +6,7 @@ using reWASDProtocol.Infrastructure.Enums;
 using XBEliteWPF.DataModels.ControllerProfileInfo;
 using XBEliteWPF.Utils.Extensions;
 using Xunit;
+using NewProfileInfo = reWASDCommon.DataModels.ControllerProfileInfo;
 
 namespace Tests.Protocol
 {
@@ -84,6 +85,28 @@ namespace Tests.Protocol
             Assert.Equal("0x1A;0x2B", profile.GetID());
             Assert.True(profile.IsControllerPresent(0x1A, 23));
             Assert.False(profile.IsControllerPresent(0x2B, 23));
+        }
+
+        [Fact]
+        public void ControllerArraysStopAtFifteenSlotsWhenBuiltInKeypadsFillThem()
+        {
+            // Each pad with a built-in keypad takes two slots, so the eighth pad fills the last one.
+            var keypad = new List<REWASD_CONTROLLER_INFO> { new REWASD_CONTROLLER_INFO { Id = 0x11, Type = 0x80000002u } };
+            var pads = new ControllerProfileInfoCollection { ControllerFamily = ControllerFamily.Gamepad };
+            foreach (var info in pads.ControllerProfileInfos)
+            {
+                info.Id = 0x10;
+                info.ControllerType = ControllerType.Ipega;
+            }
+            var ids = new[] { pads }.GetControllerIds(false, keypad);
+            Assert.Equal((0x11ul, 0x10ul), (ids[13], ids[14]));
+            Assert.Equal(ControllerType.Ipega, new[] { pads }.GetControllerTypes(false, keypad)[14]);
+
+            var newPads = new NewProfileInfo.ControllerProfileInfoCollection { ControllerFamily = ControllerFamily.Gamepad };
+            for (int i = 0; i < 15; i++)
+                newPads.ControllerProfileInfos.Add(new NewProfileInfo.ControllerProfileInfo { Id = 0x10, ControllerType = ControllerType.Ipega });
+            Assert.Equal(0x10ul, NewProfileInfo.IControllerProfileInfoCollectionContainerExtensions.GetControllerIds(new[] { newPads }, false, keypad)[14]);
+            Assert.Equal(ControllerType.Ipega, NewProfileInfo.IControllerProfileInfoCollectionContainerExtensions.GetControllerTypes(new[] { newPads }, false, keypad)[14]);
         }
 
         [Fact]
