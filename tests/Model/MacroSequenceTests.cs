@@ -45,6 +45,20 @@ namespace Tests.Model
         }
 
         [Fact]
+        public void FixingReleasesAHeldButtonOnTheGamepadItWasPressedOn()
+        {
+            var sequence = Onetime();
+            var press = Button(GamepadButton.BUTTON_2, MacroKeyType.Down);
+            press.GamepadIndex = 1;
+            sequence.Add(press);
+
+            sequence.FixMacroSequenceKeys();
+
+            var release = Assert.IsType<MacroGamepadBinding>(sequence[1]);
+            Assert.Equal((MacroKeyType.Up, (byte)1), (release.MacroKeyType, release.GamepadIndex));
+        }
+
+        [Fact]
         public void AHoldUntilReleaseSequenceKeepsItsPressesForTheButtonRelease()
         {
             var sequence = new MacroSequence(GamepadButton.BUTTON_1, MacroSequenceType.HoldUntilRelease, ActivatorType.Single);
