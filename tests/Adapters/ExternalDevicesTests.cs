@@ -1,4 +1,5 @@
 using System.Linq;
+using reWASDCommon.Infrastructure.Enums;
 using reWASDProtocol.Infrastructure.Enums;
 using XBEliteWPF.Infrastructure.ExternalDevices;
 using Xunit;
@@ -13,7 +14,7 @@ namespace Tests.Adapters
         public void CollectionAddsFindsAndRemovesAdapters()
         {
             var gimx = new ExternalDevice { DeviceType = ExternalDeviceType.GIMX, SerialPort = "com3" };
-            var esp32 = new ExternalDevice { DeviceType = ExternalDeviceType.ESP32, SerialPort = "COM4", HardwareDongleBluetoothMacAddress = "A4:CF:12:00:00:01", BaudRate = 500000 };
+            var esp32 = new ExternalDevice { DeviceType = ExternalDeviceType.ESP32, SerialPort = "COM4", HardwareDongleBluetoothMacAddress = "A4:CF:12:00:00:01", BaudRate = 500000, TargetConsoleType = ConsoleType.PS5, SortIndex = 1 };
             var devices = new ExternalDevicesCollection { gimx, esp32 };
             Assert.False(devices.IsBluetoothExist);
             Assert.Null(devices.GetBluetootDevice());
@@ -27,6 +28,8 @@ namespace Tests.Adapters
             Assert.Same(gimx, devices.Single(d => d.ExternalDeviceId == "GIMXCOM3"));
             Assert.Equal("ESP32-COM4", esp32.ExternalDeviceFriendlyString);
             var edited = esp32.Clone();
+            // The copy keeps the saved settings.
+            Assert.Equal((ConsoleType.PS5, 1), (edited.TargetConsoleType, edited.SortIndex));
             edited.Alias = "desk";
             edited.BaudRate = 115200;
             Assert.Same(esp32, devices.Single(d => d.Equals(edited)));
