@@ -135,5 +135,28 @@ namespace Tests.Protocol
             Assert.Equal(0b100, profile.HiddenControllersMask);
             Assert.Equal(0x01ul, profile.DeviceStatFlags & 0x03); // keyboard only
         }
+
+        [Fact]
+        public void FillControllerInfosSkipsTheKeypadOfAGamepadInTheLastSlot()
+        {
+            var pads = new ControllerProfileInfoCollection { ControllerFamily = ControllerFamily.Gamepad };
+            for (int i = 0; i < 15; i++)
+            {
+                pads.ControllerProfileInfos[i].Id = 0x10ul + (ulong)i;
+                pads.ControllerProfileInfos[i].ControllerType = ControllerType.Xbox360;
+            }
+            var container = Guid.NewGuid();
+            pads.ControllerProfileInfos[14].ControllerType = ControllerType.Ipega;
+            pads.ControllerProfileInfos[14].ContainerId = container;
+            var keypad = new REWASD_CONTROLLER_INFO { Id = 0x99, Type = 0x80000002u, ContainerId = container };
+
+            var profile = REWASD_CONTROLLER_PROFILE.CreateBlankInstance();
+            profile = profile.FillControllerInfos(new[] { pads }, null, null, fullControllersList: new List<REWASD_CONTROLLER_INFO> { keypad });
+
+            // All 15 slots hold the pads; the last pad's keypad finds no slot left.
+            Assert.Equal(0x1Eul, profile.Id[14]);
+            Assert.DoesNotContain(0x99ul, profile.Id);
+            Assert.Equal(0x7FFF, profile.WriteControllersMask);
+        }
     }
 }
