@@ -1,6 +1,8 @@
+using System.Threading;
 using System.Threading.Tasks;
 using JalraLia.NET.Common.WCF;
 using reWASDCommon;
+using reWASDCommon.Infrastructure;
 using XBEliteWPF.Infrastructure;
 using XBEliteWPF.Utils;
 using Xunit;
@@ -65,6 +67,18 @@ namespace Tests.Admin
             Assert.False(decider.RunWCFIfNeeded());
             Assert.False(decider.IsServiceLaunched);
             Assert.False(container.StartServices());
+        }
+
+        // While the helper's mutex exists the helper counts as running (no pipe answers here: -1);
+        // once it is gone the next call tries to launch it again (740), the probe holding nothing.
+        [Fact]
+        public void AHelperThatHasQuitIsLaunchedAgain()
+        {
+            var decider = new RemoteDecider();
+
+            using (new Mutex(false, Constants.REWASD_UAC_WCF_MODE_MUTEX_NAME))
+                Assert.Equal(-1, decider.InstallServices());
+            Assert.Equal(740, decider.InstallServices());
         }
     }
 }
