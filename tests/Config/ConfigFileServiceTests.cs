@@ -87,6 +87,14 @@ namespace Tests.Config
         }
 
         [Fact]
+        public void ProfilesThatCannotBeReadComeBackFalse()
+        {
+            // An XML version that is no number, and a JSON file holding no profile object.
+            Assert.False(new ConfigFileService().ParseConfigFile(Write("badversion.rewasd", "<rewasd version=\"new\" />"), out _, out _));
+            Assert.False(new ConfigJSON_3_0().ReadBindingsFromFile(Write("null.rewasd", "null"), XBUtils.CreateConfigData(false), false, new XBEliteWPF.Infrastructure.JsonInfo()));
+        }
+
+        [Fact]
         public void XmlTextThatIsNoProfileComesBackAsAnException()
         {
             var readers = new Func<string, (bool, Exception)>[]
@@ -145,6 +153,26 @@ namespace Tests.Config
             var led = json["config"]["led"];
             Assert.Equal(("breath", "[1,2,3]"), ((string)led["default"]["mode"], led["default"]["colors"][0].ToString(Newtonsoft.Json.Formatting.None)));
             Assert.Equal((2, "solid", "[4,5,6]"), ((int)led["shifts"][0]["shiftId"], (string)led["shifts"][0]["mode"], led["shifts"][0]["colors"][0].ToString(Newtonsoft.Json.Formatting.None)));
+        }
+
+        [Fact]
+        public void CurveEndingOnARepeatedPointIsSavedWithThreePoints()
+        {
+            // Each axis repeats its third point as the fourth; the vertical axis ends elsewhere
+            // than the horizontal one.
+            var data = XBUtils.CreateConfigData(false);
+            var curve = data.FindSubConfigGamepad(0).MainXBBindingCollection.LeftStickDirectionalGroup.Sensitivity;
+            ushort[] horizontal = { 1000, 3000, 20000, 20000 }, vertical = { 1000, 3000, 22000, 22000 };
+            for (int i = 0; i < 4; i++)
+            {
+                (curve.HorizontalPoint[i].TravelDistance, curve.HorizontalPoint[i].NewValue) = (horizontal[i], horizontal[i]);
+                (curve.VerticalPoint[i].TravelDistance, curve.VerticalPoint[i].NewValue) = (vertical[i], vertical[i]);
+            }
+
+            Assert.True(new ConfigFileService().SaveConfigFile(Path.Combine(_dir, "Game.xml"), data, out var exception), exception?.ToString());
+
+            var points = JObject.Parse(File.ReadAllText(Saved("Game.rewasd")))["devices"]["hardware"][0]["default"]["sticks"][0]["curves"]["points"];
+            Assert.Equal((3, 3), (((JArray)points["horizontal"]).Count, ((JArray)points["vertical"]).Count));
         }
 
         [Fact]

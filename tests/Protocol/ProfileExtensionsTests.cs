@@ -6,6 +6,7 @@ using reWASDProtocol.Infrastructure.Enums;
 using XBEliteWPF.DataModels.ControllerProfileInfo;
 using XBEliteWPF.Utils.Extensions;
 using Xunit;
+using NewProfileInfo = reWASDCommon.DataModels.ControllerProfileInfo;
 
 namespace Tests.Protocol
 {
@@ -87,6 +88,28 @@ namespace Tests.Protocol
         }
 
         [Fact]
+        public void ControllerArraysStopAtFifteenSlotsWhenBuiltInKeypadsFillThem()
+        {
+            // Each pad with a built-in keypad takes two slots, so the eighth pad fills the last one.
+            var keypad = new List<REWASD_CONTROLLER_INFO> { new REWASD_CONTROLLER_INFO { Id = 0x11, Type = 0x80000002u } };
+            var pads = new ControllerProfileInfoCollection { ControllerFamily = ControllerFamily.Gamepad };
+            foreach (var info in pads.ControllerProfileInfos)
+            {
+                info.Id = 0x10;
+                info.ControllerType = ControllerType.Ipega;
+            }
+            var ids = new[] { pads }.GetControllerIds(false, keypad);
+            Assert.Equal((0x11ul, 0x10ul), (ids[13], ids[14]));
+            Assert.Equal(ControllerType.Ipega, new[] { pads }.GetControllerTypes(false, keypad)[14]);
+
+            var newPads = new NewProfileInfo.ControllerProfileInfoCollection { ControllerFamily = ControllerFamily.Gamepad };
+            for (int i = 0; i < 15; i++)
+                newPads.ControllerProfileInfos.Add(new NewProfileInfo.ControllerProfileInfo { Id = 0x10, ControllerType = ControllerType.Ipega });
+            Assert.Equal(0x10ul, NewProfileInfo.IControllerProfileInfoCollectionContainerExtensions.GetControllerIds(new[] { newPads }, false, keypad)[14]);
+            Assert.Equal(ControllerType.Ipega, NewProfileInfo.IControllerProfileInfoCollectionContainerExtensions.GetControllerTypes(new[] { newPads }, false, keypad)[14]);
+        }
+
+        [Fact]
         public void FillControllerInfosPlacesDevicesMasksAndSwappedHiddenDuplicates()
         {
             var pads = new ControllerProfileInfoCollection { ControllerFamily = ControllerFamily.Gamepad };
@@ -111,6 +134,29 @@ namespace Tests.Protocol
             Assert.Equal(0b111, profile.WriteControllersMask);
             Assert.Equal(0b100, profile.HiddenControllersMask);
             Assert.Equal(0x01ul, profile.DeviceStatFlags & 0x03); // keyboard only
+        }
+
+        [Fact]
+        public void FillControllerInfosSkipsTheKeypadOfAGamepadInTheLastSlot()
+        {
+            var pads = new ControllerProfileInfoCollection { ControllerFamily = ControllerFamily.Gamepad };
+            for (int i = 0; i < 15; i++)
+            {
+                pads.ControllerProfileInfos[i].Id = 0x10ul + (ulong)i;
+                pads.ControllerProfileInfos[i].ControllerType = ControllerType.Xbox360;
+            }
+            var container = Guid.NewGuid();
+            pads.ControllerProfileInfos[14].ControllerType = ControllerType.Ipega;
+            pads.ControllerProfileInfos[14].ContainerId = container;
+            var keypad = new REWASD_CONTROLLER_INFO { Id = 0x99, Type = 0x80000002u, ContainerId = container };
+
+            var profile = REWASD_CONTROLLER_PROFILE.CreateBlankInstance();
+            profile = profile.FillControllerInfos(new[] { pads }, null, null, fullControllersList: new List<REWASD_CONTROLLER_INFO> { keypad });
+
+            // All 15 slots hold the pads; the last pad's keypad finds no slot left.
+            Assert.Equal(0x1Eul, profile.Id[14]);
+            Assert.DoesNotContain(0x99ul, profile.Id);
+            Assert.Equal(0x7FFF, profile.WriteControllersMask);
         }
     }
 }

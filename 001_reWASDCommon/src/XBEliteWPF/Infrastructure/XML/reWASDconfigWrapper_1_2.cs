@@ -1069,8 +1069,8 @@ namespace XBEliteWPF.Infrastructure.XML
                 string processNames = currCommon.config.process_name.Value;
                 int separatorPos;
                 int tokenPos = 0;
-                // This splits on ';' and trims each part. The loop continues only while
-                // separatorPos > 0. A string that starts with ';' adds one empty entry and stops.
+                // This splits on ';' and trims each part. The loop continues while a separator
+                // is found. A string that starts with ';' adds one empty entry and goes on.
                 // "a;b" gives {"a","b"}, and "a;" gives {"a"}.
                 do {
                     // Find semicolon separator.
@@ -1087,7 +1087,7 @@ namespace XBEliteWPF.Infrastructure.XML
                     {
                         bindings.ProcessNames.Add(processNames.Substring(tokenPos, processNames.Length - tokenPos).Trim());
                     }
-                } while (separatorPos > 0);
+                } while (separatorPos >= 0);
             }
             
             if (!String.IsNullOrEmpty(currCommon.config.comment?.Value)) {
@@ -1533,10 +1533,9 @@ namespace XBEliteWPF.Infrastructure.XML
                 foreach (shift currShift in currCommon.shifts) {
                     if (shiftModNum < 4) {
                         if (!String.IsNullOrEmpty(currShift.button_id)) {
-                            // An id with no matching description leaves this null, and the next
-                            // line then dereferences it.
+                            // An id with no matching description falls back to NotSelected.
                             GamepadButtonDescription modificatorDescription =
-                                Array.Find(GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS, item => (UInt16) item.Button == Convert.ToUInt16(currShift.button_id));
+                                Array.Find(GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS, item => (UInt16) item.Button == Convert.ToUInt16(currShift.button_id)) ?? GamepadButtonDescription.NotSelected;
                             if (!modificatorDescription.Button.IsShiftModifierable()) modificatorDescription = GamepadButtonDescription.NotSelected;
                             shiftModificators[(ShiftModificatorNum) shiftModNum].GamepadButton = modificatorDescription.Button;
 

@@ -802,9 +802,8 @@ namespace reWASDCommon.Infrastructure.XML
                 {
                     if ( rumble.order == "0" )
                         isZeroRumble = true;
-                    // Convert.ToByte throws for values above 255, so the 255 cap after it never
-                    // changes the value.
-                    rumbleDuration = Convert.ToByte( rumble.duration.value );
+                    // Values above 255 are capped to 255 below.
+                    rumbleDuration = Convert.ToUInt32( rumble.duration.value );
                     if ( rumbleDuration == 0 )
                         isZeroRumble = false;
                     if ( rumbleDuration > 255 )
@@ -934,7 +933,7 @@ namespace reWASDCommon.Infrastructure.XML
                     {
                         // Consecutive pauses merge into one step, the sum of both ×10. For
                         // example, 20 then 30 gives one pause of 500.
-                        if ( ( i > 0 ) && IsPauseInActivatorExist( i - 1, single.pause ) )
+                        if ( ( i > 0 ) && IsPauseInActivatorExist( i - 1, single.pause ) && macroSequence.LastOrDefault() is { IsPause: true } )
                         {
                             var lastMacro = macroSequence.LastOrDefault();
                             if ( ( lastMacro != null ) && ( lastMacro.IsPause ) )
@@ -1154,7 +1153,7 @@ namespace reWASDCommon.Infrastructure.XML
                     uint pauseDurationInt = Convert.ToUInt32( GetPauseInActivator( i, refActivator.pause).value );
                     if ( pauseDurationInt > 0 )
                     {
-                        if ( ( i > 0 ) && IsPauseInActivatorExist( i - 1, refActivator.pause ) )
+                        if ( ( i > 0 ) && IsPauseInActivatorExist( i - 1, refActivator.pause ) && macroSequence.LastOrDefault() is { IsPause: true } )
                         {
                             var lastMacro = macroSequence.LastOrDefault();
                             if ( ( lastMacro != null ) && ( lastMacro.IsPause ) )
@@ -1718,9 +1717,10 @@ namespace reWASDCommon.Infrastructure.XML
             // 4.
             if ( shiftModificators.Count < 4 )
             {
-                for ( shiftNumberInt = 0; shiftNumberInt < ( 4 - shiftModificators.Count ); shiftNumberInt++ )
+                int existingShiftCount = shiftModificators.Count;
+                for ( shiftNumberInt = 0; shiftNumberInt < ( 4 - existingShiftCount ); shiftNumberInt++ )
                 {
-                    ShiftModificatorNum key = (ShiftModificatorNum)( shiftModificators.Count + shiftNumberInt );
+                    ShiftModificatorNum key = (ShiftModificatorNum)( existingShiftCount + shiftNumberInt );
                     shiftModificators.Add( key, new ShiftModificator( shiftModificators, key ) );
                 }
             }
@@ -1869,7 +1869,7 @@ namespace reWASDCommon.Infrastructure.XML
                     {
                         bindings.ProcessNames.Add( processNames.Substring( currIndex, newIndex - currIndex ).Trim() );
                         currIndex = newIndex + 1;
-                        canRead = newIndex > 0;
+                        canRead = newIndex >= 0;
                     }
                     else
                     {
@@ -2433,13 +2433,11 @@ namespace reWASDCommon.Infrastructure.XML
                     {
                         if ( !string.IsNullOrEmpty( currShift.button_id ) )
                         {
-                            // Array.Find gives null for an unknown button id. .Button would then
-                            // throw.
                             GamepadButtonDescription modifier = Array.Find( GamepadButtonDescription.GAMEPAD_BUTTON_DESCRIPTIONS, 
                                 item => ( (ushort)item.Button ) == Convert.ToUInt16( currShift.button_id ) );
-                            // A button that cannot act as a shift modifier is stored as
-                            // NotSelected, so the layer has no activator.
-                            if ( !GamepadButtonExtensions.IsShiftModifierable( modifier.Button ) )
+                            // An unknown button id, or a button that cannot act as a shift
+                            // modifier, is stored as NotSelected, so the layer has no activator.
+                            if ( modifier == null || !GamepadButtonExtensions.IsShiftModifierable( modifier.Button ) )
                                 modifier = GamepadButtonDescription.NotSelected;
                             shiftModificators[(ShiftModificatorNum)shfNum].GamepadButton = modifier.Button;
                         }
