@@ -40,7 +40,7 @@ namespace reWASDCommon.MacroCompilers
         /// The shift layer's form of PrepareDirectionalGroupDeflection. With inheritFromMain the
         /// shift group's own curve is used only when it is set and not the default (else the main
         /// group's), and the dead zone is the main group's, as the inline shift compile in
-        /// MacroCompiler.10.cs does; without it the shift group alone is read.
+        /// MacroCompiler.ReCompileGamepadShift.cs does; without it the shift group alone is read.
         /// </summary>
         private static List<JALRALIA_GAMEPAD_STICK_DEFLECTION_POINT> PrepareDirectionalGroupDeflectionShift(ControllerTypeEnum controllerType,
             XBBindingDirectionalGroups.BaseDirectionalAnalogGroup shiftDirectionalGroup, XBBindingDirectionalGroups.BaseDirectionalAnalogGroup mainDirectionalGroup,

@@ -1,5 +1,5 @@
 /*
- * Which keyboard scan codes the driver can unmap. Moved as they were from MacroCompiler.10.2.cs,
+ * Which keyboard scan codes the driver can unmap. Moved as they were from MacroCompiler.PeripheralKernelRemap.cs,
  * which is not built yet, because the profile writer (ConfigJSON_3_0.WritePeripheralHardware)
  * needs them as well as that piece.
  */

@@ -3,7 +3,7 @@ namespace reWASDCommon.MacroCompilers
     public static partial class MacroCompiler
     {
         // The variable numbers the relative/absolute stick and touchpad macros write as bytes, by
-        // the names MacroCompiler.24.cs uses. Each is the GlobalVar or LocalVar slot of the same
+        // the names MacroCompiler.VirtualStickVars.cs uses. Each is the GlobalVar or LocalVar slot of the same
         // meaning: "Up" is the X axis of a stick (the variable the Left/Right directions drive) and
         // "Down" its Y axis, as the older raw-number copies of these helpers show (13/14 for the
         // left stick's X/Y in their shorter GlobalVar, 105/110 for its local X/Y).

@@ -1,7 +1,7 @@
 /*
  * Opcodes of the small variable script that the macro compiler writes as bytes (opcode first,
  * operands after). The values are the bytes the compiler's own raw-literal copies of the same
- * helpers write (MacroCompiler.12.2.cs beside MacroCompiler.3.cs): 0x96 loads a number into a
+ * helpers write (MacroCompiler.12.2.cs beside MacroCompiler.ButtonIndexAndVarGlobal.cs): 0x96 loads a number into a
  * local, 0xC8/0xC9 copy a global into a local and back, 0xAE tests a local, and so on.
  */
 namespace reWASDCommon.Utils

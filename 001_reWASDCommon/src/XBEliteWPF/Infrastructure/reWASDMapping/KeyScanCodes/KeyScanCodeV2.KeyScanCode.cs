@@ -1,6 +1,6 @@
 /*
  * Names for SCAN_CODE_TABLE positions that the engine's key groups look keys up by; each value is
- * the index of that key in the table built in KeyScanCodeV2.3.cs.
+ * the index of that key in the table built in KeyScanCodeV2.ScanCodeTable.cs.
  */
 namespace XBEliteWPF.Infrastructure.reWASDMapping.KeyScanCodes
 {

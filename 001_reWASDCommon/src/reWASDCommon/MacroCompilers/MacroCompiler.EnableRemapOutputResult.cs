@@ -1,7 +1,7 @@
 /*
  * Defines the JSON contract for a request to enable a remapping profile and for the result that
  * comes back (the enums that number the global and per-macro variable slots stand in
- * MacroCompiler.40.cs, whose GlobalVar numbering the radial menu code uses). Every serialized
+ * MacroCompiler.GlobalLocalVarEnums.cs, whose GlobalVar numbering the radial menu code uses). Every serialized
  * property takes its JSON name from nameof, so the wire name is always exactly the C# property
  * name, and renaming a property renames its JSON key with it. The input object starts from its
  * initializers: an empty profile id, -1 for both slot numbers, an empty Slots list with room
