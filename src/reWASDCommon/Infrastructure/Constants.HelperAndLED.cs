@@ -1,7 +1,7 @@
 /*
  * Holds settings shared by the helper and its host: cross-process mutex and pipe names,
  * calibration keys, and the LED animation timings, default colours and modes (the part of
- * Constants in 001 holds the trace tags and the rest). The timings
+ * Constants in Constants.cs holds the trace tags and the rest). The timings
  * live in private static fields, and callers reach them only through read-only properties, so
  * nothing outside the class can change them. Each default colour comes with a mode and a loop flag
  * for its case. The first five default colours also head PredefinedLEDColors. A static event,
