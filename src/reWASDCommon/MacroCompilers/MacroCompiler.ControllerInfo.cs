@@ -20,7 +20,7 @@ namespace reWASDCommon.MacroCompilers
         {
 
             private bool ProcessBinding(ControllerTypeEnum controllerType,
-                MainXBBindingCollection bindingCollection, LicenseData licenseData, ControllerInfo ñontrollerInfo,
+                MainXBBindingCollection bindingCollection, LicenseData licenseData, ControllerInfo controllerInfo,
                 byte modeIndex, XBBinding binding,
                 bool virtualGamepadMapping, bool hideOriginalGamepad)
             {
@@ -55,9 +55,9 @@ namespace reWASDCommon.MacroCompilers
                         // InitDigitalButton runs before the lookup, so the Find below is expected
                         // to match on the gamepad button plus scan code pair. A null result is
                         // logged and reported as failure.
-                        ñontrollerInfo.InitDigitalButton(new AssociatedControllerButtonCompiler(binding.ControllerButton));
+                        controllerInfo.InitDigitalButton(new AssociatedControllerButtonCompiler(binding.ControllerButton));
 
-                        ConfigDataDigitalButtonInfo digitalButtonInfo = ñontrollerInfo.DigitalButtonInfoList.Find(x => x.ControllerButton.GamepadButton == binding.ControllerButton.GamepadButton &&
+                        ConfigDataDigitalButtonInfo digitalButtonInfo = controllerInfo.DigitalButtonInfoList.Find(x => x.ControllerButton.GamepadButton == binding.ControllerButton.GamepadButton &&
                                                                                                                       x.ControllerButton.KeyScanCode == binding.ControllerButton.KeyScanCode);
 
                         if (digitalButtonInfo != null)
