@@ -28,14 +28,14 @@ namespace reWASDCommon.MacroCompilers
                 return;
             int keyScanCodeIndex = KeyScanCodeV2.GetIndex(keyScanCode);
             byte index = (byte)((keyScanCodeIndex - 1) / 8);
-            byte num = (byte)(1 << (keyScanCodeIndex - 1) % 8);
+            byte keyBit = (byte)(1 << (keyScanCodeIndex - 1) % 8);
             if (controllerProfileInfo.ControllerType.IsKeyboardStandart() && keyScanCode.IsCategoryKeyboardStandart)
             {
                 if (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex))
                 {
                     if (!string.IsNullOrEmpty(traceWriteTag))
                         Tracer.TraceWriteTag(traceWriteTag, $"{logText}AutoUnmap    Peripheral [{$"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - {keyScanCode.Description}"}]");
-                    kernelRemap.Keyboard.UnmappedKeys[index] |= num;
+                    kernelRemap.Keyboard.UnmappedKeys[index] |= keyBit;
                 }
                 else
                     Tracer.TraceWrite($"PreparePeripheralKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for keyboard unmapping!\n");
@@ -58,7 +58,7 @@ namespace reWASDCommon.MacroCompilers
                 {
                     if (!string.IsNullOrEmpty(traceWriteTag))
                         Tracer.TraceWriteTag(traceWriteTag, $"{logText}AutoUnmap    Peripheral [{$"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - {keyScanCode.Description}"}]");
-                    kernelRemap.Keyboard.UnmappedKeys[index] |= num;
+                    kernelRemap.Keyboard.UnmappedKeys[index] |= keyBit;
                 }
                 else
                     Tracer.TraceWrite($"PreparePeripheralKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for system unmapping!\n");
@@ -69,7 +69,7 @@ namespace reWASDCommon.MacroCompilers
                 {
                     if (!string.IsNullOrEmpty(traceWriteTag))
                         Tracer.TraceWriteTag(traceWriteTag, $"{logText}AutoUnmap    Peripheral [{$"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - {keyScanCode.Description}"}]");
-                    kernelRemap.Consumer.UnmappedButtons[index] |= num;
+                    kernelRemap.Consumer.UnmappedButtons[index] |= keyBit;
                 }
                 else
                     Tracer.TraceWrite($"PreparePeripheralKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for consumer unmapping!\n");
@@ -80,7 +80,7 @@ namespace reWASDCommon.MacroCompilers
                 {
                     if (!string.IsNullOrEmpty(traceWriteTag))
                         Tracer.TraceWriteTag(traceWriteTag, $"{logText}Source       Peripheral [{$"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - {keyScanCode.Description}"}]");
-                    kernelRemap.Keyboard.UnmappedKeys[index] |= num;
+                    kernelRemap.Keyboard.UnmappedKeys[index] |= keyBit;
                 }
                 else
                     Tracer.TraceWrite($"PreparePeripheralKernelRemap: invalid scan code 0x{keyScanCodeIndex:X} for PS/2 system or consumer unmapping!\n");
@@ -106,8 +106,8 @@ namespace reWASDCommon.MacroCompilers
                 if (KeyScanCodeV2.IsValid(controllerBinding.XBBinding.KeyScanCode) && controllerBinding.XBBinding.KeyScanCode.IsCategoryAllKeyboardTypesOrMouseDigital)
                 {
                     int keyScanCodeIndex = KeyScanCodeV2.GetIndex(controllerBinding.XBBinding.KeyScanCode);
-                    byte num1 = (byte)((keyScanCodeIndex - 1) / 8);
-                    byte num2 = (byte)(1 << (keyScanCodeIndex - 1) % 8);
+                    byte keyByteIndex = (byte)((keyScanCodeIndex - 1) / 8);
+                    byte keyBit = (byte)(1 << (keyScanCodeIndex - 1) % 8);
                     if (object.Equals(controllerBinding.XBBinding.RemapedTo, GamepadButtonDescription.Unmapped))
                     {
                         if (controllerProfileInfo.ControllerType.IsKeyboardStandart() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardStandart)
@@ -116,7 +116,7 @@ namespace reWASDCommon.MacroCompilers
                             {
                                 if (!string.IsNullOrEmpty(traceWriteTag))
                                     Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - " + $"{controllerBinding.XBBinding.KeyScanCode.Description}]");
-                                newKernelRemap.Keyboard.UnmappedKeys[num1] |= num2;
+                                newKernelRemap.Keyboard.UnmappedKeys[keyByteIndex] |= keyBit;
                                 unmappingShiftPresent = true;
                             }
                             else
@@ -141,7 +141,7 @@ namespace reWASDCommon.MacroCompilers
                             {
                                 if (!string.IsNullOrEmpty(traceWriteTag))
                                     Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - " + $"{controllerBinding.XBBinding.KeyScanCode.Description}]");
-                                newKernelRemap.Keyboard.UnmappedKeys[num1] |= num2;
+                                newKernelRemap.Keyboard.UnmappedKeys[keyByteIndex] |= keyBit;
                                 unmappingShiftPresent = true;
                             }
                             else
@@ -153,7 +153,7 @@ namespace reWASDCommon.MacroCompilers
                             {
                                 if (!string.IsNullOrEmpty(traceWriteTag))
                                     Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - " + $"{controllerBinding.XBBinding.KeyScanCode.Description}]");
-                                newKernelRemap.Consumer.UnmappedButtons[num1] |= num2;
+                                newKernelRemap.Consumer.UnmappedButtons[keyByteIndex] |= keyBit;
                                 unmappingShiftPresent = true;
                             }
                             else
@@ -165,7 +165,7 @@ namespace reWASDCommon.MacroCompilers
                             {
                                 if (!string.IsNullOrEmpty(traceWriteTag))
                                     Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {$"0x{keyScanCodeIndex:X2}"} - " + $"{controllerBinding.XBBinding.KeyScanCode.Description}]");
-                                newKernelRemap.Keyboard.UnmappedKeys[num1] |= num2;
+                                newKernelRemap.Keyboard.UnmappedKeys[keyByteIndex] |= keyBit;
                                 unmappingShiftPresent = true;
                             }
                             else
@@ -174,9 +174,9 @@ namespace reWASDCommon.MacroCompilers
                     }
                     else if (controllerBinding.XBBinding.IsAnyActivatorVirtualMappingPresent && !object.Equals(controllerBinding.XBBinding.RemapedTo, GamepadButtonDescription.Unmapped))
                     {
-                        if (controllerProfileInfo.ControllerType.IsKeyboardStandart() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardStandart && (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex) && Convert.ToBoolean(newKernelRemap.Keyboard.UnmappedKeys[num1] & (uint)num2)))
+                        if (controllerProfileInfo.ControllerType.IsKeyboardStandart() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardStandart && (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex) && Convert.ToBoolean(newKernelRemap.Keyboard.UnmappedKeys[keyByteIndex] & (uint)keyBit)))
                         {
-                            newKernelRemap.Keyboard.UnmappedKeys[num1] &= (byte)~num2;
+                            newKernelRemap.Keyboard.UnmappedKeys[keyByteIndex] &= (byte)~keyBit;
                             hardwareShiftPresent = true;
                         }
                         if (controllerProfileInfo.ControllerType.IsMouse() && controllerBinding.XBBinding.KeyScanCode.IsCategoryMouseDigital)
@@ -184,29 +184,29 @@ namespace reWASDCommon.MacroCompilers
                             BelsaZo.JALRALIA_MOUSE_BUTTON serviceButtonIndexByKeyScanCode = KeyScanCodeV2.FindMouseServiceButtonIndexByKeyScanCode(controllerBinding.XBBinding.KeyScanCode);
                             if ((int)serviceButtonIndexByKeyScanCode >= 0 && (int)serviceButtonIndexByKeyScanCode <= 4)
                             {
-                                ushort num3 = (ushort)(1 << (byte)serviceButtonIndexByKeyScanCode);
-                                if (Convert.ToBoolean(newKernelRemap.Mouse.UnmappedButtons & num3))
+                                ushort mouseButtonBit = (ushort)(1 << (byte)serviceButtonIndexByKeyScanCode);
+                                if (Convert.ToBoolean(newKernelRemap.Mouse.UnmappedButtons & mouseButtonBit))
                                 {
-                                    newKernelRemap.Mouse.UnmappedButtons &= (ushort)~num3;
+                                    newKernelRemap.Mouse.UnmappedButtons &= (ushort)~mouseButtonBit;
                                     hardwareShiftPresent = true;
                                 }
                             }
                         }
-                        if (controllerProfileInfo.ControllerType.IsSystem() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardSystem && (keyScanCodeIndex <= byte.MaxValue && Convert.ToBoolean(newKernelRemap.Keyboard.UnmappedKeys[num1] & (uint)num2)))
+                        if (controllerProfileInfo.ControllerType.IsSystem() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardSystem && (keyScanCodeIndex <= byte.MaxValue && Convert.ToBoolean(newKernelRemap.Keyboard.UnmappedKeys[keyByteIndex] & (uint)keyBit)))
                         {
-                            newKernelRemap.Keyboard.UnmappedKeys[num1] &= (byte)~num2;
+                            newKernelRemap.Keyboard.UnmappedKeys[keyByteIndex] &= (byte)~keyBit;
                             hardwareShiftPresent = true;
                         }
-                        if (controllerProfileInfo.ControllerType.IsConsumer() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardConsumer && (keyScanCodeIndex <= byte.MaxValue && Convert.ToBoolean(newKernelRemap.Consumer.UnmappedButtons[num1] & (uint)num2)))
+                        if (controllerProfileInfo.ControllerType.IsConsumer() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardConsumer && (keyScanCodeIndex <= byte.MaxValue && Convert.ToBoolean(newKernelRemap.Consumer.UnmappedButtons[keyByteIndex] & (uint)keyBit)))
                         {
-                            newKernelRemap.Consumer.UnmappedButtons[num1] &= (byte)~num2;
+                            newKernelRemap.Consumer.UnmappedButtons[keyByteIndex] &= (byte)~keyBit;
                             hardwareShiftPresent = true;
                         }
                         if (controllerProfileInfo.IsPS2 && controllerProfileInfo.ControllerType.IsKeyboardStandart() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardSystem || controllerProfileInfo.IsPS2 && controllerProfileInfo.ControllerType.IsKeyboardStandart() && controllerBinding.XBBinding.KeyScanCode.IsCategoryKeyboardConsumer)
                         {
-                            if (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex) && Convert.ToBoolean(newKernelRemap.Keyboard.UnmappedKeys[num1] & (uint)num2))
+                            if (keyScanCodeIndex <= byte.MaxValue && IsKeyboardUnmapValid(keyScanCodeIndex) && Convert.ToBoolean(newKernelRemap.Keyboard.UnmappedKeys[keyByteIndex] & (uint)keyBit))
                             {
-                                newKernelRemap.Keyboard.UnmappedKeys[num1] &= (byte)~num2;
+                                newKernelRemap.Keyboard.UnmappedKeys[keyByteIndex] &= (byte)~keyBit;
                                 hardwareShiftPresent = true;
                             }
                         }
@@ -236,10 +236,10 @@ namespace reWASDCommon.MacroCompilers
                 {
                     for (byte index = 5; index <= 8; ++index)
                     {
-                        ushort num = (ushort)(1 << (int)index);
-                        if (Convert.ToBoolean(newKernelRemap.Mouse.UnmappedButtons & num))
+                        ushort mouseButtonBit = (ushort)(1 << (int)index);
+                        if (Convert.ToBoolean(newKernelRemap.Mouse.UnmappedButtons & mouseButtonBit))
                         {
-                            newKernelRemap.Mouse.UnmappedButtons &= (ushort)~num;
+                            newKernelRemap.Mouse.UnmappedButtons &= (ushort)~mouseButtonBit;
                             hardwareShiftPresent = true;
                         }
                     }
@@ -257,24 +257,24 @@ namespace reWASDCommon.MacroCompilers
                     if (xbBinding != null)
                     {
                         byte index = 0;
-                        string str = "";
+                        string wheelName = "";
                         switch (key)
                         {
                             case GamepadButton.BTN_MOUSE_SCROLL_DOWN:
                                 index = 12;
-                                str = "MouseWheelDown";
+                                wheelName = "MouseWheelDown";
                                 break;
                             case GamepadButton.BTN_MOUSE_SCROLL_UP:
                                 index = 11;
-                                str = "MouseWheelUp";
+                                wheelName = "MouseWheelUp";
                                 break;
                             case GamepadButton.BTN_MOUSE_SCROLL_LEFT:
                                 index = 9;
-                                str = "MouseWheelLeft";
+                                wheelName = "MouseWheelLeft";
                                 break;
                             case GamepadButton.BTN_MOUSE_SCROLL_RIGHT:
                                 index = 10;
-                                str = "MouseWheelRight";
+                                wheelName = "MouseWheelRight";
                                 break;
                         }
                         if (index != (byte)0)
@@ -282,16 +282,16 @@ namespace reWASDCommon.MacroCompilers
                             if (xbBinding.IsUnmapped)
                             {
                                 if (!string.IsNullOrEmpty(traceWriteTag))
-                                    Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {str}]");
+                                    Tracer.TraceWriteTag(traceWriteTag, $"    Unmap                             [Shift {modeIndex}]  " + $"Unmap     -> Peripheral [" + $"{controllerProfileInfo.ControllerType.GetLetter()} {controllerIndex}: {wheelName}]");
                                 newKernelRemap.Mouse.UnmappedButtons |= (ushort)(1 << (int)index);
                                 unmappingShiftPresent = true;
                             }
                             else if (xbBinding.IsAnyActivatorVirtualMappingPresent && !xbBinding.IsUnmapped)
                             {
-                                ushort num = (ushort)(1 << (int)index);
-                                if (Convert.ToBoolean(newKernelRemap.Mouse.UnmappedButtons & num))
+                                ushort mouseButtonBit = (ushort)(1 << (int)index);
+                                if (Convert.ToBoolean(newKernelRemap.Mouse.UnmappedButtons & mouseButtonBit))
                                 {
-                                    newKernelRemap.Mouse.UnmappedButtons &= (ushort)~num;
+                                    newKernelRemap.Mouse.UnmappedButtons &= (ushort)~mouseButtonBit;
                                     hardwareShiftPresent = true;
                                 }
                             }
