@@ -39,28 +39,28 @@ public static partial class MacroCompiler
       ref List<byte[]> slotMacroList,
       ref uint currentMacroIndex)
     {
-      bool flag1 = MacroCompiler.IsJoyconPair(ref controllerInfos);
-      uint num1 = (uint) ((int) slot == 0 ? 0 : 64);
+      bool isJoyconPair = MacroCompiler.IsJoyconPair(ref controllerInfos);
+      uint featureFlags = (uint) ((int) slot == 0 ? 0 : 64);
       List<List<AssociatedControllerButton>> associatedControllerList = new List<List<AssociatedControllerButton>>()
       {
         slotAssociatedButtonCollection
       };
       foreach (MaskItemConditionCollection itemConditionCollection in XBUtils.ConvertSlotHotkeyToMaskItemConditionCollectionList(ref associatedControllerList).ToList<MaskItemConditionCollection>())
       {
-        List<MaskItemConditionCompiler> list = new MaskItemConditionCompilerCollection(itemConditionCollection).GetRelevantItemsCollection().ToList<MaskItemConditionCompiler>();
+        List<MaskItemConditionCompiler> maskItemConditions = new MaskItemConditionCompilerCollection(itemConditionCollection).GetRelevantItemsCollection().ToList<MaskItemConditionCompiler>();
         List<ControllerTypeEnum> controllerTypeEnumList;
-        List<int> intList;
-        MacroCompiler.GetMaskItemConditionsControllerIndexList(ref controllerInfos, ref list, out controllerTypeEnumList, out intList, false, true);
+        List<int> controllerBitmaskList;
+        MacroCompiler.GetMaskItemConditionsControllerIndexList(ref controllerInfos, ref maskItemConditions, out controllerTypeEnumList, out controllerBitmaskList, false, true);
         // These hold one entry per condition, so a combination can have at most four. A fifth
         // condition would index past the end and throw.
-        ushort[] numArray1 = new ushort[4];
-        ushort[] numArray2 = new ushort[4];
-        int index1 = 0;
+        ushort[] triggerButtons = new ushort[4];
+        ushort[] triggerMasks = new ushort[4];
+        int conditionIndex = 0;
         // Slots are shown 1-based in the trace.
-        string text1 = $"SlotHotkey {(int) slot + 1}: ";
-        foreach (MaskItemConditionCompiler itemConditionCompiler in list)
+        string traceText = $"SlotHotkey {(int) slot + 1}: ";
+        foreach (MaskItemConditionCompiler itemConditionCompiler in maskItemConditions)
         {
-          if (flag1)
+          if (isJoyconPair)
           {
             ControllerTypeEnum controllerType = ((IEnumerable<ControllerProfileInfo>) controllerInfos[0].ControllerProfileInfos).Where<ControllerProfileInfo>((Func<ControllerProfileInfo, bool>) (controllerProfileInfos => ControllerTypeExtensions.IsGamepad(controllerProfileInfos.ControllerType))).Select<ControllerProfileInfo, ControllerTypeEnum>((Func<ControllerProfileInfo, ControllerTypeEnum>) (controllerProfileInfos => controllerProfileInfos.ControllerType)).FirstOrDefault<ControllerTypeEnum>();
             // On a Joy-Con pair, a button that the first controller's half does not have is moved
@@ -68,39 +68,39 @@ public static partial class MacroCompiler
             // shows index 1.
             if (controllerType == ControllerTypeEnum.NintendoSwitchJoyConL && !itemConditionCompiler.GamepadButton.IsJoyConLeftContainsButton() || controllerType == ControllerTypeEnum.NintendoSwitchJoyConR && !itemConditionCompiler.GamepadButton.IsJoyConRightContainsButton())
             {
-              if (index1 < intList.Count)
+              if (conditionIndex < controllerBitmaskList.Count)
               {
-                intList[index1] = 2;
+                controllerBitmaskList[conditionIndex] = 2;
               }
-              if (index1 < controllerTypeEnumList.Count)
+              if (conditionIndex < controllerTypeEnumList.Count)
               {
-                controllerTypeEnumList[index1] = ((IEnumerable<ControllerProfileInfo>) controllerInfos[1].ControllerProfileInfos).Where<ControllerProfileInfo>((Func<ControllerProfileInfo, bool>) (controllerProfileInfos => ControllerTypeExtensions.IsGamepad(controllerProfileInfos.ControllerType))).Select<ControllerProfileInfo, ControllerTypeEnum>((Func<ControllerProfileInfo, ControllerTypeEnum>) (controllerProfileInfos => controllerProfileInfos.ControllerType)).FirstOrDefault<ControllerTypeEnum>();
+                controllerTypeEnumList[conditionIndex] = ((IEnumerable<ControllerProfileInfo>) controllerInfos[1].ControllerProfileInfos).Where<ControllerProfileInfo>((Func<ControllerProfileInfo, bool>) (controllerProfileInfos => ControllerTypeExtensions.IsGamepad(controllerProfileInfos.ControllerType))).Select<ControllerProfileInfo, ControllerTypeEnum>((Func<ControllerProfileInfo, ControllerTypeEnum>) (controllerProfileInfos => controllerProfileInfos.ControllerType)).FirstOrDefault<ControllerTypeEnum>();
               }
             }
           }
-          string text2 = text1;
-          string str1 = $"SlotHotkey {(int) slot + 1}: ";
+          string currentTraceText = traceText;
+          string tracePrefix = $"SlotHotkey {(int) slot + 1}: ";
           // The text differs from its prefix only after the first condition, so " + " separates
           // conditions without leading the list.
-          if (text2 != str1)
-            text1 += " + ";
-          string str2 = "";
-          if (index1 < intList.Count)
+          if (currentTraceText != tracePrefix)
+            traceText += " + ";
+          string maskIndicesText = "";
+          if (conditionIndex < controllerBitmaskList.Count)
           {
-            int num2 = intList[index1];
+            int controllerBitmask = controllerBitmaskList[conditionIndex];
             // Masks use bits 0 to 14. Both 0 and short.MaxValue (all 15 bits set) skip the index
             // list, so indices appear only for a partial mask. For example, a mask of 5 traces as
             // "0 2".
-            if (num2 != 0 && num2 != (int) short.MaxValue)
+            if (controllerBitmask != 0 && controllerBitmask != (int) short.MaxValue)
             {
-              str2 = "";
-              for (int index2 = 0; index2 < 15; ++index2)
+              maskIndicesText = "";
+              for (int bitIndex = 0; bitIndex < 15; ++bitIndex)
               {
-                if (Convert.ToBoolean(intList[index1] & 1 << index2))
+                if (Convert.ToBoolean(controllerBitmaskList[conditionIndex] & 1 << bitIndex))
                 {
-                  if (!string.IsNullOrEmpty(str2))
-                    str2 += " ";
-                  str2 += index2.ToString();
+                  if (!string.IsNullOrEmpty(maskIndicesText))
+                    maskIndicesText += " ";
+                  maskIndicesText += bitIndex.ToString();
                 }
               }
             }
@@ -110,23 +110,23 @@ public static partial class MacroCompiler
             VirtualGlobalButton virtualGlobalButton = new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (ushort) 32768, new AssociatedControllerButtonCompiler(itemConditionCompiler.GamepadButton), (byte) 170, false));
             // One is added so that a real index of 0 stays distinct from an unused entry, which
             // remains 0.
-            numArray1[index1] = (ushort) ((uint) virtualGlobalButton.GetVirtualGlobalButtonIndex() + 1U);
-            if (index1 < controllerTypeEnumList.Count)
-              text1 = $"{text1}Gamepad [{ControllerTypeExtensions.GetLetter(controllerTypeEnumList[index1])} {str2}: {MacroCompiler.GetGamepadButtonDescriptionForTrace(itemConditionCompiler.GamepadButton, controllerTypeEnumList[index1], itemConditionCompiler.IsTiltMode)}]";
+            triggerButtons[conditionIndex] = (ushort) ((uint) virtualGlobalButton.GetVirtualGlobalButtonIndex() + 1U);
+            if (conditionIndex < controllerTypeEnumList.Count)
+              traceText = $"{traceText}Gamepad [{ControllerTypeExtensions.GetLetter(controllerTypeEnumList[conditionIndex])} {maskIndicesText}: {MacroCompiler.GetGamepadButtonDescriptionForTrace(itemConditionCompiler.GamepadButton, controllerTypeEnumList[conditionIndex], itemConditionCompiler.IsTiltMode)}]";
           }
           else if (itemConditionCompiler.ControllerFamily.IsKeyboardOrMouse())
           {
             VirtualGlobalButton virtualGlobalButton = new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (ushort) 32768, new AssociatedControllerButtonCompiler(itemConditionCompiler.KeyScanCode), (byte) 170, false));
-            numArray1[index1] = (ushort) ((uint) virtualGlobalButton.GetVirtualGlobalButtonIndex() + 1U);
-            if (index1 < controllerTypeEnumList.Count)
-              text1 = $"{text1}Peripheral [{ControllerTypeExtensions.GetLetter(controllerTypeEnumList[index1])} {str2}: 0x{KeyScanCodeV2.GetIndex(itemConditionCompiler.KeyScanCode):X2} - {itemConditionCompiler.KeyScanCode.Description}]";
+            triggerButtons[conditionIndex] = (ushort) ((uint) virtualGlobalButton.GetVirtualGlobalButtonIndex() + 1U);
+            if (conditionIndex < controllerTypeEnumList.Count)
+              traceText = $"{traceText}Peripheral [{ControllerTypeExtensions.GetLetter(controllerTypeEnumList[conditionIndex])} {maskIndicesText}: 0x{KeyScanCodeV2.GetIndex(itemConditionCompiler.KeyScanCode):X2} - {itemConditionCompiler.KeyScanCode.Description}]";
           }
           // The top bit is set on every compiled condition whatever its family, so an entry is
           // non-zero exactly when a condition filled it.
-          numArray1[index1] |= (ushort) 32768;
-          ++index1;
+          triggerButtons[conditionIndex] |= (ushort) 32768;
+          ++conditionIndex;
         }
-        Tracer.TraceWrite("CompileSlotManagerProfile: " + text1, false);
+        Tracer.TraceWrite("CompileSlotManagerProfile: " + traceText, false);
         // Each profile ID goes in low byte first, then high byte, after its one-byte tag. For
         // example, ID 0x0102 is written as 0x02, 0x01. The trailing 0 ends the sequence.
         byte[] aDataBefore = new byte[13]
@@ -146,13 +146,13 @@ public static partial class MacroCompiler
           (byte) 0
         };
         byte[] aDataAfter = new byte[1];
-        byte num3 = 50;
+        byte macroDelay = 50;
         // The bounds keep the quotient inside a byte: 50 ms gives 5 and 2500 ms gives 250, and 300
         // ms would give 30. A setting outside the range falls back to 50, the same value that 500
         // ms would produce.
         if ((int) Constants.SlotHotkeyPressTimeInMs >= 50 && (int) Constants.SlotHotkeyPressTimeInMs <= 2500)
-          num3 = (byte) ((uint) Constants.SlotHotkeyPressTimeInMs / 10U);
-        if (!MacroCompiler.AddCustomMacrosToList(ref controllerProfile, ref macroCounter, (byte) 0, ref aDataBefore, ref aDataAfter, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, numArray1[0], numArray2[0], numArray1[1], numArray2[1], numArray1[2], numArray2[2], numArray1[3], numArray2[3], (byte) 202, num3, (byte) 0, num1, false, text1))
+          macroDelay = (byte) ((uint) Constants.SlotHotkeyPressTimeInMs / 10U);
+        if (!MacroCompiler.AddCustomMacrosToList(ref controllerProfile, ref macroCounter, (byte) 0, ref aDataBefore, ref aDataAfter, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, triggerButtons[0], triggerMasks[0], triggerButtons[1], triggerMasks[1], triggerButtons[2], triggerMasks[2], triggerButtons[3], triggerMasks[3], (byte) 202, macroDelay, (byte) 0, featureFlags, false, traceText))
         {
           Tracer.TraceWrite("SwitchToSlot: TotalMacroSizeError!", false);
           return false;
@@ -178,15 +178,15 @@ public static partial class MacroCompiler
       ref uint currentMacroIndex,
       List<MaskItemBitMaskWrapper> uniqueMaskConditionsList)
     {
-      bool flag1 = MacroCompiler.IsJoyconPair(ref controllerInfos);
+      bool isJoyconPair = MacroCompiler.IsJoyconPair(ref controllerInfos);
       List<List<AssociatedControllerButton>> associatedControllerList = new List<List<AssociatedControllerButton>>()
       {
         overlayHotkeyAssociatedButtonCollection.Value
       };
       int overlayHoldButtonIndex = 0;
-      byte num1 = 0;
-      byte num2 = 0;
-      byte num3 = 0;
+      byte gamepadCount = 0;
+      byte keyboardCount = 0;
+      byte mouseCount = 0;
       foreach (ControllerProfileInfoCollection infoCollection in controllerInfos)
       {
         // The hotkey's key is compared with each controller collection's calculated ID to find
@@ -196,13 +196,13 @@ public static partial class MacroCompiler
           switch (infoCollection.ControllerFamily)
           {
             case ControllerFamily.Gamepad:
-              overlayHoldButtonIndex = (int) num1;
+              overlayHoldButtonIndex = (int) gamepadCount;
               break;
             case ControllerFamily.Keyboard:
-              overlayHoldButtonIndex = (int) num2;
+              overlayHoldButtonIndex = (int) keyboardCount;
               break;
             case ControllerFamily.Mouse:
-              overlayHoldButtonIndex = (int) num3;
+              overlayHoldButtonIndex = (int) mouseCount;
               break;
           }
           // This break leaves the foreach, while the breaks inside the switch only leave the
@@ -214,70 +214,70 @@ public static partial class MacroCompiler
         switch (infoCollection.ControllerFamily)
         {
           case ControllerFamily.Gamepad:
-            ++num1;
+            ++gamepadCount;
             break;
           case ControllerFamily.Keyboard:
-            ++num2;
+            ++keyboardCount;
             break;
           case ControllerFamily.Mouse:
-            ++num3;
+            ++mouseCount;
             break;
         }
       }
       foreach (MaskItemConditionCollection itemConditionCollection in XBUtils.ConvertOverlayHotkeyToMaskItemConditionCollectionList((byte) overlayHoldButtonIndex, ref associatedControllerList).ToList<MaskItemConditionCollection>())
       {
         MaskItemConditionCollection maskItemConditionCollection = itemConditionCollection;
-        List<MaskItemConditionCompiler> list = new MaskItemConditionCompilerCollection(maskItemConditionCollection).GetRelevantItemsCollection().ToList<MaskItemConditionCompiler>();
+        List<MaskItemConditionCompiler> maskItemConditions = new MaskItemConditionCompilerCollection(maskItemConditionCollection).GetRelevantItemsCollection().ToList<MaskItemConditionCompiler>();
         List<ControllerTypeEnum> controllerTypeEnumList;
-        List<int> intList;
-        MacroCompiler.GetMaskItemConditionsControllerIndexList(ref controllerInfos, ref list, out controllerTypeEnumList, out intList, false, false);
-        if (XBUtils.IsMaskItemConditionsValid(list, controllerTypeEnumList, intList))
+        List<int> controllerBitmaskList;
+        MacroCompiler.GetMaskItemConditionsControllerIndexList(ref controllerInfos, ref maskItemConditions, out controllerTypeEnumList, out controllerBitmaskList, false, false);
+        if (XBUtils.IsMaskItemConditionsValid(maskItemConditions, controllerTypeEnumList, controllerBitmaskList))
         {
-          ushort[] numArray1 = new ushort[4];
-          ushort[] numArray2 = new ushort[4];
-          int index1 = 0;
-          string str1 = "";
-          foreach (MaskItemConditionCompiler itemConditionCompiler in list)
+          ushort[] triggerButtons = new ushort[4];
+          ushort[] triggerMasks = new ushort[4];
+          int conditionIndex = 0;
+          string traceText = "";
+          foreach (MaskItemConditionCompiler itemConditionCompiler in maskItemConditions)
           {
-            if (flag1)
+            if (isJoyconPair)
             {
               ControllerTypeEnum controllerType = ((IEnumerable<ControllerProfileInfo>) controllerInfos[0].ControllerProfileInfos).Where<ControllerProfileInfo>((Func<ControllerProfileInfo, bool>) (controllerProfileInfos => ControllerTypeExtensions.IsGamepad(controllerProfileInfos.ControllerType))).Select<ControllerProfileInfo, ControllerTypeEnum>((Func<ControllerProfileInfo, ControllerTypeEnum>) (controllerProfileInfos => controllerProfileInfos.ControllerType)).FirstOrDefault<ControllerTypeEnum>();
               if (controllerType == ControllerTypeEnum.NintendoSwitchJoyConL && !itemConditionCompiler.GamepadButton.IsJoyConLeftContainsButton() || controllerType == ControllerTypeEnum.NintendoSwitchJoyConR && !itemConditionCompiler.GamepadButton.IsJoyConRightContainsButton())
               {
-                intList[index1] = 2;
-                controllerTypeEnumList[index1] = ((IEnumerable<ControllerProfileInfo>) controllerInfos[1].ControllerProfileInfos).Where<ControllerProfileInfo>((Func<ControllerProfileInfo, bool>) (controllerProfileInfos => ControllerTypeExtensions.IsGamepad(controllerProfileInfos.ControllerType))).Select<ControllerProfileInfo, ControllerTypeEnum>((Func<ControllerProfileInfo, ControllerTypeEnum>) (controllerProfileInfos => controllerProfileInfos.ControllerType)).FirstOrDefault<ControllerTypeEnum>();
+                controllerBitmaskList[conditionIndex] = 2;
+                controllerTypeEnumList[conditionIndex] = ((IEnumerable<ControllerProfileInfo>) controllerInfos[1].ControllerProfileInfos).Where<ControllerProfileInfo>((Func<ControllerProfileInfo, bool>) (controllerProfileInfos => ControllerTypeExtensions.IsGamepad(controllerProfileInfos.ControllerType))).Select<ControllerProfileInfo, ControllerTypeEnum>((Func<ControllerProfileInfo, ControllerTypeEnum>) (controllerProfileInfos => controllerProfileInfos.ControllerType)).FirstOrDefault<ControllerTypeEnum>();
               }
             }
-            string str2 = "";
-            if (intList[index1] != 0 && intList[index1] != (int) short.MaxValue)
+            string maskIndicesText = "";
+            if (controllerBitmaskList[conditionIndex] != 0 && controllerBitmaskList[conditionIndex] != (int) short.MaxValue)
             {
-              str2 = "";
-              for (int index2 = 0; index2 < 15; ++index2)
+              maskIndicesText = "";
+              for (int bitIndex = 0; bitIndex < 15; ++bitIndex)
               {
-                if (Convert.ToBoolean(intList[index1] & 1 << index2))
+                if (Convert.ToBoolean(controllerBitmaskList[conditionIndex] & 1 << bitIndex))
                 {
-                  if (!string.IsNullOrEmpty(str2))
-                    str2 += " ";
-                  str2 += index2.ToString();
+                  if (!string.IsNullOrEmpty(maskIndicesText))
+                    maskIndicesText += " ";
+                  maskIndicesText += bitIndex.ToString();
                 }
               }
             }
             if (itemConditionCompiler.ControllerFamily.IsGamepad())
             {
               VirtualGlobalButton virtualGlobalButton = new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (ushort) 32768, new AssociatedControllerButtonCompiler(itemConditionCompiler.GamepadButton), (byte) 170, false));
-              numArray1[index1] = (ushort) ((uint) virtualGlobalButton.GetVirtualGlobalButtonIndex() + 1U);
-              str1 = $"{str1}Gamepad [{ControllerTypeExtensions.GetLetter(controllerTypeEnumList[index1])} {str2}: {MacroCompiler.GetGamepadButtonDescriptionForTrace(itemConditionCompiler.GamepadButton, controllerTypeEnumList[index1], itemConditionCompiler.IsTiltMode)}]";
+              triggerButtons[conditionIndex] = (ushort) ((uint) virtualGlobalButton.GetVirtualGlobalButtonIndex() + 1U);
+              traceText = $"{traceText}Gamepad [{ControllerTypeExtensions.GetLetter(controllerTypeEnumList[conditionIndex])} {maskIndicesText}: {MacroCompiler.GetGamepadButtonDescriptionForTrace(itemConditionCompiler.GamepadButton, controllerTypeEnumList[conditionIndex], itemConditionCompiler.IsTiltMode)}]";
             }
             else if (itemConditionCompiler.ControllerFamily.IsKeyboardOrMouse())
             {
               VirtualGlobalButton virtualGlobalButton = new VirtualGlobalButton(virtualGlobalButtons.GetVirtualGlobalButton(ref currentVirtualGlobalButtonIndex, (ushort) 32768, new AssociatedControllerButtonCompiler(itemConditionCompiler.KeyScanCode), (byte) 170, false));
-              numArray1[index1] = (ushort) ((uint) virtualGlobalButton.GetVirtualGlobalButtonIndex() + 1U);
-              str1 = $"{str1}Peripheral [{ControllerTypeExtensions.GetLetter(controllerTypeEnumList[index1])} {str2}: 0x{KeyScanCodeV2.GetIndex(itemConditionCompiler.KeyScanCode):X2} - {itemConditionCompiler.KeyScanCode.Description}]";
+              triggerButtons[conditionIndex] = (ushort) ((uint) virtualGlobalButton.GetVirtualGlobalButtonIndex() + 1U);
+              traceText = $"{traceText}Peripheral [{ControllerTypeExtensions.GetLetter(controllerTypeEnumList[conditionIndex])} {maskIndicesText}: 0x{KeyScanCodeV2.GetIndex(itemConditionCompiler.KeyScanCode):X2} - {itemConditionCompiler.KeyScanCode.Description}]";
             }
-            numArray1[index1] |= (ushort) 32768;
-            ++index1;
+            triggerButtons[conditionIndex] |= (ushort) 32768;
+            ++conditionIndex;
           }
-          Tracer.TraceWrite("CompileOverlayHotkey: " + str1, false);
+          Tracer.TraceWrite("CompileOverlayHotkey: " + traceText, false);
           BaseRewasdUserCommand rewasdUserCommand = ((IEnumerable<BaseRewasdUserCommand>) BaseRewasdUserCommand.REWASD_USER_COMMAND_TABLE).FirstOrDefault<BaseRewasdUserCommand>((Func<BaseRewasdUserCommand, bool>) (x => x is BaseServiceHiddenCommand baseServiceHiddenCommand && baseServiceHiddenCommand.RewasdHiddenServiceCommand == overlayRewasdHiddenServiceCommand));
           // A missing table entry stops the whole compile rather than skipping this one
           // collection.
@@ -297,26 +297,26 @@ public static partial class MacroCompiler
             (byte) 0
           };
           byte[] aDataAfter = new byte[1];
-          byte num4 = 50;
+          byte macroDelay = 50;
           if ((int) Constants.SlotHotkeyPressTimeInMs >= 50 && (int) Constants.SlotHotkeyPressTimeInMs <= 2500)
-            num4 = (byte) ((uint) Constants.SlotHotkeyPressTimeInMs / 10U);
+            macroDelay = (byte) ((uint) Constants.SlotHotkeyPressTimeInMs / 10U);
           // Because of the top bit, this is false only when the condition list was empty, and then
           // no macro is added.
-          if (((IEnumerable<ushort>) numArray1).Any<ushort>((Func<ushort, bool>) (x => (int) x != 0)))
+          if (((IEnumerable<ushort>) triggerButtons).Any<ushort>((Func<ushort, bool>) (x => (int) x != 0)))
           {
             // The list belongs to the caller and is shared across calls, so a combination already
             // compiled under an equal mask is only traced and skipped. The method still returns
             // true in that case.
             if (uniqueMaskConditionsList.Any<MaskItemBitMaskWrapper>((Func<MaskItemBitMaskWrapper, bool>) (x => maskItemConditionCollection.MaskItemBitMaskWrapper.Equals(x, true))))
             {
-              Tracer.TraceWrite("CompileOverlayHotkey: Skip duplicate! " + str1, false);
+              Tracer.TraceWrite("CompileOverlayHotkey: Skip duplicate! " + traceText, false);
             }
             else
             {
               // The mask is recorded before compiling. A later failure returns false anyway, so
               // the list is not reverted.
               uniqueMaskConditionsList.Add(maskItemConditionCollection.MaskItemBitMaskWrapper);
-              if (!MacroCompiler.AddCustomMacrosToList(ref controllerProfile, ref macroCounter, (byte) 0, ref aDataBefore, ref aDataAfter, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, numArray1[0], numArray2[0], numArray1[1], numArray2[1], numArray1[2], numArray2[2], numArray1[3], numArray2[3], (byte) 202, num4, (byte) 8, 0U, false, str1))
+              if (!MacroCompiler.AddCustomMacrosToList(ref controllerProfile, ref macroCounter, (byte) 0, ref aDataBefore, ref aDataAfter, ref slotMacroList, ref currentMacroIndex, ref totalMacroSizeError, triggerButtons[0], triggerMasks[0], triggerButtons[1], triggerMasks[1], triggerButtons[2], triggerMasks[2], triggerButtons[3], triggerMasks[3], (byte) 202, macroDelay, (byte) 8, 0U, false, traceText))
               {
                 Tracer.TraceWrite("CompileOverlayHotkey: TotalMacroSizeError!", false);
                 return false;
