@@ -722,40 +722,40 @@ namespace reWASDCommon.MacroCompilers
         /// <summary>
         /// Emits a varEq test on varLocal with two zero operand bytes, followed by a fragment that
         /// loads 0 into varLocal and emits setVarLocalToGlobal for the pair. The output begins with
-        /// the test even though code0 is built first.
+        /// the test even though loadZeroCode is built first.
         /// </summary>
         public static byte[] SetVarGlobalFalseWithZeroCheck(byte varGlobal, byte varLocal)
         {
-            var code0 = new byte[]
+            var loadZeroCode = new byte[]
             {
                 (byte)Command.setVarLocalToNumber,
                 varLocal,
                 0x00,
                 0
             };
-            // SetVarLocalToGlobal always returns 3 bytes, so the code0 and innerCode pair is
+            // SetVarLocalToGlobal always returns 3 bytes, so the loadZeroCode and innerCode pair is
             // always 4 + 3 = 7 bytes.
             var innerCode = SetVarLocalToGlobal(varGlobal, varLocal);
 
-            // The trailing pair is code0.Length + innerCode.Length split into low byte then high
+            // The trailing pair is loadZeroCode.Length + innerCode.Length split into low byte then high
             // byte: 7 becomes 7, 0. A fragment added after innerCode would fall outside this count
             // unless it is added to the sum.
-            var code1 = new byte[]
+            var zeroTestCode = new byte[]
             {
                 (byte)Command.varEq,
                 varLocal,
                 0x00,
                 0x00,
-                (byte)((code0.Length + innerCode.Length) % 256),
-                (byte)((code0.Length + innerCode.Length) / 256)
+                (byte)((loadZeroCode.Length + innerCode.Length) % 256),
+                (byte)((loadZeroCode.Length + innerCode.Length) / 256)
             };
 
             // Output order is test, load, store; SelectMany flattens the arrays in list order into
             // one 6 + 4 + 3 = 13-byte result.
             return new List<byte[]>
                 {
-                    code1,
-                    code0,
+                    zeroTestCode,
+                    loadZeroCode,
                     innerCode
                 }
                 .SelectMany(x => x)
@@ -768,7 +768,7 @@ namespace reWASDCommon.MacroCompilers
         /// </summary>
         public static byte[] SetVarGlobalFalse(byte varGlobal, byte varLocal)
         {
-            var code0 = new byte[]
+            var loadZeroCode = new byte[]
             {
                 (byte)Command.setVarLocalToNumber,
                 varLocal,
@@ -779,7 +779,7 @@ namespace reWASDCommon.MacroCompilers
 
             return new List<byte[]>
                 {
-                    code0,
+                    loadZeroCode,
                     innerCode
                 }
                 .SelectMany(x => x)
@@ -791,7 +791,7 @@ namespace reWASDCommon.MacroCompilers
         /// </summary>
         public static byte[] SetVarGlobalTrue(byte varGlobal, byte varLocal)
         {
-            var code0 = new byte[]
+            var loadOneCode = new byte[]
             {
                 (byte)Command.setVarLocalToNumber,
                 varLocal,
@@ -801,7 +801,7 @@ namespace reWASDCommon.MacroCompilers
 
             return new List<byte[]>
                 {
-                    code0,
+                    loadOneCode,
                     SetVarLocalToGlobal(varGlobal, varLocal)
                 }
                 .SelectMany(x => x)
@@ -817,14 +817,14 @@ namespace reWASDCommon.MacroCompilers
         public static byte[] SetVarGlobalBitToLocal(byte varGlobal, byte varLocal, byte bitNumber)
         {
             var result = new List<byte[]>();
-            var code4 = new byte[]
+            var bitToLocalCode = new byte[]
             {
                 (byte)Command.varMask, varGlobal, bitNumber, 0x07, 0x00,
                 (byte)Command.setVarLocalToNumber, varLocal, 0x00, 0x00,
                 0x06, 0x04, 0x00,
                 (byte)Command.setVarLocalToNumber, varLocal, 0x01, 0x00
             };
-            result.Add(code4);
+            result.Add(bitToLocalCode);
             return result
                 .SelectMany(x => x)
                 .ToArray();
@@ -897,13 +897,13 @@ namespace reWASDCommon.MacroCompilers
             if (bitNumber >= 64)
                 return null;
             var result = new List<byte[]>();
-            var code4 = new byte[]
+            var invertBitCode = new byte[]
             {
                 (byte)Command.varMask, varGlobal, bitNumber, 0x06, 0x00, //no need to negation for mask if we using script output value
                 (byte)Command.varOr, varGlobal, bitNumber, 0x06, 0x03, 0x00, //third and forth bytes is skip - n bytes if eq returns true
                 (byte)Command.varXor, varGlobal, bitNumber //if we on, turn it off
             };
-            result.Add(code4);
+            result.Add(invertBitCode);
             return result
                 .SelectMany(x => x)
                 .ToArray();
@@ -924,30 +924,30 @@ namespace reWASDCommon.MacroCompilers
             };
             // Only the first four bytes are fixed; the last two are placeholders that are
             // overwritten below with a computed count.
-            var code0 = new byte[]
+            var jumpCode = new byte[]
             {
                 (byte)Command.jump, varLocal, 0x02, 0x00, 0x00, 0x00
             };
-            var code1 = new byte[]
+            var assignCode = new byte[]
             {
                 (byte)Command.varAssign, varLocal, 0x00, 0x00, 0x00, 0x00
             };
-            // code2 is added to the list twice, so the flattened output contains its three bytes
+            // storeCode is added to the list twice, so the flattened output contains its three bytes
             // twice.
-            var code2 = SetVarLocalToGlobal(varGlobal, varLocal);
-            // code1 (6) + code2 (3) + the 1-byte end added after them = 10, so the count spans
-            // exactly those three pieces. Changing code1, code2 or anything placed between them
+            var storeCode = SetVarLocalToGlobal(varGlobal, varLocal);
+            // assignCode (6) + storeCode (3) + the 1-byte end added after them = 10, so the count spans
+            // exactly those three pieces. Changing assignCode, storeCode or anything placed between them
             // and the first end needs this sum to change as well.
-            var code0Length = (code1.Length + code2.Length) + 1;
+            var jumpSkipLength = (assignCode.Length + storeCode.Length) + 1;
             // Stored low byte first: 10 is written as 10 then 0, the same byte order
             // SetVarGlobalFalseWithZeroCheck uses for its length.
-            code0[code0.Length - 2] = ((byte)(code0Length % 256));
-            code0[code0.Length - 1] = ((byte)(code0Length / 256));
-            // The add order must match the sum above: code0, then code1, code2 and end, which are
+            jumpCode[jumpCode.Length - 2] = ((byte)(jumpSkipLength % 256));
+            jumpCode[jumpCode.Length - 1] = ((byte)(jumpSkipLength / 256));
+            // The add order must match the sum above: jumpCode, then assignCode, storeCode and end, which are
             // the bytes the patched count covers.
-            code.Add(code0);
-            code.Add(code1);
-            code.Add(code2);
+            code.Add(jumpCode);
+            code.Add(assignCode);
+            code.Add(storeCode);
             code.Add(new byte[] { (byte)Command.end});
 
             // 17 fixed bytes: a varEq on varLocal, then two setVarLocalToNumber loads of 0 and 1
@@ -961,9 +961,9 @@ namespace reWASDCommon.MacroCompilers
                 (byte)Command.setVarLocalToNumber, varLocal, 0x01, 0x00
             };
             code.Add(innerCode);
-            // The second store repeats code2's bytes right after the varEq block, for the same
+            // The second store repeats storeCode's bytes right after the varEq block, for the same
             // global and local.
-            code.Add(code2);
+            code.Add(storeCode);
             if (!skipret)
             {
                 code.Add(new byte[] { (byte)Command.end});
