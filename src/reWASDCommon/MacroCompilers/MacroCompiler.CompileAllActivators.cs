@@ -1060,7 +1060,7 @@ namespace reWASDCommon.MacroCompilers
                 // release check also in the long and single sections.
                 if (isAtLeastOneToggleExist || isVirtualMappingPresentDouble || isVirtualMappingPresentTriple)
                 {
-                    byte[] temp1 = CompileCounterCheck(2);
+                    byte[] pressCounterCheck = CompileCounterCheck(2);
 
                     // The six-byte block before the counter check carries that check's own length
                     // in its last two bytes, low byte first. For example, a 14-byte check gives
@@ -1073,20 +1073,20 @@ namespace reWASDCommon.MacroCompilers
                             errCounterVariableIndex,
                             0x01,
                             0x00,
-                            (byte)(temp1.Length % 256),
-                            (byte)(temp1.Length / 256),
+                            (byte)(pressCounterCheck.Length % 256),
+                            (byte)(pressCounterCheck.Length / 256),
                         ]);
                     }
                     
-                    compiledPressBytes.Add(temp1);
+                    compiledPressBytes.Add(pressCounterCheck);
 
                     // This is the index of the first block after the check, so the check itself is
                     // at index - 1, which is where its offset is written later. Until then the
                     // offset bytes hold whatever CompileCounterCheck produced.
                     state1IndexStart = compiledPressBytes.Count;
 
-                    byte[] temp2 = CompileCounterCheck(2);
-                    compiledReleaseBytes.Add(temp2);
+                    byte[] releaseCounterCheck = CompileCounterCheck(2);
+                    compiledReleaseBytes.Add(releaseCounterCheck);
                     state3IndexStart = compiledReleaseBytes.Count;
                 }
 
@@ -1095,7 +1095,7 @@ namespace reWASDCommon.MacroCompilers
                 if (isVirtualMappingPresentDouble || isVirtualMappingPresentTriple)
                 {
                     //RWAD-17393
-                    byte[] temp3 = CompileCheckReleaseTime(errReleaseCounter);
+                    byte[] releaseTimeCheck = CompileCheckReleaseTime(errReleaseCounter);
 
                     // Same length block, here for the release-time check that follows.
                     if (isResetToggleJumpOnReleaseAdded)
@@ -1106,12 +1106,12 @@ namespace reWASDCommon.MacroCompilers
                             errCounterVariableIndex,
                             0x01,
                             0x00,
-                            (byte)(temp3.Length % 256),
-                            (byte)(temp3.Length / 256),
+                            (byte)(releaseTimeCheck.Length % 256),
+                            (byte)(releaseTimeCheck.Length / 256),
                         ]);
                     }
                     
-                    compiledPressBytes.Add(temp3);
+                    compiledPressBytes.Add(releaseTimeCheck);
 
                     errState3IndexStart = compiledPressBytes.Count;
                 }
@@ -1132,12 +1132,12 @@ namespace reWASDCommon.MacroCompilers
                 // is 3. Their offsets are written after the triple branches below.
                 if (isVirtualMappingPresentTriple)
                 {
-                    byte[] temp4 = CompileCounterCheck((byte)(counterBaseIndex - 1));
-                    compiledPressBytes.Add(temp4);
+                    byte[] pressTripleCounterCheck = CompileCounterCheck((byte)(counterBaseIndex - 1));
+                    compiledPressBytes.Add(pressTripleCounterCheck);
                     errState3IndexEnd = compiledPressBytes.Count;
 
-                    byte[] temp5 = CompileCounterCheck((byte)(counterBaseIndex - 1));
-                    compiledReleaseBytes.Add(temp5);
+                    byte[] releaseTripleCounterCheck = CompileCounterCheck((byte)(counterBaseIndex - 1));
+                    compiledReleaseBytes.Add(releaseTripleCounterCheck);
                     state3IndexEnd = compiledReleaseBytes.Count;
                 }
 
@@ -1266,13 +1266,13 @@ namespace reWASDCommon.MacroCompilers
                         // value is the byte length of every press block added after the check so
                         // far. It must run after the CommandResetAndRet above so the span includes
                         // it, and before the double section adds more. Example: 38 bytes after the
-                        // check give cdb0 = 38 and cdb1 = 0. 300 bytes give 0x2C and 0x01. Only
+                        // check give countDxLow = 38 and countDxHigh = 0. 300 bytes give 0x2C and 0x01. Only
                         // two bytes are written, so the span must stay under 65536 bytes.
                         var countDx = compiledPressBytes.SelectMany(bytes => bytes).ToArray().Length - compiledPressBytes.GetRange(0, errState3IndexEnd).SelectMany(bytes => bytes).ToArray().Length;
-                        byte cdb0 = (byte)(countDx & 0xff);
-                        byte cdb1 = (byte)((countDx >> 8) & 0xff);
-                        compiledPressBytes[errState3IndexEnd - 1][4] = cdb0;
-                        compiledPressBytes[errState3IndexEnd - 1][5] = cdb1;
+                        byte countDxLow = (byte)(countDx & 0xff);
+                        byte countDxHigh = (byte)((countDx >> 8) & 0xff);
+                        compiledPressBytes[errState3IndexEnd - 1][4] = countDxLow;
+                        compiledPressBytes[errState3IndexEnd - 1][5] = countDxHigh;
                     }
 
                     // Release part of the triple. With toggles present but the triple untoggled,
@@ -1387,10 +1387,10 @@ namespace reWASDCommon.MacroCompilers
                         // and come before the CompileSetVar(37, 1) below, which lies outside the
                         // span.
                         var countDx = compiledReleaseBytes.SelectMany(bytes => bytes).ToArray().Length - compiledReleaseBytes.GetRange(0, state3IndexEnd).SelectMany(bytes => bytes).ToArray().Length;
-                        byte cdb0 = (byte)(countDx & 0xff);
-                        byte cdb1 = (byte)((countDx >> 8) & 0xff);
-                        compiledReleaseBytes[state3IndexEnd - 1][4] = cdb0;
-                        compiledReleaseBytes[state3IndexEnd - 1][5] = cdb1;
+                        byte countDxLow = (byte)(countDx & 0xff);
+                        byte countDxHigh = (byte)((countDx >> 8) & 0xff);
+                        compiledReleaseBytes[state3IndexEnd - 1][4] = countDxLow;
+                        compiledReleaseBytes[state3IndexEnd - 1][5] = countDxHigh;
                     }
 
                     if (isVirtualMappingPresentDouble == false && isVirtualMappingPresentSingle)
@@ -1779,10 +1779,10 @@ namespace reWASDCommon.MacroCompilers
                         // The state1 offset below is measured after the append and includes it.
                         // Swapping the order changes both jump distances.
                         var countDx = compiledPressBytes.SelectMany(bytes => bytes).ToArray().Length - compiledPressBytes.GetRange(0, errState3IndexStart).SelectMany(bytes => bytes).ToArray().Length;
-                        byte cdb0 = (byte)(countDx & 0xff);
-                        byte cdb1 = (byte)((countDx >> 8) & 0xff);
-                        compiledPressBytes[errState3IndexStart - 1][6] = cdb0;
-                        compiledPressBytes[errState3IndexStart - 1][7] = cdb1;
+                        byte countDxLow = (byte)(countDx & 0xff);
+                        byte countDxHigh = (byte)((countDx >> 8) & 0xff);
+                        compiledPressBytes[errState3IndexStart - 1][6] = countDxLow;
+                        compiledPressBytes[errState3IndexStart - 1][7] = countDxHigh;
                     }
                     
                     compiledPressBytes.Add(temp);
@@ -1794,10 +1794,10 @@ namespace reWASDCommon.MacroCompilers
                         // after it to the current end, including the CompileSetCounter(1) just
                         // added. This is the only place that offset is written.
                         var countDx = compiledPressBytes.SelectMany(bytes => bytes).ToArray().Length - compiledPressBytes.GetRange(0, state1IndexStart).SelectMany(bytes => bytes).ToArray().Length;
-                        byte cdb0 = (byte)(countDx & 0xff);
-                        byte cdb1 = (byte)((countDx >> 8) & 0xff);
-                        compiledPressBytes[state1IndexStart - 1][4] = cdb0;
-                        compiledPressBytes[state1IndexStart - 1][5] = cdb1;
+                        byte countDxLow = (byte)(countDx & 0xff);
+                        byte countDxHigh = (byte)((countDx >> 8) & 0xff);
+                        compiledPressBytes[state1IndexStart - 1][4] = countDxLow;
+                        compiledPressBytes[state1IndexStart - 1][5] = countDxHigh;
                     }
 
                     if (state3IndexStart >= 0)
@@ -1807,10 +1807,10 @@ namespace reWASDCommon.MacroCompilers
                         // later write measures a longer list and replaces the earlier value, so
                         // the last of those sections decides the final offset.
                         var countDx = compiledReleaseBytes.SelectMany(bytes => bytes).ToArray().Length - compiledReleaseBytes.GetRange(0, state3IndexStart).SelectMany(bytes => bytes).ToArray().Length;
-                        byte cdb0 = (byte)(countDx & 0xff);
-                        byte cdb1 = (byte)((countDx >> 8) & 0xff);
-                        compiledReleaseBytes[state3IndexStart - 1][4] = cdb0;
-                        compiledReleaseBytes[state3IndexStart - 1][5] = cdb1;
+                        byte countDxLow = (byte)(countDx & 0xff);
+                        byte countDxHigh = (byte)((countDx >> 8) & 0xff);
+                        compiledReleaseBytes[state3IndexStart - 1][4] = countDxLow;
+                        compiledReleaseBytes[state3IndexStart - 1][5] = countDxHigh;
                     }
                 }
 
@@ -1905,21 +1905,21 @@ namespace reWASDCommon.MacroCompilers
 
                     // The long press-time check opens the long release part. Its own offset is
                     // written after the branch below.
-                    byte[] temp2 = CompileCheckPressTime(doubleHoldCounter);
+                    byte[] pressTimeCheck = CompileCheckPressTime(doubleHoldCounter);
 
                     if (state3IndexStart >= 0)
                     {
-                        // Written before temp2 is appended, so the span from the release counter
+                        // Written before pressTimeCheck is appended, so the span from the release counter
                         // check stops just short of the long press-time check. It replaces any
                         // value written by the double and triple tail.
                         var countDx = compiledReleaseBytes.SelectMany(bytes => bytes).ToArray().Length - compiledReleaseBytes.GetRange(0, state3IndexStart).SelectMany(bytes => bytes).ToArray().Length;
-                        byte cdb0 = (byte)(countDx & 0xff);
-                        byte cdb1 = (byte)((countDx >> 8) & 0xff);
-                        compiledReleaseBytes[state3IndexStart - 1][4] = cdb0;
-                        compiledReleaseBytes[state3IndexStart - 1][5] = cdb1;
+                        byte countDxLow = (byte)(countDx & 0xff);
+                        byte countDxHigh = (byte)((countDx >> 8) & 0xff);
+                        compiledReleaseBytes[state3IndexStart - 1][4] = countDxLow;
+                        compiledReleaseBytes[state3IndexStart - 1][5] = countDxHigh;
                     }
                     
-                    compiledReleaseBytes.Add(temp2);
+                    compiledReleaseBytes.Add(pressTimeCheck);
                     
                     // state3IndexEnd is reused here for the long press-time check. The triple
                     // section has already written its offset from the old value, so this
@@ -2065,10 +2065,10 @@ namespace reWASDCommon.MacroCompilers
                         // the long release branch chosen above. It ends before the cleanup added
                         // below for a binding with no single activator.
                         var countDx = compiledReleaseBytes.SelectMany(bytes => bytes).ToArray().Length - compiledReleaseBytes.GetRange(0, state3IndexEnd).SelectMany(bytes => bytes).ToArray().Length;
-                        byte cdb0 = (byte)(countDx & 0xff);
-                        byte cdb1 = (byte)((countDx >> 8) & 0xff);
-                        compiledReleaseBytes[state3IndexEnd - 1][6] = cdb0;
-                        compiledReleaseBytes[state3IndexEnd - 1][7] = cdb1;
+                        byte countDxLow = (byte)(countDx & 0xff);
+                        byte countDxHigh = (byte)((countDx >> 8) & 0xff);
+                        compiledReleaseBytes[state3IndexEnd - 1][6] = countDxLow;
+                        compiledReleaseBytes[state3IndexEnd - 1][7] = countDxHigh;
                     }
 
                     // Without a single, the release program stops the press macro after the long
@@ -2115,10 +2115,10 @@ namespace reWASDCommon.MacroCompilers
                             // Because the single section runs last, this value is final when it
                             // applies.
                             var countDx = compiledReleaseBytes.SelectMany(bytes => bytes).ToArray().Length - compiledReleaseBytes.GetRange(0, state3IndexStart).SelectMany(bytes => bytes).ToArray().Length;
-                            byte cdb0 = (byte)(countDx & 0xff);
-                            byte cdb1 = (byte)((countDx >> 8) & 0xff);
-                            compiledReleaseBytes[state3IndexStart - 1][4] = cdb0;
-                            compiledReleaseBytes[state3IndexStart - 1][5] = cdb1;
+                            byte countDxLow = (byte)(countDx & 0xff);
+                            byte countDxHigh = (byte)((countDx >> 8) & 0xff);
+                            compiledReleaseBytes[state3IndexStart - 1][4] = countDxLow;
+                            compiledReleaseBytes[state3IndexStart - 1][5] = countDxHigh;
                         }
                         
                         compiledReleaseBytes.Add(temp);
@@ -2235,10 +2235,10 @@ namespace reWASDCommon.MacroCompilers
                             // The single press-time check gets its offset at bytes 6 and 7: the
                             // length of the single release branch appended after it.
                             var countDx = compiledReleaseBytes.SelectMany(bytes => bytes).ToArray().Length - compiledReleaseBytes.GetRange(0, singleIndexEnd).SelectMany(bytes => bytes).ToArray().Length;
-                            byte cdb0 = (byte)(countDx & 0xff);
-                            byte cdb1 = (byte)((countDx >> 8) & 0xff);
-                            compiledReleaseBytes[singleIndexEnd - 1][6] = cdb0;
-                            compiledReleaseBytes[singleIndexEnd - 1][7] = cdb1;
+                            byte countDxLow = (byte)(countDx & 0xff);
+                            byte countDxHigh = (byte)((countDx >> 8) & 0xff);
+                            compiledReleaseBytes[singleIndexEnd - 1][6] = countDxLow;
+                            compiledReleaseBytes[singleIndexEnd - 1][7] = countDxHigh;
                         }
                     }
 
