@@ -105,9 +105,9 @@ namespace JalraLia.NET.Common.WCF
                     return false;
                 }
             }
-            catch (Exception exc2)
+            catch (Exception exc)
             {
-                if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc2, nameof(StartWCFService));
+                if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(StartWCFService));
                 return false;
             }
         }
@@ -130,9 +130,9 @@ namespace JalraLia.NET.Common.WCF
                 Tracer.TraceWrite("WaitHandleCannotBeOpenedException is expected and considered that our application is not running");
                 if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(IsWCFServiceRuning));
             }
-            catch (Exception exc2)
+            catch (Exception exc)
             {
-                if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc2, nameof(IsWCFServiceRuning));
+                if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(IsWCFServiceRuning));
             }
             return false;
         }
@@ -161,9 +161,9 @@ namespace JalraLia.NET.Common.WCF
                     // while faults inside the task surface at await. The catch turns both into -1.
                     retVal = await (Task<int>)methodInfo.Invoke(operationsService, null);
                 }
-                catch (Exception exc2)
+                catch (Exception exc)
                 {
-                    if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc2, nameof(DecideAndExecuteIntServiceOperationAsync));
+                    if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(DecideAndExecuteIntServiceOperationAsync));
                     retVal = -1;
                 }
                 
@@ -182,9 +182,9 @@ namespace JalraLia.NET.Common.WCF
                             // through the channel to the helper.
                             retVal = await (Task<int>)methodInfo.Invoke(PipeProxy, null);
                         }
-                        catch (Exception exc2)
+                        catch (Exception exc)
                         {
-                            if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc2, nameof(DecideAndExecuteIntServiceOperationAsync));
+                            if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(DecideAndExecuteIntServiceOperationAsync));
                             retVal = -1;
                         }
                     }
@@ -221,9 +221,9 @@ namespace JalraLia.NET.Common.WCF
                 {
                     retVal = (int)methodInfo.Invoke(operationsService, null);
                 }
-                catch (Exception exc2)
+                catch (Exception exc)
                 {
-                    if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc2, nameof(DecideAndExecuteIntServiceOperation));
+                    if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(DecideAndExecuteIntServiceOperation));
                     retVal = -1;
                 }
             }
@@ -237,9 +237,9 @@ namespace JalraLia.NET.Common.WCF
                         {
                             retVal = (int)methodInfo.Invoke(PipeProxy, null);
                         }
-                        catch (Exception exc2)
+                        catch (Exception exc)
                         {
-                            if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc2, nameof(DecideAndExecuteIntServiceOperation));
+                            if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(DecideAndExecuteIntServiceOperation));
                             retVal = -1;
                         }
                     }
@@ -276,9 +276,9 @@ namespace JalraLia.NET.Common.WCF
                 {
                     retVal = (bool)methodInfo.Invoke(operationsService, null);
                 }
-                catch (Exception exc2)
+                catch (Exception exc)
                 {
-                    if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc2, nameof(DecideAndExecuteBoolServiceOperation));
+                    if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(DecideAndExecuteBoolServiceOperation));
                     retVal = false;
                 }
             }
@@ -292,9 +292,9 @@ namespace JalraLia.NET.Common.WCF
                         {
                             retVal = (bool)methodInfo.Invoke(PipeProxy, null);
                         }
-                        catch (Exception exc2)
+                        catch (Exception exc)
                         {
-                            if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc2, nameof(DecideAndExecuteBoolServiceOperation));
+                            if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(DecideAndExecuteBoolServiceOperation));
                             retVal = false;
                         }
                     }
@@ -360,9 +360,9 @@ namespace JalraLia.NET.Common.WCF
                 {
                     retVal = await (Task<bool>)methodInfo.Invoke(operationsService, parameterArray.Length == 0 ? null : parametersArray);
                 }
-                catch (Exception exc2)
+                catch (Exception exc)
                 {
-                    if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc2, nameof(DecideAndExecuteBoolServiceOperationAsync));
+                    if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(DecideAndExecuteBoolServiceOperationAsync));
                     retVal = false;
                 }
             }
@@ -386,9 +386,9 @@ namespace JalraLia.NET.Common.WCF
                         {
                             retVal = await (Task<bool>)methodInfo.Invoke(PipeProxy, parameterArray.Length == 0 ? null : parametersArray);
                         }
-                        catch (Exception exc2)
+                        catch (Exception exc)
                         {
-                            if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc2, nameof(DecideAndExecuteBoolServiceOperationAsync));
+                            if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(DecideAndExecuteBoolServiceOperationAsync));
                             retVal = false;
                         }
                     }
@@ -423,9 +423,9 @@ namespace JalraLia.NET.Common.WCF
                 {
                     retVal = (bool)methodInfo.Invoke(operationsService, parameterArray.Length == 0 ? null : parametersArray);
                 }
-                catch (Exception exc2)
+                catch (Exception exc)
                 {
-                    if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc2, nameof(DecideAndExecuteBoolServiceOperationWithParams));
+                    if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(DecideAndExecuteBoolServiceOperationWithParams));
                     retVal = false;
                 }
             }
@@ -439,9 +439,9 @@ namespace JalraLia.NET.Common.WCF
                         {
                             retVal = (bool)methodInfo.Invoke(PipeProxy, parameterArray.Length == 0 ? null : parametersArray);
                         }
-                        catch (Exception exc2)
+                        catch (Exception exc)
                         {
-                            if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc2, nameof(DecideAndExecuteBoolServiceOperationWithParams));
+                            if (Tracer.IsTextFileTraceEnabled) Tracer.TraceException(exc, nameof(DecideAndExecuteBoolServiceOperationWithParams));
                             retVal = false;
                         }
                     }
