@@ -333,10 +333,10 @@ namespace reWASDCommon.Infrastructure.XML
 
                                     if (!string.IsNullOrEmpty(xZone?.y_value))
                                     {
-                                        ushort value2 = Convert.ToUInt16(xZone.y_value);
+                                        ushort yValue = Convert.ToUInt16(xZone.y_value);
 
-                                        if (value2 > 0 && value2 <= THRESHOLD_DESCRIPTIONS[i].MaxValue)
-                                            thrYAxis.Add(value2);
+                                        if (yValue > 0 && yValue <= THRESHOLD_DESCRIPTIONS[i].MaxValue)
+                                            thrYAxis.Add(yValue);
                                         else
                                             thrYAxis.Add(value);
                                     }
@@ -370,10 +370,10 @@ namespace reWASDCommon.Infrastructure.XML
 
                                     if (!string.IsNullOrEmpty(yZone?.y_value))
                                     {
-                                        ushort value2 = Convert.ToUInt16(yZone.y_value);
+                                        ushort yValue = Convert.ToUInt16(yZone.y_value);
 
-                                        if (value2 > 0 && value2 <= THRESHOLD_DESCRIPTIONS[i].MaxValue)
-                                            thrYAxis.Add(value2);
+                                        if (yValue > 0 && yValue <= THRESHOLD_DESCRIPTIONS[i].MaxValue)
+                                            thrYAxis.Add(yValue);
                                         else
                                             thrYAxis.Add(value);
                                     }
@@ -405,10 +405,10 @@ namespace reWASDCommon.Infrastructure.XML
 
                                     if (!string.IsNullOrEmpty(zzZone?.y_value))
                                     {
-                                        ushort value2 = Convert.ToUInt16(zzZone.y_value);
+                                        ushort yValue = Convert.ToUInt16(zzZone.y_value);
 
-                                        if (value2 > 0 && value2 <= THRESHOLD_DESCRIPTIONS[i].MaxValue)
-                                            thrYAxis.Add(value2);
+                                        if (yValue > 0 && yValue <= THRESHOLD_DESCRIPTIONS[i].MaxValue)
+                                            thrYAxis.Add(yValue);
                                         else
                                             thrYAxis.Add(value);
                                     }
@@ -470,10 +470,10 @@ namespace reWASDCommon.Infrastructure.XML
 
                                     if (!string.IsNullOrEmpty(xZone?.y_value))
                                     {
-                                        ushort value2 = Convert.ToUInt16(xZone.y_value);
+                                        ushort yValue = Convert.ToUInt16(xZone.y_value);
 
-                                        if (value2 > 0 && value2 <= THRESHOLD_DESCRIPTIONS[i].MaxValue)
-                                            thrYAxis.Add(value2);
+                                        if (yValue > 0 && yValue <= THRESHOLD_DESCRIPTIONS[i].MaxValue)
+                                            thrYAxis.Add(yValue);
                                         else
                                             thrYAxis.Add(value);
                                     }
@@ -505,10 +505,10 @@ namespace reWASDCommon.Infrastructure.XML
 
                                     if (!string.IsNullOrEmpty(yZone?.y_value))
                                     {
-                                        ushort value2 = Convert.ToUInt16(yZone.y_value);
+                                        ushort yValue = Convert.ToUInt16(yZone.y_value);
 
-                                        if (value2 > 0 && value2 <= THRESHOLD_DESCRIPTIONS[i].MaxValue)
-                                            thrYAxis.Add(value2);
+                                        if (yValue > 0 && yValue <= THRESHOLD_DESCRIPTIONS[i].MaxValue)
+                                            thrYAxis.Add(yValue);
                                         else
                                             thrYAxis.Add(value);
                                     }
@@ -540,10 +540,10 @@ namespace reWASDCommon.Infrastructure.XML
 
                                     if (!string.IsNullOrEmpty(zzZone?.y_value))
                                     {
-                                        ushort value2 = Convert.ToUInt16(zzZone.y_value);
+                                        ushort yValue = Convert.ToUInt16(zzZone.y_value);
 
-                                        if (value2 > 0 && value2 <= THRESHOLD_DESCRIPTIONS[i].MaxValue)
-                                            thrYAxis.Add(value2);
+                                        if (yValue > 0 && yValue <= THRESHOLD_DESCRIPTIONS[i].MaxValue)
+                                            thrYAxis.Add(yValue);
                                         else
                                             thrYAxis.Add(value);
                                     }
