@@ -73,8 +73,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
 				// A binding is created only for a macro that is non-null and valid after key
 				// fixing. Otherwise the description and layer jump below write to whatever entry
 				// the dictionary already holds for this activator.
-				bool flag = sequenceOriginal != null && sequenceOriginal.IsMacroSequenceValid(false);
-				if (flag)
+				bool isMacroValid = sequenceOriginal != null && sequenceOriginal.IsMacroSequenceValid(false);
+				if (isMacroValid)
 				{
 					bindings[button].ActivatorXBBindingDictionary[activator] = new XBEliteWPF.Infrastructure.KeyBindingsModel.ActivatorXB.ActivatorXBBinding(curButtonDescription.Button, activator, sequenceOriginal, mapping, description);
 					bindings[button].ActivatorXBBindingDictionary[activator].SetIsTurboLocal(turboFlag);
@@ -86,8 +86,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
 						// Only the Long, Double, Triple and Start activators copy the macro's
 						// TurboDelay. Release with turbo keeps its existing delay, and toggle
 						// alone never sets one.
-						bool flag2 = (turboFlag && activator == ActivatorType.Long) || (turboFlag && activator == ActivatorType.Double) || (turboFlag && activator == ActivatorType.Triple) || (turboFlag && activator == ActivatorType.Start);
-						if (flag2)
+						bool copyTurboDelay = (turboFlag && activator == ActivatorType.Long) || (turboFlag && activator == ActivatorType.Double) || (turboFlag && activator == ActivatorType.Triple) || (turboFlag && activator == ActivatorType.Start);
+						if (copyTurboDelay)
 						{
 							bindings[button].ActivatorXBBindingDictionary[activator].TurboDelay = (uint)sequenceOriginal.TurboDelay;
 						}
@@ -165,10 +165,10 @@ namespace reWASDCommon.Infrastructure.JSONModel
 						duration = rumble.Amplitude.Motor?.Left;
 						if (duration.HasValue)
 						{
-							long valueOrDefault = duration.GetValueOrDefault();
+							long leftMotorAmplitude = duration.GetValueOrDefault();
 							// Convert.ToByte throws for values outside 0 to 255. Values from 101
 							// to 255 are clamped to 100, so for example 180 becomes 100.
-							rumbleLeftMotorSpeed = Convert.ToByte(valueOrDefault);
+							rumbleLeftMotorSpeed = Convert.ToByte(leftMotorAmplitude);
 							if (rumbleLeftMotorSpeed > 100)
 							{
 								rumbleLeftMotorSpeed = 100;
@@ -177,8 +177,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
 						duration = rumble.Amplitude.Motor?.Right;
 						if (duration.HasValue)
 						{
-							long valueOrDefault2 = duration.GetValueOrDefault();
-							rumbleRightMotorSpeed = Convert.ToByte(valueOrDefault2);
+							long rightMotorAmplitude = duration.GetValueOrDefault();
+							rumbleRightMotorSpeed = Convert.ToByte(rightMotorAmplitude);
 							if (rumbleRightMotorSpeed > 100)
 							{
 								rumbleRightMotorSpeed = 100;
@@ -187,8 +187,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
 						duration = rumble.Amplitude.Trigger?.Left;
 						if (duration.HasValue)
 						{
-							long valueOrDefault3 = duration.GetValueOrDefault();
-							rumbleLeftTriggerSpeed = Convert.ToByte(valueOrDefault3);
+							long leftTriggerAmplitude = duration.GetValueOrDefault();
+							rumbleLeftTriggerSpeed = Convert.ToByte(leftTriggerAmplitude);
 							if (rumbleLeftTriggerSpeed > 100)
 							{
 								rumbleLeftTriggerSpeed = 100;
@@ -197,8 +197,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
 						duration = rumble.Amplitude.Trigger?.Right;
 						if (duration.HasValue)
 						{
-							long valueOrDefault4 = duration.GetValueOrDefault();
-							rumbleRightTriggerSpeed = Convert.ToByte(valueOrDefault4);
+							long rightTriggerAmplitude = duration.GetValueOrDefault();
+							rumbleRightTriggerSpeed = Convert.ToByte(rightTriggerAmplitude);
 							if (rumbleRightTriggerSpeed > 100)
 							{
 								rumbleRightTriggerSpeed = 100;
@@ -261,12 +261,12 @@ namespace reWASDCommon.Infrastructure.JSONModel
 				long? deadzone = touchpadElement.Deadzone;
 				if (deadzone.HasValue)
 				{
-					long valueOrDefault2 = deadzone.GetValueOrDefault();
-					if (valueOrDefault2 <= 32768)
+					long deadzoneValue = deadzone.GetValueOrDefault();
+					if (deadzoneValue <= 32768)
 					{
 						// In digital mode the deadzone is stored in XLow. Analog mode may later
 						// overwrite XLow from the curve or from a Low zone.
-						touchpadGroup.XLow = (ushort)valueOrDefault2;
+						touchpadGroup.XLow = (ushort)deadzoneValue;
 					}
 				}
 			}
@@ -274,11 +274,11 @@ namespace reWASDCommon.Infrastructure.JSONModel
 			if (touchpadGroup.TouchpadAnalogMode)
 			{
 				bool? zoneClickRequired = touchpadElement.SpringMode;
-				bool valueOrDefault;
+				bool springMode;
 				if (zoneClickRequired.HasValue)
 				{
-					valueOrDefault = zoneClickRequired.GetValueOrDefault();
-					if (valueOrDefault)
+					springMode = zoneClickRequired.GetValueOrDefault();
+					if (springMode)
 					{
 						touchpadGroup.SpringMode = true;
 					}
@@ -289,10 +289,10 @@ namespace reWASDCommon.Infrastructure.JSONModel
 					scaleFactorX = touchpadElement.ScaleFactorX;
 					if (scaleFactorX.HasValue)
 					{
-						long valueOrDefault2 = scaleFactorX.GetValueOrDefault();
-						if (valueOrDefault2 <= 200)
+						long scaleX = scaleFactorX.GetValueOrDefault();
+						if (scaleX <= 200)
 						{
-							touchpadGroup.ScaleFactorX = (uint)valueOrDefault2;
+							touchpadGroup.ScaleFactorX = (uint)scaleX;
 						}
 					}
 				}
@@ -305,11 +305,11 @@ namespace reWASDCommon.Infrastructure.JSONModel
 					scaleFactorX = touchpadElement.ScaleFactorY;
 					if (scaleFactorX.HasValue)
 					{
-						long valueOrDefault2 = scaleFactorX.GetValueOrDefault();
-						if (valueOrDefault2 <= 200)
+						long scaleY = scaleFactorX.GetValueOrDefault();
+						if (scaleY <= 200)
 						{
-							touchpadGroup.ScaleFactorY = (uint)valueOrDefault2;
-							if (valueOrDefault2 != (long)touchpadGroup.ScaleFactorX)
+							touchpadGroup.ScaleFactorY = (uint)scaleY;
+							if (scaleY != (long)touchpadGroup.ScaleFactorX)
 							{
 								touchpadGroup.IsRadialZoning = false;
 							}
@@ -336,12 +336,12 @@ namespace reWASDCommon.Infrastructure.JSONModel
 				if (scaleFactorX.HasValue)
 				{
 					long valueOrDefault3 = scaleFactorX.GetValueOrDefault();
-					ushort val = Convert.ToUInt16(valueOrDefault3);
+					ushort mouseSensitivity = Convert.ToUInt16(valueOrDefault3);
 					// A sensitivity equal to the global value, or outside 1 to 100, is not stored,
 					// so the global setting stays in use.
-					if (val != touchpadGroup.GlobalMouseSensitivity && val > 0 && val <= 100)
+					if (mouseSensitivity != touchpadGroup.GlobalMouseSensitivity && mouseSensitivity > 0 && mouseSensitivity <= 100)
 					{
-						touchpadGroup.MouseSensitivity = val;
+						touchpadGroup.MouseSensitivity = mouseSensitivity;
 						touchpadGroup.IsUseGlobalMouseSensitivity = false;
 					}
 				}
@@ -349,10 +349,10 @@ namespace reWASDCommon.Infrastructure.JSONModel
 				if (scaleFactorX.HasValue)
 				{
 					long valueOrDefault4 = scaleFactorX.GetValueOrDefault();
-					ushort val2 = Convert.ToUInt16(valueOrDefault4);
-					if (val2 != touchpadGroup.GlobalMouseSensitivity && val2 > 0 && val2 <= 100)
+					ushort mouseSensitivityY = Convert.ToUInt16(valueOrDefault4);
+					if (mouseSensitivityY != touchpadGroup.GlobalMouseSensitivity && mouseSensitivityY > 0 && mouseSensitivityY <= 100)
 					{
-						touchpadGroup.MouseSensitivityY = val2;
+						touchpadGroup.MouseSensitivityY = mouseSensitivityY;
 						touchpadGroup.IsUseGlobalMouseSensitivity = false;
 					}
 				}
@@ -360,11 +360,11 @@ namespace reWASDCommon.Infrastructure.JSONModel
 				if (scaleFactorX.HasValue)
 				{
 					long valueOrDefault5 = scaleFactorX.GetValueOrDefault();
-					ushort val3 = Convert.ToUInt16(valueOrDefault5);
+					ushort mouseSmoothing = Convert.ToUInt16(valueOrDefault5);
 					// Smoothing of 32 is excluded along with 0, so only 1 to 31 are written.
-					if (val3 != 32 && val3 > 0 && val3 <= 32)
+					if (mouseSmoothing != 32 && mouseSmoothing > 0 && mouseSmoothing <= 32)
 					{
-						touchpadGroup.MouseSmoothing = val3;
+						touchpadGroup.MouseSmoothing = mouseSmoothing;
 					}
 				}
 				scaleFactorX = touchpadElement.Mouse?.FlickSensitivity;
@@ -382,31 +382,31 @@ namespace reWASDCommon.Infrastructure.JSONModel
 				if (scaleFactorX.HasValue)
 				{
 					num = scaleFactorX.GetValueOrDefault();
-					ushort val4 = Convert.ToUInt16(num);
-					if (val4 >= 0 && val4 <= 1500)
+					ushort flickDuration = Convert.ToUInt16(num);
+					if (flickDuration >= 0 && flickDuration <= 1500)
 					{
-						touchpadGroup.FlickStickDuration = val4;
+						touchpadGroup.FlickStickDuration = flickDuration;
 					}
 				}
 				scaleFactorX = touchpadElement.Mouse?.FlickThreshold;
 				if (scaleFactorX.HasValue)
 				{
 					num = scaleFactorX.GetValueOrDefault();
-					ushort val5 = Convert.ToUInt16(num);
+					ushort flickThreshold = Convert.ToUInt16(num);
 					// The threshold accepts 1000 to 32768, for example 5000.
-					if (val5 >= 1000 && val5 <= 32768)
+					if (flickThreshold >= 1000 && flickThreshold <= 32768)
 					{
-						touchpadGroup.FlickStickThreshold = val5;
+						touchpadGroup.FlickStickThreshold = flickThreshold;
 					}
 				}
 				// FlickSmoothing has no HasValue check. A missing value reads as 0 and fails the
 				// range test, so nothing is written.
 				scaleFactorX = touchpadElement.Mouse?.FlickSmoothing;
 				num = scaleFactorX.GetValueOrDefault();
-				ushort val6 = Convert.ToUInt16(num);
-				if (val6 > 0 && val6 <= 32)
+				ushort flickSmoothing = Convert.ToUInt16(num);
+				if (flickSmoothing > 0 && flickSmoothing <= 32)
 				{
-					touchpadGroup.MouseFlickSmoothing = val6;
+					touchpadGroup.MouseFlickSmoothing = flickSmoothing;
 				}
 				if (touchpadElement.Zones != null)
 				{
@@ -427,10 +427,10 @@ namespace reWASDCommon.Infrastructure.JSONModel
 					scaleFactorX = touchpadElement.TrackballFriction;
 					if (scaleFactorX.HasValue)
 					{
-						long valueOrDefault2 = scaleFactorX.GetValueOrDefault();
-						if (valueOrDefault2 >= 0 && valueOrDefault2 <= 100)
+						long friction = scaleFactorX.GetValueOrDefault();
+						if (friction >= 0 && friction <= 100)
 						{
-							touchpadGroup.TrackballFriction = (ushort)valueOrDefault2;
+							touchpadGroup.TrackballFriction = (ushort)friction;
 							touchpadGroup.IsTrackballFriction = true;
 						}
 					}
@@ -442,12 +442,12 @@ namespace reWASDCommon.Infrastructure.JSONModel
 				long valueOrDefault5 = scaleFactorX.GetValueOrDefault();
 				// The long is cast straight to ushort before the range test, so only its low 16
 				// bits are checked.
-				ushort xSensitivity2 = (ushort)valueOrDefault5;
-				if (xSensitivity2 > 0 && xSensitivity2 <= 32768)
+				ushort xSensitivity = (ushort)valueOrDefault5;
+				if (xSensitivity > 0 && xSensitivity <= 32768)
 				{
-					touchpadGroup.XSensitivity = xSensitivity2;
+					touchpadGroup.XSensitivity = xSensitivity;
 					// Any value in range other than 13573 marks the touchpad as changed.
-					if (xSensitivity2 != 13573)
+					if (xSensitivity != 13573)
 					{
 						someButtonsMapped = true;
 					}
@@ -457,11 +457,11 @@ namespace reWASDCommon.Infrastructure.JSONModel
 			if (scaleFactorX.HasValue)
 			{
 				long valueOrDefault6 = scaleFactorX.GetValueOrDefault();
-				ushort ySensitivity2 = (ushort)valueOrDefault6;
-				if (ySensitivity2 > 0 && ySensitivity2 <= 32768)
+				ushort ySensitivity = (ushort)valueOrDefault6;
+				if (ySensitivity > 0 && ySensitivity <= 32768)
 				{
-					touchpadGroup.YSensitivity = ySensitivity2;
-					if (ySensitivity2 != 13573)
+					touchpadGroup.YSensitivity = ySensitivity;
+					if (ySensitivity != 13573)
 					{
 						someButtonsMapped = true;
 					}
@@ -470,12 +470,12 @@ namespace reWASDCommon.Infrastructure.JSONModel
 			scaleFactorX = touchpadElement.Rotation;
 			if (scaleFactorX.HasValue)
 			{
-				long valueOrDefault7 = scaleFactorX.GetValueOrDefault();
+				long rotation = scaleFactorX.GetValueOrDefault();
 				// Rotation 0 is skipped. Only non-zero angles from -45 to 45 are stored, and each
 				// one marks the touchpad as changed.
-				if (valueOrDefault7 != 0 && valueOrDefault7 >= -45 && valueOrDefault7 <= 45)
+				if (rotation != 0 && rotation >= -45 && rotation <= 45)
 				{
-					touchpadGroup.Rotation = (short)valueOrDefault7;
+					touchpadGroup.Rotation = (short)rotation;
 					if (touchpadGroup.Rotation != 0)
 					{
 						someButtonsMapped = true;
@@ -502,8 +502,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
 			long? adaptiveMode = triggerJSON.AdaptiveMode;
 			if (adaptiveMode.HasValue)
 			{
-				long valueOrDefault = adaptiveMode.GetValueOrDefault();
-				if (valueOrDefault >= 0 && valueOrDefault <= 255)
+				long mode = adaptiveMode.GetValueOrDefault();
+				if (mode >= 0 && mode <= 255)
 				{
 					return true;
 				}
@@ -511,8 +511,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
 			adaptiveMode = triggerJSON.AdaptiveStartResistance;
 			if (adaptiveMode.HasValue)
 			{
-				long valueOrDefault2 = adaptiveMode.GetValueOrDefault();
-				if (valueOrDefault2 >= 0 && valueOrDefault2 <= 255)
+				long startResistance = adaptiveMode.GetValueOrDefault();
+				if (startResistance >= 0 && startResistance <= 255)
 				{
 					return true;
 				}
@@ -520,8 +520,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
 			adaptiveMode = triggerJSON.AdaptiveEndResistance;
 			if (adaptiveMode.HasValue)
 			{
-				long valueOrDefault3 = adaptiveMode.GetValueOrDefault();
-				if (valueOrDefault3 >= 0 && valueOrDefault3 <= 255)
+				long endResistance = adaptiveMode.GetValueOrDefault();
+				if (endResistance >= 0 && endResistance <= 255)
 				{
 					return true;
 				}
@@ -529,8 +529,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
 			adaptiveMode = triggerJSON.AdaptiveForce;
 			if (adaptiveMode.HasValue)
 			{
-				long valueOrDefault4 = adaptiveMode.GetValueOrDefault();
-				if (valueOrDefault4 >= 0 && valueOrDefault4 <= 255)
+				long force = adaptiveMode.GetValueOrDefault();
+				if (force >= 0 && force <= 255)
 				{
 					return true;
 				}
@@ -538,8 +538,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
 			adaptiveMode = triggerJSON.AdaptiveStrength;
 			if (adaptiveMode.HasValue)
 			{
-				long valueOrDefault5 = adaptiveMode.GetValueOrDefault();
-				if (valueOrDefault5 >= 0 && valueOrDefault5 <= 255)
+				long strength = adaptiveMode.GetValueOrDefault();
+				if (strength >= 0 && strength <= 255)
 				{
 					return true;
 				}
@@ -547,8 +547,8 @@ namespace reWASDCommon.Infrastructure.JSONModel
 			adaptiveMode = triggerJSON.AdaptiveFrequency;
 			if (adaptiveMode.HasValue)
 			{
-				long valueOrDefault6 = adaptiveMode.GetValueOrDefault();
-				if (valueOrDefault6 >= 0 && valueOrDefault6 <= 255)
+				long frequency = adaptiveMode.GetValueOrDefault();
+				if (frequency >= 0 && frequency <= 255)
 				{
 					return true;
 				}
@@ -582,12 +582,12 @@ namespace reWASDCommon.Infrastructure.JSONModel
 			long? adaptiveMode = triggerJSON.AdaptiveMode;
 			if (adaptiveMode.HasValue)
 			{
-				long valueOrDefault = adaptiveMode.GetValueOrDefault();
+				long mode = adaptiveMode.GetValueOrDefault();
 				// Each adaptive byte field keeps its current value unless the JSON holds 0 to 255,
 				// for example 300 is ignored.
-				if (valueOrDefault >= 0 && valueOrDefault <= 255)
+				if (mode >= 0 && mode <= 255)
 				{
-					trigger.Mode = (byte)valueOrDefault;
+					trigger.Mode = (byte)mode;
 				}
 			}
 			// IsCustom is cleared whenever the read gets this far, even if no numeric field
@@ -596,46 +596,46 @@ namespace reWASDCommon.Infrastructure.JSONModel
 			adaptiveMode = triggerJSON.AdaptiveStartResistance;
 			if (adaptiveMode.HasValue)
 			{
-				long valueOrDefault2 = adaptiveMode.GetValueOrDefault();
-				if (valueOrDefault2 >= 0 && valueOrDefault2 <= 255)
+				long startResistance = adaptiveMode.GetValueOrDefault();
+				if (startResistance >= 0 && startResistance <= 255)
 				{
-					trigger.StartResistance = (byte)valueOrDefault2;
+					trigger.StartResistance = (byte)startResistance;
 				}
 			}
 			adaptiveMode = triggerJSON.AdaptiveEndResistance;
 			if (adaptiveMode.HasValue)
 			{
-				long valueOrDefault3 = adaptiveMode.GetValueOrDefault();
-				if (valueOrDefault3 >= 0 && valueOrDefault3 <= 255)
+				long endResistance = adaptiveMode.GetValueOrDefault();
+				if (endResistance >= 0 && endResistance <= 255)
 				{
-					trigger.EndResistance = (byte)valueOrDefault3;
+					trigger.EndResistance = (byte)endResistance;
 				}
 			}
 			adaptiveMode = triggerJSON.AdaptiveForce;
 			if (adaptiveMode.HasValue)
 			{
-				long valueOrDefault4 = adaptiveMode.GetValueOrDefault();
-				if (valueOrDefault4 >= 0 && valueOrDefault4 <= 255)
+				long force = adaptiveMode.GetValueOrDefault();
+				if (force >= 0 && force <= 255)
 				{
-					trigger.Force = (byte)valueOrDefault4;
+					trigger.Force = (byte)force;
 				}
 			}
 			adaptiveMode = triggerJSON.AdaptiveStrength;
 			if (adaptiveMode.HasValue)
 			{
-				long valueOrDefault5 = adaptiveMode.GetValueOrDefault();
-				if (valueOrDefault5 >= 0 && valueOrDefault5 <= 255)
+				long strength = adaptiveMode.GetValueOrDefault();
+				if (strength >= 0 && strength <= 255)
 				{
-					trigger.Strength = (byte)valueOrDefault5;
+					trigger.Strength = (byte)strength;
 				}
 			}
 			adaptiveMode = triggerJSON.AdaptiveFrequency;
 			if (adaptiveMode.HasValue)
 			{
-				long valueOrDefault6 = adaptiveMode.GetValueOrDefault();
-				if (valueOrDefault6 >= 0 && valueOrDefault6 <= 255)
+				long frequency = adaptiveMode.GetValueOrDefault();
+				if (frequency >= 0 && frequency <= 255)
 				{
-					trigger.Frequency = (byte)valueOrDefault6;
+					trigger.Frequency = (byte)frequency;
 				}
 			}
 		}
