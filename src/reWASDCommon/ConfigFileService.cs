@@ -137,7 +137,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
                         // backup, so the next migration can delete it.
                         File.SetAttributes(configFileName + ".bak", FileAttributes.Normal);
 
-                        var newRegCfg = (Path.GetDirectoryName(configFileName) is { Length: > 0 } directory ? directory + "\\" : "") +
+                        var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
                         // The write's own result and out exception are discarded here; only
                         // exceptions it throws reach the catch below.
@@ -162,7 +162,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
                         File.Move(configFileName, configFileName + ".bak");
                         File.SetAttributes(configFileName + ".bak", FileAttributes.Normal);
 
-                        var newRegCfg = (Path.GetDirectoryName(configFileName) is { Length: > 0 } directory ? directory + "\\" : "") +
+                        var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
                         configJson.WriteBindingsToFile(newRegCfg, configData, out _);
                     }
@@ -183,7 +183,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
                         File.Move(configFileName, configFileName + ".bak");
                         File.SetAttributes(configFileName + ".bak", FileAttributes.Normal);
 
-                        var newRegCfg = (Path.GetDirectoryName(configFileName) is { Length: > 0 } directory ? directory + "\\" : "") +
+                        var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
                         configJson.WriteBindingsToFile(newRegCfg, configData, out _);
                     }
@@ -204,7 +204,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
                         File.Move(configFileName, configFileName + ".bak");
                         File.SetAttributes(configFileName + ".bak", FileAttributes.Normal);
 
-                        var newRegCfg = (Path.GetDirectoryName(configFileName) is { Length: > 0 } directory ? directory + "\\" : "") +
+                        var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
                         configJson.WriteBindingsToFile(newRegCfg, configData, out _);
                     }
@@ -225,7 +225,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
                         File.Move(configFileName, configFileName + ".bak");
                         File.SetAttributes(configFileName + ".bak", FileAttributes.Normal);
 
-                        var newRegCfg = (Path.GetDirectoryName(configFileName) is { Length: > 0 } directory ? directory + "\\" : "") +
+                        var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
                         configJson.WriteBindingsToFile(newRegCfg, configData, out _);
                     }
@@ -256,7 +256,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
     /// </summary>
     public bool SaveConfigFile(string configFileName, ConfigData configData, out Exception exception)
     {
-        var fileName = (Path.GetDirectoryName(configFileName) is { Length: > 0 } directory ? directory + "\\" : "") + Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
+        var fileName = FolderPrefix(configFileName) + Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
 
         var configJson = new Infrastructure.JSONModel.ConfigJSON_3_0();
 
@@ -267,6 +267,13 @@ public class ConfigFileService : Interfaces.IConfigFileService
 
         return result;
     }
+
+    /// <summary>
+    /// The folder of a file with a trailing backslash, or an empty string for a bare file name,
+    /// so a name joined to it stays in the current folder.
+    /// </summary>
+    private static string FolderPrefix(string fileName) =>
+        Path.GetDirectoryName(fileName) is { Length: > 0 } directory ? directory + "\\" : "";
 
     /// <summary>
     /// Reads the default profile from a manifest resource of the executing assembly; a missing
