@@ -71,11 +71,12 @@ namespace reWASDCommon
             catch (Exception ex)
             {
                 Tracer.TraceException(ex, "InstallServices");
+                rez.Add(-1);
             }
 
             RunningTasksCounter--;
-            // Returns the first non-zero exit code, or 0 when all succeeded, nothing needed
-            // installing, or an exception left the list empty.
+            // Returns the first non-zero exit code, or 0 when all succeeded or nothing needed
+            // installing; an exception counts as -1.
             return rez.FirstOrDefault(i => i != 0);
         }
 

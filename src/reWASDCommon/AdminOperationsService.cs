@@ -88,11 +88,12 @@ public class AdminOperationsService : BaseInterProcessCommunicationServiceWCF, I
         catch (Exception ex)
         {
             Tracer.TraceException(ex, nameof(InstallServices));
+            services.Add(-1);
         }
 
         RunningTasksCounter--;
-        // First nonzero exit code, or 0 when all succeeded, nothing needed installing, or an
-        // exception ended the loop before any nonzero code was recorded.
+        // First nonzero exit code, or 0 when all succeeded or nothing needed installing; an
+        // exception counts as -1.
         return services.FirstOrDefault(i => i != 0);
     }
 

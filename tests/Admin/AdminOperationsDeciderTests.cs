@@ -40,9 +40,9 @@ namespace Tests.Admin
             var container = new Container(new InProcessDecider());
             AdminOperationsDecider decider = container.AdminOperationsDecider;
 
-            // No service can be listed on this machine: InstallServices traces the error and, with
-            // no installer exit code recorded, answers 0.
-            Assert.Equal(0, decider.InstallServices());
+            // No service can be listed on this machine: InstallServices traces the error and
+            // answers -1, not the 0 of a success.
+            Assert.Equal(-1, decider.InstallServices());
             // StopSystemServices lets the same error out; the decider turns it into -1.
             Assert.Equal(-1, decider.StopSystemServices());
             Assert.False(container.StartServices());
