@@ -16,9 +16,9 @@ public static class REWASD_CONTROLLER_STATE_Extensions
         // is left zero.
         var rez = new byte[128];
         byte[] partArray;
-        // Types 0x80000000-0x80000003 select keyboard, mouse or consumer; every other type is a
-        // gamepad.
-        if (type != 0x80000000u && type != 0x80000001u && type != 0x80000002u && type != 0x80000003u)
+        // Types 0x80000000-0x80000003, 0x0FFFFFFD and 0x0FFFFFFE select keyboard, mouse or
+        // consumer; every other type is a gamepad.
+        if (type != 0x80000000u && type != 0x80000001u && type != 0x80000002u && type != 0x80000003u && type != 0x0FFFFFFDu && type != 0x0FFFFFFEu)
         {
             partArray = XBUtils.ObjectToByteArray(instance.Gamepad);
         }
@@ -26,7 +26,7 @@ public static class REWASD_CONTROLLER_STATE_Extensions
         {
             partArray = XBUtils.ObjectToByteArray(instance.Consumer);
         }
-        else if (type == 0x80000001u)
+        else if (type == 0x80000001u || type == 0x0FFFFFFEu)
         {
             partArray = XBUtils.ObjectToByteArray(instance.Mouse);
         }
