@@ -48,9 +48,10 @@ namespace reWASDCommon.MacroCompilers
     { 
         /// <summary>
         /// Both out flags start false. shouldCancelApply becomes true only when a dialog was queued
-        /// that must be answered before applying. shouldReloadConfig becomes true only after
-        /// configData was changed and written back to configPath. A non-null enableRemapBundle
-        /// marks an enable-remap call, and only such calls queue dialogs.
+        /// that must be answered before applying, or when the answer to the Cancel/Fix dialog was
+        /// Cancel. shouldReloadConfig becomes true only after configData was changed and written
+        /// back to configPath. A non-null enableRemapBundle marks an enable-remap call, and only
+        /// such calls queue dialogs.
         /// </summary>
         public static void TryShowUnmappedMouseWarning(string configPath, ConfigData configData, LicenseData licenseData, out bool shouldCancelApply, out bool shouldReloadConfig, EnableRemapBundle enableRemapBundle = null, EnableRemapResponse enableRemapResponse = null)
         {
@@ -295,7 +296,8 @@ namespace reWASDCommon.MacroCompilers
                     // With confirmation enabled on an enable-remap call, a bundle holding neither
                     // CancelApply nor FixUnmappedMouse queues a Cancel/Fix dialog and returns
                     // without changes. A bundle with FixUnmappedMouse and no CancelApply falls
-                    // through to the fix. Calls without a bundle fix directly.
+                    // through to the fix, and one with CancelApply and no FixUnmappedMouse
+                    // cancels the apply without changes. Calls without a bundle fix directly.
                     if (RegistryHelper.GetBool(RegistryHelper.CONFIRMATION_REG_PATH, "ConfirmAskwhetherToFixConfigWithUnmappedMouse", true))
                     {
                         if (isEnableRemapCall)
@@ -335,6 +337,11 @@ namespace reWASDCommon.MacroCompilers
                             }
                             else if (enableRemapBundle.UserActions.Exists(x => x == EnableRemapButtonAction.FixUnmappedMouse))
                             {
+                                return;
+                            }
+                            else
+                            {
+                                shouldCancelApply = true;
                                 return;
                             }
                         }
