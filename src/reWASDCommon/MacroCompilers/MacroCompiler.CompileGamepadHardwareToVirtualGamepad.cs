@@ -287,14 +287,14 @@ namespace reWASDCommon.MacroCompilers
                             }
                         }
                         // Only destinations the virtual gamepad can show as a digital button lose
-                        // their hardware remap entry. The remap flag is raised only when the
-                        // button is really converted, so a suppressed conversion leaves the flag
-                        // as it was.
+                        // their hardware remap entry, and only when the button is really
+                        // converted, with the remap flag raised. A suppressed conversion leaves
+                        // the entry and the flag as they were.
                         if (IsVirtualGamepadDigitalButtonValid(destGamepadButton.Button, 1u))
                         {
-                            remap[(int)controllerIndex, modeIndex].Gamepad.Buttons[i] = 0;
                             if (!doNotConvertOnCompile)
                             {
+                                remap[(int)controllerIndex, modeIndex].Gamepad.Buttons[i] = 0;
                                 SetRemapFlagButtons(ref remap[(int)controllerIndex, modeIndex].Gamepad.Flags);
                             }
                         }

@@ -305,12 +305,12 @@ public static partial class MacroCompiler
                         // For all other gamepad conventional buttons (new item instead of legacy button)
                         else if (IsVirtualGamepadDigitalButtonValid(destGamepadButton.Button, 1))
                         {
-                            // The hardware remap is always cleared for a destination the virtual
-                            // gamepad can express. The Buttons flag is raised only when the button
-                            // really moves to the virtual path.
-                            remap[controllerIndex, modeIndex].Gamepad.Buttons[i] = 0;
+                            // The hardware remap of a destination the virtual gamepad can express
+                            // is cleared, and the Buttons flag raised, only when the button really
+                            // moves to the virtual path; otherwise the remap stays in hardware.
                             if (!doNotConvertToVirtual)
                             {
+                                remap[controllerIndex, modeIndex].Gamepad.Buttons[i] = 0;
                                 SetRemapFlagButtons(ref remap[controllerIndex, modeIndex].Gamepad.Flags);
                             }
                         }
