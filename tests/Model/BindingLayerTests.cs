@@ -79,6 +79,22 @@ namespace Tests.Model
         }
 
         [Fact]
+        public void ProfileLayerAddedBeforeTheRadialMenuTakesItsNumberAndTheRadialMenuMovesUp()
+        {
+            var config = new ConfigData();
+            var main = new MainXBBindingCollection();
+            config.Add(new SubConfigData(config, main, ControllerFamily.Gamepad, 0));
+            config.AddShift();
+            config.AddShift(ShiftType.Overlay);
+
+            config.AddShift();
+
+            Assert.Equal(2, config.GetShiftMaskBindingCollection(2).ShiftModificatorNum);
+            Assert.Equal(3, config.GetShiftMaskBindingCollection(3).ShiftModificatorNum);
+            Assert.True(config.GetShiftMaskBindingCollection(3).LayerBindingCollection.IsRadialMenuCollection);
+        }
+
+        [Fact]
         public void ShiftLayerBindingInheritsOnlyWhileItHasNothingOfItsOwn()
         {
             var main = NewMainLayer(1);

@@ -275,15 +275,16 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel
 
         /// <summary>
         /// With index -1 the item is appended; otherwise it is inserted at index. The mask
-        /// collection and device settings are numbered by the count before the insert, while the
-        /// LED settings use the final position.
+        /// collection, device settings and LED settings are numbered by the final position, and
+        /// the masks and LED settings of the layers after an insert move up by one.
         /// </summary>
         private void AddAdditionalDataItem(int index = -1)
         {
+            var idx = (index == -1 ? AdditionalData.Count : index);
             var additionalData = new AdditionalDataItem()
             {
-                MaskBindingCollection = new MaskItemCollection(this, AdditionalData.Count),
-                VirtualDeviceSettings = AdditionalData.Count == 0 ? new VirtualDeviceSettings(0, null) : new VirtualDeviceSettings(AdditionalData.Count, AdditionalData.FirstOrDefault().VirtualDeviceSettings)
+                MaskBindingCollection = new MaskItemCollection(this, idx),
+                VirtualDeviceSettings = AdditionalData.Count == 0 ? new VirtualDeviceSettings(0, null) : new VirtualDeviceSettings(idx, AdditionalData.FirstOrDefault().VirtualDeviceSettings)
             };
 
            
@@ -292,7 +293,6 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel
                 IsChanged = true;
             };
         
-            var idx = (index == -1 ? AdditionalData.Count : index);
             var ledSettings = new LEDSettingsPerCollection(idx, ILEDSettingsPerCollectionContainerExtensions.GetDefaultColor(idx, LEDSupportedDevice.DeviceIndependant), LEDSupportedDevice.DeviceIndependant, false);
             
             ledSettings.OnSettingsChanged += (object sender, EventArgs args) =>
@@ -315,6 +315,7 @@ namespace XBEliteWPF.Infrastructure.KeyBindingsModel
                 {
                     var additionalDataValue = AdditionalData[i];
                     additionalDataValue.LEDSettings.ShiftIndex = i;
+                    additionalDataValue.MaskBindingCollection.ShiftModificatorNum = i;
                 }
             }
         }
