@@ -72,5 +72,30 @@ namespace Tests.Adapters
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void SavingTwiceWithOneWriterWritesEachRecordOnce()
+        {
+            var gimx = new ExternalDevice { DeviceType = ExternalDeviceType.GIMX, SerialPort = "COM3" };
+            var saved = new RelationsFile();
+            new ExternalDeviceRelationsCollection { new ExternalDeviceRelation("654", null, "Game", "Config", gimx, null, null) }.CopyToModel(saved);
+
+            string folder = DSUtils.GetTemporaryDirectory();
+            string file = Path.Combine(folder, "relations.json");
+            try
+            {
+                var writer = new XBEliteWPF.Infrastructure.ExternalDeviceRelationsModel.ExternalDeviceRelationsJSON_1_0();
+                Assert.True(writer.SaveRelationsToFile(file, saved));
+                Assert.True(writer.SaveRelationsToFile(file, saved));
+
+                var read = new RelationsFile();
+                Assert.True(read.Deserialize(file));
+                Assert.Single(read);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }

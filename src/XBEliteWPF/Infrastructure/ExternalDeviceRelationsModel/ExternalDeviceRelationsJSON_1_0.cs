@@ -26,9 +26,9 @@ using XBEliteWPF.Utils.XBUtilModel;
 namespace XBEliteWPF.Infrastructure.ExternalDeviceRelationsModel
 {
     /// <summary>
-    /// Keeps one root JSON object per instance. Saves append adapter and relation records to that
-    /// object's lists, and nothing here clears them, so records from an earlier save on the same
-    /// instance remain in the lists.
+    /// Keeps one root JSON object per instance. Each save empties that object's adapter and
+    /// relation lists before filling them, so records from an earlier save on the same instance
+    /// are not written again.
     /// </summary>
     public class ExternalDeviceRelationsJSON_1_0
     {
@@ -238,6 +238,9 @@ namespace XBEliteWPF.Infrastructure.ExternalDeviceRelationsModel
                     debugOnly: false);
                 return false;
             }
+
+            jsonExternalAdapters.Clear();
+            jsonRelations.Clear();
 
             // The schema version is fixed at 1.0 for this format. The app version is the three
             // version fields joined by dots, so major 6, minor 2 and patch 1 give "6.2.1".
