@@ -255,6 +255,8 @@ namespace XBEliteWPF.Infrastructure.ExternalDeviceRelationsModel
                 Tracer.TraceWrite("ExternalDeviceRelationsJSON_1.0_write: jsonRelations object is NULL (error, skip saving relation file)", false);
                 return false;
             }
+            adapters.Clear();
+            relations.Clear();
             json.SchemaVersion = 1.0;
             json.AppVersion = "6.2.1";
             var adaptersDict = new Dictionary<int, string>();
