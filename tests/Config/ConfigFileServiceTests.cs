@@ -156,6 +156,16 @@ namespace Tests.Config
         }
 
         [Fact]
+        public void ProfileThatCannotBeOpenedIsNotSaved()
+        {
+            // Its folder does not exist, so the file cannot be opened.
+            string inMissingFolder = Path.Combine(_dir, "missing", "sub", "Game.xml");
+
+            Assert.False(new ConfigFileService().SaveConfigFile(inMissingFolder, XBUtils.CreateConfigData(false), out var exception));
+            Assert.IsType<IOException>(exception);
+        }
+
+        [Fact]
         public void CurveEndingOnARepeatedPointIsSavedWithThreePoints()
         {
             // Each axis repeats its third point as the fourth; the vertical axis ends elsewhere

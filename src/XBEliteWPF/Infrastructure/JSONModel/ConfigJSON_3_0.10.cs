@@ -11,14 +11,18 @@ namespace XBEliteWPF.Infrastructure.JSONModel
     {
         /// <summary>
         /// Wraps the throwing overload so callers get a success flag; on failure the caught
-        /// exception is handed back through the out parameter and false is returned.
+        /// exception is handed back through the out parameter and false is returned. The file is
+        /// written before SaveToFile's first await, so a failed open or write has already faulted
+        /// its task here; the access change that follows goes on without being waited for.
         /// </summary>
         private bool SaveToFile(string fileName, string jsonString, out Exception exception)
         {
             exception = null;
             try
             {
-                this.SaveToFile(fileName, jsonString);
+                var saving = this.SaveToFile(fileName, jsonString);
+                if (saving.IsFaulted)
+                    saving.GetAwaiter().GetResult();
                 return true;
             }
             catch (Exception exception2)

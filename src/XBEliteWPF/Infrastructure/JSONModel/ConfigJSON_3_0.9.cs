@@ -733,7 +733,7 @@ namespace XBEliteWPF.Infrastructure.JSONModel
         /// </summary>
         /// <param name="fileName">Output file name</param>
         /// <param name="jsonString">String to save</param>
-        private async void SaveToFile(string fileName, string jsonString)
+        private async Task SaveToFile(string fileName, string jsonString)
         {
             StreamWriter streamWriter = null;
             FileStream file = null;
@@ -741,12 +741,12 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             try
             {
                 // The file is opened with exclusive write access. Opening is retried with the
-                // given count and delay, and a null result ends the save silently.
+                // given count and delay, and a null result fails the save.
                 file = DSUtils.WaitForFile(fileName, FileMode.Create, FileAccess.Write, FileShare.None, 50, 100);
 
                 if (file == null)
                 {
-                    return;
+                    throw new IOException($"{fileName} cannot be opened for writing");
                 }
 
                 streamWriter = new StreamWriter(file);
@@ -763,9 +763,10 @@ namespace XBEliteWPF.Infrastructure.JSONModel
             }
             catch (Exception exception)
             {
-                // Any exception during writing or granting access is traced and never propagated
-                // to the caller.
+                // Any exception during writing or granting access is traced and thrown on, so it
+                // faults the returned task.
                 Tracer.TraceException(exception, "SaveToFile");
+                throw;
             }
             finally
             {

@@ -17,14 +17,18 @@ namespace reWASDCommon.Infrastructure.JSONModel
     {
         /// <summary>
         /// Any exception from the save is returned through exception, with false, instead of
-        /// propagating.
+        /// propagating. The file is written before SaveToFile's first await, so a failed open or
+        /// write has already faulted its task here; the access change that follows goes on
+        /// without being waited for.
         /// </summary>
         private bool SaveToFile(string fileName, string jsonString, out Exception exception)
         {
             exception = null;
             try
             {
-                SaveToFile(fileName, jsonString);
+                var saving = SaveToFile(fileName, jsonString);
+                if (saving.IsFaulted)
+                    saving.GetAwaiter().GetResult();
                 return true;
             }
             catch (Exception e)

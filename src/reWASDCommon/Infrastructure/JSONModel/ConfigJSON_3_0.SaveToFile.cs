@@ -13,7 +13,7 @@ namespace reWASDCommon.Infrastructure.JSONModel
 {
     public partial class ConfigJSON_3_0
     {
-        private static async void SaveToFile(string fileName, string jsonString)
+        private static async Task SaveToFile(string fileName, string jsonString)
         {
             StreamWriter streamWriter = null;
             FileStream fileStream = null;
@@ -23,10 +23,10 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 {
                     fileStream = DSUtils.WaitForFile(fileName, FileMode.Create, FileAccess.Write, FileShare.None, 50, 100);
                     // If the file cannot be opened, nothing is written and no access change is
-                    // requested.
+                    // requested; the save fails.
                     if (fileStream == null)
                     {
-                        return;
+                        throw new IOException($"{fileName} cannot be opened for writing");
                     }
                     streamWriter = new StreamWriter(fileStream);
                     streamWriter.WriteLine(jsonString);
@@ -39,8 +39,9 @@ namespace reWASDCommon.Infrastructure.JSONModel
                 }
                 catch (Exception ex)
                 {
-                    // Failures are only traced, so the caller sees no error.
+                    // Failures are traced and thrown on, so they fault the returned task.
                     Tracer.TraceException(ex, "SaveToFile");
+                    throw;
                 }
             }
             finally
