@@ -24,7 +24,8 @@ public class ConfigFileService : Interfaces.IConfigFileService
     /// <summary>
     /// Returns true when the file was read or needed no reading; someButtonsMapped comes straight
     /// from the reader and only says whether any binding was found. A missing file or an exception
-    /// from a reader returns false, and configData is then the empty object made on entry.
+    /// from a reader returns false, and configData is then the empty object made on entry. A failed
+    /// JSON rewrite of an XML profile also returns false, with configData as read.
     /// </summary>
     public bool ParseConfigFile(string configFileName, out ConfigData configData, out bool someButtonsMapped, bool verbose = true, JsonInfo jsonInfo = null)
     {
@@ -131,7 +132,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
                         // The original is moved aside before the JSON write because the new file
                         // normally has the same path: Game.rewasd becomes Game.rewasd.bak and the
                         // JSON is written back to Game.rewasd in the same folder. If the write
-                        // then fails, the backup still holds the XML.
+                        // then fails, the backup is moved back to Game.rewasd.
                         File.Move(configFileName, configFileName + ".bak");
                         // Resetting the attributes to Normal clears flags such as read-only on the
                         // backup, so the next migration can delete it.
@@ -139,9 +140,13 @@ public class ConfigFileService : Interfaces.IConfigFileService
 
                         var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
-                        // The write's own result and out exception are discarded here; only
-                        // exceptions it throws reach the catch below.
-                        configJson.WriteBindingsToFile(newRegCfg, configData, out _);
+                        // A failed write moves the original back under its name and reaches the
+                        // catch below with the write's exception.
+                        if (!configJson.WriteBindingsToFile(newRegCfg, configData, out var writeException))
+                        {
+                            File.Move(configFileName + ".bak", configFileName, true);
+                            throw writeException ?? new IOException($"{newRegCfg} was not written");
+                        }
                     }
                     catch (Exception e)
                     {
@@ -164,7 +169,11 @@ public class ConfigFileService : Interfaces.IConfigFileService
 
                         var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
-                        configJson.WriteBindingsToFile(newRegCfg, configData, out _);
+                        if (!configJson.WriteBindingsToFile(newRegCfg, configData, out var writeException))
+                        {
+                            File.Move(configFileName + ".bak", configFileName, true);
+                            throw writeException ?? new IOException($"{newRegCfg} was not written");
+                        }
                     }
                     catch (Exception e)
                     {
@@ -185,7 +194,11 @@ public class ConfigFileService : Interfaces.IConfigFileService
 
                         var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
-                        configJson.WriteBindingsToFile(newRegCfg, configData, out _);
+                        if (!configJson.WriteBindingsToFile(newRegCfg, configData, out var writeException))
+                        {
+                            File.Move(configFileName + ".bak", configFileName, true);
+                            throw writeException ?? new IOException($"{newRegCfg} was not written");
+                        }
                     }
                     catch (Exception e)
                     {
@@ -206,7 +219,11 @@ public class ConfigFileService : Interfaces.IConfigFileService
 
                         var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
-                        configJson.WriteBindingsToFile(newRegCfg, configData, out _);
+                        if (!configJson.WriteBindingsToFile(newRegCfg, configData, out var writeException))
+                        {
+                            File.Move(configFileName + ".bak", configFileName, true);
+                            throw writeException ?? new IOException($"{newRegCfg} was not written");
+                        }
                     }
                     catch (Exception e)
                     {
@@ -227,7 +244,11 @@ public class ConfigFileService : Interfaces.IConfigFileService
 
                         var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
-                        configJson.WriteBindingsToFile(newRegCfg, configData, out _);
+                        if (!configJson.WriteBindingsToFile(newRegCfg, configData, out var writeException))
+                        {
+                            File.Move(configFileName + ".bak", configFileName, true);
+                            throw writeException ?? new IOException($"{newRegCfg} was not written");
+                        }
                     }
                     catch (Exception e)
                     {
