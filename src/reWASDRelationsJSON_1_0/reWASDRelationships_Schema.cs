@@ -281,6 +281,8 @@ namespace reWASDRelationsJSON_1_0
                 serializer.Serialize(writer, MinMaxText);
                 return;
             }
+            // An empty string is written as "", which ReadJson reads back as "".
+            serializer.Serialize(writer, "");
         }
 
         /// <summary>

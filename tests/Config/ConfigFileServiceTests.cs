@@ -114,6 +114,19 @@ namespace Tests.Config
             }
         }
 
+        [Fact]
+        public void EmptyNameInTheRelationsFileIsWrittenAsAnEmptyString()
+        {
+            var relations = new reWASDRelationsJSON_1_0.reWASDRelationsJson
+            {
+                SchemaVersion = 1.0,
+                Relations = new() { new reWASDRelationsJSON_1_0.Relation { ControllerId = "1", ControllerDescription = "", AppName = "Game", ConfigName = "" } },
+            };
+
+            var back = reWASDRelationsJSON_1_0.reWASDRelationsJson.FromJson(reWASDRelationsJSON_1_0.Serialize.ToJson(relations)).Relations[0];
+            Assert.Equal(("1", "", "Game", ""), (back.ControllerId, back.ControllerDescription, back.AppName, back.ConfigName));
+        }
+
     }
 
     // Writing a profile or the relations file asks the mapping service to open the file to every
