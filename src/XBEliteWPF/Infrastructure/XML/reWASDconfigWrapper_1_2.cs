@@ -842,7 +842,7 @@ namespace XBEliteWPF.Infrastructure.XML
                     new JALRALIA_GAMEPAD_STICK_DEFLECTION_NPROPCHANGE(GetStickDeflection(nodeLeftStick));
                 // A first point with travel but no output value is read as a deadzone. For
                 // example, travel 3000 with value 0 sets XLow to 3000 and a hardware deadzone. The
-                // later thresholds step assigns XLow again in ReadBindingsFromFile.
+                // later thresholds step in ReadBindingsFromFile leaves this XLow as it is.
                 if (stickDeflectionPropChange.HorizontalPoint[0].TravelDistance != 0 && stickDeflectionPropChange.HorizontalPoint[0].NewValue == 0) {
                     bindings.LeftStickDirectionalGroup.XLow = Convert.ToUInt16(stickDeflectionPropChange.HorizontalPoint[0].TravelDistance);
                     bindings.LeftStickDirectionalGroup.IsHardwareDeadzone = true;
@@ -1659,7 +1659,9 @@ namespace XBEliteWPF.Infrastructure.XML
             XBUtils.ConvertTriggerThresholdsToNewRange(ref thresholds);
 
             // Left
-            bindings.LeftStickDirectionalGroup.XLow = thresholds[0];
+            // A hardware deadzone read from the stick curve keeps its travel in XLow.
+            if (!bindings.LeftStickDirectionalGroup.IsHardwareDeadzone)
+                bindings.LeftStickDirectionalGroup.XLow = thresholds[0];
             bindings.LeftStickDirectionalGroup.XMed = thresholds[1];
             bindings.LeftStickDirectionalGroup.XHigh = thresholds[2];
             bindings.LeftStickDirectionalGroup.YLow = thresholds[12];
@@ -1667,7 +1669,8 @@ namespace XBEliteWPF.Infrastructure.XML
             bindings.LeftStickDirectionalGroup.YHigh = thresholds[14];
 
             // Right
-            bindings.RightStickDirectionalGroup.XLow = thresholds[3];
+            if (!bindings.RightStickDirectionalGroup.IsHardwareDeadzone)
+                bindings.RightStickDirectionalGroup.XLow = thresholds[3];
             bindings.RightStickDirectionalGroup.XMed = thresholds[4];
             bindings.RightStickDirectionalGroup.XHigh = thresholds[5];
             bindings.RightStickDirectionalGroup.YLow = thresholds[15];

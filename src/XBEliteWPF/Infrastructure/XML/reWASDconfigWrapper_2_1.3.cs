@@ -974,14 +974,17 @@ namespace XBEliteWPF.Infrastructure.XML
             // from the same array.
             Utils.XBUtilModel.XBUtils.ConvertTriggerThresholdsToNewRange(ref tholds);
 
-            bindings.LeftStickDirectionalGroup.XLow = tholds[0];
+            // A hardware deadzone read from the stick curve keeps its travel in XLow.
+            if (!bindings.LeftStickDirectionalGroup.IsHardwareDeadzone)
+                bindings.LeftStickDirectionalGroup.XLow = tholds[0];
             bindings.LeftStickDirectionalGroup.XMed = tholds[1];
             bindings.LeftStickDirectionalGroup.XHigh = tholds[2];
             bindings.LeftStickDirectionalGroup.YLow = tholds[12 + 0];
             bindings.LeftStickDirectionalGroup.YMed = tholds[12 + 1];
             bindings.LeftStickDirectionalGroup.YHigh = tholds[12 + 2];
 
-            bindings.RightStickDirectionalGroup.XLow = tholds[3];
+            if (!bindings.RightStickDirectionalGroup.IsHardwareDeadzone)
+                bindings.RightStickDirectionalGroup.XLow = tholds[3];
             bindings.RightStickDirectionalGroup.XMed = tholds[4];
             bindings.RightStickDirectionalGroup.XHigh = tholds[5];
             bindings.RightStickDirectionalGroup.YLow = tholds[12 + 3];

@@ -1263,7 +1263,7 @@ namespace reWASDCommon.Infrastructure.XML
 
                 // A first point with nonzero travel but zero output is read as a hardware dead
                 // zone, and its travel becomes XLow. The thresholds written at the end of
-                // ReadBindingsFromFile overwrite this XLow.
+                // ReadBindingsFromFile leave this XLow as it is.
                 if (leftStickDeflection.HorizontalPoint[0].TravelDistance != 0 && leftStickDeflection.HorizontalPoint[0].NewValue == 0)
                 {
                     bindings.LeftStickDirectionalGroup.XLow = Convert.ToUInt16(leftStickDeflection.HorizontalPoint[0].TravelDistance);
@@ -2318,14 +2318,17 @@ bindings.RightStickDirectionalGroup.YSensitivity = 13573;
             // LeftTrigger.Low and RightTrigger.Low. Only the low trigger thresholds are applied.
             XBUtils.ConvertTriggerThresholdsToNewRange(ref thresholds);
 
-            bindings.LeftStickDirectionalGroup.XLow = thresholds[0];
+            // A hardware deadzone read from the stick curve keeps its travel in XLow.
+            if (!bindings.LeftStickDirectionalGroup.IsHardwareDeadzone)
+                bindings.LeftStickDirectionalGroup.XLow = thresholds[0];
             bindings.LeftStickDirectionalGroup.XMed = thresholds[1];
             bindings.LeftStickDirectionalGroup.XHigh = thresholds[2];
             bindings.LeftStickDirectionalGroup.YLow = thresholds[12];
             bindings.LeftStickDirectionalGroup.YMed = thresholds[13];
             bindings.LeftStickDirectionalGroup.YHigh = thresholds[14];
 
-            bindings.RightStickDirectionalGroup.XLow = thresholds[3];
+            if (!bindings.RightStickDirectionalGroup.IsHardwareDeadzone)
+                bindings.RightStickDirectionalGroup.XLow = thresholds[3];
             bindings.RightStickDirectionalGroup.XMed = thresholds[4];
             bindings.RightStickDirectionalGroup.XHigh = thresholds[5];
             bindings.RightStickDirectionalGroup.YLow = thresholds[15];

@@ -2556,13 +2556,16 @@ namespace reWASDCommon.Infrastructure.XML
             // have been converted to the new range. XMed, XHigh and the other stick zones come
             // from the same array.
             XBUtils.ConvertTriggerThresholdsToNewRange( ref zoneThresholds );
-            bindings.LeftStickDirectionalGroup.XLow = zoneThresholds[0];
+            // A hardware deadzone read from the stick curve keeps its travel in XLow.
+            if ( !bindings.LeftStickDirectionalGroup.IsHardwareDeadzone )
+                bindings.LeftStickDirectionalGroup.XLow = zoneThresholds[0];
             bindings.LeftStickDirectionalGroup.XMed = zoneThresholds[1];
             bindings.LeftStickDirectionalGroup.XHigh = zoneThresholds[2];
             bindings.LeftStickDirectionalGroup.YLow = zoneThresholds[12];
             bindings.LeftStickDirectionalGroup.YMed = zoneThresholds[13];
             bindings.LeftStickDirectionalGroup.YHigh = zoneThresholds[14];
-            bindings.RightStickDirectionalGroup.XLow = zoneThresholds[3];
+            if ( !bindings.RightStickDirectionalGroup.IsHardwareDeadzone )
+                bindings.RightStickDirectionalGroup.XLow = zoneThresholds[3];
             bindings.RightStickDirectionalGroup.XMed = zoneThresholds[4];
             bindings.RightStickDirectionalGroup.XHigh = zoneThresholds[5];
             bindings.RightStickDirectionalGroup.YLow = zoneThresholds[15];

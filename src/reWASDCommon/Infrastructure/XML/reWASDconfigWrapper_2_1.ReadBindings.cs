@@ -937,14 +937,17 @@ namespace reWASDCommon.Infrastructure.XML
             XBUtils.ConvertTriggerThresholdsToNewRange(ref thresholds);
 
             // Apply mapReWASD thresholds to current stick zones
-            bindings.LeftStickDirectionalGroup.XLow = thresholds[0];
+            // A hardware deadzone read from the stick curve keeps its travel in XLow.
+            if (!bindings.LeftStickDirectionalGroup.IsHardwareDeadzone)
+                bindings.LeftStickDirectionalGroup.XLow = thresholds[0];
             bindings.LeftStickDirectionalGroup.XMed = thresholds[1];
             bindings.LeftStickDirectionalGroup.XHigh = thresholds[2];
             bindings.LeftStickDirectionalGroup.YLow = thresholds[12];
             bindings.LeftStickDirectionalGroup.YMed = thresholds[13];
             bindings.LeftStickDirectionalGroup.YHigh = thresholds[14];
 
-            bindings.RightStickDirectionalGroup.XLow = thresholds[3];
+            if (!bindings.RightStickDirectionalGroup.IsHardwareDeadzone)
+                bindings.RightStickDirectionalGroup.XLow = thresholds[3];
             bindings.RightStickDirectionalGroup.XMed = thresholds[4];
             bindings.RightStickDirectionalGroup.XHigh = thresholds[5];
             bindings.RightStickDirectionalGroup.YLow = thresholds[15];
