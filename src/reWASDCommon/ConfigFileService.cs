@@ -142,11 +142,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
                         // A failed write moves the original back under its name and reaches the
                         // catch below with the write's exception.
-                        if (!configJson.WriteBindingsToFile(newRegCfg, configData, out var writeException))
-                        {
-                            File.Move(configFileName + ".bak", configFileName, true);
-                            throw writeException ?? new IOException($"{newRegCfg} was not written");
-                        }
+                        WriteJsonOrRestoreXml(configJson, newRegCfg, configData, configFileName);
                     }
                     catch (Exception e)
                     {
@@ -169,11 +165,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
 
                         var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
-                        if (!configJson.WriteBindingsToFile(newRegCfg, configData, out var writeException))
-                        {
-                            File.Move(configFileName + ".bak", configFileName, true);
-                            throw writeException ?? new IOException($"{newRegCfg} was not written");
-                        }
+                        WriteJsonOrRestoreXml(configJson, newRegCfg, configData, configFileName);
                     }
                     catch (Exception e)
                     {
@@ -194,11 +186,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
 
                         var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
-                        if (!configJson.WriteBindingsToFile(newRegCfg, configData, out var writeException))
-                        {
-                            File.Move(configFileName + ".bak", configFileName, true);
-                            throw writeException ?? new IOException($"{newRegCfg} was not written");
-                        }
+                        WriteJsonOrRestoreXml(configJson, newRegCfg, configData, configFileName);
                     }
                     catch (Exception e)
                     {
@@ -219,11 +207,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
 
                         var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
-                        if (!configJson.WriteBindingsToFile(newRegCfg, configData, out var writeException))
-                        {
-                            File.Move(configFileName + ".bak", configFileName, true);
-                            throw writeException ?? new IOException($"{newRegCfg} was not written");
-                        }
+                        WriteJsonOrRestoreXml(configJson, newRegCfg, configData, configFileName);
                     }
                     catch (Exception e)
                     {
@@ -244,11 +228,7 @@ public class ConfigFileService : Interfaces.IConfigFileService
 
                         var newRegCfg = FolderPrefix(configFileName) +
                                         Path.GetFileNameWithoutExtension(configFileName) + ".rewasd";
-                        if (!configJson.WriteBindingsToFile(newRegCfg, configData, out var writeException))
-                        {
-                            File.Move(configFileName + ".bak", configFileName, true);
-                            throw writeException ?? new IOException($"{newRegCfg} was not written");
-                        }
+                        WriteJsonOrRestoreXml(configJson, newRegCfg, configData, configFileName);
                     }
                     catch (Exception e)
                     {
@@ -287,6 +267,19 @@ public class ConfigFileService : Interfaces.IConfigFileService
             DSUtils.GrantAccess(fileName);
 
         return result;
+    }
+
+    /// <summary>
+    /// Writes a migrated XML profile as JSON; if the write fails, the XML is moved back from its
+    /// .bak under its own name and the write's exception is thrown.
+    /// </summary>
+    private static void WriteJsonOrRestoreXml(Infrastructure.JSONModel.ConfigJSON_3_0 configJson, string newRegCfg, ConfigData configData, string configFileName)
+    {
+        if (!configJson.WriteBindingsToFile(newRegCfg, configData, out var writeException))
+        {
+            File.Move(configFileName + ".bak", configFileName, true);
+            throw writeException ?? new IOException($"{newRegCfg} was not written");
+        }
     }
 
     /// <summary>
